@@ -1,0 +1,7 @@
+namespace Priberex.Merced.Text
+{
+    /// <summary>
+    /// Maps an index from one text coordinate system to another.
+    /// </summary>
+    public delegate int MapHandler(int index);
+}

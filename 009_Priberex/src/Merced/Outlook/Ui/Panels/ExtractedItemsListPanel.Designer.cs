@@ -1,0 +1,25 @@
+namespace Priberex.Merced.Outlook.Ui.Panels
+{
+    partial class ExtractedItemsListPanel
+    {
+        private System.ComponentModel.IContainer components;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.SuspendLayout();
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Name = "TopicsPanel";
+            this.ResumeLayout(false);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Priberex.Merced.Outlook.org.wikipedia {
+    using System.Web.Services;
+    using System.Web.Services.Protocols;
+    using System.Xml.Serialization;
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
+    public delegate void GetThesaurusDSCompletedEventHandler(object sender, GetThesaurusDSCompletedEventArgs e);
+}

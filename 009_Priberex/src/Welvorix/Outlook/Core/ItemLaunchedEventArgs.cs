@@ -1,0 +1,18 @@
+using System;
+using Priberex.Welvorix.Outlook.Model;
+
+namespace Priberex.Welvorix.Outlook.Core
+{
+    /// <summary>
+    /// Carries the item that was launched to event subscribers.
+    /// </summary>
+    public class ItemLaunchedEventArgs : EventArgs
+    {
+        public ItemLaunchedEventArgs(Item item)
+        {
+            this.Item = item;
+        }
+
+        public Item Item {get; private set;}
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using Priberex.Welvorix.Outlook.Ui.Views;
+
+namespace Priberex.Welvorix.Outlook.Core
+{
+	/// <summary>
+	/// Carries the hidden view and how long it stayed visible.
+	/// </summary>
+	public class ItemPreviewHiddenEventArgs : EventArgs
+	{
+		public ItemPreviewHiddenEventArgs(ViewPanel view, TimeSpan shownTimeSpan)
+		{
+			View = view;
+			ShownTimeSpan = shownTimeSpan;
+		}
+
+		public ViewPanel View { get; private set; }
+		public TimeSpan ShownTimeSpan { get; private set; }
+	}
+}

@@ -1,0 +1,15 @@
+namespace Priberex.Welvorix.Outlook.Ui.Views
+{
+    /// <summary>
+    /// One panel's computed height within a layout pass.
+    /// </summary>
+    class DataPanelLayoutStatus
+    {
+        public int Height;
+
+        public DataPanelLayoutStatus(int height)
+        {
+            Height = height;
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using Priberex.Welvorix.Outlook.Ui.Controls.Logic;
+using Priberex.Welvorix.Outlook.Ui.Controls;
+using Priberex.Welvorix.Outlook.Applications;
+using Priberex.Welvorix.Outlook.Properties;
+using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Welvorix.Application;
+using Priberex.Welvorix.Business;
+using Priberex.Welvorix.Domain;
+using Priberex.Welvorix.Outlook.Ui.Controls.Customizations;
+
+namespace Priberex.Welvorix.Outlook.Ui.Views
+{    
+    partial class PreviewPanel
+    {
+        /// <summary> 
+        /// Required designer variable.
+        /// </summary>
+        private IContainer components;
+
+        /// <summary> 
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            SuspendLayout();
+            AutoScaleDimensions = new SizeF(6F, 13F);
+            AutoScaleMode = AutoScaleMode.Font;
+            BackColor = Color.White;
+            Name = "ViewPanel";
+            Size = new Size(247, 681);
+            ResumeLayout(false);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,22 @@
+namespace Priberex.Security {
+	using System;
+
+	public class MD5Algorithm : IDisposable {
+		unsafe MD5_CTX* _md5_ctx;
+		unsafe void dl() { Module1.delete(_md5_ctx); }
+
+		/// <summary>
+		/// Frees the native context only when t is true.
+		/// </summary>
+		protected virtual unsafe void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool t) {
+			if (t) {
+				Module1.delete(_md5_ctx);
+			}
+		}
+
+		public void Dispose() {
+			Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}
