@@ -5,7 +5,7 @@ using DotNetOpenAuth.OAuth;
 using DotNetOpenAuth.OAuth.Messages;
 using DotNetOpenAuth.OAuth.ChannelElements;
 using System.Web;
-using Priberex.Welvorix.Utilities;
+using Priberex.Merced.Utilities;
 using System.Xml;
 using System.Xml.Linq;
 using System.Security.Cryptography;

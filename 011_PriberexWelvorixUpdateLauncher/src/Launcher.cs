@@ -2,7 +2,7 @@ using System;
 using Priberex.Welvorix.UpdateService.Client;
 using Priberex.Welvorix.UpdateService.Client.Core;
 using Priberex.Welvorix.UpdateService.Client.Model;
-using Priberex.Welvorix.Utilities;
+using Priberex.Merced.Utilities;
 
 namespace Priberex.Welvorix.UpdateLauncher
 {

@@ -1,7 +1,7 @@
 namespace Priberex.Security {
 	using System;
 
-	public class MD5Algorithm : IDisposable {
+	public partial class MD5Algorithm : IDisposable {
 		unsafe MD5_CTX* _md5_ctx;
 		unsafe void dl() { Module1.delete(_md5_ctx); }
 

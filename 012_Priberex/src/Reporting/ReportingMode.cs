@@ -15,6 +15,7 @@ namespace Priberex.Reporting
         /// Combined values are bitwise ORs of the single-destination flags.
         /// </summary>
         Log = LocalLog | GlobalLog,
+        Both = LocalLog | GlobalLog,
         LogAndShowToUser = LocalLog | GlobalLog | ShowToUser,
     }
 }

@@ -7,7 +7,6 @@ using System.IO;
 
 using System.Runtime.InteropServices;
 
-using Priberex.Merced.Utilities.EventLog;
 using Priberex.Merced.Utilities;
 using System.Text.RegularExpressions;
 using System.Runtime.CompilerServices;

@@ -266,46 +266,46 @@ namespace Priberex.Threading.Test
         /// one-thread window is 10000 + 500 ms.
         /// </summary>
         [Fact(Timeout = 60000)]
-        public void FastEnqueueOneThread() { FastEnqueue(1); }
+        public System.Threading.Tasks.Task FastEnqueueOneThread() { return System.Threading.Tasks.Task.Run(() => FastEnqueue(1)); }
 
         [Fact(Timeout = 60000)]
-        public void FastEnqueueManyThreads() { FastEnqueue(ManyThreadsCount); }
+        public System.Threading.Tasks.Task FastEnqueueManyThreads() { return System.Threading.Tasks.Task.Run(() => FastEnqueue(ManyThreadsCount)); }
 
         [Fact(Timeout = 60000)]
-        public void SlowEnqueueOneThread() { SlowEnqueue(1); }
+        public System.Threading.Tasks.Task SlowEnqueueOneThread() { return System.Threading.Tasks.Task.Run(() => SlowEnqueue(1)); }
 
         [Fact(Timeout = 60000)]
-        public void SlowEnqueueManyThreads() { SlowEnqueue(ManyThreadsCount); }
+        public System.Threading.Tasks.Task SlowEnqueueManyThreads() { return System.Threading.Tasks.Task.Run(() => SlowEnqueue(ManyThreadsCount)); }
 
         [Fact(Timeout = 60000)]
-        public void SlowFastEnqueueOneThread() { SlowFastEnqueue(1); }
+        public System.Threading.Tasks.Task SlowFastEnqueueOneThread() { return System.Threading.Tasks.Task.Run(() => SlowFastEnqueue(1)); }
 
         [Fact(Timeout = 60000)]
-        public void SlowFastEnqueueManyThreads() { SlowFastEnqueue(ManyThreadsCount); }
+        public System.Threading.Tasks.Task SlowFastEnqueueManyThreads() { return System.Threading.Tasks.Task.Run(() => SlowFastEnqueue(ManyThreadsCount)); }
 
         [Fact(Timeout = 60000)]
-        public void SlowFastFastEnqueueOneThread() { SlowFastFastEnqueue(1); }
+        public System.Threading.Tasks.Task SlowFastFastEnqueueOneThread() { return System.Threading.Tasks.Task.Run(() => SlowFastFastEnqueue(1)); }
 
         [Fact(Timeout = 60000)]
-        public void SlowFastFastEnqueueManyThreads() { SlowFastFastEnqueue(ManyThreadsCount); }
+        public System.Threading.Tasks.Task SlowFastFastEnqueueManyThreads() { return System.Threading.Tasks.Task.Run(() => SlowFastFastEnqueue(ManyThreadsCount)); }
 
         [Fact(Timeout = 60000)]
-        public void FastSlowFastEnqueueOneThread() { FastSlowFastEnqueue(1); }
+        public System.Threading.Tasks.Task FastSlowFastEnqueueOneThread() { return System.Threading.Tasks.Task.Run(() => FastSlowFastEnqueue(1)); }
 
         [Fact(Timeout = 60000)]
-        public void FastSlowFastEnqueueManyThreads() { FastSlowFastEnqueue(ManyThreadsCount); }
+        public System.Threading.Tasks.Task FastSlowFastEnqueueManyThreads() { return System.Threading.Tasks.Task.Run(() => FastSlowFastEnqueue(ManyThreadsCount)); }
 
         [Fact(Timeout = 60000)]
-        public void FastSlowSlowEnqueueOneThread() { FastSlowSlowEnqueue(1); }
+        public System.Threading.Tasks.Task FastSlowSlowEnqueueOneThread() { return System.Threading.Tasks.Task.Run(() => FastSlowSlowEnqueue(1)); }
 
         [Fact(Timeout = 60000)]
-        public void FastSlowSlowEnqueueManyThreads() { FastSlowSlowEnqueue(ManyThreadsCount); }
+        public System.Threading.Tasks.Task FastSlowSlowEnqueueManyThreads() { return System.Threading.Tasks.Task.Run(() => FastSlowSlowEnqueue(ManyThreadsCount)); }
 
         [Fact(Timeout = 60000)]
-        public void SlowFastSlowEnqueueOneThread() { SlowFastSlowEnqueue(1); }
+        public System.Threading.Tasks.Task SlowFastSlowEnqueueOneThread() { return System.Threading.Tasks.Task.Run(() => SlowFastSlowEnqueue(1)); }
 
         [Fact(Timeout = 60000)]
-        public void SlowFastSlowEnqueueManyThreads() { SlowFastSlowEnqueue(ManyThreadsCount); }
+        public System.Threading.Tasks.Task SlowFastSlowEnqueueManyThreads() { return System.Threading.Tasks.Task.Run(() => SlowFastSlowEnqueue(ManyThreadsCount)); }
 
     }
 

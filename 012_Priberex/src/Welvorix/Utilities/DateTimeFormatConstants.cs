@@ -1,4 +1,4 @@
-namespace Priberex.Welvorix.Utilities
+namespace Priberex.Merced.Utilities
 {
     /// <summary>
     /// http://msdn.microsoft.com/en-us/library/az4se3k1.aspx#tFormatString

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Threading;
-namespace Priberex.Welvorix.Utilities {
+namespace Priberex.Merced.Utilities {
     /// <summary>
     /// Loads a disk by running one reader thread and one writer thread doing random seeks and block
     /// transfers on two files until Stop is called.

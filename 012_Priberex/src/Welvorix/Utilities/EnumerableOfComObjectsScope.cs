@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
-namespace Priberex.Welvorix.Utilities
+namespace Priberex.Merced.Utilities
 {
     /// <summary>
     /// Owns a sequence of COM objects and releases each one when disposed or finalized.

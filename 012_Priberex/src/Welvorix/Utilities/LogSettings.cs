@@ -1,6 +1,6 @@
 using System.IO;
 
-namespace Priberex.Welvorix.Utilities
+namespace Priberex.Merced.Utilities
 {
     public class LogSettings
     {

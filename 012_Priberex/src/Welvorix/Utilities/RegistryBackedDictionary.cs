@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Microsoft.Win32;
 
-namespace Priberex.Welvorix.Utilities
+namespace Priberex.Merced.Utilities
 {
     /// <summary>
     /// String-only IDictionary over the values of one registry key. Every read and write goes

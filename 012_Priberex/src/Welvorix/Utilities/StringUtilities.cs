@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-namespace Priberex.Welvorix.Utilities
+namespace Priberex.Merced.Utilities
 {
     /// <summary>
     /// Text helpers for removing bracketed annotations, repeating strings and stripping characters

@@ -1,6 +1,6 @@
 using System.Drawing;
-using Priberex.Welvorix.Outlook.Model;
-namespace Priberex.Welvorix.Outlook.Core
+using Priberex.Merced.Outlook.Model;
+namespace Priberex.Merced.Outlook.Core
 {
 	/// <summary>
 	/// Options passed along when opening a preview; all members are optional and settable after

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace Priberex.Welvorix.Outlook.Core
+namespace Priberex.Merced.Outlook.Core
 {
 	/// <summary>
 	/// Identifies which button was clicked and the control that hosts it.

@@ -1,7 +1,7 @@
 using System;
-using Priberex.Welvorix.Outlook.Model;
+using Priberex.Merced.Outlook.Model;
 
-namespace Priberex.Welvorix.Outlook.Core
+namespace Priberex.Merced.Outlook.Core
 {
     /// <summary>
     /// Carries the item that was launched to event subscribers.

@@ -1,7 +1,7 @@
 using System;
-using Priberex.Welvorix.Outlook.Ui.Views;
+using Priberex.Merced.Outlook.Ui.Views;
 
-namespace Priberex.Welvorix.Outlook.Core
+namespace Priberex.Merced.Outlook.Core
 {
 	/// <summary>
 	/// Carries the hidden view and how long it stayed visible.

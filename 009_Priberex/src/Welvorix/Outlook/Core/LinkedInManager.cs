@@ -2,15 +2,15 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Priberex.Welvorix.Core.Block;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Outlook.Model;
+using Priberex.Merced.Core.Block;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Outlook.Model;
 using Priberex.Welvorix.LinkedIn;
 using Priberex.Reporting;
 using Priberex.Threading;
-using Priberex.Welvorix.Utilities;
+using Priberex.Merced.Utilities;
 
-namespace Priberex.Welvorix.Outlook.Core
+namespace Priberex.Merced.Outlook.Core
 {
     /// <summary>
     /// Keeps uid, profile-url, image-url and searched-person caches in static Hashtables, so every

@@ -1,12 +1,12 @@
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Utilities;
-using Priberex.Welvorix.Outlook.Core;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Utilities;
+using Priberex.Merced.Outlook.Core;
 using Priberex.Threading;
 using System;
 using System.Threading;
 //Monitor folders for new item creation
-namespace Priberex.Welvorix.Outlook.Core
+namespace Priberex.Merced.Outlook.Core
 {
 	/// <summary>
 	/// Watches for newly added mail and hands each item to the indexing queue on its own serial

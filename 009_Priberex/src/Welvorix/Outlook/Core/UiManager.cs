@@ -3,15 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using Microsoft.Office.Interop.Outlook;
-using Priberex.Welvorix.Outlook.Core;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.OutlookShell;
-using Priberex.Welvorix.OutlookShell.UI.Form;
-using Priberex.Welvorix.OutlookShell.Utilities;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Utilities;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.OutlookShell;
+using Priberex.Merced.OutlookShell.UI.Form;
+using Priberex.Merced.OutlookShell.Utilities;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Utilities;
 
-namespace Priberex.Welvorix.Outlook.Core
+namespace Priberex.Merced.Outlook.Core
 {
     /// <summary>
     /// Represents the main control interface for the add-in.

@@ -1,7 +1,7 @@
 using System;
-using Priberex.Welvorix.Outlook.Ui.Views;
+using Priberex.Merced.Outlook.Ui.Views;
 
-namespace Priberex.Welvorix.Outlook.Core
+namespace Priberex.Merced.Outlook.Core
 {
 	/// <summary>
 	/// Mutable bag filled by the caller; Backwards is a public field, not a property.

@@ -1,15 +1,15 @@
 using System;
 using System.Drawing;
-using Priberex.Welvorix.Core;
-using Priberex.Welvorix.Core.Query;
-using Priberex.Welvorix.Outlook.Core;
+using Priberex.Merced.Core;
+using Priberex.Merced.Core.Query;
+using Priberex.Merced.Outlook.Core;
 
-using Priberex.Welvorix.Outlook.Ui.Assets;
-using Priberex.Welvorix.Outlook.Ui.Core;
-using Priberex.Welvorix.Outlook.Ui.Views;
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Ui.Assets;
+using Priberex.Merced.Outlook.Ui.Core;
+using Priberex.Merced.Outlook.Ui.Views;
+using Priberex.Merced.Outlook.Utilities;
 
-namespace Priberex.Welvorix.Outlook.Model
+namespace Priberex.Merced.Outlook.Model
 {
 	/// <summary>
 	/// Sidebar model for one conversation node; counts, dates, initiator and preview are loaded

@@ -1,6 +1,6 @@
-using Priberex.Welvorix.Core;
+using Priberex.Merced.Core;
 
-namespace Priberex.Welvorix.Outlook.Model
+namespace Priberex.Merced.Outlook.Model
 {
     public static class ItemFactory
     {

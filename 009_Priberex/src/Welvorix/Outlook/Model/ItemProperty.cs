@@ -1,4 +1,4 @@
-namespace Priberex.Welvorix.Outlook.Model {
+namespace Priberex.Merced.Outlook.Model {
     /// <summary>
     /// Identity is the name only. Ascending is not part of equality or the hash, so two descriptors
     /// with opposite order compare equal.

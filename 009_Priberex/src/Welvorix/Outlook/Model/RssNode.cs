@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using Priberex.Welvorix.Core;
+using Priberex.Merced.Core;
 
-namespace Priberex.Welvorix.Outlook.Model
+namespace Priberex.Merced.Outlook.Model
 {
     /// <summary>
     /// Read-only: all state is set once in the constructor and only exposed through getters.

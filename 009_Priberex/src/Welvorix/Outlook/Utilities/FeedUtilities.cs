@@ -1,16 +1,16 @@
 using System;
 using System.Collections;
 using System.Globalization;
-using Priberex.Welvorix.Utilities;
+using Priberex.Merced.Utilities;
 using System.Collections.Generic;
-using Priberex.Welvorix.Core;
+using Priberex.Merced.Core;
 using System.Xml.Linq;
 using System.Web;
 using System.IO;
 using System.Xml;
-using Priberex.Welvorix.Outlook.Model;
+using Priberex.Merced.Outlook.Model;
 
-namespace Priberex.Welvorix.Outlook.Utilities
+namespace Priberex.Merced.Outlook.Utilities
 {
     /// <summary>
     /// Builds feed settings from the embedded XML, searches each feed for a term and maps

@@ -3,17 +3,17 @@ using System.Collections.Generic;
 using System.Threading;
 using System.DirectoryServices;
 
-using Priberex.Welvorix.Core;
-using Priberex.Welvorix.Core.Indexer;
-using Priberex.Welvorix.Outlook.Core;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Utilities;
+using Priberex.Merced.Core;
+using Priberex.Merced.Core.Indexer;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Utilities;
 
 using Redemption;
 
 using Priberex.Reporting;
 
-namespace Priberex.Welvorix.Outlook.Utilities {
+namespace Priberex.Merced.Outlook.Utilities {
 	/// <summary>
 	/// Indexer utility methods
 	/// </summary>
@@ -116,7 +116,7 @@ namespace Priberex.Welvorix.Outlook.Utilities {
 			try {
 				if (!string.IsNullOrEmpty(stableId)) {
 
-					Priberex.Welvorix.Core.Identity identityFromStable = Priberex.Welvorix.Core.Identity.FromString(stableId);
+					Priberex.Merced.Core.Identity identityFromStable = Priberex.Merced.Core.Identity.FromString(stableId);
 
 					if (Context.AttributeService.TryGetValue(identityFromStable, IndexFailureCountProperty, out value)) {
 						// int.Parse throws on a malformed stored value, and the catch turns that
@@ -139,7 +139,7 @@ namespace Priberex.Welvorix.Outlook.Utilities {
 LogUtilities.LogMethodInfo(string.Format("Updating failure count in index: stableId = {0}, entryId = {1}, failureCount = {2}; ", stableId, entryId, failureCount));
 
 				if (!string.IsNullOrEmpty(stableId)) {
-					Priberex.Welvorix.Core.Identity identityFromStable = Priberex.Welvorix.Core.Identity.FromString(stableId);
+					Priberex.Merced.Core.Identity identityFromStable = Priberex.Merced.Core.Identity.FromString(stableId);
 					Context.AttributeService.SetKeyValue(identityFromStable, IndexFailureCountProperty, failureCount.ToString());
 				}
 			}
@@ -160,7 +160,7 @@ LogUtilities.LogMethodInfo(string.Format("Updating failure count in index: stabl
         public static string GetEntryIdFromIndex(string documentId) {
             string entryIdValue = null;
             if (!String.IsNullOrEmpty(documentId)) {
-                Context.AttributeService.TryGetValue(Priberex.Welvorix.Core.Identity.FromString(documentId), EntryIdProperty, out entryIdValue);
+                Context.AttributeService.TryGetValue(Priberex.Merced.Core.Identity.FromString(documentId), EntryIdProperty, out entryIdValue);
             }
             return entryIdValue;
         }
@@ -169,7 +169,7 @@ LogUtilities.LogMethodInfo(string.Format("Updating failure count in index: stabl
 			int attachmentIndex = -1;
 			if (!String.IsNullOrEmpty(attachmentId)) {
 				string attachmentIndexValue = null;
-				Context.AttributeService.TryGetValue(Priberex.Welvorix.Core.Identity.FromString(attachmentId), AttachmentIndexProperty, out attachmentIndexValue);
+				Context.AttributeService.TryGetValue(Priberex.Merced.Core.Identity.FromString(attachmentId), AttachmentIndexProperty, out attachmentIndexValue);
 				if (!String.IsNullOrEmpty(attachmentIndexValue)) {
 					int.TryParse(attachmentIndexValue, out attachmentIndex);
 				}

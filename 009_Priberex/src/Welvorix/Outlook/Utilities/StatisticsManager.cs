@@ -10,13 +10,13 @@ using System.Security;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using Microsoft.VisualBasic.Devices;
-using Priberex.Welvorix.Outlook.Core;
-using Priberex.Welvorix.Outlook.Telerik;
-using Priberex.Welvorix.Outlook.Logging.ErrorLog;
-using Priberex.Welvorix.Utilities;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Telerik;
+using Priberex.Merced.Outlook.Logging.ErrorLog;
+using Priberex.Merced.Utilities;
 
 
-namespace Priberex.Welvorix.Outlook.Utilities
+namespace Priberex.Merced.Outlook.Utilities
 {
     /// <summary>
     /// Capture various dynamic stats and info about the environment

@@ -5,25 +5,25 @@ using System.Windows.Forms;
 using Telerik.WinControls.UI;
 using Telerik.WinControls;
 
-using Priberex.Welvorix.Outlook.Core;
-using Priberex.Welvorix.Outlook.Ui.Core;
-using Priberex.Welvorix.Outlook.Ui.Core.Common;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Model.Filters;
-using Priberex.Welvorix.Outlook.Model.Logging;
-using Priberex.Welvorix.Outlook.Core.Logging;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Ui.Core;
+using Priberex.Merced.Outlook.Ui.Core.Common;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Model.Filters;
+using Priberex.Merced.Outlook.Model.Logging;
+using Priberex.Merced.Outlook.Core.Logging;
 
-using Priberex.Welvorix.Core;
-using Priberex.Welvorix.Core.Indexer;
+using Priberex.Merced.Core;
+using Priberex.Merced.Core.Indexer;
 using Priberex.Reporting;
 using Priberex.Threading;
-using Priberex.Welvorix.Utilities;
-using Priberex.Welvorix.Outlook.Ui;
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Utilities;
+using Priberex.Merced.Outlook.Ui;
+using Priberex.Merced.Outlook.Utilities;
 using System.Net.NetworkInformation;
 using System.Runtime.InteropServices;
 
-namespace Priberex.Welvorix.Outlook.Utilities {
+namespace Priberex.Merced.Outlook.Utilities {
     public static class UiUtilities {
 
 		const int EM_SETCUEBANNER = 0x1501;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Priberex.Welvorix.Utilities;
+using Priberex.Merced.Utilities;
 using Xunit;
 using Thread = System.Threading.Thread;
 namespace Priberex.Collections.Generic.Test {

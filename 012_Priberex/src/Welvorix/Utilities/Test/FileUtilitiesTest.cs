@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Xunit;
-namespace Priberex.Welvorix.Utilities.Test {
+namespace Priberex.Merced.Utilities.Test {
     public class FileUtilitiesTest {
         private readonly Random _rnd = new Random();
         [Fact]

@@ -1,4 +1,4 @@
-namespace Priberex.Welvorix.Utilities.Test
+namespace Priberex.Merced.Utilities.Test
 {
     using System;
     using System.Linq;

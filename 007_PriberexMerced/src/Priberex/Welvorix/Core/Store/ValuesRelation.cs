@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 
-namespace Priberex.Welvorix.Core.Store
+namespace Priberex.Merced.Core.Store
 {
     public class ValuesRelation : IRelation
     {

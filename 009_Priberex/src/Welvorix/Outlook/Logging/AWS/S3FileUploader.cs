@@ -2,7 +2,7 @@ using System.IO;
 
 using Affirma.ThreeSharp.Wrapper;
 
-namespace Priberex.Welvorix.Outlook.Logging.AWS
+namespace Priberex.Merced.Outlook.Logging.AWS
 {
     /// <summary>
     /// Uploads files to an S3 bucket, creating the bucket first when it does not exist.

@@ -2,12 +2,12 @@ using System;
 using System.IO;
 using System.Net;
 
-using Priberex.Welvorix.Outlook.Core;
-using Priberex.Welvorix.Outlook.Logging.AWS;	
-using Priberex.Welvorix.Utilities;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Logging.AWS;	
+using Priberex.Merced.Utilities;
 using Priberex.Threading;
 
-namespace Priberex.Welvorix.Outlook.Logging.ErrorLog
+namespace Priberex.Merced.Outlook.Logging.ErrorLog
 {
 	/// <summary>
 	/// Keeps the last constructed instance in Instance and runs a timer that uploads every file in

@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace Priberex.Welvorix.Outlook.Ui.Controls
+namespace Priberex.Merced.Outlook.Ui.Controls
 {
 	public partial class ButtonBackground
 	{

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Telerik.WinControls.UI.Styles;
 
-namespace Priberex.Welvorix.Outlook.Ui.Controls
+namespace Priberex.Merced.Outlook.Ui.Controls
 {
     /// <summary>
     /// Picture shown beside a ButtonEx that forwards mouse enter, leave, press and release to that

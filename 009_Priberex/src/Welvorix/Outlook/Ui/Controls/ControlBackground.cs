@@ -3,9 +3,9 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Utilities;
 
-namespace Priberex.Welvorix.Outlook.Ui.Controls
+namespace Priberex.Merced.Outlook.Ui.Controls
 {
 	public partial class ControlBackground
 	{

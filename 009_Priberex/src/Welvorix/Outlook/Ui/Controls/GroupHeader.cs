@@ -1,8 +1,8 @@
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Utilities;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace Priberex.Welvorix.Outlook.Ui.Controls
+namespace Priberex.Merced.Outlook.Ui.Controls
 {
 	public class GroupHeader : PanelEx
 	{

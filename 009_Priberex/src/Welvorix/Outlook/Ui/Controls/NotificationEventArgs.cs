@@ -1,6 +1,6 @@
 using System;
 
-namespace Priberex.Welvorix.Outlook.Ui.Controls
+namespace Priberex.Merced.Outlook.Ui.Controls
 {
     /// <summary>
     /// Carries the notification an event refers to.

@@ -2,9 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Utilities;
 
-namespace Priberex.Welvorix.Outlook.Ui.Controls
+namespace Priberex.Merced.Outlook.Ui.Controls
 {
     // This control is multi-functional control. It provides very flexible way to set up background 
     //    and borders for any rectangular areas.

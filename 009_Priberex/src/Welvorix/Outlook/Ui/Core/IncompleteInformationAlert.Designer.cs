@@ -1,4 +1,4 @@
-namespace Priberex.Welvorix.Outlook.Ui.Core
+namespace Priberex.Merced.Outlook.Ui.Core
 {
     partial class IncompleteInformationAlert
     {
@@ -28,13 +28,13 @@ namespace Priberex.Welvorix.Outlook.Ui.Core
         /// </summary>
         private void InitializeComponent()
         {
-            this.pointerPictureBox = new Priberex.Welvorix.Outlook.Ui.Controls.PictureBoxEx();
-            this.pointerPane = new Priberex.Welvorix.Outlook.Ui.Controls.PanelEx();
-            this.contentPane = new Priberex.Welvorix.Outlook.Ui.Controls.PanelEx();
+            this.pointerPictureBox = new Priberex.Merced.Outlook.Ui.Controls.PictureBoxEx();
+            this.pointerPane = new Priberex.Merced.Outlook.Ui.Controls.PanelEx();
+            this.contentPane = new Priberex.Merced.Outlook.Ui.Controls.PanelEx();
             this.flowLayoutPanel = new System.Windows.Forms.FlowLayoutPanel();
             this.alertLabel = new System.Windows.Forms.Label();
-            this.closeButtonPanel = new Priberex.Welvorix.Outlook.Ui.Controls.PanelEx();
-            this.closeButton = new Priberex.Welvorix.Outlook.Ui.Controls.ButtonEx();
+            this.closeButtonPanel = new Priberex.Merced.Outlook.Ui.Controls.PanelEx();
+            this.closeButton = new Priberex.Merced.Outlook.Ui.Controls.ButtonEx();
             ((System.ComponentModel.ISupportInitialize)(this.pointerPictureBox)).BeginInit();
             this.pointerPane.SuspendLayout();
             this.contentPane.SuspendLayout();
@@ -49,11 +49,11 @@ namespace Priberex.Welvorix.Outlook.Ui.Core
             this.pointerPictureBox.CenterHorizontally = true;
             this.pointerPictureBox.CenterVertically = true;
             this.pointerPictureBox.Dock = System.Windows.Forms.DockStyle.Right;
-            this.pointerPictureBox.Image = global::Priberex.Welvorix.Outlook.Ui.Assets.Assets.IndexingAlertArrow;
+            this.pointerPictureBox.Image = global::Priberex.Merced.Outlook.Ui.Assets.Assets.IndexingAlertArrow;
             this.pointerPictureBox.Location = new System.Drawing.Point(296, 0);
             this.pointerPictureBox.Name = "pointerPictureBox";
             this.pointerPictureBox.Size = new System.Drawing.Size(19, 10);
-            this.pointerPictureBox.SizeMode = Priberex.Welvorix.Outlook.Ui.Controls.PictureBoxEx.SizeModeEx.StretchImage;
+            this.pointerPictureBox.SizeMode = Priberex.Merced.Outlook.Ui.Controls.PictureBoxEx.SizeModeEx.StretchImage;
             this.pointerPictureBox.StyleName = null;
             this.pointerPictureBox.TabIndex = 3;
             this.pointerPictureBox.TabStop = false;
@@ -65,8 +65,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Core
             this.pointerPane.BackColorEnd = System.Drawing.Color.Empty;
             this.pointerPane.BaseColor = System.Drawing.Color.Empty;
             this.pointerPane.BorderColor = System.Drawing.Color.Empty;
-            this.pointerPane.BorderCorner = global::Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.pointerPane.BorderSide = global::Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.pointerPane.BorderCorner = global::Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.pointerPane.BorderSide = global::Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.pointerPane.BorderWidth = 0;
             this.pointerPane.Controls.Add(this.pointerPictureBox);
             this.pointerPane.CornerRadius = 0;
@@ -91,8 +91,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Core
             this.contentPane.BackColorEnd = System.Drawing.Color.FromArgb(((int)(((byte)(240)))), ((int)(((byte)(193)))), ((int)(((byte)(25)))));
             this.contentPane.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(51)))), ((int)(((byte)(51)))), ((int)(((byte)(51)))));
             this.contentPane.BorderColor = System.Drawing.Color.Empty;
-            this.contentPane.BorderCorner = global::Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.contentPane.BorderSide = global::Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.contentPane.BorderCorner = global::Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.contentPane.BorderSide = global::Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.contentPane.BorderWidth = 1;
             this.contentPane.Controls.Add(this.flowLayoutPanel);
             this.contentPane.Controls.Add(this.closeButtonPanel);
@@ -129,7 +129,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Core
             this.alertLabel.Name = "alertLabel";
             this.alertLabel.Size = new System.Drawing.Size(260, 26);
             this.alertLabel.TabIndex = 0;
-            this.alertLabel.Text = global::Priberex.Welvorix.Outlook.Properties.Resources.IncompleteInformationAlert;
+            this.alertLabel.Text = global::Priberex.Merced.Outlook.Properties.Resources.IncompleteInformationAlert;
             // 
             // closeButtonPanel
             // 
@@ -138,8 +138,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Core
             this.closeButtonPanel.BackColorEnd = System.Drawing.Color.Empty;
             this.closeButtonPanel.BaseColor = System.Drawing.Color.Empty;
             this.closeButtonPanel.BorderColor = System.Drawing.Color.Empty;
-            this.closeButtonPanel.BorderCorner = global::Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.closeButtonPanel.BorderSide = global::Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.closeButtonPanel.BorderCorner = global::Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.closeButtonPanel.BorderSide = global::Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.closeButtonPanel.BorderWidth = 0;
             this.closeButtonPanel.Controls.Add(this.closeButton);
             this.closeButtonPanel.CornerRadius = 0;
@@ -178,7 +178,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Core
             this.closeButton.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.closeButton.HoveredBorderColor = System.Drawing.Color.FromArgb(210, 210, 210);
             this.closeButton.HoveredBorderWidth = 1;
-            this.closeButton.Image = global::Priberex.Welvorix.Outlook.Ui.Assets.Assets.ClosePanel;
+            this.closeButton.Image = global::Priberex.Merced.Outlook.Ui.Assets.Assets.ClosePanel;
             this.closeButton.Location = new System.Drawing.Point(0, 2);
             this.closeButton.Margin = new System.Windows.Forms.Padding(0);
             this.closeButton.Name = "closeButton";
@@ -219,11 +219,11 @@ namespace Priberex.Welvorix.Outlook.Ui.Core
 
         #endregion
 
-        private Priberex.Welvorix.Outlook.Ui.Controls.PictureBoxEx pointerPictureBox;
-        private Priberex.Welvorix.Outlook.Ui.Controls.PanelEx pointerPane;
-        private Priberex.Welvorix.Outlook.Ui.Controls.PanelEx contentPane;
-        private Priberex.Welvorix.Outlook.Ui.Controls.PanelEx closeButtonPanel;
-        private Priberex.Welvorix.Outlook.Ui.Controls.ButtonEx closeButton;
+        private Priberex.Merced.Outlook.Ui.Controls.PictureBoxEx pointerPictureBox;
+        private Priberex.Merced.Outlook.Ui.Controls.PanelEx pointerPane;
+        private Priberex.Merced.Outlook.Ui.Controls.PanelEx contentPane;
+        private Priberex.Merced.Outlook.Ui.Controls.PanelEx closeButtonPanel;
+        private Priberex.Merced.Outlook.Ui.Controls.ButtonEx closeButton;
         private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel;
         private System.Windows.Forms.Label alertLabel;
     }

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace Priberex.Welvorix.Outlook.Ui.Core
+namespace Priberex.Merced.Outlook.Ui.Core
 {
 	public partial class IncompleteInformationAlert : Controls.PanelEx
 	{

@@ -4,18 +4,18 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Priberex.Welvorix.Core;
-using Priberex.Welvorix.Core.Query;
-using Priberex.Welvorix.Outlook.Core;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Ui.Controls;
-using Priberex.Welvorix.Outlook.Ui.Controls.Cloud;
-using Priberex.Welvorix.Outlook.Ui.Panels;
-using Priberex.Welvorix.Outlook.Ui.Views;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Outlook.Ui.Assets;
+using Priberex.Merced.Core;
+using Priberex.Merced.Core.Query;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Ui.Controls.Cloud;
+using Priberex.Merced.Outlook.Ui.Panels;
+using Priberex.Merced.Outlook.Ui.Views;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Outlook.Ui.Assets;
 
-namespace Priberex.Welvorix.Outlook.Ui.Core
+namespace Priberex.Merced.Outlook.Ui.Core
 {
     public class SearchPad : ViewPanel
     {

@@ -1,11 +1,11 @@
-namespace Priberex.Welvorix.Outlook.Ui.Core
+namespace Priberex.Merced.Outlook.Ui.Core
 {
     using System;
     using System.Drawing;
     using System.Windows.Forms;
-    using Priberex.Welvorix.Outlook.Ui.Assets;
-    using Priberex.Welvorix.Outlook.Ui.Controls;
-    using Priberex.Welvorix.Outlook.Utilities;
+    using Priberex.Merced.Outlook.Ui.Assets;
+    using Priberex.Merced.Outlook.Ui.Controls;
+    using Priberex.Merced.Outlook.Utilities;
 
     public class ViewHeaderPanel : PanelEx
     {

@@ -2,10 +2,10 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using Priberex.Welvorix.Outlook.Core;
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Utilities;
 
-namespace Priberex.Welvorix.Outlook.Ui.Dialogs {
+namespace Priberex.Merced.Outlook.Ui.Dialogs {
     public class DialogBase : Form {
         private IContainer components;
         private string _styleName;
@@ -102,7 +102,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Dialogs {
 
         protected Color BackColorBegin { get; set; }
 
-        protected static Priberex.Welvorix.Outlook.Core.ApplicationContext Context {
+        protected static Priberex.Merced.Outlook.Core.ApplicationContext Context {
             get { return WelvorixAddIn.Context; }
         }
     }

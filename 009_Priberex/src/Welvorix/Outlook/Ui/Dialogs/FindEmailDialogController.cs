@@ -1,7 +1,7 @@
 using Microsoft.Office.Interop.Outlook;
-using Priberex.Welvorix.Outlook.Core;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Utilities;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Utilities;
 
 using Redemption;
 
@@ -9,9 +9,9 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 
-using ApplicationContext = Priberex.Welvorix.Outlook.Core.ApplicationContext;
+using ApplicationContext = Priberex.Merced.Outlook.Core.ApplicationContext;
 
-namespace Priberex.Welvorix.Outlook.Ui.Dialogs
+namespace Priberex.Merced.Outlook.Ui.Dialogs
 {
 	/// <summary>
 	/// Drives the dialog that looks up an entry id as a mail item, or else as a folder, and offers

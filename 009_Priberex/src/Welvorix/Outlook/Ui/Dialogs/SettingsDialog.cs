@@ -1,4 +1,4 @@
-namespace Priberex.Welvorix.Outlook.Ui.Dialogs
+namespace Priberex.Merced.Outlook.Ui.Dialogs
 {
     using System;
     using System.ComponentModel;
@@ -7,10 +7,10 @@ namespace Priberex.Welvorix.Outlook.Ui.Dialogs
     using System.Windows.Forms;
 
     using Microsoft.Office.Interop.Outlook;
-    using Priberex.Welvorix.Outlook.Core;
-    using Priberex.Welvorix.Outlook.Properties;
-    using Priberex.Welvorix.Outlook.Ui.Controls;
-    using Priberex.Welvorix.Outlook.Utilities;
+    using Priberex.Merced.Outlook.Core;
+    using Priberex.Merced.Outlook.Properties;
+    using Priberex.Merced.Outlook.Ui.Controls;
+    using Priberex.Merced.Outlook.Utilities;
 
     using Redemption;
 

@@ -5,9 +5,9 @@ using System.Drawing;
 using System.Linq;
 using System.Web;
 using System.Windows.Forms;
-using Priberex.Welvorix.Outlook.Ui.Assets;
+using Priberex.Merced.Outlook.Ui.Assets;
 
-namespace Priberex.Welvorix.Outlook.Ui.Dialogs
+namespace Priberex.Merced.Outlook.Ui.Dialogs
 {
     /// <summary>
     /// Sign-in dialog for Facebook and LinkedIn. It watches the embedded browser's callbacks to
@@ -23,9 +23,9 @@ namespace Priberex.Welvorix.Outlook.Ui.Dialogs
         private Label labelHeader;
         private Label labelConnected;
         private FlowLayoutPanel connectedPanel;
-        private Priberex.Welvorix.Outlook.Ui.Controls.ButtonEx buttonLogout;
-        private Priberex.Welvorix.Outlook.Ui.Controls.LinkButtonEx buttonDone;
-        private Priberex.Welvorix.Outlook.Ui.Controls.PanelEx panel1;
+        private Priberex.Merced.Outlook.Ui.Controls.ButtonEx buttonLogout;
+        private Priberex.Merced.Outlook.Ui.Controls.LinkButtonEx buttonDone;
+        private Priberex.Merced.Outlook.Ui.Controls.PanelEx panel1;
         private Controls.PanelEx panelTopMargin;
         private Controls.LinkButtonEx buttonLinkedIn;
         private Controls.LinkButtonEx buttonFacebook;
@@ -42,18 +42,18 @@ namespace Priberex.Welvorix.Outlook.Ui.Dialogs
 
         private void InitializeComponent()
         {
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors1 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors2 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors1 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors2 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
             this.webBrowser = new System.Windows.Forms.WebBrowser();
             this.labelHeader = new System.Windows.Forms.Label();
             this.labelConnected = new System.Windows.Forms.Label();
             this.connectedPanel = new System.Windows.Forms.FlowLayoutPanel();
-            this.panel1 = new Priberex.Welvorix.Outlook.Ui.Controls.PanelEx();
-            this.buttonLogout = new Priberex.Welvorix.Outlook.Ui.Controls.ButtonEx();
-            this.panelTopMargin = new Priberex.Welvorix.Outlook.Ui.Controls.PanelEx();
-            this.buttonFacebook = new Priberex.Welvorix.Outlook.Ui.Controls.LinkButtonEx();
-            this.buttonLinkedIn = new Priberex.Welvorix.Outlook.Ui.Controls.LinkButtonEx();
-            this.buttonDone = new Priberex.Welvorix.Outlook.Ui.Controls.LinkButtonEx();
+            this.panel1 = new Priberex.Merced.Outlook.Ui.Controls.PanelEx();
+            this.buttonLogout = new Priberex.Merced.Outlook.Ui.Controls.ButtonEx();
+            this.panelTopMargin = new Priberex.Merced.Outlook.Ui.Controls.PanelEx();
+            this.buttonFacebook = new Priberex.Merced.Outlook.Ui.Controls.LinkButtonEx();
+            this.buttonLinkedIn = new Priberex.Merced.Outlook.Ui.Controls.LinkButtonEx();
+            this.buttonDone = new Priberex.Merced.Outlook.Ui.Controls.LinkButtonEx();
             this.connectedPanel.SuspendLayout();
             this.SuspendLayout();
             // 

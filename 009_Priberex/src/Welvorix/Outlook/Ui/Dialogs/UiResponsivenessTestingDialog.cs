@@ -4,13 +4,13 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 
-using Priberex.Welvorix.Outlook.Core.OutlookCrawler;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Utilities;
+using Priberex.Merced.Outlook.Core.OutlookCrawler;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Utilities;
 
 using Redemption;
 
-namespace Priberex.Welvorix.Outlook.Ui.Dialogs {
+namespace Priberex.Merced.Outlook.Ui.Dialogs {
     public class UiResponsivenessTestingDialog : Form {
         public UiResponsivenessTestingDialog() {
             InitializeComponent();

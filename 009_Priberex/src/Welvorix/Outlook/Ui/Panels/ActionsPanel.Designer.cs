@@ -1,9 +1,9 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Utilities;
 
-namespace Priberex.Welvorix.Outlook.Ui.Panels
+namespace Priberex.Merced.Outlook.Ui.Panels
 {
     partial class ActionsPanel
     {

@@ -1,10 +1,10 @@
 using System;
 using System.Windows.Forms;
 
-using Priberex.Welvorix.Outlook.Ui.Controls;
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Utilities;
 
-namespace Priberex.Welvorix.Outlook.Ui.Panels
+namespace Priberex.Merced.Outlook.Ui.Panels
 {
     public partial class ActionsPanel : DataPanel
     {

@@ -1,4 +1,4 @@
-namespace Priberex.Welvorix.Outlook.Ui.Panels
+namespace Priberex.Merced.Outlook.Ui.Panels
 {
     partial class AppointmentInfoPanel
     {
@@ -19,15 +19,15 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(AppointmentInfoPanel));
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors1 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors2 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            this.labelSubject = new Priberex.Welvorix.Outlook.Ui.Controls.LabelEx(this.components);
-            this.labelSenderPrefix = new Priberex.Welvorix.Outlook.Ui.Controls.LabelEx(this.components);
-            this.labelDate = new Priberex.Welvorix.Outlook.Ui.Controls.LabelEx(this.components);
-            this.labelLocation = new Priberex.Welvorix.Outlook.Ui.Controls.LabelEx(this.components);
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors1 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors2 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            this.labelSubject = new Priberex.Merced.Outlook.Ui.Controls.LabelEx(this.components);
+            this.labelSenderPrefix = new Priberex.Merced.Outlook.Ui.Controls.LabelEx(this.components);
+            this.labelDate = new Priberex.Merced.Outlook.Ui.Controls.LabelEx(this.components);
+            this.labelLocation = new Priberex.Merced.Outlook.Ui.Controls.LabelEx(this.components);
             this.groupBox1 = new System.Windows.Forms.GroupBox();
-            this.senderPicture = new Priberex.Welvorix.Outlook.Ui.Controls.PictureBoxEx();
-            this.personActionPanel = new Priberex.Welvorix.Outlook.Ui.Controls.PersonActionPanel();
+            this.senderPicture = new Priberex.Merced.Outlook.Ui.Controls.PictureBoxEx();
+            this.personActionPanel = new Priberex.Merced.Outlook.Ui.Controls.PersonActionPanel();
             ((System.ComponentModel.ISupportInitialize)(this.senderPicture)).BeginInit();
             this.SuspendLayout();
             // 
@@ -39,7 +39,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
             this.labelSubject.BackColor = System.Drawing.Color.Transparent;
             this.labelSubject.EmptyText = "[No subject]";
             this.labelSubject.EmptyTextColor = System.Drawing.Color.Gray;
-            this.labelSubject.Font = Priberex.Welvorix.Outlook.Ui.Assets.Assets.DefaultBoldFont;
+            this.labelSubject.Font = Priberex.Merced.Outlook.Ui.Assets.Assets.DefaultBoldFont;
             this.labelSubject.Location = new System.Drawing.Point(3, 4);
             this.labelSubject.Name = "labelSubject";
             this.labelSubject.Padding = new System.Windows.Forms.Padding(0, 0, 5, 0);
@@ -57,7 +57,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
             this.labelSenderPrefix.BackColor = System.Drawing.Color.Transparent;
             this.labelSenderPrefix.EmptyText = "";
             this.labelSenderPrefix.EmptyTextColor = System.Drawing.Color.Gray;
-            this.labelSenderPrefix.Font = Priberex.Welvorix.Outlook.Ui.Assets.Assets.DefaultFont;
+            this.labelSenderPrefix.Font = Priberex.Merced.Outlook.Ui.Assets.Assets.DefaultFont;
             this.labelSenderPrefix.ForeColor = System.Drawing.Color.FromArgb(64, 64, 64);
             this.labelSenderPrefix.Location = new System.Drawing.Point(42, 34);
             this.labelSenderPrefix.Margin = new System.Windows.Forms.Padding(0, 0, 3, 0);
@@ -76,7 +76,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
             this.labelDate.BackColor = System.Drawing.Color.Transparent;
             this.labelDate.EmptyText = "";
             this.labelDate.EmptyTextColor = System.Drawing.Color.Gray;
-            this.labelDate.Font = Priberex.Welvorix.Outlook.Ui.Assets.Assets.DefaultFont;
+            this.labelDate.Font = Priberex.Merced.Outlook.Ui.Assets.Assets.DefaultFont;
             this.labelDate.ForeColor = System.Drawing.Color.FromArgb(64, 64, 64);
             this.labelDate.Location = new System.Drawing.Point(41, 48);
             this.labelDate.Margin = new System.Windows.Forms.Padding(0, 0, 3, 0);
@@ -95,7 +95,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
             this.labelLocation.BackColor = System.Drawing.Color.Transparent;
             this.labelLocation.EmptyText = "";
             this.labelLocation.EmptyTextColor = System.Drawing.Color.Gray;
-            this.labelLocation.Font = Priberex.Welvorix.Outlook.Ui.Assets.Assets.DefaultFont;
+            this.labelLocation.Font = Priberex.Merced.Outlook.Ui.Assets.Assets.DefaultFont;
             this.labelLocation.ForeColor = System.Drawing.Color.FromArgb(64, 64, 64);
             this.labelLocation.Location = new System.Drawing.Point(42, 62);
             this.labelLocation.Margin = new System.Windows.Forms.Padding(0, 0, 3, 0);
@@ -123,7 +123,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
             this.senderPicture.BorderWidth = 1;
             this.senderPicture.CenterHorizontally = true;
             this.senderPicture.CenterVertically = true;
-            this.senderPicture.Image = Priberex.Welvorix.Outlook.Ui.Assets.Assets.PicturePlaceholderSmall;
+            this.senderPicture.Image = Priberex.Merced.Outlook.Ui.Assets.Assets.PicturePlaceholderSmall;
             this.senderPicture.Location = new System.Drawing.Point(6, 34);
             this.senderPicture.Name = "senderPicture";
             this.senderPicture.Size = new System.Drawing.Size(32, 32);
@@ -141,8 +141,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
             this.personActionPanel.BaseColor = System.Drawing.Color.Empty;
             this.personActionPanel.BorderColor = System.Drawing.Color.Empty;
             this.personActionPanel.BorderColors = rectangleColors1;
-            this.personActionPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.personActionPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.personActionPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.personActionPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.personActionPanel.BorderWidth = 0;
             this.personActionPanel.Controller = null;
             this.personActionPanel.CornerRadius = 0;
@@ -180,12 +180,12 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
 
         #endregion
 
-        private Priberex.Welvorix.Outlook.Ui.Controls.LabelEx labelSubject;
-        private Priberex.Welvorix.Outlook.Ui.Controls.LabelEx labelSenderPrefix;
-        private Priberex.Welvorix.Outlook.Ui.Controls.LabelEx labelDate;
-        private Priberex.Welvorix.Outlook.Ui.Controls.LabelEx labelLocation;
+        private Priberex.Merced.Outlook.Ui.Controls.LabelEx labelSubject;
+        private Priberex.Merced.Outlook.Ui.Controls.LabelEx labelSenderPrefix;
+        private Priberex.Merced.Outlook.Ui.Controls.LabelEx labelDate;
+        private Priberex.Merced.Outlook.Ui.Controls.LabelEx labelLocation;
         private System.Windows.Forms.GroupBox groupBox1;
-        private Priberex.Welvorix.Outlook.Ui.Controls.PictureBoxEx senderPicture;
-        private Priberex.Welvorix.Outlook.Ui.Controls.PersonActionPanel personActionPanel;
+        private Priberex.Merced.Outlook.Ui.Controls.PictureBoxEx senderPicture;
+        private Priberex.Merced.Outlook.Ui.Controls.PersonActionPanel personActionPanel;
     }
 }

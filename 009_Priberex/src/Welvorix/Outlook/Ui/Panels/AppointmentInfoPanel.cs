@@ -1,13 +1,13 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Priberex.Welvorix.Outlook.Core;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Ui.Controls;
-using Priberex.Welvorix.Outlook.Ui.Views;
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Ui.Views;
+using Priberex.Merced.Outlook.Utilities;
 
-namespace Priberex.Welvorix.Outlook.Ui.Panels
+namespace Priberex.Merced.Outlook.Ui.Panels
 {
     public partial class AppointmentInfoPanel : InfoPanel
     {

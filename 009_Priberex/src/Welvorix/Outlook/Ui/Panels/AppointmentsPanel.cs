@@ -1,20 +1,20 @@
 using System.Drawing;
 using System.Windows.Forms;
 
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Outlook.Ui.Controls;
-using Priberex.Welvorix.Outlook.Ui.Views;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Ui.Views;
 
-using Priberex.Welvorix.Core;
-using Priberex.Welvorix.Outlook.Core;
-using Priberex.Welvorix.Outlook.Ui.Dialogs;
-using Priberex.Welvorix.Outlook.Properties;
+using Priberex.Merced.Core;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Ui.Dialogs;
+using Priberex.Merced.Outlook.Properties;
 using System.ComponentModel;
-using Assets = Priberex.Welvorix.Outlook.Ui.Assets.Assets;
+using Assets = Priberex.Merced.Outlook.Ui.Assets.Assets;
 using Office = Microsoft.Office.Interop.Outlook;
 
-namespace Priberex.Welvorix.Outlook.Ui.Panels
+namespace Priberex.Merced.Outlook.Ui.Panels
 {
     /// <summary>
     /// List panel for appointment nodes, showing sender and date columns on a two-line row.

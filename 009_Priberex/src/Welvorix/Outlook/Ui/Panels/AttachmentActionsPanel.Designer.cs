@@ -1,7 +1,7 @@
-using Priberex.Welvorix.Outlook.Ui.Assets;
-using Priberex.Welvorix.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Ui.Assets;
+using Priberex.Merced.Outlook.Ui.Controls;
 
-namespace Priberex.Welvorix.Outlook.Ui.Panels
+namespace Priberex.Merced.Outlook.Ui.Panels
 {
     public sealed partial class AttachmentActionsPanel
     {

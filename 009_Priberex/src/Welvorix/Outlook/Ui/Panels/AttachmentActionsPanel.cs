@@ -1,9 +1,9 @@
 using System;
 using System.Windows.Forms;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Core;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Core;
 
-namespace Priberex.Welvorix.Outlook.Ui.Panels
+namespace Priberex.Merced.Outlook.Ui.Panels
 {
     public sealed partial class AttachmentActionsPanel : ActionsPanel
     {

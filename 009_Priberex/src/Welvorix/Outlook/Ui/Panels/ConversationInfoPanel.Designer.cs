@@ -1,8 +1,8 @@
-namespace Priberex.Welvorix.Outlook.Ui.Panels
+namespace Priberex.Merced.Outlook.Ui.Panels
 {
-    using Priberex.Welvorix.Outlook.Ui.Controls;
-    using Assets = Priberex.Welvorix.Outlook.Ui.Assets.Assets;
-    using Priberex.Welvorix.Outlook.Utilities;
+    using Priberex.Merced.Outlook.Ui.Controls;
+    using Assets = Priberex.Merced.Outlook.Ui.Assets.Assets;
+    using Priberex.Merced.Outlook.Utilities;
     using System.ComponentModel;
     using System.Windows.Forms;
     using System.Drawing;
@@ -42,15 +42,15 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ConversationInfoPanel));
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors _personActionPanelBorderColors = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors1 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            this.labelSubject = new Priberex.Welvorix.Outlook.Ui.Controls.LabelEx(this.components);
-            this.labelInfo = new Priberex.Welvorix.Outlook.Ui.Controls.LabelEx(this.components);
-            this.labelLastMessage = new Priberex.Welvorix.Outlook.Ui.Controls.LabelEx(this.components);
-            this.labelInitiatorPefix = new Priberex.Welvorix.Outlook.Ui.Controls.LabelEx(this.components);
-            this.labelDuration = new Priberex.Welvorix.Outlook.Ui.Controls.LabelEx(this.components);
-            this.senderPicture = new Priberex.Welvorix.Outlook.Ui.Controls.PictureBoxEx();
-            this.personActionPanel = new Priberex.Welvorix.Outlook.Ui.Controls.PersonActionPanel();
+            Priberex.Merced.Outlook.Utilities.RectangleColors _personActionPanelBorderColors = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors1 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            this.labelSubject = new Priberex.Merced.Outlook.Ui.Controls.LabelEx(this.components);
+            this.labelInfo = new Priberex.Merced.Outlook.Ui.Controls.LabelEx(this.components);
+            this.labelLastMessage = new Priberex.Merced.Outlook.Ui.Controls.LabelEx(this.components);
+            this.labelInitiatorPefix = new Priberex.Merced.Outlook.Ui.Controls.LabelEx(this.components);
+            this.labelDuration = new Priberex.Merced.Outlook.Ui.Controls.LabelEx(this.components);
+            this.senderPicture = new Priberex.Merced.Outlook.Ui.Controls.PictureBoxEx();
+            this.personActionPanel = new Priberex.Merced.Outlook.Ui.Controls.PersonActionPanel();
             ((System.ComponentModel.ISupportInitialize)(this.senderPicture)).BeginInit();
             this.SuspendLayout();
             // 
@@ -62,7 +62,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
             this.labelSubject.BackColor = System.Drawing.Color.Transparent;
             this.labelSubject.EmptyText = "[No subject]";
             this.labelSubject.EmptyTextColor = System.Drawing.Color.Gray;
-            this.labelSubject.Font = Priberex.Welvorix.Outlook.Ui.Assets.Assets.DefaultBoldFont;
+            this.labelSubject.Font = Priberex.Merced.Outlook.Ui.Assets.Assets.DefaultBoldFont;
             this.labelSubject.Location = new System.Drawing.Point(3, 4);
             this.labelSubject.Name = "labelSubject";
             this.labelSubject.Padding = new System.Windows.Forms.Padding(0, 0, 5, 0);
@@ -80,7 +80,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
             this.labelInfo.BackColor = System.Drawing.Color.Transparent;
             this.labelInfo.EmptyText = "";
             this.labelInfo.EmptyTextColor = System.Drawing.Color.Gray;
-            this.labelInfo.Font = Priberex.Welvorix.Outlook.Ui.Assets.Assets.DefaultFont;
+            this.labelInfo.Font = Priberex.Merced.Outlook.Ui.Assets.Assets.DefaultFont;
             this.labelInfo.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(64)))), ((int)(((byte)(64)))));
             this.labelInfo.Location = new System.Drawing.Point(41, 47);
             this.labelInfo.Margin = new System.Windows.Forms.Padding(0, 0, 3, 0);
@@ -99,7 +99,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
             this.labelLastMessage.BackColor = System.Drawing.Color.Transparent;
             this.labelLastMessage.EmptyText = "";
             this.labelLastMessage.EmptyTextColor = System.Drawing.Color.Gray;
-            this.labelLastMessage.Font = Priberex.Welvorix.Outlook.Ui.Assets.Assets.DefaultFont;
+            this.labelLastMessage.Font = Priberex.Merced.Outlook.Ui.Assets.Assets.DefaultFont;
             this.labelLastMessage.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(64)))), ((int)(((byte)(64)))));
             this.labelLastMessage.Location = new System.Drawing.Point(41, 61);
             this.labelLastMessage.Margin = new System.Windows.Forms.Padding(0, 0, 3, 0);
@@ -116,7 +116,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
             this.labelInitiatorPefix.BackColor = System.Drawing.Color.Transparent;
             this.labelInitiatorPefix.EmptyText = "";
             this.labelInitiatorPefix.EmptyTextColor = System.Drawing.Color.Gray;
-            this.labelInitiatorPefix.Font = Priberex.Welvorix.Outlook.Ui.Assets.Assets.DefaultFont;
+            this.labelInitiatorPefix.Font = Priberex.Merced.Outlook.Ui.Assets.Assets.DefaultFont;
             this.labelInitiatorPefix.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(64)))), ((int)(((byte)(64)))));
             this.labelInitiatorPefix.Location = new System.Drawing.Point(41, 33);
             this.labelInitiatorPefix.Margin = new System.Windows.Forms.Padding(0, 0, 3, 0);
@@ -135,7 +135,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
             this.labelDuration.BackColor = System.Drawing.Color.Transparent;
             this.labelDuration.EmptyText = "";
             this.labelDuration.EmptyTextColor = System.Drawing.Color.Gray;
-            this.labelDuration.Font = Priberex.Welvorix.Outlook.Ui.Assets.Assets.DefaultFont;
+            this.labelDuration.Font = Priberex.Merced.Outlook.Ui.Assets.Assets.DefaultFont;
             this.labelDuration.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(64)))), ((int)(((byte)(64)))));
             this.labelDuration.Location = new System.Drawing.Point(41, 75);
             this.labelDuration.Margin = new System.Windows.Forms.Padding(0, 0, 3, 0);
@@ -170,8 +170,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
             this.personActionPanel.BaseColor = System.Drawing.Color.Empty;
             this.personActionPanel.BorderColor = System.Drawing.Color.Empty;
             this.personActionPanel.BorderColors = _personActionPanelBorderColors;
-            this.personActionPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.personActionPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.personActionPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.personActionPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.personActionPanel.BorderWidth = 0;
             this.personActionPanel.Controller = null;
             this.personActionPanel.CornerRadius = 0;

@@ -1,14 +1,14 @@
 using System;
 using System.Drawing;
-using Priberex.Welvorix.Outlook.Core;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Service.LinkedIn;
-using Priberex.Welvorix.Outlook.Ui.Controls;
-using Priberex.Welvorix.Outlook.Ui.Dialogs;
-using Priberex.Welvorix.Outlook.Ui.Views;
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Service.LinkedIn;
+using Priberex.Merced.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Ui.Dialogs;
+using Priberex.Merced.Outlook.Ui.Views;
+using Priberex.Merced.Outlook.Utilities;
 
-namespace Priberex.Welvorix.Outlook.Ui.Panels
+namespace Priberex.Merced.Outlook.Ui.Panels
 {
     /// <summary>
     /// Shows a summary of a conversation: subject, initiator, message and participant counts, last message time and duration.

@@ -5,16 +5,16 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.Linq;
 using System.Windows.Forms;
-using Priberex.Welvorix.Core.Query;
-using Priberex.Welvorix.Core.Utilities;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Resources;
-using Priberex.Welvorix.Outlook.Ui.Karion;
-using Priberex.Welvorix.Outlook.Ui.Krypton;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Utilities;
+using Priberex.Merced.Core.Query;
+using Priberex.Merced.Core.Utilities;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Resources;
+using Priberex.Merced.Outlook.Ui.Karion;
+using Priberex.Merced.Outlook.Ui.Krypton;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Utilities;
 
-namespace Priberex.Welvorix.Outlook.Ui.Panels {
+namespace Priberex.Merced.Outlook.Ui.Panels {
     /// <summary>
     /// List panel that narrows its items by exchange direction, both as query filters and when
     /// filtering loaded items. Menu entries exist only if debug UI was enabled when the panel was

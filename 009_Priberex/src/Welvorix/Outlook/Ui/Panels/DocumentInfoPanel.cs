@@ -2,19 +2,19 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Priberex.Welvorix.Core.Query;
-using Priberex.Welvorix.Outlook.FacebookIntegration;
-using Priberex.Welvorix.Outlook.FacebookIntegration.Utilities;
-using Priberex.Welvorix.Outlook.Ui.Assets;
-using Priberex.Welvorix.Outlook.Ui.Controls;
-using Priberex.Welvorix.Outlook.Ui.Dialogs;
-using Priberex.Welvorix.Outlook.Ui.Views;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Utilities;
+using Priberex.Merced.Core.Query;
+using Priberex.Merced.Outlook.FacebookIntegration;
+using Priberex.Merced.Outlook.FacebookIntegration.Utilities;
+using Priberex.Merced.Outlook.Ui.Assets;
+using Priberex.Merced.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Ui.Dialogs;
+using Priberex.Merced.Outlook.Ui.Views;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Utilities;
 using Redemption;
 
-namespace Priberex.Welvorix.Outlook.Ui.Panels
+namespace Priberex.Merced.Outlook.Ui.Panels
 {
     public class DocumentInfoPanel : InfoPanel
     {
@@ -52,13 +52,13 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
             ComponentResourceManager resources = new ComponentResourceManager(typeof(DocumentInfoPanel));
             RectangleColors rectangleColors1 = new RectangleColors();
             RectangleColors rectangleColors2 = new RectangleColors();
-            this.labelSubject = new Priberex.Welvorix.Outlook.Ui.Controls.LabelEx(this.components);
+            this.labelSubject = new Priberex.Merced.Outlook.Ui.Controls.LabelEx(this.components);
             this.labelDate = new System.Windows.Forms.Label();
             this.labelFrom = new System.Windows.Forms.Label();
             this.labelLocation = new System.Windows.Forms.Label();
-            this.senderPicture = new Priberex.Welvorix.Outlook.Ui.Controls.PictureBoxEx();
-            this.labelLastAction = new Priberex.Welvorix.Outlook.Ui.Controls.LabelEx(this.components);
-            this.personActionPanel = new Priberex.Welvorix.Outlook.Ui.Controls.PersonActionPanel();
+            this.senderPicture = new Priberex.Merced.Outlook.Ui.Controls.PictureBoxEx();
+            this.labelLastAction = new Priberex.Merced.Outlook.Ui.Controls.LabelEx(this.components);
+            this.personActionPanel = new Priberex.Merced.Outlook.Ui.Controls.PersonActionPanel();
             ((System.ComponentModel.ISupportInitialize)(this.senderPicture)).BeginInit();
             this.SuspendLayout();
             // 
@@ -174,8 +174,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
             this.personActionPanel.BaseColor = System.Drawing.Color.Empty;
             this.personActionPanel.BorderColor = System.Drawing.Color.Empty;
             this.personActionPanel.BorderColors = rectangleColors1;
-            this.personActionPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.personActionPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.personActionPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.personActionPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.personActionPanel.BorderWidth = 0;
             this.personActionPanel.CornerRadius = 0;
             this.personActionPanel.CornerRadiusLeftBottom = 0;

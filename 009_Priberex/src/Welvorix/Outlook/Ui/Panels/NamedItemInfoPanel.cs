@@ -1,8 +1,8 @@
 using System;
 using System.Windows.Forms;
-using Priberex.Welvorix.Outlook.Ui.Assets;
+using Priberex.Merced.Outlook.Ui.Assets;
 
-namespace Priberex.Welvorix.Outlook.Ui.Panels
+namespace Priberex.Merced.Outlook.Ui.Panels
 {
 	public class NamedItemInfoPanel : InfoPanel
 	{

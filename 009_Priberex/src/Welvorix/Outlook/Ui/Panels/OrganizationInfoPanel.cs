@@ -1,22 +1,22 @@
-namespace Priberex.Welvorix.Outlook.Ui.Panels
+namespace Priberex.Merced.Outlook.Ui.Panels
 {
-    using Priberex.Welvorix.Core.Query;
+    using Priberex.Merced.Core.Query;
 
     using System;
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
 
-    using Priberex.Welvorix.Core;
+    using Priberex.Merced.Core;
     using Priberex.Threading;
 
     using Controls;
     using Model;
-    using Priberex.Welvorix.Outlook.Utilities;
+    using Priberex.Merced.Outlook.Utilities;
 
-    using Priberex.Welvorix.Outlook.Core;
-    using Priberex.Welvorix.Outlook.Ui.Dialogs;
-    using Priberex.Welvorix.Core.Block;
+    using Priberex.Merced.Outlook.Core;
+    using Priberex.Merced.Outlook.Ui.Dialogs;
+    using Priberex.Merced.Core.Block;
 
     public class OrganizationInfoPanel
         : InfoPanel

@@ -4,17 +4,17 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
-using Priberex.Welvorix.Core;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Model;
-using Priberex.Welvorix.Outlook.Properties;
+using Priberex.Merced.Core;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Model;
+using Priberex.Merced.Outlook.Properties;
 using Priberex.Welvorix.UpdateService.User;
-using Priberex.Welvorix.Outlook.Ui.Assets;
-using Priberex.Welvorix.Outlook.Ui.Controls;
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Ui.Assets;
+using Priberex.Merced.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Utilities;
 
 
-namespace Priberex.Welvorix.Outlook.Ui.Panels
+namespace Priberex.Merced.Outlook.Ui.Panels
 {
 	public class RecipientsPanel : ListItemsPanel
 	{

@@ -3,12 +3,12 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Net;
 using System.Windows.Forms;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Properties;
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Properties;
+using Priberex.Merced.Outlook.Utilities;
 
 
-namespace Priberex.Welvorix.Outlook.Ui.Panels
+namespace Priberex.Merced.Outlook.Ui.Panels
 {
 	public class RssInfoPanel : InfoPanel
 	{

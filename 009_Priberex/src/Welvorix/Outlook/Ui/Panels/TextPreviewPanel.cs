@@ -1,13 +1,13 @@
-namespace Priberex.Welvorix.Outlook.Ui.Panels
+namespace Priberex.Merced.Outlook.Ui.Panels
 {
     #region Namespaces
 
     using System;
     using System.Drawing;
     using System.Windows.Forms;
-    using Priberex.Welvorix.Core.Query;
-    using Priberex.Welvorix.Outlook.Ui.Controls;
-    using Priberex.Welvorix.Outlook.Utilities;
+    using Priberex.Merced.Core.Query;
+    using Priberex.Merced.Outlook.Ui.Controls;
+    using Priberex.Merced.Outlook.Utilities;
 
     #endregion
 
@@ -208,7 +208,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Panels
             {
                 // Falls back to the box's current selection colour when the style has no entry for
                 // the key.
-                Color backgroundColor = Priberex.Welvorix.Outlook.Utilities.StyleManager.GetColor(string.Empty, "HighlightedBorderColor", labelDescription.SelectionBackColor);
+                Color backgroundColor = Priberex.Merced.Outlook.Utilities.StyleManager.GetColor(string.Empty, "HighlightedBorderColor", labelDescription.SelectionBackColor);
 
                 // Apply our styling to each range.
                 foreach (SnippetRange range in snippet.Ranges)

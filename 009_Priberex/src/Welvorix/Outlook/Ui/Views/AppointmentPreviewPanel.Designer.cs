@@ -1,4 +1,4 @@
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     partial class AppointmentPreviewPanel
     {
@@ -25,16 +25,16 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors1 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors2 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors3 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors4 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors5 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            this.appointmentInfoPanel = new Priberex.Welvorix.Outlook.Ui.Panels.AppointmentInfoPanel();
-            this.previewPanel = new Priberex.Welvorix.Outlook.Ui.Panels.TextPreviewPanel();
-            this.appointmentActionsPanel = new Priberex.Welvorix.Outlook.Ui.Panels.AppointmentActionsPanel();
-            this.recipientsPanel = new Priberex.Welvorix.Outlook.Ui.Panels.RecipientsPanel();
-            this.attachmentsPanel = new Priberex.Welvorix.Outlook.Ui.Panels.AttachmentsPanel();
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors1 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors2 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors3 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors4 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors5 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            this.appointmentInfoPanel = new Priberex.Merced.Outlook.Ui.Panels.AppointmentInfoPanel();
+            this.previewPanel = new Priberex.Merced.Outlook.Ui.Panels.TextPreviewPanel();
+            this.appointmentActionsPanel = new Priberex.Merced.Outlook.Ui.Panels.AppointmentActionsPanel();
+            this.recipientsPanel = new Priberex.Merced.Outlook.Ui.Panels.RecipientsPanel();
+            this.attachmentsPanel = new Priberex.Merced.Outlook.Ui.Panels.AttachmentsPanel();
             this.SuspendLayout();
             // 
             // appointmentInfoPanel
@@ -47,8 +47,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.appointmentInfoPanel.BaseColor = System.Drawing.Color.FromArgb(255, 255, 255);
             this.appointmentInfoPanel.BorderColor = System.Drawing.Color.FromArgb(147, 179, 221);
             this.appointmentInfoPanel.BorderColors = rectangleColors1;
-            this.appointmentInfoPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.appointmentInfoPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.TopLeftRight;
+            this.appointmentInfoPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.appointmentInfoPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.TopLeftRight;
             this.appointmentInfoPanel.BorderWidth = 0;
             this.appointmentInfoPanel.CornerRadius = 0;
             this.appointmentInfoPanel.CornerRadiusLeftBottom = 0;
@@ -62,7 +62,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.appointmentInfoPanel.Name = "appointmentInfoPanel";
             this.appointmentInfoPanel.SeparateFromPreviousPanel = true;
             this.appointmentInfoPanel.Size = new System.Drawing.Size(321, 84);
-            this.appointmentInfoPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
+            this.appointmentInfoPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
             this.appointmentInfoPanel.StyleName = "InfoPanelStart";
             this.appointmentInfoPanel.TabIndex = 14;
             this.appointmentInfoPanel.View = null;
@@ -78,8 +78,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.previewPanel.BaseColor = System.Drawing.Color.White;
             this.previewPanel.BorderColor = System.Drawing.Color.FromArgb(182, 182, 182);
             this.previewPanel.BorderColors = rectangleColors2;
-            this.previewPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.previewPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.previewPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.previewPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.previewPanel.BorderWidth = 1;
             this.previewPanel.CornerRadius = 0;
             this.previewPanel.CornerRadiusLeftBottom = 0;
@@ -93,7 +93,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.previewPanel.Name = "previewPanel";
             this.previewPanel.SeparateFromPreviousPanel = true;
             this.previewPanel.Size = new System.Drawing.Size(321, 211);
-            this.previewPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicFlexible;
+            this.previewPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicFlexible;
             this.previewPanel.StyleName = "TextPreviewPanel";
             this.previewPanel.TabIndex = 22;
             this.previewPanel.TextToHighlight = null;
@@ -109,8 +109,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.appointmentActionsPanel.BaseColor = System.Drawing.Color.FromArgb(255, 255, 255);
             this.appointmentActionsPanel.BorderColor = System.Drawing.Color.FromArgb(147, 179, 221);
             this.appointmentActionsPanel.BorderColors = rectangleColors3;
-            this.appointmentActionsPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.appointmentActionsPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.BottomLeftRight;
+            this.appointmentActionsPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.appointmentActionsPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.BottomLeftRight;
             this.appointmentActionsPanel.BorderWidth = 0;
             this.appointmentActionsPanel.CornerRadius = 0;
             this.appointmentActionsPanel.CornerRadiusLeftBottom = 0;
@@ -124,7 +124,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.appointmentActionsPanel.Name = "appointmentActionsPanel";
             this.appointmentActionsPanel.SeparateFromPreviousPanel = false;
             this.appointmentActionsPanel.Size = new System.Drawing.Size(321, 28);
-            this.appointmentActionsPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
+            this.appointmentActionsPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
             this.appointmentActionsPanel.StyleName = "InfoPanelEnd";
             this.appointmentActionsPanel.TabIndex = 23;
             this.appointmentActionsPanel.View = null;
@@ -139,8 +139,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.recipientsPanel.BaseColor = System.Drawing.Color.FromArgb(238, 238, 238);
             this.recipientsPanel.BorderColor = System.Drawing.Color.FromArgb(168, 168, 168);
             this.recipientsPanel.BorderColors = rectangleColors4;
-            this.recipientsPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.recipientsPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.recipientsPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.recipientsPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.recipientsPanel.BorderWidth = 1;
             this.recipientsPanel.CornerRadius = 0;
             this.recipientsPanel.CornerRadiusLeftBottom = 0;
@@ -149,7 +149,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.recipientsPanel.CornerRadiusRightTop = 0;
             this.recipientsPanel.DefaultSortedByProperty = null;
             this.recipientsPanel.DisplayName = "Participants";
-            this.recipientsPanel.EmptyListHandling = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowEmptyPanel;
+            this.recipientsPanel.EmptyListHandling = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowEmptyPanel;
             this.recipientsPanel.EmptyListStatus = "There are no items in this list";
             this.recipientsPanel.EnableCollapsing = false;
             this.recipientsPanel.EnableFeedback = false;
@@ -164,8 +164,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.recipientsPanel.EnableResizing = true;
             this.recipientsPanel.EnableSubItemCountIndicator = false;
             this.recipientsPanel.EnableSubSearch = false;
-            this.recipientsPanel.ExpandedForcedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.None;
-            this.recipientsPanel.ExpandedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.Normal;
+            this.recipientsPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+            this.recipientsPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
             this.recipientsPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.recipientsPanel.HeaderPrefix = "Participants";
             this.recipientsPanel.IncludeInMinimizedView = false;
@@ -173,17 +173,17 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.recipientsPanel.LoadingListStatus = "Loading...";
             this.recipientsPanel.Location = new System.Drawing.Point(0, 332);
             this.recipientsPanel.Name = "recipientsPanel";
-            this.recipientsPanel.NodeKind = Priberex.Welvorix.Core.NodeKind.Person;
+            this.recipientsPanel.NodeKind = Priberex.Merced.Core.NodeKind.Person;
             this.recipientsPanel.OverrideKeyboardHandling = false;
-            this.recipientsPanel.RelationKind = Priberex.Welvorix.Outlook.Model.RelationKind.Metadata;
-            this.recipientsPanel.RowSize = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
+            this.recipientsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Metadata;
+            this.recipientsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
             this.recipientsPanel.ScaleImageSize = true;
             this.recipientsPanel.SearchCriteria = "";
             this.recipientsPanel.SeparateFromPreviousPanel = true;
             this.recipientsPanel.ShowItemPreviews = false;
             this.recipientsPanel.ShowRelevanceInfo = false;
             this.recipientsPanel.Size = new System.Drawing.Size(321, 87);
-            this.recipientsPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
+            this.recipientsPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
             this.recipientsPanel.SortedByProperty = null;
             this.recipientsPanel.StyleName = "ListItemsPanel";
             this.recipientsPanel.TabIndex = 26;
@@ -199,8 +199,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentsPanel.BaseColor = System.Drawing.Color.FromArgb(238, 238, 238);
             this.attachmentsPanel.BorderColor = System.Drawing.Color.FromArgb(168, 168, 168);
             this.attachmentsPanel.BorderColors = rectangleColors5;
-            this.attachmentsPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.attachmentsPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.attachmentsPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.attachmentsPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.attachmentsPanel.BorderWidth = 1;
             this.attachmentsPanel.CornerRadius = 0;
             this.attachmentsPanel.CornerRadiusLeftBottom = 0;
@@ -208,9 +208,9 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentsPanel.CornerRadiusRightBottom = 0;
             this.attachmentsPanel.CornerRadiusRightTop = 0;
             this.attachmentsPanel.DefaultSortedByProperty = null;
-            this.attachmentsPanel.Direction = Priberex.Welvorix.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
+            this.attachmentsPanel.Direction = Priberex.Merced.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
             this.attachmentsPanel.DisplayName = "Attachments";
-            this.attachmentsPanel.EmptyListHandling = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.HidePanel;
+            this.attachmentsPanel.EmptyListHandling = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.HidePanel;
             this.attachmentsPanel.EmptyListStatus = "There are no items in this list";
             this.attachmentsPanel.EnableCollapsing = false;
             this.attachmentsPanel.EnableFeedback = false;
@@ -226,8 +226,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentsPanel.EnableResizing = true;
             this.attachmentsPanel.EnableSubItemCountIndicator = false;
             this.attachmentsPanel.EnableSubSearch = false;
-            this.attachmentsPanel.ExpandedForcedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.None;
-            this.attachmentsPanel.ExpandedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.Normal;
+            this.attachmentsPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+            this.attachmentsPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
             this.attachmentsPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.attachmentsPanel.HeaderPrefix = "Attachments";
             this.attachmentsPanel.IncludeInMinimizedView = false;
@@ -235,18 +235,18 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentsPanel.LoadingListStatus = "Loading...";
             this.attachmentsPanel.Location = new System.Drawing.Point(0, 422);
             this.attachmentsPanel.Name = "attachmentsPanel";
-            this.attachmentsPanel.NodeKind = Priberex.Welvorix.Core.NodeKind.Attachment;
+            this.attachmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.Attachment;
             this.attachmentsPanel.OverrideKeyboardHandling = false;
-            this.attachmentsPanel.RelationKind = ((Priberex.Welvorix.Outlook.Model.RelationKind)(((Priberex.Welvorix.Outlook.Model.RelationKind.Metadata | Priberex.Welvorix.Outlook.Model.RelationKind.Direct)
-                        | Priberex.Welvorix.Outlook.Model.RelationKind.Related)));
-            this.attachmentsPanel.RowSize = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
+            this.attachmentsPanel.RelationKind = ((Priberex.Merced.Outlook.Model.RelationKind)(((Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct)
+                        | Priberex.Merced.Outlook.Model.RelationKind.Related)));
+            this.attachmentsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
             this.attachmentsPanel.ScaleImageSize = true;
             this.attachmentsPanel.SearchCriteria = "";
             this.attachmentsPanel.SeparateFromPreviousPanel = true;
             this.attachmentsPanel.ShowItemPreviews = false;
             this.attachmentsPanel.ShowRelevanceInfo = false;
             this.attachmentsPanel.Size = new System.Drawing.Size(321, 89);
-            this.attachmentsPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
+            this.attachmentsPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
             this.attachmentsPanel.SortedByProperty = null;
             this.attachmentsPanel.StyleName = "ListItemsPanel";
             this.attachmentsPanel.TabIndex = 27;
@@ -272,10 +272,10 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 
         #endregion
 
-        private Priberex.Welvorix.Outlook.Ui.Panels.AppointmentInfoPanel appointmentInfoPanel;
-        private Priberex.Welvorix.Outlook.Ui.Panels.TextPreviewPanel previewPanel;
-        private Priberex.Welvorix.Outlook.Ui.Panels.AppointmentActionsPanel appointmentActionsPanel;
-        private Priberex.Welvorix.Outlook.Ui.Panels.RecipientsPanel recipientsPanel;
-        private Priberex.Welvorix.Outlook.Ui.Panels.AttachmentsPanel attachmentsPanel;
+        private Priberex.Merced.Outlook.Ui.Panels.AppointmentInfoPanel appointmentInfoPanel;
+        private Priberex.Merced.Outlook.Ui.Panels.TextPreviewPanel previewPanel;
+        private Priberex.Merced.Outlook.Ui.Panels.AppointmentActionsPanel appointmentActionsPanel;
+        private Priberex.Merced.Outlook.Ui.Panels.RecipientsPanel recipientsPanel;
+        private Priberex.Merced.Outlook.Ui.Panels.AttachmentsPanel attachmentsPanel;
     }
 }

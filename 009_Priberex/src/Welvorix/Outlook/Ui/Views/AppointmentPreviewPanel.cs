@@ -1,14 +1,14 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Redemption;
-using Priberex.Welvorix.Core;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Properties;
-using Priberex.Welvorix.Outlook.Ui.Panels;
-using Priberex.Welvorix.Outlook.Ui.Assets;
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Core;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Properties;
+using Priberex.Merced.Outlook.Ui.Panels;
+using Priberex.Merced.Outlook.Ui.Assets;
+using Priberex.Merced.Outlook.Utilities;
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     /// <summary>
     /// A view that draws the view specific content in the flyout

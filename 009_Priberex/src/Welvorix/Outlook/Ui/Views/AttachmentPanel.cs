@@ -1,18 +1,18 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Core;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Core;
 using Telerik.WinControls;
-using Priberex.Welvorix.Outlook.Ui.Assets;
-using Priberex.Welvorix.Outlook.Properties;
-using Priberex.Welvorix.Outlook.Core;
-using Priberex.Welvorix.Outlook.Ui.Panels;
-using Priberex.Welvorix.Outlook.Ui.Core;
+using Priberex.Merced.Outlook.Ui.Assets;
+using Priberex.Merced.Outlook.Properties;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Ui.Panels;
+using Priberex.Merced.Outlook.Ui.Core;
 
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     /// <summary>
     /// A view for showing Attachment items.

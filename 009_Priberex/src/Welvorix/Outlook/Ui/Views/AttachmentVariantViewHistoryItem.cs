@@ -1,7 +1,7 @@
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Core;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Core;
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     /// <summary>
     /// A history entry that reopens the variants view by searching again for the stored attachment.

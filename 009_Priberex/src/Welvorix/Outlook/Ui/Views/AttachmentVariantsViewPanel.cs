@@ -1,12 +1,12 @@
-using Priberex.Welvorix.Outlook.Core;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Ui.Assets;
-using Priberex.Welvorix.Outlook.Ui.Panels;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Ui.Assets;
+using Priberex.Merced.Outlook.Ui.Panels;
 using System.ComponentModel;
 using System.Drawing;
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Utilities;
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
 	public sealed class AttachmentVariantsViewPanel : ViewPanel
 	{
@@ -88,7 +88,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 		private void InitializeComponent()
 		{
 			RectangleColors rectangleColors1 = new RectangleColors();
-			this.attachmentsPanel = new global::Priberex.Welvorix.Outlook.Ui.Panels.AttachmentsPanel();
+			this.attachmentsPanel = new global::Priberex.Merced.Outlook.Ui.Panels.AttachmentsPanel();
 			this.SuspendLayout();
 			// 
 			// attachmentsPanel
@@ -102,8 +102,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.attachmentsPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(238)))), ((int)(((byte)(238)))), ((int)(((byte)(238)))));
 			this.attachmentsPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(168)))), ((int)(((byte)(168)))), ((int)(((byte)(168)))));
 			this.attachmentsPanel.BorderColors = rectangleColors1;
-			this.attachmentsPanel.BorderCorner = global::Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-			this.attachmentsPanel.BorderSide = global::Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+			this.attachmentsPanel.BorderCorner = global::Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+			this.attachmentsPanel.BorderSide = global::Priberex.Merced.Outlook.Utilities.RectangleSide.All;
 			this.attachmentsPanel.BorderWidth = 1;
 			this.attachmentsPanel.CornerRadius = 0;
 			this.attachmentsPanel.CornerRadiusLeftBottom = 0;
@@ -111,9 +111,9 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.attachmentsPanel.CornerRadiusRightBottom = 0;
 			this.attachmentsPanel.CornerRadiusRightTop = 0;
 			this.attachmentsPanel.DefaultSortedByProperty = null;
-			this.attachmentsPanel.Direction = global::Priberex.Welvorix.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
+			this.attachmentsPanel.Direction = global::Priberex.Merced.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
 			this.attachmentsPanel.DisplayName = "Attachment Variants";
-			this.attachmentsPanel.EmptyListHandling = global::Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
+			this.attachmentsPanel.EmptyListHandling = global::Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
 			this.attachmentsPanel.EmptyListStatus = "There are no items in this list";
 			this.attachmentsPanel.EnableCollapsing = false;
 			this.attachmentsPanel.EnableFeedback = false;
@@ -129,8 +129,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.attachmentsPanel.EnableResizing = false;
 			this.attachmentsPanel.EnableSubItemCountIndicator = false;
 			this.attachmentsPanel.EnableSubSearch = false;
-			this.attachmentsPanel.ExpandedForcedState = global::Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.None;
-			this.attachmentsPanel.ExpandedState = global::Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.Normal;
+			this.attachmentsPanel.ExpandedForcedState = global::Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+			this.attachmentsPanel.ExpandedState = global::Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
 			this.attachmentsPanel.FilterUnrelatedItems = false;
 			this.attachmentsPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
 			this.attachmentsPanel.HeaderPrefix = "Attachment Variants";
@@ -139,18 +139,18 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.attachmentsPanel.LoadingListStatus = "Loading...";
 			this.attachmentsPanel.Location = new System.Drawing.Point(0, 0);
 			this.attachmentsPanel.Name = "attachmentsPanel";
-			this.attachmentsPanel.NodeKind = global::Priberex.Welvorix.Core.NodeKind.Attachment;
+			this.attachmentsPanel.NodeKind = global::Priberex.Merced.Core.NodeKind.Attachment;
 			this.attachmentsPanel.OverrideKeyboardHandling = true;
-			this.attachmentsPanel.RelationKind = ((global::Priberex.Welvorix.Outlook.Model.RelationKind)(((global::Priberex.Welvorix.Outlook.Model.RelationKind.Metadata | global::Priberex.Welvorix.Outlook.Model.RelationKind.Direct) 
-            | global::Priberex.Welvorix.Outlook.Model.RelationKind.Related)));
-			this.attachmentsPanel.RowSize = global::Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
+			this.attachmentsPanel.RelationKind = ((global::Priberex.Merced.Outlook.Model.RelationKind)(((global::Priberex.Merced.Outlook.Model.RelationKind.Metadata | global::Priberex.Merced.Outlook.Model.RelationKind.Direct) 
+            | global::Priberex.Merced.Outlook.Model.RelationKind.Related)));
+			this.attachmentsPanel.RowSize = global::Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
 			this.attachmentsPanel.ScaleImageSize = true;
 			this.attachmentsPanel.SearchCriteria = "";
 			this.attachmentsPanel.SeparateFromPreviousPanel = true;
 			this.attachmentsPanel.ShowItemPreviews = false;
 			this.attachmentsPanel.ShowRelevanceInfo = true;
 			this.attachmentsPanel.Size = new System.Drawing.Size(297, 611);
-			this.attachmentsPanel.SizeMode = global::Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
+			this.attachmentsPanel.SizeMode = global::Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
 			this.attachmentsPanel.SortedByProperty = null;
 			this.attachmentsPanel.StyleName = "ListItemsPanel";
 			this.attachmentsPanel.TabIndex = 24;

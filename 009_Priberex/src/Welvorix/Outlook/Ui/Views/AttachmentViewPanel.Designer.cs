@@ -1,4 +1,4 @@
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     partial class AttachmentViewPanel
     {
@@ -15,16 +15,16 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
         /// </summary>
         private void InitializeComponent()
         {
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors1 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors2 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors3 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors4 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors5 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            this.attachmentInfoPanel = new Priberex.Welvorix.Outlook.Ui.Panels.AttachmentInfoPanel();
-            this.attachmentActionsPanel = new Priberex.Welvorix.Outlook.Ui.Panels.AttachmentActionsPanel();
-            this.imagePreviewPanel = new Priberex.Welvorix.Outlook.Ui.Panels.ImagePreviewPanel();
-            this.messagesPanel = new Priberex.Welvorix.Outlook.Ui.Panels.MessagesPanel();
-            this.attachmentVariantsPanel = new Priberex.Welvorix.Outlook.Ui.Panels.AttachmentsPanel();
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors1 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors2 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors3 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors4 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors5 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            this.attachmentInfoPanel = new Priberex.Merced.Outlook.Ui.Panels.AttachmentInfoPanel();
+            this.attachmentActionsPanel = new Priberex.Merced.Outlook.Ui.Panels.AttachmentActionsPanel();
+            this.imagePreviewPanel = new Priberex.Merced.Outlook.Ui.Panels.ImagePreviewPanel();
+            this.messagesPanel = new Priberex.Merced.Outlook.Ui.Panels.MessagesPanel();
+            this.attachmentVariantsPanel = new Priberex.Merced.Outlook.Ui.Panels.AttachmentsPanel();
             this.SuspendLayout();
             // 
             // attachmentInfoPanel
@@ -37,8 +37,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentInfoPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.attachmentInfoPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(147)))), ((int)(((byte)(179)))), ((int)(((byte)(221)))));
             this.attachmentInfoPanel.BorderColors = rectangleColors1;
-            this.attachmentInfoPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.attachmentInfoPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.TopLeftRight;
+            this.attachmentInfoPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.attachmentInfoPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.TopLeftRight;
             this.attachmentInfoPanel.BorderWidth = 0;
             this.attachmentInfoPanel.CornerRadius = 0;
             this.attachmentInfoPanel.CornerRadiusLeftBottom = 0;
@@ -53,7 +53,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentInfoPanel.Name = "attachmentInfoPanel";
             this.attachmentInfoPanel.SeparateFromPreviousPanel = true;
             this.attachmentInfoPanel.Size = new System.Drawing.Size(297, 92);
-            this.attachmentInfoPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
+            this.attachmentInfoPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
             this.attachmentInfoPanel.StyleName = "InfoPanelStart";
             this.attachmentInfoPanel.TabIndex = 13;
             this.attachmentInfoPanel.View = null;
@@ -68,8 +68,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentActionsPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.attachmentActionsPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(147)))), ((int)(((byte)(179)))), ((int)(((byte)(221)))));
             this.attachmentActionsPanel.BorderColors = rectangleColors2;
-            this.attachmentActionsPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.attachmentActionsPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.BottomLeftRight;
+            this.attachmentActionsPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.attachmentActionsPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.BottomLeftRight;
             this.attachmentActionsPanel.BorderWidth = 0;
             this.attachmentActionsPanel.CornerRadius = 0;
             this.attachmentActionsPanel.CornerRadiusLeftBottom = 0;
@@ -84,7 +84,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentActionsPanel.Name = "attachmentActionsPanel";
             this.attachmentActionsPanel.SeparateFromPreviousPanel = false;
             this.attachmentActionsPanel.Size = new System.Drawing.Size(297, 28);
-            this.attachmentActionsPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
+            this.attachmentActionsPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
             this.attachmentActionsPanel.StyleName = "InfoPanelEnd";
             this.attachmentActionsPanel.TabIndex = 13;
             this.attachmentActionsPanel.View = null;
@@ -99,8 +99,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.imagePreviewPanel.BaseColor = System.Drawing.Color.White;
             this.imagePreviewPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(182)))), ((int)(((byte)(182)))), ((int)(((byte)(182)))));
             this.imagePreviewPanel.BorderColors = rectangleColors3;
-            this.imagePreviewPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.imagePreviewPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.imagePreviewPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.imagePreviewPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.imagePreviewPanel.BorderWidth = 1;
             this.imagePreviewPanel.CornerRadius = 0;
             this.imagePreviewPanel.CornerRadiusLeftBottom = 0;
@@ -114,7 +114,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.imagePreviewPanel.Name = "imagePreviewPanel";
             this.imagePreviewPanel.SeparateFromPreviousPanel = true;
             this.imagePreviewPanel.Size = new System.Drawing.Size(297, 283);
-            this.imagePreviewPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
+            this.imagePreviewPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
             this.imagePreviewPanel.StyleName = "AttachmentPreviewPanel";
             this.imagePreviewPanel.TabIndex = 22;
             this.imagePreviewPanel.View = null;
@@ -129,8 +129,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.messagesPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(238)))), ((int)(((byte)(238)))), ((int)(((byte)(238)))));
             this.messagesPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(168)))), ((int)(((byte)(168)))), ((int)(((byte)(168)))));
             this.messagesPanel.BorderColors = rectangleColors4;
-            this.messagesPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.messagesPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.messagesPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.messagesPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.messagesPanel.BorderWidth = 1;
             this.messagesPanel.CornerRadius = 0;
             this.messagesPanel.CornerRadiusLeftBottom = 0;
@@ -138,7 +138,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.messagesPanel.CornerRadiusRightBottom = 0;
             this.messagesPanel.CornerRadiusRightTop = 0;
             this.messagesPanel.DisplayName = "Messages";
-            this.messagesPanel.EmptyListHandling = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
+            this.messagesPanel.EmptyListHandling = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
             this.messagesPanel.EmptyListStatus = "There are no items in this list";
             this.messagesPanel.EnableCollapsing = false;
             this.messagesPanel.EnableFeedback = false;
@@ -153,8 +153,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.messagesPanel.EnableResizing = true;
             this.messagesPanel.EnableSubItemCountIndicator = false;
             this.messagesPanel.EnableSubSearch = false;
-            this.messagesPanel.ExpandedForcedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.None;
-            this.messagesPanel.ExpandedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.Normal;
+            this.messagesPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+            this.messagesPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
             this.messagesPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.messagesPanel.HeaderPrefix = "Messages";
             this.messagesPanel.IncludeInMinimizedView = false;
@@ -162,17 +162,17 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.messagesPanel.LoadingListStatus = "Loading...";
             this.messagesPanel.Location = new System.Drawing.Point(0, 426);
             this.messagesPanel.Name = "messagesPanel";
-            this.messagesPanel.NodeKind = ((Priberex.Welvorix.Core.NodeKind)(Priberex.Welvorix.Core.NodeKind.Message));
+            this.messagesPanel.NodeKind = ((Priberex.Merced.Core.NodeKind)(Priberex.Merced.Core.NodeKind.Message));
             this.messagesPanel.OverrideKeyboardHandling = false;
-            this.messagesPanel.RelationKind = Priberex.Welvorix.Outlook.Model.RelationKind.Metadata | Priberex.Welvorix.Outlook.Model.RelationKind.Direct|Priberex.Welvorix.Outlook.Model.RelationKind.Related;
-            this.messagesPanel.RowSize = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
+            this.messagesPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct|Priberex.Merced.Outlook.Model.RelationKind.Related;
+            this.messagesPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
             this.messagesPanel.ScaleImageSize = true;
             this.messagesPanel.SearchCriteria = "";
             this.messagesPanel.SeparateFromPreviousPanel = true;
             this.messagesPanel.ShowItemPreviews = false;
             this.messagesPanel.ShowRelevanceInfo = false;
             this.messagesPanel.Size = new System.Drawing.Size(297, 85);
-            this.messagesPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
+            this.messagesPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
             this.messagesPanel.SortedByProperty = null;
             this.messagesPanel.StyleName = "ListItemsPanel";
             this.messagesPanel.TabIndex = 23;
@@ -188,8 +188,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentVariantsPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(238)))), ((int)(((byte)(238)))), ((int)(((byte)(238)))));
             this.attachmentVariantsPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(168)))), ((int)(((byte)(168)))), ((int)(((byte)(168)))));
             this.attachmentVariantsPanel.BorderColors = rectangleColors5;
-            this.attachmentVariantsPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.attachmentVariantsPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.attachmentVariantsPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.attachmentVariantsPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.attachmentVariantsPanel.BorderWidth = 1;
             this.attachmentVariantsPanel.CornerRadius = 0;
             this.attachmentVariantsPanel.CornerRadiusLeftBottom = 0;
@@ -197,9 +197,9 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentVariantsPanel.CornerRadiusRightBottom = 0;
             this.attachmentVariantsPanel.CornerRadiusRightTop = 0;
             this.attachmentVariantsPanel.DefaultSortedByProperty = null;
-            this.attachmentVariantsPanel.Direction = Priberex.Welvorix.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
+            this.attachmentVariantsPanel.Direction = Priberex.Merced.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
             this.attachmentVariantsPanel.DisplayName = "Related attachments";
-            this.attachmentVariantsPanel.EmptyListHandling = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.HidePanel;
+            this.attachmentVariantsPanel.EmptyListHandling = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.HidePanel;
             this.attachmentVariantsPanel.EmptyListStatus = "There are no items in this list";
             this.attachmentVariantsPanel.EnableCollapsing = false;
             this.attachmentVariantsPanel.EnableFeedback = false;
@@ -215,8 +215,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentVariantsPanel.EnableResizing = true;
             this.attachmentVariantsPanel.EnableSubItemCountIndicator = false;
             this.attachmentVariantsPanel.EnableSubSearch = false;
-            this.attachmentVariantsPanel.ExpandedForcedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.None;
-            this.attachmentVariantsPanel.ExpandedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.Normal;
+            this.attachmentVariantsPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+            this.attachmentVariantsPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
             this.attachmentVariantsPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.attachmentVariantsPanel.HeaderPrefix = "Related attachments";
             this.attachmentVariantsPanel.IncludeInMinimizedView = false;
@@ -224,17 +224,17 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentVariantsPanel.LoadingListStatus = "Loading...";
             this.attachmentVariantsPanel.Location = new System.Drawing.Point(0, 514);
             this.attachmentVariantsPanel.Name = "attachmentsPanel";
-            this.attachmentVariantsPanel.NodeKind = ((Priberex.Welvorix.Core.NodeKind)(Priberex.Welvorix.Core.NodeKind.Attachment));
+            this.attachmentVariantsPanel.NodeKind = ((Priberex.Merced.Core.NodeKind)(Priberex.Merced.Core.NodeKind.Attachment));
             this.attachmentVariantsPanel.OverrideKeyboardHandling = true;
-            this.attachmentVariantsPanel.RelationKind = Priberex.Welvorix.Outlook.Model.RelationKind.Metadata | Priberex.Welvorix.Outlook.Model.RelationKind.Direct|Priberex.Welvorix.Outlook.Model.RelationKind.Related;
-            this.attachmentVariantsPanel.RowSize = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
+            this.attachmentVariantsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct|Priberex.Merced.Outlook.Model.RelationKind.Related;
+            this.attachmentVariantsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
             this.attachmentVariantsPanel.ScaleImageSize = true;
             this.attachmentVariantsPanel.SearchCriteria = "";
             this.attachmentVariantsPanel.SeparateFromPreviousPanel = true;
             this.attachmentVariantsPanel.ShowItemPreviews = false;
             this.attachmentVariantsPanel.ShowRelevanceInfo = true;
             this.attachmentVariantsPanel.Size = new System.Drawing.Size(297, 85);
-            this.attachmentVariantsPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
+            this.attachmentVariantsPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
             this.attachmentVariantsPanel.SortedByProperty = null;
             this.attachmentVariantsPanel.StyleName = "ListItemsPanel";
             this.attachmentVariantsPanel.TabIndex = 24;

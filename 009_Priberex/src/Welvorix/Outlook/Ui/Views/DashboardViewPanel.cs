@@ -1,4 +1,4 @@
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
 	#region Using directives
 
@@ -7,15 +7,15 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 	using System.Drawing;
 	using System.Drawing.Drawing2D;
 
-	using Priberex.Welvorix.Outlook.Model;
-	using Priberex.Welvorix.Outlook.Utilities;
-	using Priberex.Welvorix.Outlook.Ui.Assets;
-	using Priberex.Welvorix.Outlook.Ui.Panels;
+	using Priberex.Merced.Outlook.Model;
+	using Priberex.Merced.Outlook.Utilities;
+	using Priberex.Merced.Outlook.Ui.Assets;
+	using Priberex.Merced.Outlook.Ui.Panels;
 	using Telerik.WinControls;
 	using Telerik.WinControls.Data;
 	using Telerik.WinControls.Primitives;
 	using Telerik.WinControls.UI;
-	using Priberex.Welvorix.Core;
+	using Priberex.Merced.Core;
 
 	#endregion
 
@@ -26,13 +26,13 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 	public class DashboardViewPanel : ViewPanel
 	{
 		private System.ComponentModel.IContainer components;
-		private Priberex.Welvorix.Outlook.Ui.Panels.LinksPanel linksPanel;
-		private Priberex.Welvorix.Outlook.Ui.Panels.TopicsPanel topicsPanel;
-		private Priberex.Welvorix.Outlook.Ui.Panels.PeoplePanel peoplePanel;
-		private Priberex.Welvorix.Outlook.Ui.Panels.OrganizationsPanel organizationsPanel;
-		private Priberex.Welvorix.Outlook.Ui.Panels.AttachmentsPanel attachmentsPanel;
-		private Priberex.Welvorix.Outlook.Ui.Panels.CaptionPanel captionPanel;
-		private Priberex.Welvorix.Outlook.Ui.Panels.NamedItemsPanel extraItemsPanel;
+		private Priberex.Merced.Outlook.Ui.Panels.LinksPanel linksPanel;
+		private Priberex.Merced.Outlook.Ui.Panels.TopicsPanel topicsPanel;
+		private Priberex.Merced.Outlook.Ui.Panels.PeoplePanel peoplePanel;
+		private Priberex.Merced.Outlook.Ui.Panels.OrganizationsPanel organizationsPanel;
+		private Priberex.Merced.Outlook.Ui.Panels.AttachmentsPanel attachmentsPanel;
+		private Priberex.Merced.Outlook.Ui.Panels.CaptionPanel captionPanel;
+		private Priberex.Merced.Outlook.Ui.Panels.NamedItemsPanel extraItemsPanel;
 
 		public DashboardViewPanel()
 		{
@@ -137,13 +137,13 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 
 		private void InitializeComponent()
 		{
-			this.linksPanel = new Priberex.Welvorix.Outlook.Ui.Panels.LinksPanel();
-			this.peoplePanel = new Priberex.Welvorix.Outlook.Ui.Panels.PeoplePanel();
-			this.topicsPanel = new Priberex.Welvorix.Outlook.Ui.Panels.TopicsPanel();
-			this.organizationsPanel = new Priberex.Welvorix.Outlook.Ui.Panels.OrganizationsPanel();
-			this.captionPanel = new Priberex.Welvorix.Outlook.Ui.Panels.CaptionPanel();
-			this.attachmentsPanel = new Priberex.Welvorix.Outlook.Ui.Panels.AttachmentsPanel();
-			this.extraItemsPanel = new Priberex.Welvorix.Outlook.Ui.Panels.NamedItemsPanel();
+			this.linksPanel = new Priberex.Merced.Outlook.Ui.Panels.LinksPanel();
+			this.peoplePanel = new Priberex.Merced.Outlook.Ui.Panels.PeoplePanel();
+			this.topicsPanel = new Priberex.Merced.Outlook.Ui.Panels.TopicsPanel();
+			this.organizationsPanel = new Priberex.Merced.Outlook.Ui.Panels.OrganizationsPanel();
+			this.captionPanel = new Priberex.Merced.Outlook.Ui.Panels.CaptionPanel();
+			this.attachmentsPanel = new Priberex.Merced.Outlook.Ui.Panels.AttachmentsPanel();
+			this.extraItemsPanel = new Priberex.Merced.Outlook.Ui.Panels.NamedItemsPanel();
 			this.SuspendLayout();
 			// 
 			// linksPanel
@@ -155,9 +155,9 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.linksPanel.BackColorEnd = System.Drawing.Color.Empty;
 			this.linksPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(238)))), ((int)(((byte)(238)))), ((int)(((byte)(238)))));
 			this.linksPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(168)))), ((int)(((byte)(168)))), ((int)(((byte)(168)))));
-			this.linksPanel.BorderColors = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-			this.linksPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-			this.linksPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+			this.linksPanel.BorderColors = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+			this.linksPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+			this.linksPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
 			this.linksPanel.BorderWidth = 1;
 			this.linksPanel.CornerRadius = 0;
 			this.linksPanel.CornerRadiusLeftBottom = 0;
@@ -165,9 +165,9 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.linksPanel.CornerRadiusRightBottom = 0;
 			this.linksPanel.CornerRadiusRightTop = 0;
 			this.linksPanel.DefaultSortedByProperty = null;
-			this.linksPanel.Direction = Priberex.Welvorix.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
+			this.linksPanel.Direction = Priberex.Merced.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
 			this.linksPanel.DisplayName = "Links";
-			this.linksPanel.EmptyListHandling = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
+			this.linksPanel.EmptyListHandling = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
 			this.linksPanel.EmptyListStatus = "There are no items in this list";
 			this.linksPanel.EnableCollapsing = false;
 			this.linksPanel.EnableFeedback = false;
@@ -183,8 +183,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.linksPanel.EnableResizing = true;
 			this.linksPanel.EnableSubItemCountIndicator = false;
 			this.linksPanel.EnableSubSearch = true;
-			this.linksPanel.ExpandedForcedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.None;
-			this.linksPanel.ExpandedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.Normal;
+			this.linksPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+			this.linksPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
 			this.linksPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
 			this.linksPanel.HeaderPrefix = "Links";
 			this.linksPanel.IncludeInMinimizedView = false;
@@ -192,17 +192,17 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.linksPanel.LoadingListStatus = "Loading...";
 			this.linksPanel.Location = new System.Drawing.Point(0, 343);
 			this.linksPanel.Name = "linksPanel";
-			this.linksPanel.NodeKind = Priberex.Welvorix.Core.NodeKind.Link;
+			this.linksPanel.NodeKind = Priberex.Merced.Core.NodeKind.Link;
 			this.linksPanel.OverrideKeyboardHandling = true;
-			this.linksPanel.RelationKind = Priberex.Welvorix.Outlook.Model.RelationKind.Related | Priberex.Welvorix.Outlook.Model.RelationKind.Direct | Priberex.Welvorix.Outlook.Model.RelationKind.Metadata;
-			this.linksPanel.RowSize = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.ItemSize.SingleLine;
+			this.linksPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Related | Priberex.Merced.Outlook.Model.RelationKind.Direct | Priberex.Merced.Outlook.Model.RelationKind.Metadata;
+			this.linksPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.SingleLine;
 			this.linksPanel.ScaleImageSize = true;
 			this.linksPanel.SearchCriteria = "";
 			this.linksPanel.SeparateFromPreviousPanel = true;
 			this.linksPanel.ShowItemPreviews = false;
 			this.linksPanel.ShowRelevanceInfo = false;
 			this.linksPanel.Size = new System.Drawing.Size(247, 102);
-			this.linksPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
+			this.linksPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
 			this.linksPanel.SortedByProperty = null;
 			this.linksPanel.StyleName = "ListItemsPanel";
 			this.linksPanel.TabIndex = 13;
@@ -217,9 +217,9 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.peoplePanel.BackColorEnd = System.Drawing.Color.Empty;
 			this.peoplePanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(238)))), ((int)(((byte)(238)))), ((int)(((byte)(238)))));
 			this.peoplePanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(168)))), ((int)(((byte)(168)))), ((int)(((byte)(168)))));
-			this.peoplePanel.BorderColors = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-			this.peoplePanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-			this.peoplePanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+			this.peoplePanel.BorderColors = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+			this.peoplePanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+			this.peoplePanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
 			this.peoplePanel.BorderWidth = 1;
 			this.peoplePanel.CornerRadius = 0;
 			this.peoplePanel.CornerRadiusLeftBottom = 0;
@@ -228,7 +228,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.peoplePanel.CornerRadiusRightTop = 0;
 			this.peoplePanel.DefaultSortedByProperty = null;
 			this.peoplePanel.DisplayName = "People";
-			this.peoplePanel.EmptyListHandling = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
+			this.peoplePanel.EmptyListHandling = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
 			this.peoplePanel.EmptyListStatus = "There are no items in this list";
 			this.peoplePanel.EnableCollapsing = false;
 			this.peoplePanel.EnableCustomization = true;
@@ -244,8 +244,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.peoplePanel.EnableResizing = true;
 			this.peoplePanel.EnableSubItemCountIndicator = false;
 			this.peoplePanel.EnableSubSearch = true;
-			this.peoplePanel.ExpandedForcedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.None;
-			this.peoplePanel.ExpandedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.Normal;
+			this.peoplePanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+			this.peoplePanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
 			this.peoplePanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
 			this.peoplePanel.HeaderPrefix = "People";
 			this.peoplePanel.IncludeInMinimizedView = false;
@@ -253,17 +253,17 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.peoplePanel.LoadingListStatus = "Loading...";
 			this.peoplePanel.Location = new System.Drawing.Point(0, 238);
 			this.peoplePanel.Name = "peoplePanel";
-			this.peoplePanel.NodeKind = Priberex.Welvorix.Core.NodeKind.Person;
+			this.peoplePanel.NodeKind = Priberex.Merced.Core.NodeKind.Person;
 			this.peoplePanel.OverrideKeyboardHandling = true;
-			this.peoplePanel.RelationKind = Priberex.Welvorix.Outlook.Model.RelationKind.Related | Priberex.Welvorix.Outlook.Model.RelationKind.Direct | Priberex.Welvorix.Outlook.Model.RelationKind.Metadata;
-			this.peoplePanel.RowSize = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
+			this.peoplePanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Related | Priberex.Merced.Outlook.Model.RelationKind.Direct | Priberex.Merced.Outlook.Model.RelationKind.Metadata;
+			this.peoplePanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
 			this.peoplePanel.ScaleImageSize = true;
 			this.peoplePanel.SearchCriteria = "";
 			this.peoplePanel.SeparateFromPreviousPanel = true;
 			this.peoplePanel.ShowItemPreviews = false;
 			this.peoplePanel.ShowRelevanceInfo = false;
 			this.peoplePanel.Size = new System.Drawing.Size(247, 102);
-			this.peoplePanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
+			this.peoplePanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
 			this.peoplePanel.SortedByProperty = null;
 			this.peoplePanel.StyleName = "ListItemsPanel";
 			this.peoplePanel.TabIndex = 13;
@@ -278,9 +278,9 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.topicsPanel.BackColorEnd = System.Drawing.Color.Empty;
 			this.topicsPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(238)))), ((int)(((byte)(238)))), ((int)(((byte)(238)))));
 			this.topicsPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(168)))), ((int)(((byte)(168)))), ((int)(((byte)(168)))));
-			this.topicsPanel.BorderColors = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-			this.topicsPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-			this.topicsPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+			this.topicsPanel.BorderColors = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+			this.topicsPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+			this.topicsPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
 			this.topicsPanel.BorderWidth = 1;
 			this.topicsPanel.CornerRadius = 0;
 			this.topicsPanel.CornerRadiusLeftBottom = 0;
@@ -289,7 +289,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.topicsPanel.CornerRadiusRightTop = 0;
 			this.topicsPanel.DefaultSortedByProperty = null;
 			this.topicsPanel.DisplayName = "Topics";
-			this.topicsPanel.EmptyListHandling = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
+			this.topicsPanel.EmptyListHandling = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
 			this.topicsPanel.EmptyListStatus = "There are no items in this list";
 			this.topicsPanel.EnableCollapsing = false;
 			this.topicsPanel.EnableCustomization = true;
@@ -305,8 +305,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.topicsPanel.EnableResizing = true;
 			this.topicsPanel.EnableSubItemCountIndicator = false;
 			this.topicsPanel.EnableSubSearch = true;
-			this.topicsPanel.ExpandedForcedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.None;
-			this.topicsPanel.ExpandedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.Normal;
+			this.topicsPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+			this.topicsPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
 			this.topicsPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
 			this.topicsPanel.HeaderPrefix = "Topics";
 			this.topicsPanel.IncludeInMinimizedView = false;
@@ -314,17 +314,17 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.topicsPanel.LoadingListStatus = "Loading...";
 			this.topicsPanel.Location = new System.Drawing.Point(0, 28);
 			this.topicsPanel.Name = "topicsPanel";
-			this.topicsPanel.NodeKind = Priberex.Welvorix.Core.NodeKind.Topic;
+			this.topicsPanel.NodeKind = Priberex.Merced.Core.NodeKind.Topic;
 			this.topicsPanel.OverrideKeyboardHandling = true;
-			this.topicsPanel.RelationKind = Priberex.Welvorix.Outlook.Model.RelationKind.Related | Priberex.Welvorix.Outlook.Model.RelationKind.Direct | Priberex.Welvorix.Outlook.Model.RelationKind.Metadata;
-			this.topicsPanel.RowSize = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.ItemSize.SingleLine;
+			this.topicsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Related | Priberex.Merced.Outlook.Model.RelationKind.Direct | Priberex.Merced.Outlook.Model.RelationKind.Metadata;
+			this.topicsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.SingleLine;
 			this.topicsPanel.ScaleImageSize = true;
 			this.topicsPanel.SearchCriteria = "";
 			this.topicsPanel.SeparateFromPreviousPanel = true;
 			this.topicsPanel.ShowItemPreviews = false;
 			this.topicsPanel.ShowRelevanceInfo = false;
 			this.topicsPanel.Size = new System.Drawing.Size(247, 102);
-			this.topicsPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
+			this.topicsPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
 			this.topicsPanel.SortedByProperty = null;
 			this.topicsPanel.StyleName = "ListItemsPanel";
 			this.topicsPanel.TabIndex = 13;
@@ -339,9 +339,9 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.organizationsPanel.BackColorEnd = System.Drawing.Color.Empty;
 			this.organizationsPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(238)))), ((int)(((byte)(238)))), ((int)(((byte)(238)))));
 			this.organizationsPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(168)))), ((int)(((byte)(168)))), ((int)(((byte)(168)))));
-			this.organizationsPanel.BorderColors = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-			this.organizationsPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-			this.organizationsPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+			this.organizationsPanel.BorderColors = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+			this.organizationsPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+			this.organizationsPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
 			this.organizationsPanel.BorderWidth = 1;
 			this.organizationsPanel.CornerRadius = 0;
 			this.organizationsPanel.CornerRadiusLeftBottom = 0;
@@ -350,7 +350,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.organizationsPanel.CornerRadiusRightTop = 0;
 			this.organizationsPanel.DefaultSortedByProperty = null;
 			this.organizationsPanel.DisplayName = "Organizations";
-			this.organizationsPanel.EmptyListHandling = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
+			this.organizationsPanel.EmptyListHandling = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
 			this.organizationsPanel.EmptyListStatus = "There are no items in this list";
 			this.organizationsPanel.EnableCollapsing = false;
 			this.organizationsPanel.EnableCustomization = true;
@@ -366,8 +366,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.organizationsPanel.EnableResizing = true;
 			this.organizationsPanel.EnableSubItemCountIndicator = false;
 			this.organizationsPanel.EnableSubSearch = true;
-			this.organizationsPanel.ExpandedForcedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.None;
-			this.organizationsPanel.ExpandedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.Normal;
+			this.organizationsPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+			this.organizationsPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
 			this.organizationsPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
 			this.organizationsPanel.HeaderPrefix = "Organizations";
 			this.organizationsPanel.IncludeInMinimizedView = false;
@@ -375,17 +375,17 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.organizationsPanel.LoadingListStatus = "Loading...";
 			this.organizationsPanel.Location = new System.Drawing.Point(0, 133);
 			this.organizationsPanel.Name = "organizationsPanel";
-			this.organizationsPanel.NodeKind = Priberex.Welvorix.Core.NodeKind.Organization;
+			this.organizationsPanel.NodeKind = Priberex.Merced.Core.NodeKind.Organization;
 			this.organizationsPanel.OverrideKeyboardHandling = true;
-			this.organizationsPanel.RelationKind = Priberex.Welvorix.Outlook.Model.RelationKind.Related | Priberex.Welvorix.Outlook.Model.RelationKind.Direct | Priberex.Welvorix.Outlook.Model.RelationKind.Metadata;
-			this.organizationsPanel.RowSize = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
+			this.organizationsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Related | Priberex.Merced.Outlook.Model.RelationKind.Direct | Priberex.Merced.Outlook.Model.RelationKind.Metadata;
+			this.organizationsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
 			this.organizationsPanel.ScaleImageSize = true;
 			this.organizationsPanel.SearchCriteria = "";
 			this.organizationsPanel.SeparateFromPreviousPanel = true;
 			this.organizationsPanel.ShowItemPreviews = false;
 			this.organizationsPanel.ShowRelevanceInfo = false;
 			this.organizationsPanel.Size = new System.Drawing.Size(247, 102);
-			this.organizationsPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
+			this.organizationsPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
 			this.organizationsPanel.SortedByProperty = null;
 			this.organizationsPanel.StyleName = "ListItemsPanel";
 			this.organizationsPanel.TabIndex = 13;
@@ -398,9 +398,9 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.captionPanel.BackColorEnd = System.Drawing.Color.Empty;
 			this.captionPanel.BaseColor = System.Drawing.Color.White;
 			this.captionPanel.BorderColor = System.Drawing.Color.White;
-			this.captionPanel.BorderColors = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-			this.captionPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-			this.captionPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+			this.captionPanel.BorderColors = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+			this.captionPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+			this.captionPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
 			this.captionPanel.BorderWidth = 0;
 			this.captionPanel.Caption = "Dashboard";
 			this.captionPanel.CornerRadius = 0;
@@ -409,14 +409,14 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.captionPanel.CornerRadiusRightBottom = 0;
 			this.captionPanel.CornerRadiusRightTop = 0;
 			this.captionPanel.EnableGradient = true;
-			this.captionPanel.Font = Priberex.Welvorix.Outlook.Ui.Assets.Assets.DefaultBoldFont;
+			this.captionPanel.Font = Priberex.Merced.Outlook.Ui.Assets.Assets.DefaultBoldFont;
 			this.captionPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
 			this.captionPanel.IncludeInMinimizedView = false;
 			this.captionPanel.Location = new System.Drawing.Point(5, 2);
 			this.captionPanel.Name = "captionPanel";
 			this.captionPanel.SeparateFromPreviousPanel = true;
 			this.captionPanel.Size = new System.Drawing.Size(239, 23);
-			this.captionPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
+			this.captionPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
 			this.captionPanel.StyleName = null;
 			this.captionPanel.TabIndex = 15;
 			this.captionPanel.View = null;
@@ -430,9 +430,9 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.attachmentsPanel.BackColorEnd = System.Drawing.Color.Empty;
 			this.attachmentsPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(238)))), ((int)(((byte)(238)))), ((int)(((byte)(238)))));
 			this.attachmentsPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(168)))), ((int)(((byte)(168)))), ((int)(((byte)(168)))));
-			this.attachmentsPanel.BorderColors = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-			this.attachmentsPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-			this.attachmentsPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+			this.attachmentsPanel.BorderColors = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+			this.attachmentsPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+			this.attachmentsPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
 			this.attachmentsPanel.BorderWidth = 1;
 			this.attachmentsPanel.CornerRadius = 0;
 			this.attachmentsPanel.CornerRadiusLeftBottom = 0;
@@ -440,9 +440,9 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.attachmentsPanel.CornerRadiusRightBottom = 0;
 			this.attachmentsPanel.CornerRadiusRightTop = 0;
 			this.attachmentsPanel.DefaultSortedByProperty = null;
-			this.attachmentsPanel.Direction = Priberex.Welvorix.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
+			this.attachmentsPanel.Direction = Priberex.Merced.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
 			this.attachmentsPanel.DisplayName = "Attachments";
-			this.attachmentsPanel.EmptyListHandling = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
+			this.attachmentsPanel.EmptyListHandling = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
 			this.attachmentsPanel.EmptyListStatus = "There are no items in this list";
 			this.attachmentsPanel.EnableCollapsing = false;
 			this.attachmentsPanel.EnableFeedback = false;
@@ -458,8 +458,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.attachmentsPanel.EnableResizing = true;
 			this.attachmentsPanel.EnableSubItemCountIndicator = false;
 			this.attachmentsPanel.EnableSubSearch = true;
-			this.attachmentsPanel.ExpandedForcedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.None;
-			this.attachmentsPanel.ExpandedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.Normal;
+			this.attachmentsPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+			this.attachmentsPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
 			this.attachmentsPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
 			this.attachmentsPanel.HeaderPrefix = "Attachments";
 			this.attachmentsPanel.IncludeInMinimizedView = false;
@@ -467,17 +467,17 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.attachmentsPanel.LoadingListStatus = "Loading...";
 			this.attachmentsPanel.Location = new System.Drawing.Point(0, 448);
 			this.attachmentsPanel.Name = "attachmentsPanel";
-			this.attachmentsPanel.NodeKind = Priberex.Welvorix.Core.NodeKind.File;
+			this.attachmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.File;
 			this.attachmentsPanel.OverrideKeyboardHandling = true;
-			this.attachmentsPanel.RelationKind = Priberex.Welvorix.Outlook.Model.RelationKind.Related | Priberex.Welvorix.Outlook.Model.RelationKind.Direct | Priberex.Welvorix.Outlook.Model.RelationKind.Metadata;
-			this.attachmentsPanel.RowSize = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
+			this.attachmentsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Related | Priberex.Merced.Outlook.Model.RelationKind.Direct | Priberex.Merced.Outlook.Model.RelationKind.Metadata;
+			this.attachmentsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
 			this.attachmentsPanel.ScaleImageSize = true;
 			this.attachmentsPanel.SearchCriteria = "";
 			this.attachmentsPanel.SeparateFromPreviousPanel = true;
 			this.attachmentsPanel.ShowItemPreviews = false;
 			this.attachmentsPanel.ShowRelevanceInfo = false;
 			this.attachmentsPanel.Size = new System.Drawing.Size(247, 102);
-			this.attachmentsPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
+			this.attachmentsPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
 			this.attachmentsPanel.SortedByProperty = null;
 			this.attachmentsPanel.StyleName = "ListItemsPanel";
 			this.attachmentsPanel.TabIndex = 20;
@@ -492,9 +492,9 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.extraItemsPanel.BackColorEnd = System.Drawing.Color.Empty;
 			this.extraItemsPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(238)))), ((int)(((byte)(238)))), ((int)(((byte)(238)))));
 			this.extraItemsPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(168)))), ((int)(((byte)(168)))), ((int)(((byte)(168)))));
-			this.extraItemsPanel.BorderColors = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-			this.extraItemsPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-			this.extraItemsPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+			this.extraItemsPanel.BorderColors = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+			this.extraItemsPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+			this.extraItemsPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
 			this.extraItemsPanel.BorderWidth = 1;
 			this.extraItemsPanel.CornerRadius = 0;
 			this.extraItemsPanel.CornerRadiusLeftBottom = 0;
@@ -503,7 +503,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.extraItemsPanel.CornerRadiusRightTop = 0;
 			this.extraItemsPanel.DefaultSortedByProperty = null;
 			this.extraItemsPanel.DisplayName = "Extra items";
-			this.extraItemsPanel.EmptyListHandling = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
+			this.extraItemsPanel.EmptyListHandling = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
 			this.extraItemsPanel.EmptyListStatus = "There are no items in this list";
 			this.extraItemsPanel.EnableCollapsing = false;
 			this.extraItemsPanel.EnableCustomization = false;
@@ -519,8 +519,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.extraItemsPanel.EnableResizing = true;
 			this.extraItemsPanel.EnableSubItemCountIndicator = false;
 			this.extraItemsPanel.EnableSubSearch = false;
-			this.extraItemsPanel.ExpandedForcedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.None;
-			this.extraItemsPanel.ExpandedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.Normal;
+			this.extraItemsPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+			this.extraItemsPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
 			this.extraItemsPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
 			this.extraItemsPanel.HeaderPrefix = "Extra items";
 			this.extraItemsPanel.IncludeInMinimizedView = false;
@@ -528,17 +528,17 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 			this.extraItemsPanel.LoadingListStatus = "Loading...";
 			this.extraItemsPanel.Location = new System.Drawing.Point(0, 553);
 			this.extraItemsPanel.Name = "extraItemsPanel";
-			this.extraItemsPanel.NodeKind = Priberex.Welvorix.Core.NodeKind.Source | Priberex.Welvorix.Core.NodeKind.Contact | Priberex.Welvorix.Core.NodeKind.Note;
+			this.extraItemsPanel.NodeKind = Priberex.Merced.Core.NodeKind.Source | Priberex.Merced.Core.NodeKind.Contact | Priberex.Merced.Core.NodeKind.Note;
 			this.extraItemsPanel.OverrideKeyboardHandling = false;
-			this.extraItemsPanel.RelationKind = Priberex.Welvorix.Outlook.Model.RelationKind.Direct;
-			this.extraItemsPanel.RowSize = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.ItemSize.SingleLine;
+			this.extraItemsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Direct;
+			this.extraItemsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.SingleLine;
 			this.extraItemsPanel.ScaleImageSize = true;
 			this.extraItemsPanel.SearchCriteria = "";
 			this.extraItemsPanel.SeparateFromPreviousPanel = true;
 			this.extraItemsPanel.ShowItemPreviews = false;
 			this.extraItemsPanel.ShowRelevanceInfo = false;
 			this.extraItemsPanel.Size = new System.Drawing.Size(247, 102);
-			this.extraItemsPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
+			this.extraItemsPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
 			this.extraItemsPanel.SortedByProperty = null;
 			this.extraItemsPanel.StyleName = "ListItemsPanel";
 			this.extraItemsPanel.TabIndex = 25;

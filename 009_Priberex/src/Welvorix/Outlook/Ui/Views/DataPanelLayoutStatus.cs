@@ -1,4 +1,4 @@
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     /// <summary>
     /// One panel's computed height within a layout pass.

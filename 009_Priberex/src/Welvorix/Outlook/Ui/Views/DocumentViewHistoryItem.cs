@@ -1,14 +1,14 @@
 using System;
-using Priberex.Welvorix.Outlook.Ui.Views;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Core;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Core.WebCrm.Services;
-using Priberex.Welvorix.Outlook.Ui.Panels;
-using Priberex.Welvorix.Outlook.Ui;
-using Priberex.Welvorix.Utilities;
+using Priberex.Merced.Outlook.Ui.Views;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Core.WebCrm.Services;
+using Priberex.Merced.Outlook.Ui.Panels;
+using Priberex.Merced.Outlook.Ui;
+using Priberex.Merced.Utilities;
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     /// <summary>
     /// Describes one concreate Item in the HistoryList of the <c>MainWindow</c>

@@ -5,17 +5,17 @@ using System.IO;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Forms.Integration;
-using Priberex.Welvorix.Outlook.Ui.Controls;
-using Priberex.Welvorix.Outlook.Ui.Controls.Wpf;
-using Priberex.Welvorix.Outlook.Ui.Dialogs;
-using Priberex.Welvorix.Outlook.Ui.Core;
-using Priberex.Welvorix.Outlook.Ui.Panels;
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Ui.Controls.Wpf;
+using Priberex.Merced.Outlook.Ui.Dialogs;
+using Priberex.Merced.Outlook.Ui.Core;
+using Priberex.Merced.Outlook.Ui.Panels;
+using Priberex.Merced.Outlook.Utilities;
 using Priberex.Threading;
 using BorderStyle = System.Windows.Forms.BorderStyle;
 using Rectangle = System.Drawing.Rectangle;
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     public class InformativeViewPanel : ViewPanel
     {

@@ -1,4 +1,4 @@
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     partial class LinkPreviewPanel
     {
@@ -14,10 +14,10 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
         /// </summary>
         private void InitializeComponent()
         {
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors1 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            Priberex.Welvorix.Outlook.Utilities.RectangleColors rectangleColors2 = new Priberex.Welvorix.Outlook.Utilities.RectangleColors();
-            this.linkActionsPanel = new Priberex.Welvorix.Outlook.Ui.Panels.LinkActionsPanel();
-            this.linkInfoPanel = new Priberex.Welvorix.Outlook.Ui.Panels.LinkInfoPanel();
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors1 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            Priberex.Merced.Outlook.Utilities.RectangleColors rectangleColors2 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
+            this.linkActionsPanel = new Priberex.Merced.Outlook.Ui.Panels.LinkActionsPanel();
+            this.linkInfoPanel = new Priberex.Merced.Outlook.Ui.Panels.LinkInfoPanel();
             this.zoomValue = new System.Windows.Forms.ComboBox();
             this.zoomLabel = new System.Windows.Forms.Label();
             this.SuspendLayout();
@@ -32,8 +32,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.linkActionsPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.linkActionsPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.linkActionsPanel.BorderColors = rectangleColors1;
-            this.linkActionsPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.linkActionsPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.linkActionsPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.linkActionsPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.linkActionsPanel.BorderWidth = 0;
             this.linkActionsPanel.CornerRadius = 0;
             this.linkActionsPanel.CornerRadiusLeftBottom = 0;
@@ -47,7 +47,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.linkActionsPanel.Name = "linkActionsPanel";
             this.linkActionsPanel.SeparateFromPreviousPanel = true;
             this.linkActionsPanel.Size = new System.Drawing.Size(698, 28);
-            this.linkActionsPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
+            this.linkActionsPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
             this.linkActionsPanel.StyleName = "ActionsPanel";
             this.linkActionsPanel.TabIndex = 14;
             this.linkActionsPanel.View = null;
@@ -63,8 +63,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.linkInfoPanel.BaseColor = System.Drawing.Color.White;
             this.linkInfoPanel.BorderColor = System.Drawing.Color.White;
             this.linkInfoPanel.BorderColors = rectangleColors2;
-            this.linkInfoPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.linkInfoPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.linkInfoPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.linkInfoPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.linkInfoPanel.BorderWidth = 0;
             this.linkInfoPanel.CornerRadius = 0;
             this.linkInfoPanel.CornerRadiusLeftBottom = 0;
@@ -78,7 +78,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.linkInfoPanel.Name = "linkInfoPanel";
             this.linkInfoPanel.SeparateFromPreviousPanel = true;
             this.linkInfoPanel.Size = new System.Drawing.Size(698, 342);
-            this.linkInfoPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicFlexible;
+            this.linkInfoPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicFlexible;
             this.linkInfoPanel.StyleName = "InfoPanel";
             this.linkInfoPanel.TabIndex = 13;
             this.linkInfoPanel.View = null;
@@ -128,8 +128,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 
         #endregion
 
-        private Priberex.Welvorix.Outlook.Ui.Panels.LinkActionsPanel linkActionsPanel;
-        private Priberex.Welvorix.Outlook.Ui.Panels.LinkInfoPanel linkInfoPanel;
+        private Priberex.Merced.Outlook.Ui.Panels.LinkActionsPanel linkActionsPanel;
+        private Priberex.Merced.Outlook.Ui.Panels.LinkInfoPanel linkInfoPanel;
         private System.Windows.Forms.ComboBox zoomValue;
         private System.Windows.Forms.Label zoomLabel;
     }

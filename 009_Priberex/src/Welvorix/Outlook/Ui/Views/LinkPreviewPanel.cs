@@ -2,10 +2,10 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using MSOUTLOOK = Microsoft.Office.Interop.Outlook;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Outlook.Ui.Controls;
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     public partial class LinkPreviewPanel : PreviewPanel
     {

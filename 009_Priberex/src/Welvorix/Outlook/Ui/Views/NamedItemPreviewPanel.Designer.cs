@@ -1,4 +1,4 @@
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     partial class NamedItemPreviewPanel
     {
@@ -24,7 +24,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 
         private void InitializeComponent()
         {
-            this.itemInfoPanel = new Priberex.Welvorix.Outlook.Ui.Panels.NamedItemInfoPanel();
+            this.itemInfoPanel = new Priberex.Merced.Outlook.Ui.Panels.NamedItemInfoPanel();
             this.SuspendLayout();
             // 
             // itemInfoPanel
@@ -47,7 +47,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.itemInfoPanel.Location = new System.Drawing.Point(0, 0);
             this.itemInfoPanel.Name = "itemInfoPanel";
             this.itemInfoPanel.Size = new System.Drawing.Size(291, 201);
-            this.itemInfoPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
+            this.itemInfoPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
             this.itemInfoPanel.StyleName = "InfoPanel";
             this.itemInfoPanel.TabIndex = 13;
             this.itemInfoPanel.View = null;
@@ -65,6 +65,6 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 
         #endregion
 
-        private Priberex.Welvorix.Outlook.Ui.Panels.NamedItemInfoPanel itemInfoPanel;
+        private Priberex.Merced.Outlook.Ui.Panels.NamedItemInfoPanel itemInfoPanel;
     }
 }

@@ -1,10 +1,10 @@
 using System.Drawing;
 using System.Windows.Forms;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Ui.Panels;
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Ui.Panels;
+using Priberex.Merced.Outlook.Utilities;
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     /// <summary>
     /// A view that draws the view specific content in the preview panel

@@ -1,4 +1,4 @@
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     using System.ComponentModel;
     using System.Drawing;
@@ -47,10 +47,10 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
         /// </summary>
         private void InitializeComponent()
         {
-            this.organizationInfoPanel = new Priberex.Welvorix.Outlook.Ui.Panels.OrganizationInfoPanel();
-            this.attachmentsPanel = new Priberex.Welvorix.Outlook.Ui.Panels.AttachmentsPanel();
-            this.organizationPeoplePanel = new Priberex.Welvorix.Outlook.Ui.Panels.PeoplePanel();
-            this.organizationActionsPanel = new Priberex.Welvorix.Outlook.Ui.Panels.OrganizationActionsPanel();
+            this.organizationInfoPanel = new Priberex.Merced.Outlook.Ui.Panels.OrganizationInfoPanel();
+            this.attachmentsPanel = new Priberex.Merced.Outlook.Ui.Panels.AttachmentsPanel();
+            this.organizationPeoplePanel = new Priberex.Merced.Outlook.Ui.Panels.PeoplePanel();
+            this.organizationActionsPanel = new Priberex.Merced.Outlook.Ui.Panels.OrganizationActionsPanel();
             this.SuspendLayout();
             // organizationInfoPanel
             this.organizationInfoPanel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
@@ -60,8 +60,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.organizationInfoPanel.BackColorEnd = System.Drawing.Color.Empty;
             this.organizationInfoPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.organizationInfoPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(147)))), ((int)(((byte)(179)))), ((int)(((byte)(221)))));
-            this.organizationInfoPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.organizationInfoPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.TopLeftRight;
+            this.organizationInfoPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.organizationInfoPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.TopLeftRight;
             this.organizationInfoPanel.BorderWidth = 1;
             this.organizationInfoPanel.CornerRadius = 4;
             this.organizationInfoPanel.EnableGradient = true;
@@ -73,7 +73,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.organizationInfoPanel.Name = "organizationInfoPanel";
             this.organizationInfoPanel.SeparateFromPreviousPanel = true;
             this.organizationInfoPanel.Size = new System.Drawing.Size(309, 160);
-            this.organizationInfoPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
+            this.organizationInfoPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
             this.organizationInfoPanel.StyleName = "InfoPanelStart";
             this.organizationInfoPanel.TabIndex = 13;
             this.organizationInfoPanel.View = null;
@@ -85,13 +85,13 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentsPanel.BackColorEnd = System.Drawing.Color.Empty;
             this.attachmentsPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.attachmentsPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(147)))), ((int)(((byte)(179)))), ((int)(((byte)(221)))));
-            this.attachmentsPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.attachmentsPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.attachmentsPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.attachmentsPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.attachmentsPanel.BorderWidth = 1;
             this.attachmentsPanel.CornerRadius = 4;
-            this.attachmentsPanel.Direction = Priberex.Welvorix.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
+            this.attachmentsPanel.Direction = Priberex.Merced.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
             this.attachmentsPanel.DisplayName = "Attachments";
-            this.attachmentsPanel.EmptyListHandling = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
+            this.attachmentsPanel.EmptyListHandling = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
             this.attachmentsPanel.EmptyListStatus = "No exchanged attachments";
             this.attachmentsPanel.EnableCollapsing = false;
             this.attachmentsPanel.EnableFeedback = false;
@@ -107,26 +107,26 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentsPanel.EnableResizing = true;
             this.attachmentsPanel.EnableSubItemCountIndicator = false;
             this.attachmentsPanel.EnableSubSearch = true;
-            this.attachmentsPanel.ExpandedForcedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.None;
-            this.attachmentsPanel.ExpandedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.Normal;
+            this.attachmentsPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+            this.attachmentsPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
             this.attachmentsPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.attachmentsPanel.HeaderPrefix = "Attachments";
             this.attachmentsPanel.IncludeInMinimizedView = false;
             this.attachmentsPanel.LoadingListStatus = "Loading...";
             this.attachmentsPanel.Location = new System.Drawing.Point(0, 332);
             this.attachmentsPanel.Name = "attachmentsPanel";
-            this.attachmentsPanel.NodeKind = ((Priberex.Welvorix.Core.NodeKind)((long)33554432));
+            this.attachmentsPanel.NodeKind = ((Priberex.Merced.Core.NodeKind)((long)33554432));
             this.attachmentsPanel.OverrideKeyboardHandling = false;
-            this.attachmentsPanel.RelationKind = ((Priberex.Welvorix.Outlook.Model.RelationKind)(((Priberex.Welvorix.Outlook.Model.RelationKind.Metadata | Priberex.Welvorix.Outlook.Model.RelationKind.Direct) 
-            | Priberex.Welvorix.Outlook.Model.RelationKind.Related)));
-            this.attachmentsPanel.RowSize = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
+            this.attachmentsPanel.RelationKind = ((Priberex.Merced.Outlook.Model.RelationKind)(((Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct) 
+            | Priberex.Merced.Outlook.Model.RelationKind.Related)));
+            this.attachmentsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
             this.attachmentsPanel.ScaleImageSize = true;
             this.attachmentsPanel.SearchCriteria = "";
             this.attachmentsPanel.SeparateFromPreviousPanel = true;
             this.attachmentsPanel.ShowItemPreviews = false;
             this.attachmentsPanel.ShowRelevanceInfo = false;
             this.attachmentsPanel.Size = new System.Drawing.Size(309, 126);
-            this.attachmentsPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
+            this.attachmentsPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
             this.attachmentsPanel.SortedByProperty = null;
             this.attachmentsPanel.StyleName = "ListItemsPanel";
             this.attachmentsPanel.TabIndex = 23;
@@ -139,12 +139,12 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.organizationPeoplePanel.BackColorEnd = System.Drawing.Color.Empty;
             this.organizationPeoplePanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.organizationPeoplePanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(147)))), ((int)(((byte)(179)))), ((int)(((byte)(221)))));
-            this.organizationPeoplePanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.organizationPeoplePanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.organizationPeoplePanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.organizationPeoplePanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.organizationPeoplePanel.BorderWidth = 1;
             this.organizationPeoplePanel.CornerRadius = 4;
             this.organizationPeoplePanel.DisplayName = "People";
-            this.organizationPeoplePanel.EmptyListHandling = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
+            this.organizationPeoplePanel.EmptyListHandling = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
             this.organizationPeoplePanel.EmptyListStatus = "No people found";
             this.organizationPeoplePanel.EnableCollapsing = false;
             this.organizationPeoplePanel.EnableCustomization = false;
@@ -160,26 +160,26 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.organizationPeoplePanel.EnableResizing = true;
             this.organizationPeoplePanel.EnableSubItemCountIndicator = false;
             this.organizationPeoplePanel.EnableSubSearch = false;
-            this.organizationPeoplePanel.ExpandedForcedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.None;
-            this.organizationPeoplePanel.ExpandedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.Normal;
+            this.organizationPeoplePanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+            this.organizationPeoplePanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
             this.organizationPeoplePanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.organizationPeoplePanel.HeaderPrefix = "People";
             this.organizationPeoplePanel.IncludeInMinimizedView = false;
             this.organizationPeoplePanel.LoadingListStatus = "Loading...";
             this.organizationPeoplePanel.Location = new System.Drawing.Point(0, 194);
             this.organizationPeoplePanel.Name = "organizationPeoplePanel";
-            this.organizationPeoplePanel.NodeKind = ((Priberex.Welvorix.Core.NodeKind)((long)1));
+            this.organizationPeoplePanel.NodeKind = ((Priberex.Merced.Core.NodeKind)((long)1));
             this.organizationPeoplePanel.OverrideKeyboardHandling = false;
-            this.organizationPeoplePanel.RelationKind = ((Priberex.Welvorix.Outlook.Model.RelationKind)(((Priberex.Welvorix.Outlook.Model.RelationKind.Metadata | Priberex.Welvorix.Outlook.Model.RelationKind.Direct) 
-            | Priberex.Welvorix.Outlook.Model.RelationKind.Related)));
-            this.organizationPeoplePanel.RowSize = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
+            this.organizationPeoplePanel.RelationKind = ((Priberex.Merced.Outlook.Model.RelationKind)(((Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct) 
+            | Priberex.Merced.Outlook.Model.RelationKind.Related)));
+            this.organizationPeoplePanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
             this.organizationPeoplePanel.ScaleImageSize = true;
             this.organizationPeoplePanel.SearchCriteria = "";
             this.organizationPeoplePanel.SeparateFromPreviousPanel = true;
             this.organizationPeoplePanel.ShowItemPreviews = false;
             this.organizationPeoplePanel.ShowRelevanceInfo = false;
             this.organizationPeoplePanel.Size = new System.Drawing.Size(309, 135);
-            this.organizationPeoplePanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
+            this.organizationPeoplePanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
             this.organizationPeoplePanel.SortedByProperty = null;
             this.organizationPeoplePanel.StyleName = "ListItemsPanel";
             this.organizationPeoplePanel.TabIndex = 25;
@@ -192,8 +192,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.organizationActionsPanel.BackColorEnd = System.Drawing.Color.Empty;
             this.organizationActionsPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.organizationActionsPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(147)))), ((int)(((byte)(179)))), ((int)(((byte)(221)))));
-            this.organizationActionsPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.organizationActionsPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.BottomLeftRight;
+            this.organizationActionsPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.organizationActionsPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.BottomLeftRight;
             this.organizationActionsPanel.BorderWidth = 1;
             this.organizationActionsPanel.CornerRadius = 4;
             this.organizationActionsPanel.EnableGradient = true;
@@ -203,7 +203,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.organizationActionsPanel.Name = "organizationActionsPanel";
             this.organizationActionsPanel.SeparateFromPreviousPanel = false;
             this.organizationActionsPanel.Size = new System.Drawing.Size(309, 28);
-            this.organizationActionsPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
+            this.organizationActionsPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
             this.organizationActionsPanel.StyleName = "InfoPanelEnd";
             this.organizationActionsPanel.TabIndex = 26;
             this.organizationActionsPanel.View = null;

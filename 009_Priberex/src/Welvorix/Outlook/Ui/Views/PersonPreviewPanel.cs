@@ -1,16 +1,16 @@
 using System.Drawing;
 using System.Windows.Forms;
 
-using Priberex.Welvorix.Outlook.Ui.Panels;
-using Priberex.Welvorix.Outlook.Ui.Widgets;
-using Priberex.Welvorix.Outlook.Ui.Assets;
-using Priberex.Welvorix.Outlook.Main;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Outlook.Logging;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Core;
+using Priberex.Merced.Outlook.Ui.Panels;
+using Priberex.Merced.Outlook.Ui.Widgets;
+using Priberex.Merced.Outlook.Ui.Assets;
+using Priberex.Merced.Outlook.Main;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Outlook.Logging;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Core;
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     public class PersonPreviewPanel : PreviewPanel
     {
@@ -51,8 +51,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.personInfoPanel.BackColorEnd = System.Drawing.Color.Empty;
             this.personInfoPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.personInfoPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(147)))), ((int)(((byte)(179)))), ((int)(((byte)(221)))));
-            this.personInfoPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.personInfoPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.TopLeftRight;
+            this.personInfoPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.personInfoPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.TopLeftRight;
             this.personInfoPanel.BorderWidth = 1;
             this.personInfoPanel.CornerRadius = 4;
             this.personInfoPanel.EnableGradient = true;
@@ -64,7 +64,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.personInfoPanel.Name = "personInfoPanel";
             this.personInfoPanel.SeparateFromPreviousPanel = true;
             this.personInfoPanel.Size = new System.Drawing.Size(300, 101);
-            this.personInfoPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
+            this.personInfoPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
             this.personInfoPanel.StyleName = "InfoPanelStart";
             this.personInfoPanel.TabIndex = 13;
             this.personInfoPanel.View = null;
@@ -78,13 +78,13 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentsPanel.BackColorEnd = System.Drawing.Color.Empty;
             this.attachmentsPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.attachmentsPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(147)))), ((int)(((byte)(179)))), ((int)(((byte)(221)))));
-            this.attachmentsPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.attachmentsPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.attachmentsPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.attachmentsPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.attachmentsPanel.BorderWidth = 1;
             this.attachmentsPanel.CornerRadius = 4;
-            this.attachmentsPanel.Direction = Priberex.Welvorix.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
+            this.attachmentsPanel.Direction = Priberex.Merced.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
             this.attachmentsPanel.DisplayName = "Attachments";
-            this.attachmentsPanel.EmptyListHandling = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
+            this.attachmentsPanel.EmptyListHandling = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
             this.attachmentsPanel.EmptyListStatus = "No exchanged attachments";
             this.attachmentsPanel.EnableCollapsing = false;
             this.attachmentsPanel.EnableFeedback = false;
@@ -100,8 +100,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentsPanel.EnableResizing = true;
             this.attachmentsPanel.EnableSubItemCountIndicator = false;
             this.attachmentsPanel.EnableSubSearch = true;
-            this.attachmentsPanel.ExpandedForcedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.None;
-            this.attachmentsPanel.ExpandedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.Normal;
+            this.attachmentsPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+            this.attachmentsPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
             this.attachmentsPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.attachmentsPanel.HeaderPrefix = "Attachments";
             this.attachmentsPanel.IncludeInMinimizedView = false;
@@ -109,18 +109,18 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.attachmentsPanel.LoadingListStatus = "Loading...";
             this.attachmentsPanel.Location = new System.Drawing.Point(0, 244);
             this.attachmentsPanel.Name = "attachmentsPanel";
-            this.attachmentsPanel.NodeKind = Priberex.Welvorix.Core.NodeKind.File;
+            this.attachmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.File;
             this.attachmentsPanel.OverrideKeyboardHandling = false;
-            this.attachmentsPanel.RelationKind = ((Priberex.Welvorix.Outlook.Model.RelationKind)(((Priberex.Welvorix.Outlook.Model.RelationKind.Metadata | Priberex.Welvorix.Outlook.Model.RelationKind.Direct)
-            | Priberex.Welvorix.Outlook.Model.RelationKind.Related)));
-            this.attachmentsPanel.RowSize = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
+            this.attachmentsPanel.RelationKind = ((Priberex.Merced.Outlook.Model.RelationKind)(((Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct)
+            | Priberex.Merced.Outlook.Model.RelationKind.Related)));
+            this.attachmentsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
             this.attachmentsPanel.ScaleImageSize = true;
             this.attachmentsPanel.SearchCriteria = "";
             this.attachmentsPanel.SeparateFromPreviousPanel = true;
             this.attachmentsPanel.ShowItemPreviews = false;
             this.attachmentsPanel.ShowRelevanceInfo = false;
             this.attachmentsPanel.Size = new System.Drawing.Size(300, 103);
-            this.attachmentsPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
+            this.attachmentsPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
             this.attachmentsPanel.SortedByProperty = null;
             this.attachmentsPanel.StyleName = "ListItemsPanel";
             this.attachmentsPanel.TabIndex = 21;
@@ -135,13 +135,13 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.linksPanel.BackColorEnd = System.Drawing.Color.Empty;
             this.linksPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.linksPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(147)))), ((int)(((byte)(179)))), ((int)(((byte)(221)))));
-            this.linksPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.linksPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.linksPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.linksPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.linksPanel.BorderWidth = 1;
             this.linksPanel.CornerRadius = 4;
-            this.linksPanel.Direction = Priberex.Welvorix.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
+            this.linksPanel.Direction = Priberex.Merced.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
             this.linksPanel.DisplayName = "Links";
-            this.linksPanel.EmptyListHandling = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
+            this.linksPanel.EmptyListHandling = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
             this.linksPanel.EmptyListStatus = "No exchanged links";
             this.linksPanel.EnableCollapsing = false;
             this.linksPanel.EnableFeedback = false;
@@ -157,8 +157,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.linksPanel.EnableResizing = true;
             this.linksPanel.EnableSubItemCountIndicator = false;
             this.linksPanel.EnableSubSearch = true;
-            this.linksPanel.ExpandedForcedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.None;
-            this.linksPanel.ExpandedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.Normal;
+            this.linksPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+            this.linksPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
             this.linksPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.linksPanel.HeaderPrefix = "Links";
             this.linksPanel.IncludeInMinimizedView = false;
@@ -166,18 +166,18 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.linksPanel.LoadingListStatus = "Loading...";
             this.linksPanel.Location = new System.Drawing.Point(0, 350);
             this.linksPanel.Name = "linksPanel";
-            this.linksPanel.NodeKind = Priberex.Welvorix.Core.NodeKind.Url;
+            this.linksPanel.NodeKind = Priberex.Merced.Core.NodeKind.Url;
             this.linksPanel.OverrideKeyboardHandling = false;
-            this.linksPanel.RelationKind = ((Priberex.Welvorix.Outlook.Model.RelationKind)(((Priberex.Welvorix.Outlook.Model.RelationKind.Metadata | Priberex.Welvorix.Outlook.Model.RelationKind.Direct)
-            | Priberex.Welvorix.Outlook.Model.RelationKind.Related)));
-            this.linksPanel.RowSize = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.ItemSize.SingleLine;
+            this.linksPanel.RelationKind = ((Priberex.Merced.Outlook.Model.RelationKind)(((Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct)
+            | Priberex.Merced.Outlook.Model.RelationKind.Related)));
+            this.linksPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.SingleLine;
             this.linksPanel.ScaleImageSize = true;
             this.linksPanel.SearchCriteria = "";
             this.linksPanel.SeparateFromPreviousPanel = true;
             this.linksPanel.ShowItemPreviews = false;
             this.linksPanel.ShowRelevanceInfo = false;
             this.linksPanel.Size = new System.Drawing.Size(300, 90);
-            this.linksPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
+            this.linksPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
             this.linksPanel.SortedByProperty = null;
             this.linksPanel.StyleName = "ListItemsPanel";
             this.linksPanel.TabIndex = 22;
@@ -192,12 +192,12 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.conversationsPanel.BackColorEnd = System.Drawing.Color.Empty;
             this.conversationsPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.conversationsPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(147)))), ((int)(((byte)(179)))), ((int)(((byte)(221)))));
-            this.conversationsPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.conversationsPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.All;
+            this.conversationsPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.conversationsPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.All;
             this.conversationsPanel.BorderWidth = 1;
             this.conversationsPanel.CornerRadius = 4;
             this.conversationsPanel.DisplayName = "Conversations";
-            this.conversationsPanel.EmptyListHandling = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
+            this.conversationsPanel.EmptyListHandling = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.ShowLabel;
             this.conversationsPanel.EmptyListStatus = "No exchanged conversations";
             this.conversationsPanel.EnableCollapsing = false;
             this.conversationsPanel.EnableFeedback = false;
@@ -212,8 +212,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.conversationsPanel.EnableResizing = true;
             this.conversationsPanel.EnableSubItemCountIndicator = true;
             this.conversationsPanel.EnableSubSearch = true;
-            this.conversationsPanel.ExpandedForcedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.None;
-            this.conversationsPanel.ExpandedState = Priberex.Welvorix.Outlook.Ui.Panels.ItemsPanel.State.Normal;
+            this.conversationsPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+            this.conversationsPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
             this.conversationsPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.conversationsPanel.HeaderPrefix = "Conversations";
             this.conversationsPanel.IncludeInMinimizedView = false;
@@ -221,18 +221,18 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.conversationsPanel.LoadingListStatus = "Loading...";
             this.conversationsPanel.Location = new System.Drawing.Point(0, 138);
             this.conversationsPanel.Name = "conversationsPanel";
-            this.conversationsPanel.NodeKind = Priberex.Welvorix.Core.NodeKind.EmailConversation;
+            this.conversationsPanel.NodeKind = Priberex.Merced.Core.NodeKind.EmailConversation;
             this.conversationsPanel.OverrideKeyboardHandling = false;
-            this.conversationsPanel.RelationKind = ((Priberex.Welvorix.Outlook.Model.RelationKind)(((Priberex.Welvorix.Outlook.Model.RelationKind.Metadata | Priberex.Welvorix.Outlook.Model.RelationKind.Direct)
-            | Priberex.Welvorix.Outlook.Model.RelationKind.Related)));
-            this.conversationsPanel.RowSize = Priberex.Welvorix.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
+            this.conversationsPanel.RelationKind = ((Priberex.Merced.Outlook.Model.RelationKind)(((Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct)
+            | Priberex.Merced.Outlook.Model.RelationKind.Related)));
+            this.conversationsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
             this.conversationsPanel.ScaleImageSize = true;
             this.conversationsPanel.SearchCriteria = "";
             this.conversationsPanel.SeparateFromPreviousPanel = true;
             this.conversationsPanel.ShowItemPreviews = false;
             this.conversationsPanel.ShowRelevanceInfo = false;
             this.conversationsPanel.Size = new System.Drawing.Size(300, 103);
-            this.conversationsPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
+            this.conversationsPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.DynamicSnappable;
             this.conversationsPanel.SortedByProperty = null;
             this.conversationsPanel.StyleName = "ListItemsPanel";
             this.conversationsPanel.TabIndex = 23;
@@ -247,8 +247,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.personActionsPanel.BackColorEnd = System.Drawing.Color.Empty;
             this.personActionsPanel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.personActionsPanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(147)))), ((int)(((byte)(179)))), ((int)(((byte)(221)))));
-            this.personActionsPanel.BorderCorner = Priberex.Welvorix.Outlook.Utilities.RectangleCorner.All;
-            this.personActionsPanel.BorderSide = Priberex.Welvorix.Outlook.Utilities.RectangleSide.BottomLeftRight;
+            this.personActionsPanel.BorderCorner = Priberex.Merced.Outlook.Utilities.RectangleCorner.All;
+            this.personActionsPanel.BorderSide = Priberex.Merced.Outlook.Utilities.RectangleSide.BottomLeftRight;
             this.personActionsPanel.BorderWidth = 1;
             this.personActionsPanel.CornerRadius = 4;
             this.personActionsPanel.EnableGradient = true;
@@ -258,7 +258,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.personActionsPanel.Name = "personActionsPanel";
             this.personActionsPanel.SeparateFromPreviousPanel = false;
             this.personActionsPanel.Size = new System.Drawing.Size(300, 26);
-            this.personActionsPanel.SizeMode = Priberex.Welvorix.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
+            this.personActionsPanel.SizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode.Fixed;
             this.personActionsPanel.StyleName = "InfoPanelEnd";
             this.personActionsPanel.TabIndex = 27;
             this.personActionsPanel.View = null;

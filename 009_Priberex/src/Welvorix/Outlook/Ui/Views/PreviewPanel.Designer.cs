@@ -1,17 +1,17 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Priberex.Welvorix.Outlook.Ui.Controls.Logic;
-using Priberex.Welvorix.Outlook.Ui.Controls;
-using Priberex.Welvorix.Outlook.Applications;
-using Priberex.Welvorix.Outlook.Properties;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Application;
-using Priberex.Welvorix.Business;
-using Priberex.Welvorix.Domain;
-using Priberex.Welvorix.Outlook.Ui.Controls.Customizations;
+using Priberex.Merced.Outlook.Ui.Controls.Logic;
+using Priberex.Merced.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Applications;
+using Priberex.Merced.Outlook.Properties;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Application;
+using Priberex.Merced.Business;
+using Priberex.Merced.Domain;
+using Priberex.Merced.Outlook.Ui.Controls.Customizations;
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {    
     partial class PreviewPanel
     {

@@ -1,10 +1,10 @@
 using System;
 using System.Windows.Forms;
-using Priberex.Welvorix.Outlook.Ui.Panels;
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Ui.Panels;
+using Priberex.Merced.Outlook.Utilities;
 using System.Drawing;
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     public partial class PreviewPanel : ViewPanel
     {

@@ -1,14 +1,14 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using Priberex.Welvorix.Core;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Ui.Core;
-using Priberex.Welvorix.Outlook.Core;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Outlook.Ui.Assets;
-using Priberex.Welvorix.Outlook.Ui.Panels;
+using Priberex.Merced.Core;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Ui.Core;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Outlook.Ui.Assets;
+using Priberex.Merced.Outlook.Ui.Panels;
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     /// <summary>
     /// View panel for displaying topics.
@@ -88,7 +88,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             messagesPanel.Name = "messagesPanel";
             messagesPanel.NodeKind = ((NodeKind)(NodeKind.Message));
             messagesPanel.OverrideKeyboardHandling = false;
-            messagesPanel.RelationKind = Priberex.Welvorix.Outlook.Model.RelationKind.Metadata | Priberex.Welvorix.Outlook.Model.RelationKind.Direct | Priberex.Welvorix.Outlook.Model.RelationKind.Related;
+            messagesPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct | Priberex.Merced.Outlook.Model.RelationKind.Related;
             messagesPanel.RowSize = ListItemsPanel.ItemSize.DoubleLine;
             messagesPanel.ScaleImageSize = true;
             messagesPanel.SearchCriteria = "";
@@ -166,7 +166,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             relatedItemsPanel.NodeKind = ((NodeKind)((((NodeKind.Org | NodeKind.Folder) 
             | NodeKind.Document))));
             relatedItemsPanel.OverrideKeyboardHandling = false;
-            relatedItemsPanel.RelationKind = Priberex.Welvorix.Outlook.Model.RelationKind.Related;
+            relatedItemsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Related;
             relatedItemsPanel.RowSize = ListItemsPanel.ItemSize.SingleLine;
             relatedItemsPanel.ScaleImageSize = true;
             relatedItemsPanel.SearchCriteria = "";
@@ -214,7 +214,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             rssResultsPanel.Name = "rssResultsPanel";
             rssResultsPanel.NodeKind = ((NodeKind)(NodeKind.RssItem));
             rssResultsPanel.OverrideKeyboardHandling = false;
-            rssResultsPanel.RelationKind = Priberex.Welvorix.Outlook.Model.RelationKind.Metadata | Priberex.Welvorix.Outlook.Model.RelationKind.Direct | Priberex.Welvorix.Outlook.Model.RelationKind.Related;
+            rssResultsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct | Priberex.Merced.Outlook.Model.RelationKind.Related;
             rssResultsPanel.RowSize = ListItemsPanel.ItemSize.DoubleLine;
             rssResultsPanel.ScaleImageSize = false;
             rssResultsPanel.SearchCriteria = "";

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     /// <summary>
     /// Interaction logic for VideoPlayer.xaml

@@ -1,11 +1,11 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using Priberex.Welvorix.Outlook.Ui.Panels;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Ui.Panels;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Outlook.Ui.Controls;
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     public class ViewLayoutEngine
     {

@@ -1,7 +1,7 @@
 using System.Collections;
-using Priberex.Welvorix.Outlook.Ui.Panels;
+using Priberex.Merced.Outlook.Ui.Panels;
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     class ViewLayoutEngineStatus
     {

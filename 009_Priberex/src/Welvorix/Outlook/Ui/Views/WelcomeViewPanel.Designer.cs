@@ -1,21 +1,21 @@
 #region </> Using
 
-using Priberex.Welvorix.Outlook.Ui.Panels;
+using Priberex.Merced.Outlook.Ui.Panels;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Priberex.Welvorix.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Ui.Controls;
 
-using Priberex.Welvorix.Outlook.Ui.Commands;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Outlook.Ui.Assets;
-using Priberex.Welvorix.Outlook.Properties;
-using Priberex.Welvorix.Outlook.Applications;
+using Priberex.Merced.Outlook.Ui.Commands;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Outlook.Ui.Assets;
+using Priberex.Merced.Outlook.Properties;
+using Priberex.Merced.Outlook.Applications;
 using System.Drawing.Drawing2D;
 
 #endregion
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
     partial class WelcomeViewPanel
     {
@@ -46,9 +46,9 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
         private void InitializeComponent()
         {
 	        this.components = new System.ComponentModel.Container();
-            this.labelSubStatus = new Priberex.Welvorix.Outlook.Ui.Controls.LabelEx(this.components);
-            this.labelStatus = new Priberex.Welvorix.Outlook.Ui.Controls.LabelEx(this.components);
-            this.preloaderImage = new Priberex.Welvorix.Outlook.Ui.Controls.AnimatedPictureBox();
+            this.labelSubStatus = new Priberex.Merced.Outlook.Ui.Controls.LabelEx(this.components);
+            this.labelStatus = new Priberex.Merced.Outlook.Ui.Controls.LabelEx(this.components);
+            this.preloaderImage = new Priberex.Merced.Outlook.Ui.Controls.AnimatedPictureBox();
             ((System.ComponentModel.ISupportInitialize)(this.preloaderImage)).BeginInit();
             this.SuspendLayout();
             // 
@@ -104,7 +104,7 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
             this.preloaderImage.BorderWidth = 0;            
             this.preloaderImage.CenterHorizontally = true;
             this.preloaderImage.CenterVertically = true;
-            this.preloaderImage.Image = global::Priberex.Welvorix.Outlook.Properties.Resources.PreloaderStatic;
+            this.preloaderImage.Image = global::Priberex.Merced.Outlook.Properties.Resources.PreloaderStatic;
             this.preloaderImage.Location = new System.Drawing.Point(6, 185);
             this.preloaderImage.Name = "preloaderImage";
             this.preloaderImage.RichToolTip = null;
@@ -128,8 +128,8 @@ namespace Priberex.Welvorix.Outlook.Ui.Views
 
         #endregion
 
-        private Priberex.Welvorix.Outlook.Ui.Controls.LabelEx labelSubStatus;
-        private Priberex.Welvorix.Outlook.Ui.Controls.LabelEx labelStatus;
-        private Priberex.Welvorix.Outlook.Ui.Controls.AnimatedPictureBox preloaderImage;
+        private Priberex.Merced.Outlook.Ui.Controls.LabelEx labelSubStatus;
+        private Priberex.Merced.Outlook.Ui.Controls.LabelEx labelStatus;
+        private Priberex.Merced.Outlook.Ui.Controls.AnimatedPictureBox preloaderImage;
     }
 }

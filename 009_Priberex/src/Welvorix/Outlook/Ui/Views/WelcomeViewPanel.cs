@@ -1,21 +1,21 @@
 #region </> Using
 
-using Priberex.Welvorix.Outlook.Ui.Panels;
+using Priberex.Merced.Outlook.Ui.Panels;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Priberex.Welvorix.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Ui.Controls;
 
-using Priberex.Welvorix.Outlook.Ui.Commands;
-using Priberex.Welvorix.Outlook.Utilities;
-using Priberex.Welvorix.Outlook.Ui.Assets;
-using Priberex.Welvorix.Outlook.Properties;
-using Priberex.Welvorix.Outlook.Applications;
+using Priberex.Merced.Outlook.Ui.Commands;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Outlook.Ui.Assets;
+using Priberex.Merced.Outlook.Properties;
+using Priberex.Merced.Outlook.Applications;
 using System.Drawing.Drawing2D;
 
 #endregion
 
-namespace Priberex.Welvorix.Outlook.Ui.Views
+namespace Priberex.Merced.Outlook.Ui.Views
 {
 	public partial class WelcomeViewPanel : ViewPanel
     {

@@ -1,10 +1,10 @@
-using Priberex.Welvorix.Outlook.Logging.UsageLog.Utilities;
+using Priberex.Merced.Outlook.Logging.UsageLog.Utilities;
 using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 
-namespace Priberex.Welvorix.Outlook.Logging.UsageLog.Model
+namespace Priberex.Merced.Outlook.Logging.UsageLog.Model
 {
     /// <summary>
     /// Holds usage log entries and writes them as XML; reading skips the element and keeps no

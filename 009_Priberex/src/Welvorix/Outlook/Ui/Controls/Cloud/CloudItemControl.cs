@@ -1,12 +1,12 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Priberex.Welvorix.Outlook.Core;
-using Priberex.Welvorix.Outlook.Core.Controls;
-using Priberex.Welvorix.Outlook.Utilities;
-using ApplicationContext = Priberex.Welvorix.Outlook.Core.ApplicationContext;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Core.Controls;
+using Priberex.Merced.Outlook.Utilities;
+using ApplicationContext = Priberex.Merced.Outlook.Core.ApplicationContext;
 
-namespace Priberex.Welvorix.Outlook.Ui.Controls.Cloud
+namespace Priberex.Merced.Outlook.Ui.Controls.Cloud
 {
     public abstract class CloudItemControl : ButtonEx, ICloudItem
     {

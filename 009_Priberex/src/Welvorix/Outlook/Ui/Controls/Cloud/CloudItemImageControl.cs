@@ -1,12 +1,12 @@
 using System;
 using System.Drawing;
 using Telerik.WinControls.UI;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Utilities;
 using System.Drawing.Drawing2D;
 
 
-namespace Priberex.Welvorix.Outlook.Ui.Controls.Cloud
+namespace Priberex.Merced.Outlook.Ui.Controls.Cloud
 {
     /// <summary>
     /// Shows an item as a picture scaled to fit IdealSize, greyed when inactive, with the item text

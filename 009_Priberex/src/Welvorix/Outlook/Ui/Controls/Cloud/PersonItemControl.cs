@@ -1,8 +1,8 @@
 using System.Drawing;
-using Priberex.Welvorix.Outlook.Model;
-using Priberex.Welvorix.Outlook.Utilities;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Utilities;
 
-namespace Priberex.Welvorix.Outlook.Ui.Controls.Cloud
+namespace Priberex.Merced.Outlook.Ui.Controls.Cloud
 {
     public class PersonItemControl : CloudItemImageControl
     {
