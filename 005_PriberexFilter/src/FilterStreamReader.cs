@@ -143,7 +143,9 @@ namespace Priberex.Filter
 		/// <param name="tempFile"></param>
 		protected FilterStreamReader( IFilter filter, string tempFile )
 			: base( filter )
-		{ }
+		{
+			_tempFileName = tempFile;
+		}
 		#endregion Constructors
 
 		#region Methods

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using Priberex.Merced.CommonShell;
-using Priberex.Merced.OutlookShell.Priberex.Merced.OutlookShell;
 
 namespace Priberex.Merced.OutlookShell
 {
@@ -16,7 +15,7 @@ namespace Priberex.Merced.OutlookShell
         Extensibility.IDTExtensibility2,
         Microsoft.Office.Core.ICustomTaskPaneConsumer,
         Microsoft.Office.Core.IRibbonExtensibility,
-        global::Priberex.Merced.OutlookShell.Priberex.Merced.OutlookShell.IRibbonExtensibilityImpl
+        global::Priberex.Merced.OutlookShell.IRibbonExtensibilityImpl
     {
         /// <summary>
         /// Type name looked up in the backing assembly; it has to match that assembly's class
@@ -25,7 +24,7 @@ namespace Priberex.Merced.OutlookShell
         private const string MercedAddInFullyQualifiedName = "Priberex.Merced.Outlook.Core.MercedAddIn";
 
         private Extensibility.IDTExtensibility2 _mercedAddIn;
-        private global::Priberex.Merced.OutlookShell.Priberex.Merced.OutlookShell.IRibbonExtensibilityImpl _customRibbon;
+        private global::Priberex.Merced.OutlookShell.IRibbonExtensibilityImpl _customRibbon;
 
         #region IDTExtensibility2 Members
 

@@ -1,7 +1,7 @@
 using System;
-using Priberex.Welvorix.UpdateService.Client;
-using Priberex.Welvorix.UpdateService.Client.Core;
-using Priberex.Welvorix.UpdateService.Client.Model;
+using Priberex.Merced.UpdateService.Client;
+using Priberex.Merced.UpdateService.Client.Core;
+using Priberex.Merced.UpdateService.Client.Model;
 using Priberex.Merced.Utilities;
 
 namespace Priberex.Welvorix.UpdateLauncher

@@ -40,6 +40,25 @@ namespace Priberex.Merced.Core
     ParticipantWithAddressOnly = 1L << 38,
     ParticipantResolved = 1L << 39,
 
+    // Kinds the query service names (free bits: entities in the atomic range, items in the
+    // content range, the rest above the participants).
+    UnclassifiedEntity = 1L << 3,
+    Project = 1L << 11,
+    State = 1L << 14,
+    Source = 1L << 15,
+    Appointment = 1L << 27,
+    Meeting = 1L << 30,
+    Contact = 1L << 31,
+    AddressBook = 1L << 35,
+    Annotation = 1L << 40,
+    Audio = 1L << 41,
+    Dataset = 1L << 42,
+    Image = 1L << 43,
+    Task = 1L << 44,
+    TextFile = 1L << 45,
+    Video = 1L << 46,
+    CollaborationEntity = 1L << 47,
+
     /// <summary>
     /// Covers bits 0 to 15; for example Person (bit 0) and CapitalizedSequence (bit 13) both fall
     /// inside it.

@@ -13,6 +13,7 @@ namespace Priberex.Merced.Text
         /// </summary>
         protected static string CheckFileName(string fileName)
         {
+            fileName = fileName.Replace('\\', Path.DirectorySeparatorChar);
             if (!File.Exists(fileName))
             {
                 fileName = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), fileName);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Priberex.Fsm;
-using Priberex.Util;
 
 namespace Priberex.Merced.Text
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics.Contracts;
 using System.Linq;
 using System.Text;
-using Priberex.Xml;
 
 namespace Priberex.Merced.Text
 {

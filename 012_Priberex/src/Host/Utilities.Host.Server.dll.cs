@@ -42,7 +42,9 @@ namespace Priberex.Host
 
 		private void ServerThread()
 		{
-			var reader = new StreamReader(_stream, System.Text.Encoding.UTF8, false);
+			// The reader takes one byte at a time, so it never holds bytes that follow a request and
+			// that Handle reads from the stream itself.
+			var reader = new StreamReader(new SingleByteReadStream(_stream), System.Text.Encoding.UTF8, false);
 			var writer = new StreamWriter(_stream, new System.Text.UTF8Encoding(false));
 
 			string line = null;
@@ -74,6 +76,16 @@ namespace Priberex.Host
 				writer.Write(result);
 				writer.Flush();
                 System.GC.Collect(System.GC.MaxGeneration, GCCollectionMode.Forced); // may release some unused memory
+			}
+		}
+
+		private sealed class SingleByteReadStream : Priberex.IO.StreamWrapper
+		{
+			public SingleByteReadStream(Stream stream) : base(stream) { }
+
+			public override int Read(byte[] buffer, int offset, int count)
+			{
+				return base.Read(buffer, offset, Math.Min(count, 1));
 			}
 		}
 

@@ -1,6 +1,4 @@
 using System;
-using Priberex.Filters;
-using Priberex.Merced.Core.Properties;
 using System.Collections.Generic;
 
 namespace Priberex.Merced.Core.Query

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;
-using Priberex.Merced.Core.Node;
 using Priberex.Merced.Utilities;
 using Priberex.Threading;
 
 namespace Priberex.Merced.Core.Query
 {
+#if WCF_CONTRACT // the WCF-annotated copy of IQueryService; IQueryService.cs is the one built (README)
     /// <summary>
     /// Operations keep a per-client session, so the binding must support sessions. The callback
     /// contract needs a duplex binding. ConfigurationName is the contract name that endpoint
@@ -326,6 +326,7 @@ namespace Priberex.Merced.Core.Query
         /// </summary>
         void DumpMessagesRelatedToMessageDetails(double relevance, bool flag, Identity sourceMessageId, Identity relatedMessageId, out string prettyOutput, out string fileOutput);
     }
+#endif
 
     /// <summary>
     /// Base class for query service implementations. The abstract members fill in the contract, and

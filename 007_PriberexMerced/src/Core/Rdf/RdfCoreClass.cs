@@ -12,13 +12,13 @@ namespace Priberex.Merced.Core.Rdf
         /// The class name is appended directly, so this base must keep its trailing slash or every
         /// class identity changes.
         /// </summary>
-        private static readonly string CoreSchemaUri = "http://schema.example/Core/2009/Class/";
+        private static readonly string CoreSchemaUri = "http://schema.merced.priberex.com/Core/2009/Class/";
 
         /// <summary>
         /// Classes built on this base (Message, Conversation, Attachment, Participant and its two
         /// variants) are distinct identities from the core classes even when a name is shared.
         /// </summary>
-        private static readonly string EmailSchemaUri = "http://schema.example/Email/2009/Class/";
+        private static readonly string EmailSchemaUri = "http://schema.merced.priberex.com/Email/2009/Class/";
 
         public static RdfTriple<Identity> CreateDocument(Identity id)
         {

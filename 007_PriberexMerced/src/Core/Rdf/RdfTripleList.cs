@@ -18,7 +18,7 @@ namespace Priberex.Merced.Core.Rdf
 		private RdfTriple _tail;
 
 		/// <summary>
-		/// Only compiled in DEBUG builds. It checks that every linked triple has a subject URI.
+		/// Only compiled in DEBUG builds. It checks that every linked triple has a node URI.
 		/// </summary>
 		[Conditional( "DEBUG" )]
 		private void AssertValid( )
@@ -28,7 +28,7 @@ namespace Priberex.Merced.Core.Rdf
 
 			RdfTriple cur = _head;
 
-			do { Param.Assert( cur.Subject.Uri != null ); }
+			do { Param.Assert( !cur.ObjectId.IsEmpty ); }
 			while ( ( cur = cur.Next ) != null );
 		}
 

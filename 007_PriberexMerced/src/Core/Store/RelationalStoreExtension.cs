@@ -93,5 +93,14 @@ namespace Priberex.Merced.Core.Store
         }
 
         #endregion
+
+        /// <summary>
+        /// Runs the action on each relation while the relations are read.
+        /// </summary>
+        public static void ForEach(this IEnumerable<IRelation> relations, Action<IRelation> action)
+        {
+            foreach (var relation in relations)
+                action(relation);
+        }
     }
 }

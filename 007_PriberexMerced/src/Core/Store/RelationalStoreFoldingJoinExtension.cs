@@ -36,7 +36,7 @@ namespace Priberex.Merced.Core.Store
 				// fail.
 				store.ExecuteReadOnly(
 					store.WithStatement(insertStatement.ToString(), "(init fold kernel)", true), 
-					store.WithMultipleValues(Tuple.Create("@num", "@fold_value"), keys.Select(p => new Tuple<long, T>(p.Key, p.Value)))
+					store.WithMultipleValues(new Tuple<string, string>("@num", "@fold_value"), keys.Select(p => new Tuple<long, T>(p.Key, p.Value)))
 				);
 				// The kernel select runs first, ahead of the caller's statements, so they can
 				// refer to the temporary table by name.
@@ -151,7 +151,7 @@ namespace Priberex.Merced.Core.Store
 
 		public static IEnumerable<KeyValuePair<long, T>> SelectKeys<T>(this IRelationalStore store, int foldIndex, IStatement statement, params IParameter[] parameters)
 		{
-			return store.SelectKeys(0, foldIndex, statement, parameters);
+			return store.SelectKeys<T>(0, foldIndex, statement, parameters);
 		}
 
 		private static IEnumerable<IStatement> GetTemporaryKernelStatements(IRelationalStore store, string foldName, string tableName, IEnumerable<IStatement> statements)

@@ -20,8 +20,10 @@ namespace Priberex.Merced.Core.Store
             var tableName = GenerateTableName();
             // The scope is writable because the temporary table is created and filled inside it.
             using (var scope = store.BeginScope(
-                        readOnly: false,
-                        temporaryTableNames: new[] { tableName }))
+                        isWriting: true,
+                        dropOnDisposeTableNames: new[] { tableName },
+                        attachedDatabase: AttachedDatabase.EmptyList,
+                        causality: null))
             {
                 // Dropping first clears any leftover table with the same name before it is
                 // recreated.

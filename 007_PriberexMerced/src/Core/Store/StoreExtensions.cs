@@ -3,7 +3,6 @@ namespace Priberex.Merced.Core.Store
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Subdivisions;
 
     public static class StoreExtensions
     {
@@ -16,10 +15,10 @@ namespace Priberex.Merced.Core.Store
         {
             return store.BeginScope
             (
-                isReadWrite: true,
-                tableNames: EmptyTableNames,
-                attachedDatabases: AttachedDatabase.EmptyList,
-                transactionScopeOptions: null
+                isWriting: true,
+                dropOnDisposeTableNames: EmptyTableNames,
+                attachedDatabase: AttachedDatabase.EmptyList,
+                causality: null
             );
         }
 
@@ -27,10 +26,10 @@ namespace Priberex.Merced.Core.Store
         {
             return store.BeginScope
             (
-                isReadWrite: false,
-                tableNames: EmptyTableNames,
-                attachedDatabases: AttachedDatabase.EmptyList,
-                transactionScopeOptions: null
+                isWriting: false,
+                dropOnDisposeTableNames: EmptyTableNames,
+                attachedDatabase: AttachedDatabase.EmptyList,
+                causality: null
             );
         }
 

@@ -121,10 +121,35 @@ namespace Priberex.Fsm {
 		/// Names that do not exist as given are tried next to this assembly.
 		/// </summary>
 		private static string CheckFileName(string fileName) {
+			fileName = fileName.Replace('\\', Path.DirectorySeparatorChar);
 			if (!File.Exists(fileName)) {
 				fileName = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), fileName);
 			}
 			return fileName;
+		}
+
+		/// <summary>
+		/// Runs the network over the text, given to the library with a terminating zero, and joins
+		/// every output record it gives.
+		/// </summary>
+		private unsafe string ApplyPatterns(byte[] textUtf8Bytes) {
+			var input = new byte[textUtf8Bytes.Length + 1];
+			Buffer.BlockCopy(textUtf8Bytes, 0, input, 0, textUtf8Bytes.Length);
+			var output = new StringBuilder();
+
+			fixed (byte* inputPtr = input) {
+				var applyerPtr = FsmLibraryThreadSafe.NewPatternApplyer(_networkPtr, (IntPtr)inputPtr, IntPtr.Zero, IntPtr.Zero, 0, _context.ContextPtr);
+				try {
+					FsmStringBuffer* buffer;
+					while ((buffer = FsmLibraryThreadSafe.NextPatternOutput(applyerPtr)) != null) {
+						output.Append(Encoding.UTF8.GetString((byte*)buffer->data, buffer->length));
+					}
+				} finally {
+					FsmLibraryThreadSafe.FreeApplyer(applyerPtr);
+				}
+			}
+
+			return output.ToString();
 		}
 
 		#endregion

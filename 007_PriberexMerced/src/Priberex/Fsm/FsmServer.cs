@@ -124,7 +124,7 @@ namespace Priberex.Fsm
 
                                 if (errorLogEnabled > 0)
                                 {
-                                    XmlErrorReportLogger.Log(e, clientId, Guid.NewGuid());
+                                    XmlErrorReportLogger.Log(e, clientId, Guid.NewGuid(), null, null, null, ReportingMode.Log, false);
                                 }
                             }
                             catch (Exception e2)
@@ -376,7 +376,7 @@ namespace Priberex.Fsm
                 organizationMapper.Map,
                 organizationTagSegments,
                 organizationMapper.Map,
-                @"http://schema.merced.example/Core/2009/Class/Organization#http://dbpedia.org/resource/");
+                @"http://schema.merced.priberex.com/Core/2009/Class/Organization#http://dbpedia.org/resource/");
             taggers["Organization"] = new MapTagger(
                 extentBuffer.Bytes,
                 input,
@@ -385,7 +385,7 @@ namespace Priberex.Fsm
                 DirectMapper.Map,
                 organizationTagSegments,
                 DirectMapper.Map,
-                @"http://schema.merced.example/Core/2009/Class/Organization#http://dbpedia.org/resource/");
+                @"http://schema.merced.priberex.com/Core/2009/Class/Organization#http://dbpedia.org/resource/");
             taggers["Topic"] = new MapTagger(
                 extentBuffer.Bytes,
                 input,
@@ -394,7 +394,7 @@ namespace Priberex.Fsm
                 DirectMapper.Map,
                 topicTagSegments,
                 DirectMapper.Map,
-                @"http://schema.merced.example/Core/2009/Class/Topic#http://dbpedia.org/resource/");
+                @"http://schema.merced.priberex.com/Core/2009/Class/Topic#http://dbpedia.org/resource/");
             taggers["Person"] = new PersonTagger(
                 extentBuffer.Bytes,
                 input,

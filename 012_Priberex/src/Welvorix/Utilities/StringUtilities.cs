@@ -36,7 +36,7 @@ namespace Priberex.Merced.Utilities
         /// apart they actually are. </summary>
         /// <param name="annotatedString"></param>
         /// <returns></returns>
-        public static string RemoveAnnotations(string annotatedString)
+        public static string RemoveAnnotations(this string annotatedString)
         {
             string theNewString = annotatedString;
 

@@ -337,7 +337,7 @@ namespace Priberex.Merced.Core.Block.FileSystem
 			var directoryName = String.Format(BlockDirectoryNameFormat, Version);
 			var localDirectoryName = FileUtilities.GetLocalDirectoryName(
 				directoryName,
-				isTransient: true);
+				ensureExists: true);
 			return localDirectoryName;
 		}
 

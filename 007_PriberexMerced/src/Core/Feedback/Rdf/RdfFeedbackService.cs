@@ -89,7 +89,7 @@ namespace Priberex.Merced.Core.Feedback.Rdf
         /// <summary>
         /// One worker thread per processor, as set by SchedulerThreadCountPerProcessor.
         /// </summary>
-        private readonly Scheduler _scheduler = new Scheduler(SchedulerThreadCount, System.Threading.ThreadPriority.Normal, name: "FeedbackService");
+        private readonly Scheduler _scheduler = new Scheduler(SchedulerThreadCount, System.Threading.ThreadPriority.Normal, 0, System.Threading.ApartmentState.Unknown, "FeedbackService");
 
         private RdfFeedbackService(IRdfTripleStore store)
         {

@@ -106,7 +106,7 @@ namespace Priberex.Merced.Core.Indexer.Rdf
 
 					// For non-email address types the name and address are joined and searched
 					// together, so an address embedded in the name is still found.
-					if (task.State.AddressType == AddressType.EmailAddress)
+					if (task.State.AddressType == AddressType.Smtp)
 						sb = new StringBuilder(task.State.Address);
 					else
 					{

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Priberex.Merced.Core.Common;
 using Priberex.Merced.Core.Rdf;
 
 namespace Priberex.Merced.Core.Indexer.Rdf

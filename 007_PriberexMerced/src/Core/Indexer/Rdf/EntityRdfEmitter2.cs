@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Priberex.Merced.Core.Indexer.Document.Fields;
 using Priberex.Merced.Core.Rdf;
 using Priberex.Threading;
 
@@ -47,7 +46,7 @@ namespace Priberex.Merced.Core.Indexer.Rdf
                 if (!coreType.IsEmpty)
                 {
                     var rdf = new RdfTripleList();
-                    var id = EmitAtomicEntity(rdf, task.State.Name, coreType, Identity.Empty, Identity.FromString("http://schema.merced.example/Core/2009/Enumeration/EntitySource/Custom"));
+                    var id = EmitAtomicEntity(rdf, task.State.Name, coreType, Identity.Empty, Identity.FromString("http://schema.merced.priberex.com/Core/2009/Enumeration/EntitySource/Custom"));
                     return new KeyValuePair<Identity, RdfTripleList>(id, rdf);
                 }
             }

@@ -9,13 +9,10 @@ using System.Threading;
 using System.Xml;
 using Priberex.Filter;
 using Priberex.Fsm;
-using Priberex.Merced.Core.Diagnostics;
 using Priberex.Merced.Core.Rdf;
 using Priberex.Merced.Core.Store;
 using Priberex.Merced.Core.Store.Rdf;
-using Priberex.Merced.ReadableStore.BackingStore;
 using Priberex.Threading;
-using Priberex.Utilities;
 
 namespace Priberex.Merced.Core.Indexer.Rdf
 {
@@ -190,7 +187,7 @@ namespace Priberex.Merced.Core.Indexer.Rdf
 
             // Triples are queued only when at least one result part was produced. The person node
             // is returned either way.
-            if (result.Parts != ContactIndexerResultParts.None)
+            if (result.Parts != ContactIndexedParts.None)
             {
                 _store.Queue.SetTriples(r.Value);
             }

@@ -41,7 +41,7 @@ namespace Priberex.Merced.Core.Indexer.Rdf
                             string valueType = values[0].TrimStart(' ').TrimEnd(' ');
                             string value = values[1].TrimStart(' ').TrimEnd(' ');
 
-                            Identity attributeId = BasicRdfEmitter2.EmitAtomicEntity(triples, valueType, Identity.FromString(value));
+                            Identity attributeId = EmitAtomicEntity(triples, valueType, Identity.FromString(value));
                             EmitInstance(triples, entityId, attributeId, index, valueType.Length);
                         }
                         // Offsets count line characters only and not the line breaks, so they

@@ -5,13 +5,8 @@ using System.Diagnostics;
 using System.Linq;
 using Priberex.Filter;
 using Priberex.Fsm;
-using Priberex.Merced.Core.Diagnostics;
 using Priberex.Merced.Core.Store.Rdf;
-using Priberex.Merced.ReadableStore.BackingStore;
 using Priberex.Threading;
-using Priberex.Utilities;
-using FsmStateMachine=Priberex.Fsm.FsmStateMachine;
-using FsmUtf8=Priberex.Fsm.FsmUtf8;
 
 namespace Priberex.Merced.Core.Indexer.Rdf
 {

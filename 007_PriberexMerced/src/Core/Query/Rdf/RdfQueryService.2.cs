@@ -39,7 +39,7 @@ namespace Priberex.Merced.Core.Query.Rdf
 						{
 							// Filter parameters come first and @id is added after them; the kernel
 							// uses @id to select the organization.
-							result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.WithResourceStatement(this.FormatResourceName("EntitiesExchangedWithOrganization_kernel"), new object[0]), this.GetFilterStatements(NodeKind.Entity, rdfTask.State.QueryFilters), this.GetAtomicEntityDecoratorStatements(rdfTask.State.Inner.Kind), this.GetOrderByStatement(NodeKind.Entity, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, this.ConcatParameters(this.GetFilterParameters(rdfTask.State.QueryFilters), new IParameter[]
+							result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.WithResourceStatement(FormatResourceName("EntitiesExchangedWithOrganization_kernel"), new object[0]), this.GetFilterStatements(NodeKind.Entity, rdfTask.State.QueryFilters), this.GetAtomicEntityDecoratorStatements(rdfTask.State.Inner.Kind), this.GetOrderByStatement(NodeKind.Entity, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, this.ConcatParameters(this.GetFilterParameters(rdfTask.State.QueryFilters), new IParameter[]
 							{
 								this._store.WithValue<Identity>("@id", rdfTask.State.Inner.OrganizationId)
 							}).ToArray<IParameter>());
@@ -50,7 +50,7 @@ namespace Priberex.Merced.Core.Query.Rdf
 							// organization kernel, and @id is bound only inside that intersection.
 							// The outer call receives the search string and just the filter
 							// parameters.
-							result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.SelectIntersection(this._ftsNameRuntime.SelectKeys(rdfTask.State.Inner.SearchString, this._store.WithResourceStatement(this.FormatResourceName("EntitiesSearch_fts_kernel"), new object[0]), new IParameter[0]), this._store.WithResourceStatement(this.FormatResourceName("EntitiesExchangedWithOrganization_kernel"), new object[0]), new IParameter[]
+							result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.SelectIntersection(this._ftsNameRuntime.SelectKeys(rdfTask.State.Inner.SearchString, this._store.WithResourceStatement(FormatResourceName("EntitiesSearch_fts_kernel"), new object[0]), new IParameter[0]), this._store.WithResourceStatement(FormatResourceName("EntitiesExchangedWithOrganization_kernel"), new object[0]), new IParameter[]
 							{
 								this._store.WithValue<Identity>("@id", rdfTask.State.Inner.OrganizationId)
 							}), this.GetFilterStatements(NodeKind.Entity, rdfTask.State.QueryFilters), this.GetAtomicEntityDecoratorStatements(rdfTask.State.Inner.Kind), this.GetOrderByStatement(NodeKind.Entity, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, rdfTask.State.Inner.SearchString, this.GetFilterParameters(rdfTask.State.QueryFilters).ToArray<IParameter>());
@@ -79,7 +79,7 @@ namespace Priberex.Merced.Core.Query.Rdf
 				{
 					if (string.IsNullOrEmpty(rdfTask.State.Inner.SearchString))
 					{
-						result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.WithResourceStatement(this.FormatResourceName("MessagesExchangedWithOrganization_kernel"), new object[0]), this.GetFilterStatements(NodeKind.EmailMessage, rdfTask.State.QueryFilters), this.GetMessageDecoratorStatements(), this.GetOrderByStatement(NodeKind.EmailMessage, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, this.ConcatParameters(this.GetFilterParameters(rdfTask.State.QueryFilters), new IParameter[]
+						result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.WithResourceStatement(FormatResourceName("MessagesExchangedWithOrganization_kernel"), new object[0]), this.GetFilterStatements(NodeKind.EmailMessage, rdfTask.State.QueryFilters), this.GetMessageDecoratorStatements(), this.GetOrderByStatement(NodeKind.EmailMessage, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, this.ConcatParameters(this.GetFilterParameters(rdfTask.State.QueryFilters), new IParameter[]
 						{
 							this._store.WithValue<Identity>("@id", rdfTask.State.Inner.OrganizationId)
 						}).ToArray<IParameter>());
@@ -89,7 +89,7 @@ namespace Priberex.Merced.Core.Query.Rdf
 						// The text index is searched with the extra argument 1, and rows are
 						// joined on "content_docid". Search-content decorators are added only on
 						// this path, because the plain path has no full-text row to show.
-						result = RdfRelationalStoreExtension.SelectNodes<long>(this._store, this._store.SelectIntersection<long>(this._ftsTextRuntime.SelectKeys<long>(rdfTask.State.Inner.SearchString, 1, this._store.WithResourceStatement(this.FormatResourceName("MessagesSearch_fts_kernel"), new object[0]), new IParameter[0]), this._store.WithResourceStatement(this.FormatResourceName("MessagesExchangedWithOrganization_kernel"), new object[0]), new IParameter[]
+						result = RdfRelationalStoreExtension.SelectNodes<long>(this._store, this._store.SelectIntersection<long>(this._ftsTextRuntime.SelectKeys<long>(rdfTask.State.Inner.SearchString, 1, this._store.WithResourceStatement(FormatResourceName("MessagesSearch_fts_kernel"), new object[0]), new IParameter[0]), this._store.WithResourceStatement(FormatResourceName("MessagesExchangedWithOrganization_kernel"), new object[0]), new IParameter[]
 						{
 							this._store.WithValue<Identity>("@id", rdfTask.State.Inner.OrganizationId)
 						}), "content_docid", this.GetFilterStatements(NodeKind.EmailMessage, rdfTask.State.QueryFilters), this.AddSearchContentTextDecoratorStatements(this.GetMessageDecoratorStatements()), this.GetOrderByStatement(NodeKind.EmailMessage, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, rdfTask.State.Inner.SearchString, this.GetFilterParameters(rdfTask.State.QueryFilters).ToArray<IParameter>());
@@ -111,7 +111,7 @@ namespace Priberex.Merced.Core.Query.Rdf
 				{
 					if (string.IsNullOrEmpty(rdfTask.State.Inner.SearchString))
 					{
-						result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.WithResourceStatement(this.FormatResourceName("AttachmentsExchangedWithOrganization_kernel"), new object[0]), this.GetFilterStatements(NodeKind.EmailAttachment, rdfTask.State.QueryFilters), this.GetAttachmentDecoratorStatements(), this.GetOrderByStatement(NodeKind.EmailAttachment, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, this.ConcatParameters(this.GetFilterParameters(rdfTask.State.QueryFilters), new IParameter[]
+						result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.WithResourceStatement(FormatResourceName("AttachmentsExchangedWithOrganization_kernel"), new object[0]), this.GetFilterStatements(NodeKind.EmailAttachment, rdfTask.State.QueryFilters), this.GetAttachmentDecoratorStatements(), this.GetOrderByStatement(NodeKind.EmailAttachment, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, this.ConcatParameters(this.GetFilterParameters(rdfTask.State.QueryFilters), new IParameter[]
 						{
 							this._store.WithValue<Identity>("@id", rdfTask.State.Inner.OrganizationId)
 						}).ToArray<IParameter>());
@@ -120,7 +120,7 @@ namespace Priberex.Merced.Core.Query.Rdf
 					{
 						// This follows the message search, using the attachment kernels and
 						// attachment decorators.
-						result = RdfRelationalStoreExtension.SelectNodes<long>(this._store, this._store.SelectIntersection<long>(this._ftsTextRuntime.SelectKeys<long>(rdfTask.State.Inner.SearchString, 1, this._store.WithResourceStatement(this.FormatResourceName("AttachmentsSearch_fts_kernel"), new object[0]), new IParameter[0]), this._store.WithResourceStatement(this.FormatResourceName("AttachmentsExchangedWithOrganization_kernel"), new object[0]), new IParameter[]
+						result = RdfRelationalStoreExtension.SelectNodes<long>(this._store, this._store.SelectIntersection<long>(this._ftsTextRuntime.SelectKeys<long>(rdfTask.State.Inner.SearchString, 1, this._store.WithResourceStatement(FormatResourceName("AttachmentsSearch_fts_kernel"), new object[0]), new IParameter[0]), this._store.WithResourceStatement(FormatResourceName("AttachmentsExchangedWithOrganization_kernel"), new object[0]), new IParameter[]
 						{
 							this._store.WithValue<Identity>("@id", rdfTask.State.Inner.OrganizationId)
 						}), "content_docid", this.GetFilterStatements(NodeKind.EmailAttachment, rdfTask.State.QueryFilters), this.AddSearchContentTextDecoratorStatements(this.GetAttachmentDecoratorStatements()), this.GetOrderByStatement(NodeKind.EmailAttachment, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, rdfTask.State.Inner.SearchString, this.GetFilterParameters(rdfTask.State.QueryFilters).ToArray<IParameter>());
@@ -142,7 +142,7 @@ namespace Priberex.Merced.Core.Query.Rdf
 				{
 					if (string.IsNullOrEmpty(rdfTask.State.Inner.SearchString))
 					{
-						result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.WithResourceStatement(this.FormatResourceName("ConversationsExchangedWithOrganization_kernel"), new object[0]), this.GetFilterStatements(NodeKind.EmailConversation, rdfTask.State.QueryFilters), this.GetConversationDecoratorStatements(), this.GetOrderByStatement(NodeKind.EmailConversation, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, this.ConcatParameters(this.GetFilterParameters(rdfTask.State.QueryFilters), new IParameter[]
+						result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.WithResourceStatement(FormatResourceName("ConversationsExchangedWithOrganization_kernel"), new object[0]), this.GetFilterStatements(NodeKind.EmailConversation, rdfTask.State.QueryFilters), this.GetConversationDecoratorStatements(), this.GetOrderByStatement(NodeKind.EmailConversation, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, this.ConcatParameters(this.GetFilterParameters(rdfTask.State.QueryFilters), new IParameter[]
 						{
 							this._store.WithValue<Identity>("@id", rdfTask.State.Inner.OrganizationId)
 						}).ToArray<IParameter>());
@@ -151,7 +151,7 @@ namespace Priberex.Merced.Core.Query.Rdf
 					{
 						// This follows the message search, using the conversation kernels and
 						// conversation decorators.
-						result = RdfRelationalStoreExtension.SelectNodes<long>(this._store, this._store.SelectIntersection<long>(this._ftsTextRuntime.SelectKeys<long>(rdfTask.State.Inner.SearchString, 1, this._store.WithResourceStatement(this.FormatResourceName("ConversationsSearch_fts_kernel"), new object[0]), new IParameter[0]), this._store.WithResourceStatement(this.FormatResourceName("ConversationsExchangedWithOrganization_kernel"), new object[0]), new IParameter[]
+						result = RdfRelationalStoreExtension.SelectNodes<long>(this._store, this._store.SelectIntersection<long>(this._ftsTextRuntime.SelectKeys<long>(rdfTask.State.Inner.SearchString, 1, this._store.WithResourceStatement(FormatResourceName("ConversationsSearch_fts_kernel"), new object[0]), new IParameter[0]), this._store.WithResourceStatement(FormatResourceName("ConversationsExchangedWithOrganization_kernel"), new object[0]), new IParameter[]
 						{
 							this._store.WithValue<Identity>("@id", rdfTask.State.Inner.OrganizationId)
 						}), "content_docid", this.GetFilterStatements(NodeKind.EmailConversation, rdfTask.State.QueryFilters), this.AddSearchContentTextDecoratorStatements(this.GetConversationDecoratorStatements()), this.GetOrderByStatement(NodeKind.EmailConversation, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, rdfTask.State.Inner.SearchString, this.GetFilterParameters(rdfTask.State.QueryFilters).ToArray<IParameter>());
@@ -171,7 +171,7 @@ namespace Priberex.Merced.Core.Query.Rdf
 			{
 				using (new CancelableContext(rdfTask, this._store))
 				{
-					result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.WithResourceStatement(this.FormatResourceName("EntityConversations_kernel"), new object[0]), this.GetFilterStatements(NodeKind.EmailConversation, rdfTask.State.QueryFilters), this.GetConversationDecoratorStatements(), this.GetOrderByStatement(NodeKind.EmailConversation, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, this.ConcatParameters(this.GetFilterParameters(rdfTask.State.QueryFilters), new IParameter[]
+					result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.WithResourceStatement(FormatResourceName("EntityConversations_kernel"), new object[0]), this.GetFilterStatements(NodeKind.EmailConversation, rdfTask.State.QueryFilters), this.GetConversationDecoratorStatements(), this.GetOrderByStatement(NodeKind.EmailConversation, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, this.ConcatParameters(this.GetFilterParameters(rdfTask.State.QueryFilters), new IParameter[]
 					{
 						this._store.WithValue<Identity>("@id", rdfTask.State.Inner)
 					}).ToArray<IParameter>());
@@ -192,9 +192,9 @@ namespace Priberex.Merced.Core.Query.Rdf
 				{
 					// The feedback-object decorator is placed ahead of the conversation decorators
 					// in the statement list.
-					result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.WithResourceStatement(this.FormatResourceName("ConversationsRelatedToConversation_kernel"), new object[0]), this.GetFilterStatements(NodeKind.EmailConversation, rdfTask.State.QueryFilters), new IStatement[]
+					result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.WithResourceStatement(FormatResourceName("ConversationsRelatedToConversation_kernel"), new object[0]), this.GetFilterStatements(NodeKind.EmailConversation, rdfTask.State.QueryFilters), new IStatement[]
 					{
-						this._store.WithResourceStatement(this.FormatResourceName("EntityFeedbackObject_decorator"), new object[0])
+						this._store.WithResourceStatement(FormatResourceName("EntityFeedbackObject_decorator"), new object[0])
 					}.Concat(this.GetConversationDecoratorStatements()), this.GetOrderByStatement(NodeKind.EmailConversation, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, this.ConcatParameters(this.GetFilterParameters(rdfTask.State.QueryFilters), new IParameter[]
 					{
 						this._store.WithValue<Identity>("@id", rdfTask.State.Inner)
@@ -215,9 +215,9 @@ namespace Priberex.Merced.Core.Query.Rdf
 				using (new CancelableContext(rdfTask, this._store))
 				{
 					// The feedback-object decorator is placed ahead of the message decorators.
-					result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.WithResourceStatement(this.FormatResourceName("MessagesRelatedToMessage_kernel"), new object[0]), this.GetFilterStatements(NodeKind.EmailMessage, rdfTask.State.QueryFilters), new IStatement[]
+					result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.WithResourceStatement(FormatResourceName("MessagesRelatedToMessage_kernel"), new object[0]), this.GetFilterStatements(NodeKind.EmailMessage, rdfTask.State.QueryFilters), new IStatement[]
 					{
-						this._store.WithResourceStatement(this.FormatResourceName("EntityFeedbackObject_decorator"), new object[0])
+						this._store.WithResourceStatement(FormatResourceName("EntityFeedbackObject_decorator"), new object[0])
 					}.Concat(this.GetMessageDecoratorStatements()), this.GetOrderByStatement(NodeKind.EmailMessage, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, this.ConcatParameters(this.GetFilterParameters(rdfTask.State.QueryFilters), new IParameter[]
 					{
 						this._store.WithValue<Identity>("@id", rdfTask.State.Inner)
@@ -294,7 +294,7 @@ namespace Priberex.Merced.Core.Query.Rdf
 						// The filter parameters come from the reduced list, so they match the
 						// filter statements built from that same list. The entity parameters
 						// follow them and are bound by name.
-						result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.WithResourceStatement(this.FormatResourceName("MessagesRelatedToEntities_kernel"), new object[]
+						result = RdfRelationalStoreExtension.SelectNodes(this._store, this._store.WithResourceStatement(FormatResourceName("MessagesRelatedToEntities_kernel"), new object[]
 						{
 							entityHostString
 						}), this.GetFilterStatements(NodeKind.EmailMessage, list2), this.GetMessageDecoratorStatements(), this.GetOrderByStatement(NodeKind.EmailMessage, rdfTask.State.OrderBySettings), rdfTask.State.PagingSettings, this.GetFilterParameters(list2).Concat(list).ToArray<IParameter>());

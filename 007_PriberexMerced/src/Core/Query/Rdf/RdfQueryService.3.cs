@@ -4,7 +4,6 @@ using System.Linq;
 using Priberex.Filter;
 using Priberex.Merced.Core.Store;
 using Priberex.Threading;
-using Priberex.Utilities;
 
 namespace Priberex.Merced.Core.Query.Rdf
 {

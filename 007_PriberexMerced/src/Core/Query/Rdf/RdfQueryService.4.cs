@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using Priberex.Filter;
-using Priberex.Merced.Core.Query.Filters;
 using Priberex.Merced.Core.Store;
 using Priberex.Merced.Core.Store.Rdf;
 using Priberex.Reporting;
@@ -111,6 +110,7 @@ namespace Priberex.Merced.Core.Query.Rdf
             return current | input;
         }
         
+#if RDFQUERY_UNUSED_COPIES // another copy is built (RdfQueryService.7.cs); see README
         /// <summary>
         /// This is a lazy iterator, so the filters are enumerated only when the result is consumed.
         /// Null filters yield only the node-kind filter. The node-kind filter is always yielded
@@ -123,6 +123,7 @@ namespace Priberex.Merced.Core.Query.Rdf
                     yield return filter;
             yield return CreateNodeKindFilter(_store, kind);
         }
+#endif
         
         public override IFilter CreateExchangedFlagsFilter(ExchangedFlags flags)
         {

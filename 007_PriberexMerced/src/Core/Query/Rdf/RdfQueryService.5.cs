@@ -3,19 +3,12 @@ using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 
 using Priberex.Filter;
-using Priberex.Merced.Core.Cache.AtomicNodes;
-using Priberex.Merced.Core.Cache.CompoundNodes;
-using Priberex.Merced.Core.Export;
-using Priberex.Merced.Core.Indexing;
 using Priberex.Merced.Core.Query.Rdf;
-using Priberex.Merced.Core.Schema;
 using Priberex.Merced.Core.Store;
 using Priberex.Security;
 using Priberex.Threading;
-using Priberex.Utilities;
 
 namespace Priberex.Merced.Core.Query.Rdf
 {

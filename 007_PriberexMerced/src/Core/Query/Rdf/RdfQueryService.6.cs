@@ -8,8 +8,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using Priberex.Filter;
-using Priberex.Merced.Core.Extensions;
-using Priberex.Merced.Core.Query.Rdf.Filters;
 using Priberex.Merced.Core.Rdf;
 using Priberex.Merced.Core.Store;
 using Priberex.Threading;
@@ -90,6 +88,7 @@ namespace Priberex.Merced.Core.Query.Rdf
 				);
 		}
 		
+#if RDFQUERY_UNUSED_COPIES // another copy is built (RdfQueryService.7.cs); see README
 		IEnumerable<IStatement> GetFilterStatements(NodeKind kind, IEnumerable<IFilter> filters)
 		{
 			// Filters that do not implement IFilterWithStatement are skipped, and a null statement
@@ -124,6 +123,7 @@ namespace Priberex.Merced.Core.Query.Rdf
 				}
 			}
 		}
+#endif
 
 		IEnumerable<IParameter> ConcatParameters(IEnumerable<IParameter> paramList, params IParameter[] otherParams)
 		{
@@ -447,10 +447,14 @@ namespace Priberex.Merced.Core.Query.Rdf
 			}
 		}
 
+		// The orderer parts by kind and setting, filled by RegisterOrdererResources; the kernel
+		// table of RdfQueryService.cs has two names a kind and is another table.
+		readonly static Dictionary<NodeKind, string[]> __ordererPartNames = new Dictionary<NodeKind, string[]>();
+
 		static bool TryGetOrdererResourceName(NodeKind kind
 			, OrderBySettings setting, out string name)
 		{
-			foreach(var pair in __ordererResourceNames)
+			foreach(var pair in __ordererPartNames)
 			{
 				if ((pair.Key & kind) != 0)
 				{
@@ -470,13 +474,13 @@ namespace Priberex.Merced.Core.Query.Rdf
 			OrderBySettings setting, string name)
 		{
 			string[] names;
-			if (!__ordererResourceNames.TryGetValue(kind, out names))
+			if (!__ordererPartNames.TryGetValue(kind, out names))
 			{
 				// The array gets one slot per possible setting value, indexed by the enum's int
 				// value, e.g. a maximum value of 9 gives 10 slots. Unset slots stay null.
 				names = new string[Enum.GetValues(typeof(OrderBySettings))
 					.Cast<int>().Max() + 1];
-				__ordererResourceNames.Add(kind, names);
+				__ordererPartNames.Add(kind, names);
 			}
 
 			// Registering the same kind and setting again overwrites the earlier name.

@@ -2,18 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using Priberex.Filter;
-using Priberex.Filter.Diagnostics;
 using Priberex.Fsm;
-using Priberex.Fsm.Diagnostics;
 using Priberex.Merced.Core.Indexer;
-using Priberex.Merced.Core.Query.Messages;
-using Priberex.Merced.Core.Query.Rdf.Templates;
 using Priberex.Merced.Core.Rdf;
 using Priberex.Merced.Core.Store;
 using Priberex.Merced.Core.Store.Rdf;
-using Priberex.Utilities;
-using TemplateLists=Priberex.Merced.ReadableStore.BackingStore.Rdf.SqlOptimizing.TemplateLists;
-using TemplateSets=Priberex.Merced.ReadableStore.BackingStore.Rdf.SqlOptimizing.TemplateSets;
 
 namespace Priberex.Merced.Core.Query.Rdf
 {

@@ -9,15 +9,11 @@ using System.Xml;
 using System.Xml.Linq;
 
 using Priberex.Filter;
-using Priberex.Merced.Core.IRM;
-using Priberex.Merced.Core.Security;
-using Priberex.Merced.Core.Security.UserTraits;
 using Priberex.Merced.Core.Store;
 using Priberex.Merced.Core.Store.Rdf;
 using Priberex.Merced.Utilities;
 using Priberex.Security;
 using Priberex.Threading;
-using Priberex.Utilities;
 
 #endregion
 
@@ -268,7 +264,7 @@ namespace Priberex.Merced.Core.Query.Rdf
                     //   - consequently, both results are all intersected by item identifier.
 
                     result =
-                        _store.SelectNodes(_store.SelectIntersection(_ftsTextRuntime.SelectKeys(task.State.Inner.SearchString, 1, _store.WithResourceStatement(FormatResourceName("MessagesSearch_fts_kernel"))),
+                        _store.SelectNodes(_store.SelectIntersection(_ftsTextRuntime.SelectKeys<long>(task.State.Inner.SearchString, 1, _store.WithResourceStatement(FormatResourceName("MessagesSearch_fts_kernel"))),
                                                                      _store.WithResourceStatement(FormatResourceName("MessagesExchangedWithPerson_kernel")),
                                                                      _store.WithValue("@id", task.State.Inner.PersonId)),
                                            "content_docid",      // The "content_docid" must be used instead of "item_id" in the contex of full-text search.
@@ -318,7 +314,7 @@ namespace Priberex.Merced.Core.Query.Rdf
                     //   - consequently, both results are all intersected by item identifier.
 
                     result =
-                        _store.SelectNodes(_store.SelectIntersection(_ftsTextRuntime.SelectKeys(task.State.Inner.SearchString, 1, _store.WithResourceStatement(FormatResourceName("AttachmentsSearch_fts_kernel"))),
+                        _store.SelectNodes(_store.SelectIntersection(_ftsTextRuntime.SelectKeys<long>(task.State.Inner.SearchString, 1, _store.WithResourceStatement(FormatResourceName("AttachmentsSearch_fts_kernel"))),
                                                                      _store.WithResourceStatement(FormatResourceName("AttachmentsExchangedWithPerson_kernel")),
                                                                      _store.WithValue("@id", task.State.Inner.PersonId)),
                                            "content_docid",      // The "content_docid" must be used instead of "item_id" in the contex of full-text search.
@@ -368,7 +364,7 @@ namespace Priberex.Merced.Core.Query.Rdf
                     //   - consequently, both results are all intersected by item identifier.
 
                     result =
-                        _store.SelectNodes(_store.SelectIntersection(_ftsTextRuntime.SelectKeys(task.State.Inner.SearchString, 1, _store.WithResourceStatement(FormatResourceName("ConversationsSearch_fts_kernel"))),
+                        _store.SelectNodes(_store.SelectIntersection(_ftsTextRuntime.SelectKeys<long>(task.State.Inner.SearchString, 1, _store.WithResourceStatement(FormatResourceName("ConversationsSearch_fts_kernel"))),
                                                                      _store.WithResourceStatement(FormatResourceName("ConversationsExchangedWithPerson_kernel")),
                                                                      _store.WithValue("@id", task.State.Inner.PersonId)),
                                            "content_docid",      // The "content_docid" must be used instead of "item_id" in the contex of full-text search.
@@ -455,6 +451,7 @@ namespace Priberex.Merced.Core.Query.Rdf
         readonly static NodeEqualityComparer __nodeEqualityComparer;
 
         #endregion Private Fields
+#if RDFQUERY_UNUSED_COPIES // another copy is built (RdfQueryService.7.cs); see README
         #region Private Class SearchExchangedEntityWithPersonState
 
         /// <summary>
@@ -543,5 +540,6 @@ namespace Priberex.Merced.Core.Query.Rdf
         }
 
         #endregion Inner Class SearchExchangedMessagesWithPersonState
+#endif
     }
 }

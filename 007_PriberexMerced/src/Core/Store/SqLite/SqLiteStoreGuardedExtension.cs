@@ -468,11 +468,11 @@ namespace Priberex.Merced.Core.Store.SqLite
             else if (exception is SQLiteException)
             {
                 SQLiteException sex = (SQLiteException)exception;
-                // Both the ErrorCode and the ErrorCodeInt are recorded, along with the concrete
+                // Both the ErrorCode and the numeric result code are recorded, along with the concrete
                 // exception type name, as details.
                 result = new ReportableException(string.Format("SQLite code:{0}", sex.ErrorCode), sex);
                 result.AddDetail("Type", sex.GetType().Name);
-                result.AddDetail("SQLiteErrorCode", sex.ErrorCodeInt.ToString());
+                result.AddDetail("SQLiteErrorCode", ((int)sex.ResultCode).ToString());
             }
             else
             {

@@ -3,19 +3,10 @@ using System.Windows.Forms;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
 using Priberex.Merced.Outlook.Commands.Core;
-using Priberex.Merced.Outlook.Commands.Data;
 using Priberex.Merced.Outlook.Commands.UI;
-using Priberex.Merced.Outlook.HtmlEditor.Core;
-using Priberex.Merced.Outlook.HtmlEditor.Document;
-using Priberex.Merced.Outlook.Models.Native;
-using Priberex.Merced.Outlook.Models.Proxies;
 using Priberex.Merced.Outlook.Ui.Assets;
 using Priberex.Merced.Outlook.Utilities;
-using Priberex.Merced.Outlook.Utilities.Extensions;
 using Priberex.Merced.Utilities;
-using Bas = Priberex.Merced.Outlook.Commands.Basic;
-using Exp = Priberex.Merced.Outlook.Commands.Explorer;
-using Itm = Priberex.Merced.Outlook.Commands.Item;
 
 namespace Priberex.Merced.Outlook.Core
 {

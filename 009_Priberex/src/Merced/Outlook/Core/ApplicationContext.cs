@@ -399,7 +399,7 @@ namespace Priberex.Merced.Outlook.Core
             }
             catch (Exception ex)
             {
-                ExceptionHandler.HandleAndReport(ex, ReportingMode.ErrorLog);
+                ExceptionHandler.HandleAndReport(ex, ReportingMode.Log);
             }
         }
 
@@ -415,13 +415,13 @@ namespace Priberex.Merced.Outlook.Core
                 int queryServiceThreadCount = this._optionsManager.QueryServiceThreadCount;
 
                 // For items, query paging carries the entry id and message class properties, and
-                // also the attachment index. The two pairs share the key NodeKind.Item, which an
+                // also the attachment index. The two pairs share the key NodeKind.EmailMessage, which an
                 // array of pairs allows but a dictionary would reject.
                 var entryIdProperty = new KeyValuePair<NodeKind, IEnumerable<string>>(
-                    NodeKind.Item, 
+                    NodeKind.EmailMessage, 
                     new [] { IndexerUtilities.EntryIdProperty, IndexerUtilities.MessageClassProperty });
                 var attachmentIndexProperty = new KeyValuePair<NodeKind, IEnumerable<string>>(
-                    NodeKind.Item,
+                    NodeKind.EmailMessage,
                     new[] { IndexerUtilities.AttachmentIndexProperty });
 
                 var queryPagingMap = new[] {

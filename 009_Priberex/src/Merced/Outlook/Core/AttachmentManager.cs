@@ -298,7 +298,7 @@ namespace Priberex.Merced.Outlook.Core
             }
             catch (Exception ex)
             {
-                Utilities.ExceptionHandler.HandleAndReport(ex, Priberex.Reporting.ReportingMode.Silent);
+                Utilities.ExceptionHandler.HandleAndReport(ex, Priberex.Reporting.ReportingMode.Log);
             }
         }
 

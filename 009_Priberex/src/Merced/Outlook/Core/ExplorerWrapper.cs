@@ -18,18 +18,11 @@ using Priberex.Merced.Outlook.Commands.Core;
 using Priberex.Merced.Core;
 using Priberex.Merced.Outlook.Commands.UI;
 using Priberex.Merced.Outlook.Ui.Controls;
-using Priberex.Merced.Outlook.Commands.Messages;
-using Priberex.Merced.Core.ComponentModel;
 using Redemption;
 
-using Priberex.Merced.Ui.Controls;
 using System.Linq;
 using System.Windows.Forms.Integration;
 using System.Windows.Controls;
-using Priberex.Merced.LinkedIn;
-using Priberex.Merced.Core.Model;
-using Priberex.Merced.LinkedIn.Model;
-using Priberex.Merced.Ui.Model;
 using Priberex.Merced.UpdateService.Client.Model;
 using Priberex.Merced.Outlook.Properties;
 using Priberex.Merced.Outlook.Ui.Notifications;
@@ -41,7 +34,6 @@ using Priberex.Merced.Utilities;
 using NLog;
 using Priberex.Threading;
 using Priberex.Merced.Outlook;
-using Priberex.Merced.Ui.Controls.View;
 using System.Drawing;
 using System.Diagnostics.Eventing.Reader;
 

@@ -1,6 +1,4 @@
 using System;
-using Priberex.Merced.Outlook.Core.Redemption;
-using Priberex.Merced.Utilities.Specialized;
 using Priberex.Merced.Outlook.Utilities;
 using System.IO;
 using Priberex.Merced.Outlook.Model;

@@ -7,11 +7,9 @@ using Priberex.Merced.Core.Feedback;
 using Priberex.Merced.Core.Indexer;
 using Priberex.Merced.Core.Query;
 using Priberex.Merced.Outlook.Model;
-using Priberex.Merced.Outlook.Ui.Ribbon;
 using Priberex.Merced.Outlook.Utilities;
 
 using Priberex.Merced.Outlook.Core;
-using Priberex.Merced.Outlook.Interop;
 
 namespace Priberex.Merced.Outlook.Core
 {
@@ -89,9 +87,9 @@ namespace Priberex.Merced.Outlook.Core
          this.DumpCustomNodes(reporter, NodeKind.Location);
          // Each kind is queried one at a time, and every query blocks with message pumping until
          // it completes.
-         this.DumpCustomNodes(reporter, NodeKind.OutlookPstFolderStore);
-         this.DumpCustomNodes(reporter, NodeKind.Website);
-         this.DumpCustomNodes(reporter, NodeKind.CustomEntityDefinition);
+         this.DumpCustomNodes(reporter, NodeKind.DateTime);
+         this.DumpCustomNodes(reporter, NodeKind.Url);
+         this.DumpCustomNodes(reporter, NodeKind.CapitalizedSequence);
 
          reporter.Flush();
          reporter.Launch();
@@ -110,16 +108,16 @@ namespace Priberex.Merced.Outlook.Core
 
          DumpEntityNodes(reporter, NodeKind.Person);
          DumpEntityNodes(reporter, NodeKind.Organization);
-         DumpEntityNodes(reporter, NodeKind.ComputerFile);
-         DumpEntityNodes(reporter, NodeKind.Notebook);
+         DumpEntityNodes(reporter, NodeKind.PhoneNumber);
+         DumpEntityNodes(reporter, NodeKind.StreetAddress);
          DumpEntityNodes(reporter, NodeKind.Topic);
          DumpEntityNodes(reporter, NodeKind.Location);
-         DumpEntityNodes(reporter, NodeKind.OutlookPstFolderStore);
-         DumpEntityNodes(reporter, NodeKind.Website);
-         DumpEntityNodes(reporter, NodeKind.CustomEntityDefinition);
-         DumpEntityNodes(reporter, NodeKind.Project);
+         DumpEntityNodes(reporter, NodeKind.DateTime);
+         DumpEntityNodes(reporter, NodeKind.Url);
+         DumpEntityNodes(reporter, NodeKind.CapitalizedSequence);
+         DumpEntityNodes(reporter, NodeKind.Abbreviation);
 
-         DumpEntityNodes(reporter, NodeKind.Conversation);
+         DumpEntityNodes(reporter, NodeKind.EmailConversation);
 
          reporter.Flush();
          reporter.Launch();
@@ -297,21 +295,21 @@ namespace Priberex.Merced.Outlook.Core
          EntityType type = default(EntityType);
          switch (nodeKind) {
             case NodeKind.Person:
-               type = EntityType.People;
+               type = EntityType.Person;
                break;
             case NodeKind.Topic:
                type = EntityType.Topic;
                break;
             case NodeKind.Organization:
-               type = EntityType.Company;
+               type = EntityType.Organization;
                break;
-            case NodeKind.CustomEntityDefinition:
+            case NodeKind.CapitalizedSequence:
                type = EntityType.Custom;
                break;
             case NodeKind.Location:
-               type = EntityType.Location;
+               type = EntityType.StreetAddress;
                break;
-            case NodeKind.Website:
+            case NodeKind.Url:
                type = EntityType.Web;
                break;
          }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Priberex.Merced.Core.Indexer;
 using Priberex.Merced.Outlook.Utilities;
 using Priberex.Merced.Utilities;
-using Priberex.Merced.OutlookShell.ExtensionsShell;
 
 namespace Priberex.Merced.Outlook.Core
 {

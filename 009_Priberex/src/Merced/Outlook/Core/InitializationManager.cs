@@ -2,10 +2,7 @@ using System;
 using System.Threading;
 using Priberex.Merced.Utilities;
 using Priberex.Threading;
-using Priberex.Merced.Outlook.ThreeSharpHelpers;
 using Priberex.Merced.Outlook.Utilities;
-using Priberex.Merced.Outlook.Gui.Utils;
-using Priberex.Merced.OutlookShell.ExtensionsShell;
 
 namespace Priberex.Merced.Outlook.Core
 {

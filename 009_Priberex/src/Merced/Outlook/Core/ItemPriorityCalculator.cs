@@ -2,7 +2,6 @@ using System;
 using Microsoft.Office.Interop.Outlook;
 using Priberex.Merced.Outlook.Utilities;
 using Priberex.Merced.Outlook.Core;
-using Priberex.Merced.OutlookShell.Requests;
 
 namespace Priberex.Merced.Outlook.Core
 {

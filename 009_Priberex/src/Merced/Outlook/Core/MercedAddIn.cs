@@ -6,14 +6,11 @@ using Microsoft.Office.Interop.Outlook;
 using System.Windows.Forms;
 using Priberex.Merced.Outlook.Ui.Views;
 using Priberex.Merced.Outlook.Ui.Assets;
-using Priberex.Merced.Outlook.Ui.Editors;
 using Priberex.Merced.Outlook.Model;
-using Priberex.Merced.Outlook.Actions;
 using Priberex.Merced.OutlookShell;
 using stdole;
 using Priberex.Merced.Outlook.Utilities;
 using Priberex.Merced.Utilities;
-using MercedOutlookLinkedInDownloader;
 
 namespace Priberex.Merced.Outlook.Core
 {

@@ -6,7 +6,6 @@ using Priberex.Merced.Outlook.Commands.UI;
 using Priberex.Merced.Outlook.Ui.Assets;
 using Priberex.Merced.Outlook.Ui.Dialogs;
 using Priberex.Merced.Outlook.Utilities;
-using Priberex.Merced.Outlook.Utilities.Extensions;
 using stdole;
 
 namespace Priberex.Merced.Outlook.Core

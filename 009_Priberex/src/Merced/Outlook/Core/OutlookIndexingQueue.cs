@@ -103,7 +103,7 @@ namespace Priberex.Merced.Outlook.Core
             }
             catch (Exception e)
             {
-                ReportingUtilities.ReportException(e, Priberex.Reporting.ReportingMode.Silent);
+                ReportingUtilities.ReportException(e, Priberex.Reporting.ReportingMode.Log);
             }
         }
 

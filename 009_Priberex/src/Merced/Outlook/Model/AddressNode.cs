@@ -26,7 +26,7 @@ namespace Priberex.Merced.Outlook.Model
         /// </summary>
         public NodeKind Kind
         {
-            get { return NodeKind.Address; }
+            get { return NodeKind.StreetAddress; }
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace Priberex.Merced.Outlook.Model
 
 		public Core.NodeKind Kind
 		{
-			get { return Core.NodeKind.Appointment; }
+			get { return Core.NodeKind.EmailAppointment; }
 		}
 
 		public Core.Identity Id

@@ -12,7 +12,6 @@ namespace Priberex.Merced.Outlook.Model
     using Priberex.Merced.Core.Block;
     using Priberex.Merced.Core.Indexer;
     using Priberex.Merced.Core.Query;
-    using Priberex.Merced.OutlookShell.Core;
     using Priberex.Merced.Outlook.Core;
     using Priberex.Merced.Outlook.Ui.Controls;
     using Priberex.Merced.Outlook.Ui.Core;
@@ -375,7 +374,7 @@ namespace Priberex.Merced.Outlook.Model
                 catch (System.ComponentModel.Win32Exception)
                 {
                     string message = string.Format("{0} could not find an application to open this attachment.", Properties.Resources.ApplicationName);
-                    ReportingUtilities.ReportError(message, ReportingMode.Suppress);
+                    ReportingUtilities.ReportError(message, ReportingMode.None);
 
                     MessageBox.Show(message, Properties.Resources.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }

@@ -2,8 +2,6 @@ using System;
 using System.Threading;
 using Priberex.Merced.Core;
 using Priberex.Merced.Core.Query;
-using Priberex.Merced.Core.Ranking;
-using Priberex.Merced.ItemCore;
 using Priberex.Merced.Outlook.Core;
 using Priberex.Merced.Outlook.Properties;
 using Priberex.Merced.Outlook.Ui.Controls.Cloud;
@@ -198,7 +196,7 @@ namespace Priberex.Merced.Outlook.Model
 
         private bool _extraInfoInitialized = false;
 
-        private FeedbackStatus _feedbackStatus = FeedbackStatus.NotSet;
+        private FeedbackStatus _feedbackStatus = FeedbackStatus.None;
 
         private PersonItem _sender;
         public PersonItem Sender
@@ -398,20 +396,20 @@ namespace Priberex.Merced.Outlook.Model
             // A referencing flag marks the item Referencing; if it is also not exchanged, the
             // exchange flags below are ignored so a pure reference never also counts as sent or
             // received.
-            if (item2 != null && (item2.Flags & ExchangedWithOrReferencingFlags.AnyReferencing) > 0)
+            if (item2 != null && (item2.Flags & ExchangedWithOrReferencingFlags.Referencing) > 0)
             {
                 direction |= ItemDirection.Referencing;
-                if ((item2.Flags & ExchangedWithOrReferencingFlags.Exchanged) == 0)
+                if ((item2.Flags & ExchangedWithOrReferencingFlags.ExchangedWith) == 0)
                 {
                     anyReferencing = true;
                 }      
             }
             if (item != null && !anyReferencing)
             {
-                // Only exact matches count: From or All mean outbound, ToAll means inbound; any
+                // Only exact matches count: From or Mutual mean outbound, To means inbound; any
                 // other combination of exchange flags leaves the direction unchanged.
-                bool outbound = item.Flags == ExchangedFlags.From || item.Flags == ExchangedFlags.All;
-                bool inbound = item.Flags == ExchangedFlags.ToAll;
+                bool outbound = item.Flags == ExchangedFlags.From || item.Flags == ExchangedFlags.Mutual;
+                bool inbound = item.Flags == ExchangedFlags.To;
 
                 if (outbound)
                 {

@@ -278,7 +278,7 @@ namespace Priberex.Merced.Outlook.Model
             ViewActivatedEventArgs e = new ViewActivatedEventArgs
                 {
                     Source = source,
-                    SourceType = source.Parent is PreviewPanel ? EventSourceType.PreviewContextMenu : EventSourceType.SidebarContextMenu
+                    SourceType = source.Parent is PreviewPanel ? EventSourceType.PreviewContextMenu : EventSourceType.ContextMenu
                 };
 
             return e;
@@ -310,16 +310,16 @@ namespace Priberex.Merced.Outlook.Model
             // only when the item allows it.
             switch(item.Node.Kind)
             {
-                case NodeKind.Message:
+                case NodeKind.EmailMessage:
                     menu = CreateContextMenuForMessage(state);
                     break;
-                case NodeKind.Appointment:
+                case NodeKind.EmailAppointment:
                     menu = CreateContextMenuForAppointment(state);
                     break;
-                case NodeKind.Attachment:
+                case NodeKind.EmailAttachment:
                     menu = CreateContextMenuForAttachment(state);
                     break;
-                case NodeKind.Conversation:
+                case NodeKind.EmailConversation:
                     menu = CreateContextMenuForConversation(state);
                     break;
                 case NodeKind.Person:
@@ -328,7 +328,6 @@ namespace Priberex.Merced.Outlook.Model
                 case NodeKind.Organization:
                     menu = CreateContextMenuForOrganization(state);
                     break;
-                case NodeKind.Link:
                 case NodeKind.Url:
                     menu = CreateContextMenuForLink(state);
                     break;

@@ -13,35 +13,35 @@ namespace Priberex.Merced.Outlook.Model {
         /// that equal keys still sort in a fixed order.
         /// </summary>
         public static readonly IEnumerable<OrderBySettings> OrderByDateTime = new [] {
-                                                                                         OrderBySettings.DateDesc,
-                                                                                         OrderBySettings.NameAsc // fall back criterion
+                                                                                         OrderBySettings.DateTime,
+                                                                                         OrderBySettings.Name // fall back criterion
                                                                                      };
 
-        public static readonly IEnumerable<OrderBySettings> OrderByName = new [] { OrderBySettings.NameAsc };
+        public static readonly IEnumerable<OrderBySettings> OrderByName = new [] { OrderBySettings.Name };
 
-        public static readonly IEnumerable<OrderBySettings> OrderBySenderName = new [] { OrderBySettings.SenderNameAsc, 
-                                                                                         OrderBySettings.NameAsc };
+        public static readonly IEnumerable<OrderBySettings> OrderBySenderName = new [] { OrderBySettings.SenderName, 
+                                                                                         OrderBySettings.Name };
 
-        public static readonly IEnumerable<OrderBySettings> OrderByOrganizationName = new [] { OrderBySettings.OrganizationAsc, 
-                                                                                         OrderBySettings.NameAsc 
+        public static readonly IEnumerable<OrderBySettings> OrderByOrganizationName = new [] { OrderBySettings.OrganizationName, 
+                                                                                         OrderBySettings.Name 
                                                                                      };
 
-        public static readonly IEnumerable<OrderBySettings> OrderByRelevance = new [] { OrderBySettings.RelevanceDesc, 
-                                                                                       OrderBySettings.NameAsc // fall back criterion
+        public static readonly IEnumerable<OrderBySettings> OrderByRelevance = new [] { OrderBySettings.Rank, 
+                                                                                       OrderBySettings.Name // fall back criterion
                                                                                      };
 
         /// <summary>
         /// Role sorts by direction, then date, then name.
         /// </summary>
         public static readonly IEnumerable<OrderBySettings> OrderByRole = new [] {
-                                                                                     OrderBySettings.DirectionAsc,
-                                                                                     OrderBySettings.DateAsc,
-                                                                                     OrderBySettings.NameAsc // fall back criterion
+                                                                                     OrderBySettings.ExchangedFlags,
+                                                                                     OrderBySettings.DateTime,
+                                                                                     OrderBySettings.Name // fall back criterion
                                                                                  };
         /// <summary>
         /// Item type has no key of its own and sorts by name only.
         /// </summary>
-        public static readonly IEnumerable<OrderBySettings> OrderByItemType = new [] { OrderBySettings.NameAsc }; 
+        public static readonly IEnumerable<OrderBySettings> OrderByItemType = new [] { OrderBySettings.Name }; 
         #endregion
 
         #region Property names

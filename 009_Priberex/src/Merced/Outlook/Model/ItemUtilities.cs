@@ -16,19 +16,19 @@ namespace Priberex.Merced.Outlook.Model
 			string itemType;
 			switch (nodeKind)
 			{
-			case Core.NodeKind.Date:
+			case Core.NodeKind.DateTime:
 				itemType = plural ? "Dates" : "Date";
 				break;
 			case Core.NodeKind.Person:
 				itemType = plural ? "People" : "Person";
 				break;
-			case Core.NodeKind.Link:
+			case Core.NodeKind.Url:
 				itemType = plural ? "Links" : "Link";
 				break;
 			case Core.NodeKind.Topic:
 				itemType = plural ? "Topics" : "Topic";
 				break;
-			case Core.NodeKind.Address:
+			case Core.NodeKind.StreetAddress:
 				itemType = plural ? "Addresses" : "Address";
 				break;
 			case Core.NodeKind.Organization:
@@ -36,19 +36,19 @@ namespace Priberex.Merced.Outlook.Model
 				break;
 			// Email and Message both show as "Message", so the label alone cannot tell those two
 			// kinds apart.
-			case Core.NodeKind.Email:
+			case Core.NodeKind.EmailMessage:
 				itemType = plural ? "Messages" : "Message";
 				break;
 			case Core.NodeKind.Document:
 				itemType = plural ? "Attachments" : "Attachment";
 				break;
-			case Core.NodeKind.Message:
+			case Core.NodeKind.NewsMessage:
 				itemType = plural ? "Messages" : "Message";
 				break;
-			case Core.NodeKind.Appointment:
+			case Core.NodeKind.EmailAppointment:
 				itemType = plural ? "Appointments" : "Appointment";
 				break;
-			case Core.NodeKind.Conversation:
+			case Core.NodeKind.EmailConversation:
 				itemType = plural ? "Conversations" : "Conversation";
 				break;
 			case Core.NodeKind.Signature:
@@ -63,7 +63,7 @@ namespace Priberex.Merced.Outlook.Model
 			case Core.NodeKind.ThreadDelimiter:
 				itemType = plural ? "Thread delimiters" : "Thread delimiter";
 				break;
-			case Core.NodeKind.Sequence:
+			case Core.NodeKind.CapitalizedSequence:
 				itemType = plural ? "Sequences" : "Sequence";
 				break;
 			default:

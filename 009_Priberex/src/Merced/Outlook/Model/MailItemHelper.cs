@@ -397,11 +397,11 @@ namespace Priberex.Merced.Outlook.Model
                 {
                     if (!String.IsNullOrEmpty(SenderAddress) && !String.IsNullOrEmpty(CurrentUserAddress) && CurrentUserAddress.Equals(SenderAddress, StringComparison.InvariantCultureIgnoreCase))
                     {
-                        _direction |= EmailMessageDirection.Outgoing;
+                        _direction |= EmailMessageDirection.Sent;
                     }
                     else
                     {
-                        _direction |= EmailMessageDirection.Incoming;
+                        _direction |= EmailMessageDirection.Received;
                     }
                 }
 

@@ -10,15 +10,11 @@ using Priberex.Merced.Core;
 using Priberex.Merced.Core.Query;
 using Merced = Priberex.Merced.Core.Query;
 using Priberex.Merced.Utilities;
-using Priberex.Merced.CommonShell.Feedback;
 using Priberex.Merced.Outlook.Utilities;
-using Priberex.Merced.Outlook.Interop;
 using Priberex.Merced.Outlook.Ui.Assets;
 using Priberex.Merced.Outlook.Ui.Core;
 using Priberex.Merced.Outlook.Core;
-using Priberex.Merced.Outlook.Model.Comparers;
 using Priberex.Merced.OutlookShell;
-using Priberex.Merced.Outlook.Utilities.RDOTypeExtensions;
 using RDO = Redemption;
 using OL = Microsoft.Office.Interop.Outlook;
 
@@ -139,7 +135,7 @@ namespace Priberex.Merced.Outlook.Model
                   INode messageNode = null;
                   // The node is looked up by a stable id built from the mail item, so the node
                   // found may be an analogous node rather than one keyed by this EntryID.
-                  if (Context.QueryService.TryGetNodeByIdentity(NodeKind.ExchangedMessage, mailId, out messageNode)) {
+                  if (Context.QueryService.TryGetNodeByIdentity(NodeKind.EmailMessage, mailId, out messageNode)) {
                      LogUtilities.LogMethodInfo("Found node!");
                      result = new MessageItem(messageNode, mailItem);
                   }

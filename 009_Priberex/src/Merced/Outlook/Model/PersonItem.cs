@@ -333,7 +333,7 @@ namespace Priberex.Merced.Outlook.Model
 		                    }
 
 		                    string address = sender.SMTPAddress;
-		                    AddressType addressType = AddressType.SMTP;
+		                    AddressType addressType = AddressType.Smtp;
 
 		                    // An empty SMTP address (which can happen for Exchange senders) falls
 		                    // back to the raw sender address, and the address type is then taken
@@ -384,7 +384,7 @@ namespace Priberex.Merced.Outlook.Model
 
 			try
 			{
-				item = new PersonItem(null, rssItem.SenderName, string.Empty, rssItem.SenderName, string.Empty, AddressType.SMTP, string.Empty);
+				item = new PersonItem(null, rssItem.SenderName, string.Empty, rssItem.SenderName, string.Empty, AddressType.Smtp, string.Empty);
 			}
 			catch (Exception)
 			{
@@ -600,7 +600,7 @@ namespace Priberex.Merced.Outlook.Model
 							INode node = null;
 
 							LogUtilities.LogMethodInfo("Trying to find person node by name " + personName);
-                            if (Context.QueryService.TryGetNodeByName(NodeKinds.Person, personName, out node))
+                            if (Context.QueryService.TryGetNodeByName(NodeKind.Person, personName, out node))
 							{
 								base.Node = node;
 							}
@@ -611,7 +611,7 @@ namespace Priberex.Merced.Outlook.Model
 							INode node = null;
 
 							LogUtilities.LogMethodInfo("Trying to find email node by email address " + emailAddress);
-							if (Context.QueryService.TryGetNodeByName(NodeKinds.Email, emailAddress, out node))
+							if (Context.QueryService.TryGetNodeByName(NodeKind.EmailAddress, emailAddress, out node))
 							{
                                 LogUtilities.LogMethodInfo("Trying to find person node by email node");
                                 // An email node can map to several people; only the first is used,
@@ -858,7 +858,7 @@ namespace Priberex.Merced.Outlook.Model
 			using (LogMethodInfoScope scope = LogMethodInfoScope.Create())
 			{
 				PersonItem item = null;
-				AddressType addressType = AddressType.SMTP;
+				AddressType addressType = AddressType.Smtp;
 				// Only the literal type "EX" is treated as Exchange; any other value, including
 				// null, counts as SMTP.
 				if (type == "EX")

@@ -11,7 +11,7 @@ namespace Priberex.Merced.Outlook.Utilities
         /// </summary>
         private const int ColorDelta = 16;
 
-        public static Color CreateDarkerColor(Color baseColor)
+        public static Color CreateDarkerColor(this Color baseColor)
         {
             int alpha = baseColor.A;
             int R = Math.Max(0, baseColor.R - ColorDelta);
@@ -20,7 +20,7 @@ namespace Priberex.Merced.Outlook.Utilities
             return Color.FromArgb(alpha, R, G, B);
         }
 
-        public static Color CreateBrighterColor(Color baseColor)
+        public static Color CreateBrighterColor(this Color baseColor)
         {
             int alpha = baseColor.A;
             int R = Math.Min(255, baseColor.R + ColorDelta);
@@ -29,7 +29,7 @@ namespace Priberex.Merced.Outlook.Utilities
             return Color.FromArgb(alpha, R, G, B);
         }
 
-        public static Color CreateDisabledColor(Color baseColor)
+        public static Color CreateDisabledColor(this Color baseColor)
         {
             // Greys first, then darkens: pure red (255,0,0) gives 147, then 131.
             return CreateDarkerColor(CreateGrayscaleColor(baseColor));

@@ -38,7 +38,7 @@ namespace Priberex.Merced.Outlook.Utilities
 
 		public static Boolean IsValid(this DateTime date)
 		{
-			return Priberex.Merced.Utilities.DateUtilities.IsValid(date);
+			return DateUtilities.IsValid(date);
 		}
 
 		#endregion

@@ -1,6 +1,5 @@
 using System;
 using System.DirectoryServices;
-using Priberex.Merced.Outlook.Extensions;
 using Priberex.Merced.Outlook.Model;
 
 namespace Priberex.Merced.Outlook.Utilities

@@ -101,11 +101,11 @@ namespace Priberex.Merced.Outlook.Utilities
         {
             bool recoverable = IsRecoverable(e);
 
-            ReportingMode mode = ReportingMode.LogAndRelay;
+            ReportingMode mode = ReportingMode.LogAndShowToUser;
 
             if (recoverable)
             {
-                mode = ReportingMode.LogOnly;
+                mode = ReportingMode.Log;
             }
             else
             {

@@ -24,7 +24,7 @@ namespace Priberex.Merced.Outlook.Utilities
         /// </summary>
         /// <param name="action">The handler to wrap (target)</param>
         /// <returns>The target's behavior wrapped in an exception handler</returns>
-        public static Action EventHandler(Action action)
+        public static Action EventHandler(this Action action)
         {
             return delegate
             {

@@ -172,7 +172,7 @@ namespace Priberex.Merced.Outlook.Utilities
             }
             catch (Exception e)
             {
-                ReportingUtilities.ReportException(e, ReportingMode.Silent);
+                ReportingUtilities.ReportException(e, ReportingMode.Log);
             }
 
             return success;

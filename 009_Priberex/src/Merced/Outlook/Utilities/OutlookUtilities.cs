@@ -804,7 +804,7 @@ namespace Priberex.Merced.Outlook.Utilities
         /// Public-folder and unknown stores are excluded before the folder probes run. The probes
         /// themselves run in order and stop at the first false.
         /// </summary>
-        public static bool IsAccessible(RDOStore store)
+        public static bool IsAccessible(this RDOStore store)
         {
             return (store.StoreKind != TxStoreKind.skPublicFolders &&
                 store.StoreKind != TxStoreKind.skUnknown &&
@@ -812,7 +812,7 @@ namespace Priberex.Merced.Outlook.Utilities
                 IsDefaultFolderAccessible(store, rdoDefaultFolders.olFolderSentMail));
         }
 
-        public static bool IsAccessible(RDOSession session)
+        public static bool IsAccessible(this RDOSession session)
         {
             return (IsSessionDefaultFolderAccessible(session, rdoDefaultFolders.olFolderInbox) &&
                 IsSessionDefaultFolderAccessible(session, rdoDefaultFolders.olFolderSentMail));
@@ -1002,7 +1002,7 @@ namespace Priberex.Merced.Outlook.Utilities
         /// True only when the explorer's current folder has the same entry id as the stored Outbox
         /// id. Any missing context, settings manager or folder gives false.
         /// </summary>
-        public static bool IsSelectionInOutboxFolder(Microsoft.Office.Interop.Outlook.Explorer explorer)
+        public static bool IsSelectionInOutboxFolder(this Microsoft.Office.Interop.Outlook.Explorer explorer)
         {
             if (Context != null &&
                 explorer != null &&
@@ -1195,7 +1195,7 @@ namespace Priberex.Merced.Outlook.Utilities
         /// <summary>
         /// A value that is not a string becomes null rather than an empty string.
         /// </summary>
-        public static string GetInternetMessageId(object mapiObject)
+        public static string GetInternetMessageId(this object mapiObject)
         {
             string messageId = string.Empty;
 
@@ -1211,7 +1211,7 @@ namespace Priberex.Merced.Outlook.Utilities
         /// <summary>
         /// DateTime.MinValue means the property was absent.
         /// </summary>
-        public static DateTime GetClientSubmitTime(object mapiObject)
+        public static DateTime GetClientSubmitTime(this object mapiObject)
         {
             DateTime submitTime = DateTime.MinValue;
 
@@ -1967,7 +1967,7 @@ namespace Priberex.Merced.Outlook.Utilities
             return entryId;
         }
 
-        public static RDOMail SelectedMailItem(Microsoft.Office.Interop.Outlook.Explorer explorer)
+        public static RDOMail SelectedMailItem(this Microsoft.Office.Interop.Outlook.Explorer explorer)
         {
             RDOMail selectedMail = null;
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Priberex.Merced.Core;
 using Priberex.Merced.Core.Query;
-using Priberex.Merced.Logging;
 using Priberex.Merced.Outlook.Core;
 using Priberex.Merced.Outlook.Logging;
 using Priberex.Merced.Outlook.Model;
@@ -67,7 +66,7 @@ namespace Priberex.Merced.Outlook.Utilities
             bool success = rs.Try(InitializeMyPersonItemImpl);
             if (!success)
             {
-                ReportingUtilities.ReportError("Failed to initialize MyPersonItem", Reporting.ReportingMode.Toast);
+                ReportingUtilities.ReportError("Failed to initialize MyPersonItem", Reporting.ReportingMode.ShowToUser);
             }
         }
 

@@ -5,18 +5,10 @@ using System.Diagnostics;
 using System.Collections.Generic;
 
 
-using Priberex.Apteryx;
 using Priberex.Merced.Outlook.Core;
 using Priberex.Merced.Outlook.Ui;
 using Priberex.Merced.Outlook.Ui.Core;
-using Priberex.Merced.Outlook.Ui.Search;
-using Priberex.Merced.Outlook.Services;
-using Priberex.Merced.Outlook.Services.Impl;
-using Priberex.Merced.Outlook.Services.Impl.Types;
 using Priberex.Merced.Outlook.Model;
-using Priberex.Merced.Outlook.Model.Impl;
-using Priberex.Merced.Outlook.Actions;
-using Priberex.Merced.Outlook.Search;
 using Priberex.Merced.Outlook.Utilities;
 using Priberex.Merced.Utilities;
 using Priberex.Merced.Outlook.Logging.ErrorLog;
@@ -74,7 +66,7 @@ namespace Priberex.Merced.Outlook.Utilities {
         /// thread reports.
         /// </summary>
         private const ReportingMode DefaultReportingMode =
-            ReportingMode.DisplayToUser;
+            ReportingMode.ShowToUser;
 
 
         public static void ReportException(Exception exception) {
@@ -85,7 +77,7 @@ namespace Priberex.Merced.Outlook.Utilities {
             ReportException(exception, errorTitle, null);
         }
 
-        public static void ReportException(Exception exception, ReportingMode mode) {
+        public static void ReportException(this Exception exception, ReportingMode mode) {
             ReportExceptionInternal(exception, string.Empty, null, mode);
         }
 
@@ -131,7 +123,7 @@ namespace Priberex.Merced.Outlook.Utilities {
 
                 // ReportError catches its own failures, so the XML dump still runs when display or
                 // logging fails.
-                if ((mode & ReportingMode.SendErrorReport) != 0)
+                if ((mode & ReportingMode.GlobalLog) != 0)
                 {
                     ErrorLogUtilities.DumpErrorReportXMLToFile(exception, errorTitle, additionalInfo, mode);
                 }
@@ -148,10 +140,10 @@ namespace Priberex.Merced.Outlook.Utilities {
         public static void ReportError(string errorString, ReportingMode mode) {
             try {
                 if (!string.IsNullOrEmpty(errorString)) {
-                    if ((mode & ReportingMode.Verbose) != 0) {
+                    if ((mode & ReportingMode.LocalLog) != 0) {
                         LogError(errorString);
                     }
-                    if ((mode & ReportingMode.DisplayToUser) != 0 || ForceShowAllToUser) {
+                    if ((mode & ReportingMode.ShowToUser) != 0 || ForceShowAllToUser) {
                         DisplayReport(errorString);
                     }
                 }
@@ -248,10 +240,10 @@ namespace Priberex.Merced.Outlook.Utilities {
         private static void ReportThreadsInternal(ReportingMode mode) {
             string report = PrepareThreadsReportString();
             if (!String.IsNullOrEmpty(report)) {
-                if ((mode & ReportingMode.Verbose) != 0) {
+                if ((mode & ReportingMode.LocalLog) != 0) {
                     LogInfo(report);
                 }
-                if ((mode & ReportingMode.DisplayToUser) != 0) {
+                if ((mode & ReportingMode.ShowToUser) != 0) {
                     // Thread reports are shown as info, not as errors.
                     DisplayReport(report, true);
                 }

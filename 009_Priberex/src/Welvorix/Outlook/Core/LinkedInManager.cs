@@ -311,7 +311,7 @@ namespace Priberex.Merced.Outlook.Core
             }
             catch (System.Exception ex)
             {
-                ExceptionHandler.HandleAndReport(ex, ReportingMode.Silent);
+                ExceptionHandler.HandleAndReport(ex, ReportingMode.Log);
             }
             return retVal;
         }

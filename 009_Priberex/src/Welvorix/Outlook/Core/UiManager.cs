@@ -6,8 +6,6 @@ using Microsoft.Office.Interop.Outlook;
 using Priberex.Merced.Outlook.Core;
 using Priberex.Merced.Outlook.Model;
 using Priberex.Merced.OutlookShell;
-using Priberex.Merced.OutlookShell.UI.Form;
-using Priberex.Merced.OutlookShell.Utilities;
 using Priberex.Merced.Outlook.Utilities;
 using Priberex.Merced.Utilities;
 

@@ -23,19 +23,19 @@ namespace Priberex.Merced.Outlook.Model
             // check.
             switch (node.Kind)
             {
-                case NodeKind.Message:
+                case NodeKind.EmailMessage:
                     item = MessageItem.CreateFromNode(node);
                     break;
 
-                case NodeKind.Appointment:
+                case NodeKind.EmailAppointment:
                     item = CalendarItem.CreateFromNode(node);
                     break;
 
-                case NodeKind.Attachment:
+                case NodeKind.EmailAttachment:
                     item = AttachmentItem.CreateFromNode(node);
                     break;
 
-                case NodeKind.Conversation:
+                case NodeKind.EmailConversation:
                     item = ConversationItem.CreateFromNode(node);
                     break;
 
@@ -51,7 +51,7 @@ namespace Priberex.Merced.Outlook.Model
                     item = OrganizationItem.CreateFromNode(node);
                     break;                    
 
-                case NodeKind.Link:
+                case NodeKind.Url:
                     item = LinkItem.CreateFromNode(node);
                     break;
 
@@ -60,7 +60,7 @@ namespace Priberex.Merced.Outlook.Model
                     item = RssItem.CreateFromNode(node);
                     break;
 
-                case NodeKind.Address:
+                case NodeKind.StreetAddress:
                     item = AddressItem.CreateFromNode(node);
                     break;
 

@@ -64,7 +64,7 @@ namespace Priberex.Merced.Outlook.Model
             get
             {
                 // Every feed item is a media node, whatever its source.
-                return NodeKind.MediaNode;
+                return NodeKind.NewsMessage;
             }
         }
 

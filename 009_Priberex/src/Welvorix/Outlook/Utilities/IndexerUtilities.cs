@@ -70,7 +70,7 @@ namespace Priberex.Merced.Outlook.Utilities {
 
         private static ApplicationContext Context {
             get {
-                return WelvorixAddIn.Context;
+                return MercedAddIn.Context;
             }
         }
         
@@ -126,7 +126,7 @@ namespace Priberex.Merced.Outlook.Utilities {
 				}
 			}
 			catch (Exception ex) {
-                ExceptionHandler.HandleAndReport(ex, ReportingMode.Log | ReportingMode.Quiet);
+                ExceptionHandler.HandleAndReport(ex, ReportingMode.Log | ReportingMode.None);
                 retValue = -1;
             }                
             return retValue;
@@ -144,7 +144,7 @@ LogUtilities.LogMethodInfo(string.Format("Updating failure count in index: stabl
 				}
 			}
 			catch (Exception ex) {
-				ExceptionHandler.HandleAndReport(ex, ReportingMode.Log | ReportingMode.Quiet);
+				ExceptionHandler.HandleAndReport(ex, ReportingMode.Log | ReportingMode.None);
 			}
 		}
 
@@ -423,7 +423,7 @@ LogUtilities.LogMethodInfo(string.Format("Updating failure count in index: stabl
 				retValue = CreateItemStateFromMailItemImpl(mailItem);
 			}
 			catch (Exception ex) {
-				ReportingUtilities.ReportException(ex, ReportingMode.Log | ReportingMode.Quiet);
+				ReportingUtilities.ReportException(ex, ReportingMode.Log | ReportingMode.None);
 			}
 			
 			return retValue;
@@ -550,15 +550,15 @@ LogUtilities.LogMethodInfo(string.Format("Updating failure count in index: stabl
 
 				// Hybrid mode is used only when a count was just stored and is at most
 				// NumberOfFailuresToDisplay. Everything else is logged quietly.
-				ReportingMode reportingMode = canDisplayExceptionMessage ? ReportingMode.Hybrid 
-					: (ReportingMode.Log | ReportingMode.Quiet);
+				ReportingMode reportingMode = canDisplayExceptionMessage ? ReportingMode.LogAndShowToUser 
+					: (ReportingMode.Log | ReportingMode.None);
 
 				ExceptionHandler.HandleAndReport(e, eInfo, reportingMode);
 			}
 			catch (Exception ex) {
 				// A failure while handling the failure is only logged, so the add-in keeps
 				// running.
-				ReportingUtilities.ReportException(ex, ReportingMode.Log | ReportingMode.Quiet);
+				ReportingUtilities.ReportException(ex, ReportingMode.Log | ReportingMode.None);
 			}
 		}
 
@@ -730,7 +730,7 @@ LogUtilities.LogMethodInfo(string.Format("Updating failure count in index: stabl
 				try {
 					// The entry id is passed as the async state so ContactIndexedCallback can
 					// reopen the contact and store the node id on it.
-					Context.IndexerService.BeginSubmitContact(person, EmailContactSource.Outlook, ContactIndexedCallback, contactItem.EntryID);
+					Context.IndexerService.BeginSubmitContact(person, EmailContactSource.Local, ContactIndexedCallback, contactItem.EntryID);
 				}
 				catch (ObjectDisposedException) {
 				}
@@ -824,7 +824,7 @@ LogUtilities.LogMethodInfo(string.Format("Updating failure count in index: stabl
 						// The entry's Guid string is the async state.
 						// DirectoryEntryIndexedCallback stores it under DirectoryIdProperty on the
 						// returned index identity.
-						Context.IndexerService.BeginSubmitContact(person, EmailContactSource.ActiveDirectory, DirectoryEntryIndexedCallback, directoryEntry.Guid.ToString());
+						Context.IndexerService.BeginSubmitContact(person, EmailContactSource.Directory, DirectoryEntryIndexedCallback, directoryEntry.Guid.ToString());
 					}
 					catch (ObjectDisposedException) {
 					}

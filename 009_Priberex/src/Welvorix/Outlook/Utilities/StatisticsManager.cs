@@ -11,7 +11,6 @@ using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using Microsoft.VisualBasic.Devices;
 using Priberex.Merced.Outlook.Core;
-using Priberex.Merced.Outlook.Telerik;
 using Priberex.Merced.Outlook.Logging.ErrorLog;
 using Priberex.Merced.Utilities;
 
@@ -140,7 +139,7 @@ namespace Priberex.Merced.Outlook.Utilities
 
         private static ApplicationContext Context
         {
-            get { return WelvorixAddIn.Context; }
+            get { return MercedAddIn.Context; }
         }
 
         private static void DumpIndexStatistics(List<KeyValuePair<string, object>> list, bool includeSensitiveInfo)
@@ -150,24 +149,24 @@ namespace Priberex.Merced.Outlook.Utilities
             if (Context != null)
             {
                 if (Context.ProgressMonitor != null)
-                    AddPair(list, "Indexer.IsPaused", WelvorixAddIn.Context.ProgressMonitor.IsPaused);
+                    AddPair(list, "Indexer.IsPaused", MercedAddIn.Context.ProgressMonitor.IsPaused);
 
                 if (Context.OutlookItemSynchronizer != null)
                 {
-                    AddPair(list, "Indexer.IsAnalyzing", WelvorixAddIn.Context.OutlookItemSynchronizer.IsCrawling);
-                    AddPair(list, "Indexer.TotalItemCount", WelvorixAddIn.Context.OutlookItemSynchronizer.TotalItemCount);
-                    AddPair(list, "Indexer.TotalFolderCount", WelvorixAddIn.Context.OutlookItemSynchronizer.TotalFolderCount);
+                    AddPair(list, "Indexer.IsAnalyzing", MercedAddIn.Context.OutlookItemSynchronizer.IsCrawling);
+                    AddPair(list, "Indexer.TotalItemCount", MercedAddIn.Context.OutlookItemSynchronizer.TotalItemCount);
+                    AddPair(list, "Indexer.TotalFolderCount", MercedAddIn.Context.OutlookItemSynchronizer.TotalFolderCount);
                 }
 
                 if (Context.ProgressMonitor != null)
                 {
-                    AddPair(list, "Indexer.RecentlyIndexedCount", WelvorixAddIn.Context.ProgressMonitor.IndexedItemsCount);
-                    AddPair(list, "Indexer.TotalIndexedCount", WelvorixAddIn.Context.ProgressMonitor.TotalIndexedItemsCount);
-                    AddPair(list, "Indexer.QueuedForIndexingCount", WelvorixAddIn.Context.ProgressMonitor.ItemsToIndexCount);
+                    AddPair(list, "Indexer.RecentlyIndexedCount", MercedAddIn.Context.ProgressMonitor.IndexedItemsCount);
+                    AddPair(list, "Indexer.TotalIndexedCount", MercedAddIn.Context.ProgressMonitor.TotalIndexedItemsCount);
+                    AddPair(list, "Indexer.QueuedForIndexingCount", MercedAddIn.Context.ProgressMonitor.ItemsToIndexCount);
                 }
 
                 if (Context.IndexerMonitor != null)
-                    AddPair(list, "Indexer.IndexingNowCount", WelvorixAddIn.Context.IndexerMonitor.ItemCount);
+                    AddPair(list, "Indexer.IndexingNowCount", MercedAddIn.Context.IndexerMonitor.ItemCount);
             }
         }
 

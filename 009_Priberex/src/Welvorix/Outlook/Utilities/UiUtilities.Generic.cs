@@ -7,11 +7,7 @@ using Telerik.WinControls;
 
 using Priberex.Merced.Outlook.Core;
 using Priberex.Merced.Outlook.Ui.Core;
-using Priberex.Merced.Outlook.Ui.Core.Common;
 using Priberex.Merced.Outlook.Model;
-using Priberex.Merced.Outlook.Model.Filters;
-using Priberex.Merced.Outlook.Model.Logging;
-using Priberex.Merced.Outlook.Core.Logging;
 
 using Priberex.Merced.Core;
 using Priberex.Merced.Core.Indexer;

@@ -1,6 +1,6 @@
 using stdole;
 
-namespace Priberex.Merced.OutlookShell.Priberex.Merced.OutlookShell
+namespace Priberex.Merced.OutlookShell
 {
     /// <summary>
     /// Callback set that the backing add-in's ribbon object provides and this proxy forwards ribbon

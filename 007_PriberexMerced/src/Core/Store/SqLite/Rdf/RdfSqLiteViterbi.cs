@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Priberex.Merced.Core.Rdf.Merger;
 
 namespace Priberex.Merced.Core.Store.SqLite.Rdf
 {

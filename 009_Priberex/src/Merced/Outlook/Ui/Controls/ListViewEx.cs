@@ -538,7 +538,7 @@ namespace Priberex.Merced.Outlook.Ui.Controls
       }
       catch (Exception exception)
       {
-        ReportingUtilities.ReportException(exception, Priberex.Reporting.ReportingMode.Safe);
+        ReportingUtilities.ReportException(exception, Priberex.Reporting.ReportingMode.Log);
       }
     }
 
@@ -590,7 +590,7 @@ namespace Priberex.Merced.Outlook.Ui.Controls
       }
       catch (Exception exception)
       {
-        ReportingUtilities.ReportException(exception, Priberex.Reporting.ReportingMode.Safe);
+        ReportingUtilities.ReportException(exception, Priberex.Reporting.ReportingMode.Log);
       }
     }
     #endregion
@@ -645,7 +645,7 @@ namespace Priberex.Merced.Outlook.Ui.Controls
       }
       catch (Exception exception)
       {
-        ReportingUtilities.ReportException(exception, Priberex.Reporting.ReportingMode.Safe);
+        ReportingUtilities.ReportException(exception, Priberex.Reporting.ReportingMode.Log);
       }
     }
     #endregion
@@ -825,7 +825,7 @@ namespace Priberex.Merced.Outlook.Ui.Controls
       }
       catch (Exception ex)
       {
-        ReportingUtilities.ReportException(ex, Priberex.Reporting.ReportingMode.Safe);
+        ReportingUtilities.ReportException(ex, Priberex.Reporting.ReportingMode.Log);
       }
     }
 

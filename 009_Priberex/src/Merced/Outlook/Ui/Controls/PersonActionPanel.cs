@@ -140,7 +140,7 @@ namespace Priberex.Merced.Outlook.Ui.Controls
                 var viewActivatedEventArgs = new ViewActivatedEventArgs
                 {
                     Source = this,
-                    SourceType = IsPreview ? EventSourceType.InfoPanelPreview : EventSourceType.InfoPanelExplorer,
+                    SourceType = IsPreview ? EventSourceType.PreviewActionClick : EventSourceType.ActionClick,
                     ActivatedManually = true,
                 };
 

@@ -8,10 +8,8 @@ using Priberex.Merced.Outlook.Ui.Dialogs;
 using Priberex.Merced.Outlook.Ui.Assets;
 using Priberex.Merced.Outlook.Utilities;
 using Priberex.Merced.Outlook.Properties;
-using Telerik.WinControls.Localization;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
-using Telerik.WinControls.Enumerations;
 using ApplicationContext = Priberex.Merced.Outlook.Core.ApplicationContext;
 
 namespace Priberex.Merced.Outlook.Ui.Controls

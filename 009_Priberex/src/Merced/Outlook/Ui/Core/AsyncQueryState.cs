@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Priberex.Merced.Core;
 using Priberex.Merced.Core.Query;
-using Priberex.Merced.Outlook.Core.Logging;
 using Priberex.Merced.Outlook.Model;
 using Priberex.Threading;
 

@@ -1,7 +1,6 @@
 using System;
 
 using Priberex.Merced.Outlook.Core;
-using Priberex.Merced.Outlook.Lib;
 using Priberex.Merced.Outlook.Utilities;
 
 

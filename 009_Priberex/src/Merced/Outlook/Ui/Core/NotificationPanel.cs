@@ -12,7 +12,6 @@ using Priberex.Merced.Utilities;
 using Priberex.Merced.Outlook.Core;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
-using Telerik.WinControls.Primitives;
 
 namespace Priberex.Merced.Outlook.Ui.Core
 {

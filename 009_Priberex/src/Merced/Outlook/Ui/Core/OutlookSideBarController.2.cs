@@ -6,13 +6,11 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Outlook;
 using Priberex.Merced.Outlook.Core;
-using Priberex.Merced.Outlook.Db.InterProcess;
 using Priberex.Merced.Outlook.Model;
 using Priberex.Merced.Outlook.Ui.Controls;
 using Priberex.Merced.Outlook.Utilities;
 using Exception = System.Exception;
 using Attachment = Microsoft.Office.Interop.Outlook.Attachment;
-using Priberex.Merced.Outlook.Thread;
 
 namespace Priberex.Merced.Outlook.Ui.Core
 {

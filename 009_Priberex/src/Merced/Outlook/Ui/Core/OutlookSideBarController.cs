@@ -10,14 +10,11 @@ using Priberex.Merced.Outlook.Core;
 using Priberex.Merced.Outlook.Model;
 using Priberex.Merced.Outlook.Ui.Controls;
 using Priberex.Merced.Outlook.Ui.Views;
-using Priberex.Merced.Outlook.Ui.Views.Preview;
-using Priberex.Merced.Outlook.Ui.Views.Spine;
 using Priberex.Merced.Outlook.Utilities;
 using Priberex.Merced.Utilities;
 using Priberex.Merced.Outlook.Ui.Notifications;
 using Priberex.Reporting;
 using Priberex.Threading;
-using Priberex.Merced.Outlook.Ui.Controls.Search;
 using Priberex.Merced.UpdateService.Client.Model;
 
 namespace Priberex.Merced.Outlook.Ui.Core
@@ -81,13 +78,13 @@ namespace Priberex.Merced.Outlook.Ui.Core
                 case NodeKind.Person:
                     BeginSearchExchangedPersons(searchString, target);
                     break;
-                case NodeKind.Message:
+                case NodeKind.EmailMessage:
                     BeginSearchExchangedMessages(searchString, target);
                     break;
-                case NodeKind.Conversation:
+                case NodeKind.EmailConversation:
                     BeginSearchExchangedConversations(searchString, target);
                     break;
-                case NodeKind.Attachment:
+                case NodeKind.EmailAttachment:
                     BeginSearchExchangedAttachments(searchString, target);
                     break;
                 default:
@@ -110,13 +107,13 @@ namespace Priberex.Merced.Outlook.Ui.Core
                 case (NodeKind)16:
                     BeginSearchExchangedEntitiesWithPerson(searchString, personId, nodeKind, target);
                     break;
-                case NodeKind.Message:
+                case NodeKind.EmailMessage:
                     BeginSearchMessagesExchangedWithPerson(searchString, personId, target);
                     break;
-                case NodeKind.Conversation:
+                case NodeKind.EmailConversation:
                     BeginSearchConversationsExchangedWithPerson(searchString, personId, target);
                     break;
-                case NodeKind.Attachment:
+                case NodeKind.EmailAttachment:
                     BeginSearchAttachmentsExchangedWithPerson(searchString, personId, target);
                     break;
             }
@@ -136,13 +133,13 @@ namespace Priberex.Merced.Outlook.Ui.Core
                 case (NodeKind)16:
                     BeginSearchExchangedEntitiesWithOrganization(searchString, organizationId, nodeKind, target);
                     break;
-                case NodeKind.Message:
+                case NodeKind.EmailMessage:
                     BeginSearchMessagesExchangedWithOrganization(searchString, organizationId, target);
                     break;
-                case NodeKind.Conversation:
+                case NodeKind.EmailConversation:
                     BeginSearchConversationsExchangedWithOrganization(searchString, organizationId, target);
                     break;
-                case NodeKind.Attachment:
+                case NodeKind.EmailAttachment:
                     BeginSearchAttachmentsExchangedWithOrganization(searchString, organizationId, target);
                     break;
             }
@@ -154,7 +151,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
             // asks for FirstPage and AllDataHandler for PagingSettings.Unlimited. Both report to
             // the same callback with the same state, so either answer is routed the same way. This
             // pattern repeats in every Begin method below.
-            var state = new AsyncQueryState(string.Empty, NodeKind.Attachment, RelationKind.Direct, target,
+            var state = new AsyncQueryState(string.Empty, NodeKind.EmailAttachment, RelationKind.Direct, target,
                                             searchString);
             state.PageDataHandler = (filters, settings, search) =>
                                     Context.QueryService.BeginSearchExchangedAttachments(
@@ -175,7 +172,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginSearchExchangedMessages(string searchString, ResultsTarget target)
         {
-            var state = new AsyncQueryState(string.Empty, NodeKind.Message, RelationKind.Direct, target, searchString);
+            var state = new AsyncQueryState(string.Empty, NodeKind.EmailMessage, RelationKind.Direct, target, searchString);
             state.PageDataHandler = (filters, settings, search) =>
                                     Context.QueryService.BeginSearchExchangedMessages(
                                         search, filters, FirstPage, settings,
@@ -195,7 +192,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginSearchExchangedConversations(string searchString, ResultsTarget target)
         {
-            var state = new AsyncQueryState(string.Empty, NodeKind.Conversation, RelationKind.Direct, target,
+            var state = new AsyncQueryState(string.Empty, NodeKind.EmailConversation, RelationKind.Direct, target,
                                             searchString);
             state.PageDataHandler = (filters, settings, search) =>
                                     Context.QueryService.BeginSearchExchangedConversations(
@@ -259,7 +256,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
             // The request is registered on the calling thread before the feed search is queued. A
             // navigation that happens in between therefore cancels it like any other query. The
             // empty search criteria means Search-target matching never applies to feeds.
-            var state = new AsyncQueryState(id.ToString(), NodeKind.Feed, RelationKind.Related, target, string.Empty);
+            var state = new AsyncQueryState(id.ToString(), NodeKind.NewsMessage, RelationKind.Related, target, string.Empty);
             HandleAsynchronousRequest(state);
             var rssFeedRequestState = new RssFeedRequestState
                 {
@@ -296,7 +293,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
         private void BeginSearchAttachmentsExchangedWithOrganization(string searchString, Identity organizationId,
             ResultsTarget target)
         {
-            var state = new AsyncQueryState(organizationId.ToString(), NodeKind.Attachment, RelationKind.Direct, target, searchString);
+            var state = new AsyncQueryState(organizationId.ToString(), NodeKind.EmailAttachment, RelationKind.Direct, target, searchString);
             state.PageDataHandler = (filters, settings, search) =>
                                     Context.QueryService.BeginSearchExchangedAttachmentsWithOrganization(
                                         organizationId, search, filters, FirstPage, settings,
@@ -317,7 +314,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginSearchMessagesExchangedWithOrganization(string searchString, Identity organizationId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(organizationId.ToString(), NodeKind.Message, RelationKind.Direct, target,
+            var state = new AsyncQueryState(organizationId.ToString(), NodeKind.EmailMessage, RelationKind.Direct, target,
                                             searchString);
             state.PageDataHandler = (filters, settings, search) =>
                                     Context.QueryService.BeginSearchExchangedMessagesWithOrganization(
@@ -340,7 +337,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
         private void BeginSearchMessagesExchangedWithOrReferencingOrganization(string searchString,
             Identity organizationId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(organizationId.ToString(), NodeKind.Message, RelationKind.Direct, target,
+            var state = new AsyncQueryState(organizationId.ToString(), NodeKind.EmailMessage, RelationKind.Direct, target,
                                             searchString);
             state.PageDataHandler = (filters, settings, search) =>
                                     Context.QueryService.BeginSearchMessagesExchangedWithOrReferencingOrganization(
@@ -362,7 +359,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginSearchConversationsExchangedWithOrganization(string searchString, Identity organizationId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(organizationId.ToString(), NodeKind.Conversation, RelationKind.Direct,
+            var state = new AsyncQueryState(organizationId.ToString(), NodeKind.EmailConversation, RelationKind.Direct,
                                             target, searchString);
             state.PageDataHandler = (filters, settings, search) =>
                                     Context.QueryService.BeginSearchExchangedConversationsWithOrganization(
@@ -384,7 +381,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginSearchConversationsExchangedWithOrReferencingOrganization(string searchString, Identity organizationId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(organizationId.ToString(), NodeKind.Conversation, RelationKind.Direct,
+            var state = new AsyncQueryState(organizationId.ToString(), NodeKind.EmailConversation, RelationKind.Direct,
                                             target, searchString);
             state.PageDataHandler = (filters, settings, search) =>
                                     Context.QueryService.BeginSearchConversationsExchangedWithOrReferencingOrganization(
@@ -429,7 +426,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginSearchAttachmentsExchangedWithPerson(string searchString, Identity personId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(personId.ToString(), NodeKind.Attachment, RelationKind.Direct, target,
+            var state = new AsyncQueryState(personId.ToString(), NodeKind.EmailAttachment, RelationKind.Direct, target,
                                             searchString);
             state.PageDataHandler = (filters, settings, search) =>
                                     Context.QueryService.BeginSearchExchangedAttachmentsWithPerson(
@@ -451,7 +448,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
         
         private void BeginSearchMessagesExchangedWithPerson(string searchString, Identity personId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(personId.ToString(), NodeKind.Message, RelationKind.Direct, target, searchString);
+            var state = new AsyncQueryState(personId.ToString(), NodeKind.EmailMessage, RelationKind.Direct, target, searchString);
             state.PageDataHandler = (filters, settings, search) =>
                                     Context.QueryService.BeginSearchExchangedMessagesWithPerson(
                                         personId, search, filters, FirstPage, settings,
@@ -473,7 +470,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
         private void BeginSearchMessagesExchangedWithOrReferencingPerson(string searchString,
             Identity personId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(personId.ToString(), NodeKind.Message, RelationKind.Direct, target,
+            var state = new AsyncQueryState(personId.ToString(), NodeKind.EmailMessage, RelationKind.Direct, target,
                                             searchString);
             state.PageDataHandler = (filters, settings, search) =>
                                     Context.QueryService.BeginSearchMessagesExchangedWithOrReferencingPerson(
@@ -495,7 +492,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginSearchConversationsExchangedWithPerson(string searchString, Identity personId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(personId.ToString(), NodeKind.Conversation, RelationKind.Direct, target,
+            var state = new AsyncQueryState(personId.ToString(), NodeKind.EmailConversation, RelationKind.Direct, target,
                                             searchString);
             state.PageDataHandler = (filters, settings, search) =>
                                     Context.QueryService.BeginSearchExchangedConversationsWithPerson(
@@ -517,7 +514,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginSearchConversationsExchangedWithOrReferencingPerson(string searchString, Identity personId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(personId.ToString(), NodeKind.Conversation, RelationKind.Direct, target,
+            var state = new AsyncQueryState(personId.ToString(), NodeKind.EmailConversation, RelationKind.Direct, target,
                                             searchString);
             state.PageDataHandler = (filters, settings, search) =>
                                     Context.QueryService.BeginSearchConversationsExchangedWithOrReferencingPerson(
@@ -1242,10 +1239,10 @@ namespace Priberex.Merced.Outlook.Ui.Core
             SearchExchanged(searchCriteria, NodeKind.Person, ResultsTarget.Search);
             SearchExchanged(searchCriteria, NodeKind.Organization, ResultsTarget.Search);
             SearchExchanged(searchCriteria, (NodeKind)16, ResultsTarget.Search);
-            SearchExchanged(searchCriteria, NodeKind.Message, ResultsTarget.Search);
+            SearchExchanged(searchCriteria, NodeKind.EmailMessage, ResultsTarget.Search);
             if (Context.OptionsManager.EnableAttachmentsIndexing)
             {
-                SearchExchanged(searchCriteria, NodeKind.Attachment, ResultsTarget.Search);
+                SearchExchanged(searchCriteria, NodeKind.EmailAttachment, ResultsTarget.Search);
             }
         }
 
@@ -1255,13 +1252,13 @@ namespace Priberex.Merced.Outlook.Ui.Core
             SearchExchanged(string.Empty, NodeKind.Person, ResultsTarget.Dashboard);
             SearchExchanged(string.Empty, NodeKind.Organization, ResultsTarget.Dashboard);
             SearchExchanged(string.Empty, (NodeKind)16, ResultsTarget.Dashboard);
-            SearchExchanged(string.Empty, NodeKind.Attachment, ResultsTarget.Dashboard);
+            SearchExchanged(string.Empty, NodeKind.EmailAttachment, ResultsTarget.Dashboard);
             SearchExchanged(string.Empty, ExtraItemsNodeKinds, ResultsTarget.Dashboard);
         }
 
         private void BeginGetParticipantConversations(string itemId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(itemId, NodeKind.Conversation, RelationKind.Direct, target, string.Empty);
+            var state = new AsyncQueryState(itemId, NodeKind.EmailConversation, RelationKind.Direct, target, string.Empty);
             state.PageDataHandler =
                 (filters, settings, search) =>
                 Context.QueryService.BeginGetParticipantConversations(
@@ -1279,7 +1276,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginGetMessageAttachments(string itemId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(itemId, NodeKind.Attachment, RelationKind.Metadata, target, string.Empty);
+            var state = new AsyncQueryState(itemId, NodeKind.EmailAttachment, RelationKind.Metadata, target, string.Empty);
             state.PageDataHandler =
                 (filters, settings, search) =>
                 Context.QueryService.BeginGetMessageAttachments(
@@ -1297,7 +1294,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginGetConversationMessages(string itemId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(itemId, NodeKind.Message, RelationKind.Metadata, target, string.Empty);
+            var state = new AsyncQueryState(itemId, NodeKind.EmailMessage, RelationKind.Metadata, target, string.Empty);
             state.PageDataHandler =
                 (filters, settings, search) =>
                 Context.QueryService.BeginGetConversationMessages(
@@ -1331,7 +1328,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
                     // The state is keyed by the message id although the query uses the
                     // conversation id. That way GetViewForQueryState delivers the results to the
                     // message's view.
-                    var state = new AsyncQueryState(messageId, NodeKind.Message, RelationKind.Metadata, target,
+                    var state = new AsyncQueryState(messageId, NodeKind.EmailMessage, RelationKind.Metadata, target,
                         string.Empty);
                     state.PageDataHandler =
                         (filters, settings, search) =>
@@ -1389,7 +1386,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginGetConversationAttachments(string itemId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(itemId, NodeKind.Attachment, RelationKind.Metadata, target, string.Empty);
+            var state = new AsyncQueryState(itemId, NodeKind.EmailAttachment, RelationKind.Metadata, target, string.Empty);
             state.PageDataHandler =
                 (filters, settings, search) =>
                 Context.QueryService.BeginGetConversationAttachments(
@@ -1412,7 +1409,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
         /// </summary>
         private void BeginGetMessageConversationAttachments(string messageId, string conversationId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(messageId, NodeKind.Attachment, RelationKind.Metadata, target, string.Empty);
+            var state = new AsyncQueryState(messageId, NodeKind.EmailAttachment, RelationKind.Metadata, target, string.Empty);
             state.PageDataHandler =
                 (filters, settings, search) =>
                 Context.QueryService.BeginGetConversationAttachments(
@@ -1468,7 +1465,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginGetAttachmentMessages(string itemId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(itemId, NodeKind.Message, RelationKind.Metadata, target, string.Empty);
+            var state = new AsyncQueryState(itemId, NodeKind.EmailMessage, RelationKind.Metadata, target, string.Empty);
             state.PageDataHandler =
                 (filters, settings, search) =>
                 Context.QueryService.BeginGetAttachmentMessages(
@@ -1486,7 +1483,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginGetAttachmentVariants(string itemId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(itemId, NodeKind.Attachment, RelationKind.Related, target, string.Empty);
+            var state = new AsyncQueryState(itemId, NodeKind.EmailAttachment, RelationKind.Related, target, string.Empty);
             state.PageDataHandler =
                 (filters, settings, search) =>
                 Context.QueryService.BeginGetAttachmentVariants(
@@ -1504,7 +1501,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginQueryMessagesRelatedToEntities(string messageId, IEnumerable<Identity> entityIds, ResultsTarget target)
         {
-            var state = new AsyncQueryState(messageId, NodeKind.Message, RelationKind.Related, target, string.Empty);
+            var state = new AsyncQueryState(messageId, NodeKind.EmailMessage, RelationKind.Related, target, string.Empty);
             state.PageDataHandler =
                 (filters, settings, search) =>
                 Context.QueryService.BeginQueryMessagesRelatedToEntities(
@@ -1529,7 +1526,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
         {
             if (!string.IsNullOrEmpty(messageId) && !string.IsNullOrEmpty(conversationId))
             {
-                var state = new AsyncQueryState(messageId, NodeKind.Message,
+                var state = new AsyncQueryState(messageId, NodeKind.EmailMessage,
                                                 RelationKind.Metadata | RelationKind.Related, target, string.Empty);
                 state.PageDataHandler =
                     (filters, settings, search) =>
@@ -1549,7 +1546,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginQueryMessagesRelatedToMessage(string itemId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(itemId, NodeKind.Message, RelationKind.Related, target, string.Empty);
+            var state = new AsyncQueryState(itemId, NodeKind.EmailMessage, RelationKind.Related, target, string.Empty);
             state.PageDataHandler =
                 (filters, settings, search) =>
                 Context.QueryService.BeginQueryMessagesRelatedToMessage(
@@ -1575,7 +1572,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginQueryConversationsRelatedToConversation(string itemId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(itemId, NodeKind.Conversation, RelationKind.Related, target, string.Empty);
+            var state = new AsyncQueryState(itemId, NodeKind.EmailConversation, RelationKind.Related, target, string.Empty);
             state.PageDataHandler =
                 (filters, settings, search) =>
                 Context.QueryService.BeginQueryConversationsRelatedToConversation(
@@ -1633,7 +1630,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private void BeginGetEntityMessages(string itemId, ResultsTarget target)
         {
-            var state = new AsyncQueryState(itemId, NodeKind.Message, RelationKind.Direct, target, string.Empty);
+            var state = new AsyncQueryState(itemId, NodeKind.EmailMessage, RelationKind.Direct, target, string.Empty);
             state.PageDataHandler =
                 (filters, settings, search) =>
                 Context.QueryService.BeginGetEntityMessages(
@@ -1655,7 +1652,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
         /// </summary>
         private void BeginGetAppointmentsWithPerson(string itemId, string emailAddress, ResultsTarget target)
         {
-            var baseState = new AsyncQueryState(itemId, NodeKind.Appointment, RelationKind.Direct, target, string.Empty);
+            var baseState = new AsyncQueryState(itemId, NodeKind.EmailAppointment, RelationKind.Direct, target, string.Empty);
             HandleAsynchronousRequest(baseState);
             var appointmentQueryState = new AppointmentQueryState(baseState, emailAddress);
             ThreadPoolEx.QueueItem<AppointmentQueryState>(GetAppointmentsWithPersonAsync, appointmentQueryState);
@@ -1796,7 +1793,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
                                 }
                                 catch (Exception e)
                                 {
-                                    ExceptionHandler.HandleAndReport(e, ReportingMode.SilentUnexpected);
+                                    ExceptionHandler.HandleAndReport(e, ReportingMode.Log);
                                 }
                             });
                     }
@@ -1808,7 +1805,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
             }
             catch (Exception e)
             {
-                ExceptionHandler.HandleAndReport(e, ReportingMode.SilentUnexpected);
+                ExceptionHandler.HandleAndReport(e, ReportingMode.Log);
             }
 
             // success is set inside the delegate passed to UiUtilities.Invoke and read after that
@@ -2113,7 +2110,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
             }
             catch (Exception ex)
             {
-                ExceptionHandler.HandleAndReport(ex, ReportingMode.SilentUnexpected);
+                ExceptionHandler.HandleAndReport(ex, ReportingMode.Log);
             }
         }
 
@@ -2941,7 +2938,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
             }
             if (exception != null)
             {
-                ExceptionHandler.HandleAndReport(exception, ReportingMode.SilentUnexpected);
+                ExceptionHandler.HandleAndReport(exception, ReportingMode.Log);
             }
         }
 

@@ -8,12 +8,9 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using Priberex.Merced.Outlook.Core;
 using Priberex.Merced.Outlook.Model;
-using Priberex.Merced.Outlook.Model.Filters;
 using Priberex.Merced.Outlook.Utilities;
 using Priberex.Merced.Outlook.Ui.Controls;
-using Priberex.Merced.Outlook.Ui.Layout.Views;
 using Priberex.Merced.Outlook.Ui.Views;
-using Priberex.Merced.Outlook.Rpc.Commands;
 using Priberex.Merced.Utilities;
 
 #endregion

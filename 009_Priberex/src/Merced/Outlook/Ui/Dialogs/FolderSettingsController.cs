@@ -8,7 +8,6 @@ using Priberex.Merced.Utilities;
 using Priberex.Reporting;
 using Priberex.Threading;
 using Redemption;
-using ShellInterop;
 using Font=System.Drawing.Font;
 
 namespace Priberex.Merced.Outlook.Ui.Dialogs
@@ -149,7 +148,7 @@ namespace Priberex.Merced.Outlook.Ui.Dialogs
                 {
                     // A failure part way through leaves the stores added so far in the tree. It is
                     // reported, and EndUpdate still runs so the control is not left frozen.
-                    ex.ReportException(ReportingMode.Diagnostics);
+                    ex.ReportException(ReportingMode.LocalLog);
                 }
                 FolderTree.EndUpdate();
             });
@@ -178,7 +177,7 @@ namespace Priberex.Merced.Outlook.Ui.Dialogs
             }
             catch(Exception ex)
             {
-                ex.ReportException(ReportingMode.Diagnostics);
+                ex.ReportException(ReportingMode.LocalLog);
             }
             return storeCache;
         }
@@ -718,7 +717,7 @@ namespace Priberex.Merced.Outlook.Ui.Dialogs
                 }
                 catch(Exception ex)
                 {
-                    ex.ReportException(ReportingMode.Diagnostics);
+                    ex.ReportException(ReportingMode.LocalLog);
                 }
                 return folderCache;
             }
@@ -739,7 +738,7 @@ namespace Priberex.Merced.Outlook.Ui.Dialogs
                 }
                 catch(Exception ex)
                 {
-                    ex.ReportException(ReportingMode.Diagnostics);
+                    ex.ReportException(ReportingMode.LocalLog);
                 }
                 return folderCache;
             }

@@ -28,7 +28,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
             EnableItemIcons = true;
             HeaderPrefix = HEADER_PREFIX;
             // Tells the base list panel which node kind this panel shows.
-            NodeKind = NodeKind.Address;
+            NodeKind = NodeKind.StreetAddress;
         }
 
         /// <summary>

@@ -336,8 +336,8 @@ namespace Priberex.Merced.Outlook.Ui.Panels
                 {
                     Source = this,
                     SourceType = Parent is PreviewPanel
-                        ? EventSourceType.PreviewAttachmentSender
-                        : EventSourceType.SidebarRecentAttachment,
+                        ? EventSourceType.PreviewInfoLabelClick
+                        : EventSourceType.InfoLabelClick,
                     ActivatedManually = true
                 };
 
@@ -358,8 +358,8 @@ namespace Priberex.Merced.Outlook.Ui.Panels
                 {
                     Source = this,
                     SourceType = Parent is PreviewPanel
-                        ? EventSourceType.PreviewAttachmentSenderCompany
-                        : EventSourceType.SidebarRecentAttachmentCompany,
+                        ? EventSourceType.PreviewInfoLabelClick
+                        : EventSourceType.InfoLabelClick,
                     ActivatedManually = true
                 };
 

@@ -28,9 +28,9 @@ namespace Priberex.Merced.Outlook.Ui.Panels
 			//
 			// Define item properties
 			//
-			Icon = Assets.ListAttachments;
+			Icon = Assets.Assets.ListAttachments;
             HeaderPrefix = HEADER_PREFIX;
-			NodeKind = NodeKind.Attachment;
+			NodeKind = NodeKind.EmailAttachment;
 			RowSize = ItemSize.DoubleLine;
 
 			_senderProperty = ItemPropertyDisplay.FromString(ItemPropertyUtilities.SenderPropertyName);

@@ -26,7 +26,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
 
             base.Icon = Assets.Assets.ListConversations;
             base.HeaderPrefix = HEADER_PREFIX;
-            base.NodeKind = NodeKind.ClusterOfMessages;
+            base.NodeKind = NodeKind.EmailConversation;
             base.RowSize = ItemSize.DoubleLine;
 
             // Sender is left-aligned at width 150; date is right-aligned at width 60 and sorts

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Priberex.Merced.CommonShell.Ui.Panels;
 using Priberex.Merced.Core;
 using Priberex.Merced.Outlook.Model;
 using Priberex.Merced.Outlook.Core;
@@ -82,7 +81,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
             // check if current node is a message
             if (CurrentNode != null)
             {
-                if (CurrentNode.Kind == Priberex.Merced.Core.NodeKind.Message
+                if (CurrentNode.Kind == Priberex.Merced.Core.NodeKind.EmailMessage
                     )
                 {
                     Context.FeedbackController.AddEntityToMessage(

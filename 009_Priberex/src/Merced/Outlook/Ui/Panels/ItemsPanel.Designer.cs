@@ -20,7 +20,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
         {
             RectangleColors rectangleColors1 = new RectangleColors();
             RectangleColors rectangleColors2 = new RectangleColors();
-            this.panelHeader = new HeaderPanel();
+            this.panelHeader = new HeaderPanelInternal();
             this.contentPane = new PanelEx();
             this.SuspendLayout();
             // 
@@ -91,6 +91,6 @@ namespace Priberex.Merced.Outlook.Ui.Panels
         }
 
         protected PanelEx contentPane;
-        protected HeaderPanel panelHeader;
+        protected HeaderPanelInternal panelHeader;
     }
 }

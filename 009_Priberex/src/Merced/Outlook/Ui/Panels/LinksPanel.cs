@@ -1,9 +1,6 @@
-using Priberex.Merced.Outlook.Actions;
-using Priberex.Merced.Outlook.Actions.Factory;
 using Priberex.Merced.Outlook.Core;
 using Priberex.Merced.Outlook.Model;
 using Priberex.Merced.Outlook.Ui.Assets;
-using Priberex.Merced.Outlook.Ui.Commands;
 using Priberex.Merced.Outlook.Ui.Controls;
 
 namespace Priberex.Merced.Outlook.Ui.Panels {
@@ -44,7 +41,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels {
             EnableMenu = true;
             Icon = Assets.Assets.ListLinks;
             HeaderPrefix = HEADER_PREFIX;
-            NodeKind = Priberex.Merced.Core.NodeKind.CreativeWorks;
+            NodeKind = Priberex.Merced.Core.NodeKind.Url;
 
             _roleProperty = ItemProperty.FromString(ItemPropertyUtilities.PersonRolePropertyName);
             _dateProperty = ItemProperty.FromString(ItemPropertyUtilities.DateTimePropertyName);

@@ -1017,7 +1017,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels {
 
                     // if the list item panel is being used in the preview panel..
                     SourceType = (this.Parent is PreviewPanel) ?
-                        EventSourceType.ReadingPane : EventSourceType.ItemsPanel,
+                        EventSourceType.PreviewItemClick : EventSourceType.ItemClick,
 
                     // Tell the view that this navigation is manually triggered.
                     ActivatedManually = true
@@ -2032,7 +2032,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels {
 
                             // If the list item panel is being used in the preview panel..
                             SourceType = (this.Parent is PreviewPanel) ?
-                                EventSourceType.ReadingPane : EventSourceType.ItemsPanel,
+                                EventSourceType.PreviewItemClick : EventSourceType.ItemClick,
 
                             // Tell the view that this navigation is manually triggered.
                             ActivatedManually = true

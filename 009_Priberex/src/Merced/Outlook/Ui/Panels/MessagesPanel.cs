@@ -32,9 +32,9 @@ namespace Priberex.Merced.Outlook.Ui.Panels
 			//
 			// Define item properties
 			//
-			Icon = Assets.ListMessages;
+			Icon = Assets.Assets.ListMessages;
 			HeaderPrefix = HEADER_PREFIX;
-			NodeKind = NodeKind.Message;
+			NodeKind = NodeKind.EmailMessage;
 			RowSize = ItemSize.DoubleLine;
 
 			_senderProperty = ItemPropertyDisplay.FromString(ItemPropertyUtilities.SenderPropertyName);

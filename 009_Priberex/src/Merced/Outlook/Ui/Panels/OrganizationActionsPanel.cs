@@ -139,7 +139,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
                 ViewActivatedEventArgs args = new ViewActivatedEventArgs()
                 {
                     Source = this,
-                    SourceType = (Parent is PreviewPanel) ? EventSourceType.Preview :EventSourceType.Page,
+                    SourceType = (Parent is PreviewPanel) ? EventSourceType.PreviewActionClick :EventSourceType.ActionClick,
                     ActivatedManually = true
                 };
 

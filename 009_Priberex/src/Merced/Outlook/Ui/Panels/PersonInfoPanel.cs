@@ -884,7 +884,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
                 ViewActivatedEventArgs args = new ViewActivatedEventArgs()
                 {
                     Source = this,
-                    SourceType = Parent is PreviewPanel ? EventSourceType.PreviewPane : EventSourceType.PeoplePane,
+                    SourceType = Parent is PreviewPanel ? EventSourceType.PreviewInfoLabelClick : EventSourceType.InfoLabelClick,
                     ActivatedManually = true
                 };
                 SideBarController.NavigateToOrganization(_currentPerson.Organization, args);

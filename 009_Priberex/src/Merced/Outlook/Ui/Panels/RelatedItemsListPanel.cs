@@ -21,7 +21,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
         {
             this.HeaderPrefix = HEADER_PREFIX;
 
-            this.NodeKind = Model.Constants.ActionNodeKind;
+            this.NodeKind = NodeKind.MeetingRequest | NodeKind.StreetAddress;
 
             this.RelationKind = RelationKind.Related;
 

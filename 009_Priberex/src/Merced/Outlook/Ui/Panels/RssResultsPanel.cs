@@ -27,7 +27,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
 
             HeaderPrefix = HEADER_PREFIX;
 
-            NodeKind = NodeKind.RssNode;
+            NodeKind = NodeKind.NewsMessage;
 
             RowSize = ItemSize.DoubleLine;
 

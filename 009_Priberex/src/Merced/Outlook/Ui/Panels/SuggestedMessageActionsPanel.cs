@@ -49,7 +49,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
             EnableHeader = false;
             HeaderPrefix = HEADER_PREFIX;
             // Lists only nodes of kind Action combined with Labeled.
-            NodeKind = NodeKind.Action | NodeKind.Labeled;
+            NodeKind = NodeKind.MeetingRequest | NodeKind.StreetAddress;
             RowSize = ItemSize.DoubleLine;
             MinimumNumberOfVisibleItems = 1;
             ListView.ItemLayout = ListViewItemLayout.HorizontalDoubleLine;

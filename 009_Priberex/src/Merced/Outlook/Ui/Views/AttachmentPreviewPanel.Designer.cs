@@ -186,7 +186,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.messagesPanel.LoadingListStatus = "Loading...";
             this.messagesPanel.Location = new System.Drawing.Point(0, 410);
             this.messagesPanel.Name = "messagesPanel";
-            this.messagesPanel.NodeKind = Model.Constants.MessageNodeKind;
+            this.messagesPanel.NodeKind = Priberex.Merced.Core.NodeKind.EmailMessage;
             this.messagesPanel.OverrideKeyboardHandling = false;
             this.messagesPanel.RelationKind = Model.RelationKind.Metadata | Model.RelationKind.Direct | Model.RelationKind.Related;
             this.messagesPanel.RowSize = ListItemsPanel.ItemSize.DoubleLine;
@@ -248,7 +248,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.attachmentVariantsPanel.LoadingListStatus = "Loading...";
             this.attachmentVariantsPanel.Location = new System.Drawing.Point(0, 498);
             this.attachmentVariantsPanel.Name = "attachmentsPanel";
-            this.attachmentVariantsPanel.NodeKind = Model.Constants.AttachmentNodeKind;
+            this.attachmentVariantsPanel.NodeKind = Priberex.Merced.Core.NodeKind.EmailAttachment;
             this.attachmentVariantsPanel.OverrideKeyboardHandling = true;
             this.attachmentVariantsPanel.RelationKind = Model.RelationKind.Metadata | Model.RelationKind.Direct | Model.RelationKind.Related;
             this.attachmentVariantsPanel.RowSize = ListItemsPanel.ItemSize.DoubleLine;

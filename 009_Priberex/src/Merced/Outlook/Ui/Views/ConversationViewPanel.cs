@@ -249,7 +249,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.messagesPanel.LoadingListStatus = "Loading...";
             this.messagesPanel.Location = new System.Drawing.Point(0, 193);
             this.messagesPanel.Name = "messagesPanel";
-            this.messagesPanel.NodeKind = NodeKind.Message;
+            this.messagesPanel.NodeKind = NodeKind.EmailMessage;
             this.messagesPanel.OverrideKeyboardHandling = false;
             this.messagesPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Metadata;
             this.messagesPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
@@ -457,7 +457,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.conversationsPanel.LoadingListStatus = "Loading...";
             this.conversationsPanel.Location = new System.Drawing.Point(0, 565);
             this.conversationsPanel.Name = "conversationsPanel";
-            this.conversationsPanel.NodeKind = Priberex.Merced.Core.NodeKind.Conversation;
+            this.conversationsPanel.NodeKind = Priberex.Merced.Core.NodeKind.EmailConversation;
             this.conversationsPanel.OverrideKeyboardHandling = true;
             this.conversationsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Related;
             this.conversationsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
@@ -518,10 +518,10 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.extractedItemsPanel.LoadingListStatus = "Loading...";
             this.extractedItemsPanel.Location = new System.Drawing.Point(0, 477);
             this.extractedItemsPanel.Name = "extractedItemsPanel";
-            this.extractedItemsPanel.NodeKind = Priberex.Merced.Core.NodeKind.ExtractedPassage
-                | Priberex.Merced.Core.NodeKind.ExtractedPerson
-                | Priberex.Merced.Core.NodeKind.ExtractedPlace
-                | Priberex.Merced.Core.NodeKind.ExtractedTime;
+            this.extractedItemsPanel.NodeKind = Priberex.Merced.Core.NodeKind.Topic
+                | Priberex.Merced.Core.NodeKind.Person
+                | Priberex.Merced.Core.NodeKind.Location
+                | Priberex.Merced.Core.NodeKind.DateTime;
             this.extractedItemsPanel.OverrideKeyboardHandling = false;
             this.extractedItemsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Direct;
             this.extractedItemsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.SingleLine;
@@ -582,7 +582,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.linksPanel.LoadingListStatus = "Loading...";
             this.linksPanel.Location = new System.Drawing.Point(0, 388);
             this.linksPanel.Name = "linksPanel";
-            this.linksPanel.NodeKind = Priberex.Merced.Core.NodeKind.Bookmark;
+            this.linksPanel.NodeKind = Priberex.Merced.Core.NodeKind.Url;
             this.linksPanel.OverrideKeyboardHandling = true;
             this.linksPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Direct;
             this.linksPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.SingleLine;

@@ -6,7 +6,6 @@ using Priberex.Merced.Outlook.Ui.Assets;
 using Priberex.Merced.Outlook.Ui.Controls;
 using Priberex.Merced.Outlook.Ui.Core;
 using Priberex.Merced.Outlook.Ui.Panels;
-using Priberex.Merced.Outlook.Ui.Render;
 using Priberex.Merced.Outlook.Utilities;
 
 namespace Priberex.Merced.Outlook.Ui.Views

@@ -106,7 +106,7 @@ namespace Priberex.Merced.Outlook.Ui.Views {
     /// </summary>
     public void ShowDebugContent() {
       AddressesPanel.InitializeData(new NodeEnumerator(AddressesPanel.GetFakeAddresses(),
-                                                       Priberex.Merced.Core.NodeKind.CONTACT, Priberex.Merced.Outlook.Model.RelationKind.Direct,
+                                                       Priberex.Merced.Core.NodeKind.StreetAddress, Priberex.Merced.Outlook.Model.RelationKind.Direct,
                                                        string.Empty));
     }
   }

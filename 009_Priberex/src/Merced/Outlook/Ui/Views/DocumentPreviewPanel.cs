@@ -15,7 +15,6 @@ namespace Priberex.Merced.Outlook.Ui.Views
     using DocumentInfoPanel = Priberex.Merced.Outlook.Ui.Panels.DocumentInfoPanel;
     using FeedbackInfoPanel = Priberex.Merced.Outlook.Ui.Panels.FeedbackInfoPanel;
     using NodeKind = Priberex.Merced.Core.NodeKind;
-    using PreviewPanel = Priberex.Merced.Outlook.Ui.Panels.PreviewPanel;
     using StyleManager = Priberex.Merced.Outlook.Utilities.StyleManager;
     using ViewFeedbackController2 = Priberex.Merced.Outlook.Ui.Panels.ViewFeedbackController2;
 
@@ -188,7 +187,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.attachmentsPanel.LoadingListStatus = "Loading...";
             this.attachmentsPanel.Location = new System.Drawing.Point(0, 323);
             this.attachmentsPanel.Name = "attachmentsPanel";
-            this.attachmentsPanel.NodeKind = NodeKind.Attachment;
+            this.attachmentsPanel.NodeKind = NodeKind.EmailAttachment;
             this.attachmentsPanel.OverrideKeyboardHandling = false;
             this.attachmentsPanel.RelationKind = RelationKind.Metadata;
             this.attachmentsPanel.RowSize = Panels.ListItemsPanel.ItemSize.DoubleLine;
@@ -448,7 +447,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
 
             // Attachment queries feed the attachments panel, so only other node kinds request
             // first-page data for the cloud.
-            if (state.NodeKind != NodeKind.Attachment)
+            if (state.NodeKind != NodeKind.EmailAttachment)
                 state.RequestFirstPageData(null);
         }
 
@@ -458,7 +457,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
 
             // Attachment data is left to the base class and the attachments panel, and never fills
             // the cloud.
-            if (nodeEnumerator.NodeKind != NodeKind.Attachment)
+            if (nodeEnumerator.NodeKind != NodeKind.EmailAttachment)
             {
                 // Data callbacks may arrive on a worker thread. The call is re-entered on the UI
                 // thread before any control or cloud state is touched.

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Priberex.Merced.Outlook.Model;
 using Priberex.Merced.Outlook.Ui.Controls;
-using Priberex.Merced.Outlook.Ui.Render;
 using Priberex.Merced.Outlook.Utilities;
 
 namespace Priberex.Merced.Outlook.Ui.Views

@@ -160,7 +160,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.attachmentsPanel.LoadingListStatus = "Loading...";
             this.attachmentsPanel.Location = new System.Drawing.Point(0, 366);
             this.attachmentsPanel.Name = "attachmentsPanel";
-            this.attachmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.OutlookAttachment;
+            this.attachmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.EmailAttachment;
             this.attachmentsPanel.OverrideKeyboardHandling = true;
             this.attachmentsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Direct | Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Related;
             this.attachmentsPanel.RowSize = Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
@@ -269,7 +269,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.rssResultsPanel.LoadingListStatus = "Loading...";
             this.rssResultsPanel.Location = new System.Drawing.Point(0, 454);
             this.rssResultsPanel.Name = "rssResultsPanel";
-            this.rssResultsPanel.NodeKind = Priberex.Merced.Core.NodeKind.RssItem;
+            this.rssResultsPanel.NodeKind = Priberex.Merced.Core.NodeKind.NewsMessage;
             this.rssResultsPanel.OverrideKeyboardHandling = false;
             this.rssResultsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Direct | Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Related;
             this.rssResultsPanel.RowSize = Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
@@ -321,7 +321,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.conversationsPanel.LoadingListStatus = "Loading...";
             this.conversationsPanel.Location = new System.Drawing.Point(0, 278);
             this.conversationsPanel.Name = "conversationsPanel";
-            this.conversationsPanel.NodeKind = Priberex.Merced.Core.NodeKind.OutlookConversation;
+            this.conversationsPanel.NodeKind = Priberex.Merced.Core.NodeKind.EmailConversation;
             this.conversationsPanel.OverrideKeyboardHandling = true;
             this.conversationsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Direct | Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Related;
             this.conversationsPanel.RowSize = Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;

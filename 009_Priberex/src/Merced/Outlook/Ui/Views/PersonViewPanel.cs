@@ -3,13 +3,11 @@ using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Outlook;
 using Priberex.Merced.Outlook.Core;
-using Priberex.Merced.Outlook.Resources;
 using Priberex.Merced.Outlook.Ui.Assets;
 using Priberex.Merced.Outlook.Ui.Core;
 using Priberex.Merced.Outlook.Ui.Panels;
 using Priberex.Merced.Outlook.Model;
 using Exception = System.Exception;
-using Priberex.Merced.Outlook.Ui.History;
 using Priberex.Merced.Outlook.Utilities;
 using Priberex.Merced.Core;
 using Priberex.Merced.UpdateService.Client;
@@ -101,7 +99,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.conversationsPanel.LoadingListStatus = "Loading...";
             this.conversationsPanel.Location = new System.Drawing.Point(0, 222);
             this.conversationsPanel.Name = "conversationsPanel";
-            this.conversationsPanel.NodeKind = Priberex.Merced.Core.NodeKind.Conversation;
+            this.conversationsPanel.NodeKind = Priberex.Merced.Core.NodeKind.EmailConversation;
             this.conversationsPanel.OverrideKeyboardHandling = true;
             this.conversationsPanel.RelationKind = (Priberex.Merced.Outlook.Model.RelationKind)(((Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct) 
             | Priberex.Merced.Outlook.Model.RelationKind.Related));
@@ -156,7 +154,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.relatedItemsPanel.LoadingListStatus = "Loading...";
             this.relatedItemsPanel.Location = new System.Drawing.Point(0, 574);
             this.relatedItemsPanel.Name = "relatedItemsPanel";
-            this.relatedItemsPanel.NodeKind = Priberex.Merced.Core.NodeKind.Related;
+            this.relatedItemsPanel.NodeKind = Priberex.Merced.Core.NodeKind.Person | Priberex.Merced.Core.NodeKind.Document | Priberex.Merced.Core.NodeKind.Organization;
             this.relatedItemsPanel.OverrideKeyboardHandling = false;
             this.relatedItemsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Related;
             this.relatedItemsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.SingleLine;
@@ -210,7 +208,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.linksPanel.LoadingListStatus = "Loading...";
             this.linksPanel.Location = new System.Drawing.Point(0, 398);
             this.linksPanel.Name = "linksPanel";
-            this.linksPanel.NodeKind = Priberex.Merced.Core.NodeKind.Link;
+            this.linksPanel.NodeKind = Priberex.Merced.Core.NodeKind.Url;
             this.linksPanel.OverrideKeyboardHandling = true;
             this.linksPanel.RelationKind = (Priberex.Merced.Outlook.Model.RelationKind)(((Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct) 
             | Priberex.Merced.Outlook.Model.RelationKind.Related));
@@ -293,7 +291,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.attachmentsPanel.LoadingListStatus = "Loading...";
             this.attachmentsPanel.Location = new System.Drawing.Point(0, 310);
             this.attachmentsPanel.Name = "attachmentsPanel";
-            this.attachmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.Attachment;
+            this.attachmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.EmailAttachment;
             this.attachmentsPanel.OverrideKeyboardHandling = true;
             this.attachmentsPanel.RelationKind = (Priberex.Merced.Outlook.Model.RelationKind)(((Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct) 
             | Priberex.Merced.Outlook.Model.RelationKind.Related));
@@ -347,7 +345,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.appointmentsPanel.LoadingListStatus = "Loading...";
             this.appointmentsPanel.Location = new System.Drawing.Point(0, 136);
             this.appointmentsPanel.Name = "appointmentsPanel";
-            this.appointmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.Appointment;
+            this.appointmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.EmailAppointment;
             this.appointmentsPanel.OverrideKeyboardHandling = true;
             this.appointmentsPanel.RelationKind = (Priberex.Merced.Outlook.Model.RelationKind)(((Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct) 
             | Priberex.Merced.Outlook.Model.RelationKind.Related));
@@ -401,7 +399,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.rssResultsPanel.LoadingListStatus = "Loading...";
             this.rssResultsPanel.Location = new System.Drawing.Point(0, 486);
             this.rssResultsPanel.Name = "rssResultsPanel";
-            this.rssResultsPanel.NodeKind = Priberex.Merced.Core.NodeKind.ExternalResult;
+            this.rssResultsPanel.NodeKind = Priberex.Merced.Core.NodeKind.NewsMessage;
             this.rssResultsPanel.OverrideKeyboardHandling = false;
             this.rssResultsPanel.RelationKind = (Priberex.Merced.Outlook.Model.RelationKind)(((Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct) 
             | Priberex.Merced.Outlook.Model.RelationKind.Related));

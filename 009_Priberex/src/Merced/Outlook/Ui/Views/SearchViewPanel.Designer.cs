@@ -82,7 +82,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.linksPanel.LoadingListStatus = "Searching...";
             this.linksPanel.Location = new System.Drawing.Point(0, 352);
             this.linksPanel.Name = "linksPanel";
-            this.linksPanel.NodeKind = Priberex.Merced.Core.NodeKind.Link;
+            this.linksPanel.NodeKind = Priberex.Merced.Core.NodeKind.Url;
             this.linksPanel.OverrideKeyboardHandling = false;
             this.linksPanel.RelationKind = ((Priberex.Merced.Outlook.Model.RelationKind)((Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct) 
             | Priberex.Merced.Outlook.Model.RelationKind.Related));
@@ -302,7 +302,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.attachmentsPanel.LoadingListStatus = "Searching...";
             this.attachmentsPanel.Location = new System.Drawing.Point(0, 264);
             this.attachmentsPanel.Name = "attachmentsPanel";
-            this.attachmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.Artifact;
+            this.attachmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.EmailAttachment;
             this.attachmentsPanel.OverrideKeyboardHandling = false;
             this.attachmentsPanel.RelationKind = ((Priberex.Merced.Outlook.Model.RelationKind)((Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct) 
             | Priberex.Merced.Outlook.Model.RelationKind.Related));

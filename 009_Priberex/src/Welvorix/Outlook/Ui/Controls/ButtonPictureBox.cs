@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Telerik.WinControls.UI.Styles;
 
 namespace Priberex.Merced.Outlook.Ui.Controls
 {

@@ -193,7 +193,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
             attachmentsPanel.LoadingListStatus = "Loading...";
             attachmentsPanel.Location = new Point(4, 42);
             attachmentsPanel.Name = "attachmentsPanel";
-            attachmentsPanel.NodeKind = NodeKind.AttachmentItem;
+            attachmentsPanel.NodeKind = NodeKind.EmailAttachment;
             attachmentsPanel.OverrideKeyboardHandling = false;
             attachmentsPanel.RelationKind = RelationKind.Metadata | RelationKind.Direct | RelationKind.Related;
             attachmentsPanel.RowSize = ListItemsPanel.ItemSize.DoubleLine;
@@ -253,7 +253,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
             messagesPanel.Location = new Point(4, 4);
             messagesPanel.Margin = new Padding(3, 3, 3, 4);
             messagesPanel.Name = "messagesPanel";
-            messagesPanel.NodeKind = NodeKind.MessageItem;
+            messagesPanel.NodeKind = NodeKind.EmailMessage;
             messagesPanel.OverrideKeyboardHandling = false;
             messagesPanel.RelationKind = RelationKind.Metadata | RelationKind.Direct | RelationKind.Related;
             messagesPanel.RowSize = ListItemsPanel.ItemSize.DoubleLine;
@@ -783,9 +783,9 @@ namespace Priberex.Merced.Outlook.Ui.Core
             public void ProvideSuggestions(String text, Action<IEnumerable<ICloudItem>> callback)
             {
                 Callback = callback;
-				AsyncQueryState state = new AsyncQueryState(String.Empty, NodeKind.SideBarResults, RelationKind.Direct, OutlookSideBarController.ResultsTarget.SearchPad, text);
+				AsyncQueryState state = new AsyncQueryState(String.Empty, OutlookSideBarController.SearchPadNodeKinds, RelationKind.Direct, OutlookSideBarController.ResultsTarget.SearchPad, text);
 
-                Context.QueryService.BeginSearchExchangedEntities(NodeKind.SideBarResults, text, null, PagingSettings.Unlimited, null, SearchExchangedEntitiesCallback, state);
+                Context.QueryService.BeginSearchExchangedEntities(OutlookSideBarController.SearchPadNodeKinds, text, null, PagingSettings.Unlimited, null, SearchExchangedEntitiesCallback, state);
             }
 
             private void SearchExchangedEntitiesCallback(IAsyncResult ar)

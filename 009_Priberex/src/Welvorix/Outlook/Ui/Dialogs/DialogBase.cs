@@ -103,7 +103,7 @@ namespace Priberex.Merced.Outlook.Ui.Dialogs {
         protected Color BackColorBegin { get; set; }
 
         protected static Priberex.Merced.Outlook.Core.ApplicationContext Context {
-            get { return WelvorixAddIn.Context; }
+            get { return MercedAddIn.Context; }
         }
     }
 }

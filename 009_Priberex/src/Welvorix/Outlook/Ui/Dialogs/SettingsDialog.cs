@@ -283,7 +283,7 @@ namespace Priberex.Merced.Outlook.Ui.Dialogs
 
         private void OnFindEmail(object sender, EventArgs e)
         {
-            FindEmailDialogController controller = new FindEmailDialogController(WelvorixAddIn.Context);
+            FindEmailDialogController controller = new FindEmailDialogController(MercedAddIn.Context);
             controller.CreateAndShowDialog();
 
             // When the controller has an item to open, it wins over an item to forward. The dialog

@@ -610,7 +610,7 @@ namespace Priberex.Merced.Outlook.Ui.Dialogs
                 {
                     this.labelConnected.Text = Properties.Resources.LinkedIn_Connection_Failed;
                     this.connectedPanel.Visible = true;
-                    if (ex != null) { Utilities.ReportingUtilities.ReportException(ex, Priberex.Reporting.ReportingMode.Modeless); }
+                    if (ex != null) { Utilities.ReportingUtilities.ReportException(ex, Priberex.Reporting.ReportingMode.ShowToUser); }
                 }
             }
             

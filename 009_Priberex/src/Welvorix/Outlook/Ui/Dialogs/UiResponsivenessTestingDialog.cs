@@ -4,7 +4,6 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 
-using Priberex.Merced.Outlook.Core.OutlookCrawler;
 using Priberex.Merced.Outlook.Utilities;
 using Priberex.Merced.Utilities;
 

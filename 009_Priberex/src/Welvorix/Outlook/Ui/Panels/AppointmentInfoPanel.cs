@@ -104,7 +104,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
                 var eventArgs = new ViewActivatedEventArgs
                 {
                     Source = this,
-                    SourceType = Parent is PreviewPanel ? EventSourceType.PreviewPanel : EventSourceType.CustomFormRegion,
+                    SourceType = Parent is PreviewPanel ? EventSourceType.PreviewInfoLabelClick : EventSourceType.InfoLabelClick,
                     ActivatedManually = true
                 };
                 AppointmentItem.Organizer.Navigate(SideBarController, eventArgs);

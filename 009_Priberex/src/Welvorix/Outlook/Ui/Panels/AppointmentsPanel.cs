@@ -64,10 +64,10 @@ namespace Priberex.Merced.Outlook.Ui.Panels
             //
             EnableItemIcons = true;
             EnableMenu = true;
-            Icon = Assets.ListAppointments;
+            Icon = Assets.Assets.ListAppointments;
             HeaderPrefix = HEADER_PREFIX;
             // Only nodes of the appointment kind are meant for this list.
-            NodeKind = NodeKind.Appointment;
+            NodeKind = NodeKind.EmailAppointment;
             RowSize = ItemSize.DoubleLine;
 
 

@@ -95,7 +95,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
             {
                 // Reports the preview panel as the source only when this panel sits directly
                 // inside a PreviewPanel.
-                var args = new ViewActivatedEventArgs { Source = this, SourceType = Parent is Views.PreviewPanel ? EventSourceType.PreviewActionsPanel : EventSourceType.ActionsPanel, ActivatedManually = true };
+                var args = new ViewActivatedEventArgs { Source = this, SourceType = Parent is Views.PreviewPanel ? EventSourceType.PreviewActionClick : EventSourceType.ActionClick, ActivatedManually = true };
                 _attachmentItem.Navigate(SideBarController, args);
             }
         }

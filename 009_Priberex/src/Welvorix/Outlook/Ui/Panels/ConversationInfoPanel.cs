@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using Priberex.Merced.Outlook.Core;
 using Priberex.Merced.Outlook.Model;
-using Priberex.Merced.Outlook.Service.LinkedIn;
 using Priberex.Merced.Outlook.Ui.Controls;
 using Priberex.Merced.Outlook.Ui.Dialogs;
 using Priberex.Merced.Outlook.Ui.Views;
@@ -208,7 +207,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
                 var args = new ViewActivatedEventArgs
                         {
                             Source = this,
-                            SourceType = Parent is PreviewPanel ? EventSourceType.Preview : EventSourceType.InfoPanel
+                            SourceType = Parent is PreviewPanel ? EventSourceType.PreviewInfoLabelClick : EventSourceType.InfoLabelClick
                         };
 
                 SideBarController.NavigateToPerson(Initiator, args);

@@ -6,11 +6,7 @@ using System.Drawing.Design;
 using System.Linq;
 using System.Windows.Forms;
 using Priberex.Merced.Core.Query;
-using Priberex.Merced.Core.Utilities;
 using Priberex.Merced.Outlook.Model;
-using Priberex.Merced.Outlook.Resources;
-using Priberex.Merced.Outlook.Ui.Karion;
-using Priberex.Merced.Outlook.Ui.Krypton;
 using Priberex.Merced.Outlook.Utilities;
 using Priberex.Merced.Utilities;
 
@@ -131,11 +127,11 @@ namespace Priberex.Merced.Outlook.Ui.Panels {
 
             var directionFilters = new List<IFilter>();
             if (Direction != ItemDirection.Mixed) {
-                // The query asks for both the Received and Inbound bits (or both Sent and
-                // Outbound), matching the exact patterns PassFilter accepts.
+                // The query asks for the To bits (or the From bits),
+                // matching the exact patterns PassFilter accepts.
                 var flags = Direction == ItemDirection.Inbound
-                    ? ExchangedFlags.Received | ExchangedFlags.Inbound
-                    : ExchangedFlags.Sent | ExchangedFlags.Outbound;
+                    ? ExchangedFlags.To
+                    : ExchangedFlags.From;
                 directionFilters.Add(Context.QueryService.CreateExchangedFlagsFilter(flags));
             }
 
@@ -155,11 +151,11 @@ namespace Priberex.Merced.Outlook.Ui.Panels {
                 return true;
             }
 
-            // An item counts as inbound only when its flags are exactly Received|Inbound, and as
-            // outbound only when exactly Sent|Outbound. ExchangedFlags.All counts as both, so it
+            // An item counts as inbound only when its flags are exactly To, and as
+            // outbound only when exactly From. ExchangedFlags.Mutual counts as both, so it
             // shows in every direction.
-            var isInbound = (p.Flags == (ExchangedFlags.Received | ExchangedFlags.Inbound)) || (p.Flags == ExchangedFlags.All);
-            var isOutbound = (p.Flags == (ExchangedFlags.Sent | ExchangedFlags.Outbound)) || (p.Flags ==  ExchangedFlags.All);
+            var isInbound = (p.Flags == (ExchangedFlags.To)) || (p.Flags == ExchangedFlags.Mutual);
+            var isOutbound = (p.Flags == (ExchangedFlags.From)) || (p.Flags ==  ExchangedFlags.Mutual);
             // Items that match neither exact pattern are always kept, whatever the direction, as
             // are all items when the direction is Mixed.
             return (!isInbound && !isOutbound) || (Direction == ItemDirection.Mixed)

@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Priberex.Merced.Core.Query;
-using Priberex.Merced.Outlook.FacebookIntegration;
-using Priberex.Merced.Outlook.FacebookIntegration.Utilities;
 using Priberex.Merced.Outlook.Ui.Assets;
 using Priberex.Merced.Outlook.Ui.Controls;
 using Priberex.Merced.Outlook.Ui.Dialogs;

@@ -398,7 +398,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
                 // With the debug UI enabled, an id can be entered by hand. It is saved against the
                 // organization name, and the organization is navigated to again so the panel
                 // reflects the new id.
-                if (WelvorixAddIn.Context.OptionsManager.EnableDebugUi)
+                if (MercedAddIn.Context.OptionsManager.EnableDebugUi)
                 {
                     var twitterNameForm = new TwitterIdForm(_currentOrganization.Name);
                     twitterNameForm.StartPosition = FormStartPosition.CenterParent;

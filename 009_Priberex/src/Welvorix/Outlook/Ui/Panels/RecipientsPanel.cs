@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using Priberex.Merced.Core;
 using Priberex.Merced.Outlook.Model;
-using Priberex.Merced.Model;
 using Priberex.Merced.Outlook.Properties;
 using Priberex.Welvorix.UpdateService.User;
 using Priberex.Merced.Outlook.Ui.Assets;

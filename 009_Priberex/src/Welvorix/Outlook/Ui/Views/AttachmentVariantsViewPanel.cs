@@ -139,7 +139,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
 			this.attachmentsPanel.LoadingListStatus = "Loading...";
 			this.attachmentsPanel.Location = new System.Drawing.Point(0, 0);
 			this.attachmentsPanel.Name = "attachmentsPanel";
-			this.attachmentsPanel.NodeKind = global::Priberex.Merced.Core.NodeKind.Attachment;
+			this.attachmentsPanel.NodeKind = global::Priberex.Merced.Core.NodeKind.EmailAttachment;
 			this.attachmentsPanel.OverrideKeyboardHandling = true;
 			this.attachmentsPanel.RelationKind = ((global::Priberex.Merced.Outlook.Model.RelationKind)(((global::Priberex.Merced.Outlook.Model.RelationKind.Metadata | global::Priberex.Merced.Outlook.Model.RelationKind.Direct) 
             | global::Priberex.Merced.Outlook.Model.RelationKind.Related)));

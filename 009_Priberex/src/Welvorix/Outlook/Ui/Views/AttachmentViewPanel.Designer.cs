@@ -162,7 +162,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.messagesPanel.LoadingListStatus = "Loading...";
             this.messagesPanel.Location = new System.Drawing.Point(0, 426);
             this.messagesPanel.Name = "messagesPanel";
-            this.messagesPanel.NodeKind = ((Priberex.Merced.Core.NodeKind)(Priberex.Merced.Core.NodeKind.Message));
+            this.messagesPanel.NodeKind = ((Priberex.Merced.Core.NodeKind)(Priberex.Merced.Core.NodeKind.EmailMessage));
             this.messagesPanel.OverrideKeyboardHandling = false;
             this.messagesPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct|Priberex.Merced.Outlook.Model.RelationKind.Related;
             this.messagesPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
@@ -224,7 +224,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.attachmentVariantsPanel.LoadingListStatus = "Loading...";
             this.attachmentVariantsPanel.Location = new System.Drawing.Point(0, 514);
             this.attachmentVariantsPanel.Name = "attachmentsPanel";
-            this.attachmentVariantsPanel.NodeKind = ((Priberex.Merced.Core.NodeKind)(Priberex.Merced.Core.NodeKind.Attachment));
+            this.attachmentVariantsPanel.NodeKind = ((Priberex.Merced.Core.NodeKind)(Priberex.Merced.Core.NodeKind.EmailAttachment));
             this.attachmentVariantsPanel.OverrideKeyboardHandling = true;
             this.attachmentVariantsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct|Priberex.Merced.Outlook.Model.RelationKind.Related;
             this.attachmentVariantsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;

@@ -8,7 +8,6 @@ using Priberex.Merced.Outlook.Ui.Controls;
 using Priberex.Merced.Outlook.Model;
 using Priberex.Merced.Outlook.Properties;
 using Priberex.Merced.Outlook.Utilities;
-using Priberex.Merced.Outlook.Ui.ShellProxies;
 
 
 namespace Priberex.Merced.Outlook.Ui.Views
@@ -246,7 +245,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.attachmentsPanel.LoadingListStatus = "Loading...";
             this.attachmentsPanel.Location = new System.Drawing.Point(0, 355);
             this.attachmentsPanel.Name = "attachmentsPanel";
-            this.attachmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.Attachment;
+            this.attachmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.EmailAttachment;
             this.attachmentsPanel.OverrideKeyboardHandling = false;
             this.attachmentsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Metadata;
             this.attachmentsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
@@ -299,7 +298,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.messagesPanel.LoadingListStatus = "Loading...";
             this.messagesPanel.Location = new System.Drawing.Point(0, 131);
             this.messagesPanel.Name = "messagesPanel";
-            this.messagesPanel.NodeKind = Priberex.Merced.Core.NodeKind.Mail;
+            this.messagesPanel.NodeKind = Priberex.Merced.Core.NodeKind.EmailMessage;
             this.messagesPanel.OverrideKeyboardHandling = false;
             this.messagesPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Metadata;
             this.messagesPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;

@@ -12,8 +12,6 @@ namespace Priberex.Merced.Outlook.Ui.Views
 	using Priberex.Merced.Outlook.Ui.Assets;
 	using Priberex.Merced.Outlook.Ui.Panels;
 	using Telerik.WinControls;
-	using Telerik.WinControls.Data;
-	using Telerik.WinControls.Primitives;
 	using Telerik.WinControls.UI;
 	using Priberex.Merced.Core;
 
@@ -192,7 +190,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
 			this.linksPanel.LoadingListStatus = "Loading...";
 			this.linksPanel.Location = new System.Drawing.Point(0, 343);
 			this.linksPanel.Name = "linksPanel";
-			this.linksPanel.NodeKind = Priberex.Merced.Core.NodeKind.Link;
+			this.linksPanel.NodeKind = Priberex.Merced.Core.NodeKind.Url;
 			this.linksPanel.OverrideKeyboardHandling = true;
 			this.linksPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Related | Priberex.Merced.Outlook.Model.RelationKind.Direct | Priberex.Merced.Outlook.Model.RelationKind.Metadata;
 			this.linksPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.SingleLine;
@@ -528,7 +526,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
 			this.extraItemsPanel.LoadingListStatus = "Loading...";
 			this.extraItemsPanel.Location = new System.Drawing.Point(0, 553);
 			this.extraItemsPanel.Name = "extraItemsPanel";
-			this.extraItemsPanel.NodeKind = Priberex.Merced.Core.NodeKind.Source | Priberex.Merced.Core.NodeKind.Contact | Priberex.Merced.Core.NodeKind.Note;
+			this.extraItemsPanel.NodeKind = ((Priberex.Merced.Core.NodeKind)(472896L));
 			this.extraItemsPanel.OverrideKeyboardHandling = false;
 			this.extraItemsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Direct;
 			this.extraItemsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.SingleLine;

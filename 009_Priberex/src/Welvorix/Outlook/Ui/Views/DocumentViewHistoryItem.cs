@@ -3,7 +3,6 @@ using Priberex.Merced.Outlook.Ui.Views;
 using Priberex.Merced.Outlook.Model;
 using Priberex.Merced.Outlook.Core;
 using Priberex.Merced.Outlook.Utilities;
-using Priberex.Merced.Core.WebCrm.Services;
 using Priberex.Merced.Outlook.Ui.Panels;
 using Priberex.Merced.Outlook.Ui;
 using Priberex.Merced.Utilities;

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Forms.Integration;
 using Priberex.Merced.Outlook.Ui.Controls;
-using Priberex.Merced.Outlook.Ui.Controls.Wpf;
 using Priberex.Merced.Outlook.Ui.Dialogs;
 using Priberex.Merced.Outlook.Ui.Core;
 using Priberex.Merced.Outlook.Ui.Panels;

@@ -1,6 +1,5 @@
 using Priberex.Merced.Outlook.Core;
 using Priberex.Merced.Outlook.Model;
-using Priberex.Merced.Outlook.Ui.SideBar;
 
 namespace Priberex.Merced.Outlook.Ui.Views
 {

@@ -2,9 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Priberex.Merced.Outlook.Ui.Panels;
-using Priberex.Merced.Outlook.Ui.Widgets;
 using Priberex.Merced.Outlook.Ui.Assets;
-using Priberex.Merced.Outlook.Main;
 using Priberex.Merced.Outlook.Utilities;
 using Priberex.Merced.Outlook.Logging;
 using Priberex.Merced.Outlook.Model;

@@ -1,15 +1,9 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Priberex.Merced.Outlook.Ui.Controls.Logic;
 using Priberex.Merced.Outlook.Ui.Controls;
-using Priberex.Merced.Outlook.Applications;
 using Priberex.Merced.Outlook.Properties;
 using Priberex.Merced.Outlook.Utilities;
-using Priberex.Merced.Application;
-using Priberex.Merced.Business;
-using Priberex.Merced.Domain;
-using Priberex.Merced.Outlook.Ui.Controls.Customizations;
 
 namespace Priberex.Merced.Outlook.Ui.Views
 {    

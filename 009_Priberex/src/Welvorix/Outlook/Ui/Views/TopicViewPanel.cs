@@ -86,7 +86,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             messagesPanel.LoadingListStatus = "Loading...";
             messagesPanel.Location = new System.Drawing.Point(0, 149);
             messagesPanel.Name = "messagesPanel";
-            messagesPanel.NodeKind = ((NodeKind)(NodeKind.Message));
+            messagesPanel.NodeKind = ((NodeKind)(NodeKind.EmailMessage));
             messagesPanel.OverrideKeyboardHandling = false;
             messagesPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct | Priberex.Merced.Outlook.Model.RelationKind.Related;
             messagesPanel.RowSize = ListItemsPanel.ItemSize.DoubleLine;
@@ -163,7 +163,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             relatedItemsPanel.LoadingListStatus = "Loading...";
             relatedItemsPanel.Location = new System.Drawing.Point(0, 384);
             relatedItemsPanel.Name = "relatedItemsPanel";
-            relatedItemsPanel.NodeKind = ((NodeKind)((((NodeKind.Org | NodeKind.Folder) 
+            relatedItemsPanel.NodeKind = ((NodeKind)((((NodeKind.Organization | NodeKind.File) 
             | NodeKind.Document))));
             relatedItemsPanel.OverrideKeyboardHandling = false;
             relatedItemsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Related;
@@ -212,7 +212,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             rssResultsPanel.LoadingListStatus = "Loading...";
             rssResultsPanel.Location = new System.Drawing.Point(0, 267);
             rssResultsPanel.Name = "rssResultsPanel";
-            rssResultsPanel.NodeKind = ((NodeKind)(NodeKind.RssItem));
+            rssResultsPanel.NodeKind = ((NodeKind)(NodeKind.NewsMessage));
             rssResultsPanel.OverrideKeyboardHandling = false;
             rssResultsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Metadata | Priberex.Merced.Outlook.Model.RelationKind.Direct | Priberex.Merced.Outlook.Model.RelationKind.Related;
             rssResultsPanel.RowSize = ListItemsPanel.ItemSize.DoubleLine;
@@ -257,7 +257,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.ViewIcon = Assets.Assets.ListItemTopic;
             this.ViewTitle = "Topic";
 
-            bool debugUIEnabled = WelvorixAddIn.Context.OptionsManager.EnableDebugUi;
+            bool debugUIEnabled = MercedAddIn.Context.OptionsManager.EnableDebugUi;
 
             this.AddPanel(TopicInfoPanel);
             this.AddPanel(MessagesPanel);

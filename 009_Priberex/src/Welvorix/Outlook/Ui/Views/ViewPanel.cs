@@ -751,7 +751,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
 
         protected Outlook.Core.ApplicationContext Context
     {
-      get { return WelvorixAddIn.Context; }
+      get { return MercedAddIn.Context; }
     }
     #endregion
 

@@ -6,11 +6,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using Priberex.Merced.Outlook.Ui.Controls;
 
-using Priberex.Merced.Outlook.Ui.Commands;
 using Priberex.Merced.Outlook.Utilities;
 using Priberex.Merced.Outlook.Ui.Assets;
 using Priberex.Merced.Outlook.Properties;
-using Priberex.Merced.Outlook.Applications;
 using System.Drawing.Drawing2D;
 
 #endregion

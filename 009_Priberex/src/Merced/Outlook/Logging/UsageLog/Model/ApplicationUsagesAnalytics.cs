@@ -1,5 +1,4 @@
 using System;
-using Priberex.Merced.Outlook.Merced.Model.Activity;
 using Priberex.Merced.Outlook.Properties;
 namespace Priberex.Merced.Outlook.Logging.UsageLog.Model
 {

@@ -9,7 +9,7 @@ namespace Priberex.Merced.Outlook.Logging.UsageLog.Utilities
         /// <summary>
         /// A null object writes nothing; otherwise the object writes its own element.
         /// </summary>
-        public static void WriteIfNotNull(IXmlSerializable serializable, XmlWriter writer)
+        public static void WriteIfNotNull(this IXmlSerializable serializable, XmlWriter writer)
         {
             if (serializable != null)
             {
@@ -21,7 +21,7 @@ namespace Priberex.Merced.Outlook.Logging.UsageLog.Utilities
         /// Writes nothing when the element name is null or empty or the value is null; an empty
         /// string value still gives an empty element.
         /// </summary>
-        public static void WriteIfNotNull(string elementName, string value, XmlWriter writer)
+        public static void WriteIfNotNull(this string elementName, string value, XmlWriter writer)
         {
             if (!string.IsNullOrEmpty(elementName) && value != null)
             {
@@ -34,7 +34,7 @@ namespace Priberex.Merced.Outlook.Logging.UsageLog.Utilities
         /// <summary>
         /// A non-null value is written through its ToString().
         /// </summary>
-        public static void WriteIfNotNull(string elementName, object value, XmlWriter writer)
+        public static void WriteIfNotNull(this string elementName, object value, XmlWriter writer)
         {
             if (!string.IsNullOrEmpty(elementName) && value != null)
             {

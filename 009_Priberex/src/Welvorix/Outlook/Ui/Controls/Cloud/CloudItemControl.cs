@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Priberex.Merced.Outlook.Core;
-using Priberex.Merced.Outlook.Core.Controls;
 using Priberex.Merced.Outlook.Utilities;
 using ApplicationContext = Priberex.Merced.Outlook.Core.ApplicationContext;
 
@@ -98,7 +97,7 @@ namespace Priberex.Merced.Outlook.Ui.Controls.Cloud
             base.OnClick(e);
         }
 
-        protected ApplicationContext Context { get { return WelvorixAddIn.Context; } }
+        protected ApplicationContext Context { get { return MercedAddIn.Context; } }
 
         public string CloudItemId { get { return _item.CloudItemId; } }
 

@@ -1,0 +1,6 @@
+-- The mean of the weights (among the messages) of the entities that occur in each message.
+insert or replace into [http://schema.merced.priberex.com/Email/2009/Property/OccurrenceAverage] (node, value)
+select o.node, avg(w.value)
+from [http://schema.merced.priberex.com/Email/2009/Property/AtomicOccurrenceOfMessage] o
+join [http://schema.merced.priberex.com/Email/2009/Property/EntityWeightInMessages] w on w.node = o.value
+group by o.node

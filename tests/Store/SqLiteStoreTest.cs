@@ -1,0 +1,123 @@
+using System;
+using System.IO;
+using System.Linq;
+using Priberex.Merced.Core;
+using Priberex.Merced.Core.Rdf;
+using Priberex.Merced.Core.Store;
+using Priberex.Merced.Core.Store.NTriple;
+using Priberex.Merced.Core.Store.Rdf;
+using Priberex.Merced.Core.Store.SqLite;
+using Priberex.Merced.Core.Store.SqLite.Rdf;
+using Xunit;
+
+namespace Priberex.Tests.Store
+{
+    public class SqLiteStoreTest : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "store-test-" + Guid.NewGuid().ToString("N"));
+        private static readonly Identity Person = Identity.FromString("urn:person/alice");
+        private static readonly Identity Message = Identity.FromString("urn:message/1");
+        private static readonly Identity Conversation = Identity.FromString("urn:conversation/1");
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        private RdfTripleSqLiteCoreStore Open()
+        {
+            return RdfTripleSqLiteCoreStore.Create(new SqLiteCoreStoreSettings { DatabaseLocation = _folder, Consistency = StoreConsistency.Normal });
+        }
+
+        [Fact]
+        public void TriplesQueuedInANewStoreComeBackAndSurviveAReopen()
+        {
+            using (var store = Open())
+            {
+                store.Queue.SetTriples(new RdfTriple[]
+                {
+                    RdfCoreClass.CreatePerson(Person),
+                    RdfCoreProperty.Name.CreateTriple(Person, "Alice"),
+                    RdfCoreProperty.ConversationOfMessage.CreateTriple(Message, Conversation),
+                });
+                store.Queue.Flush();
+            }
+            using (var store = Open())
+            {
+                Assert.Equal(new[] { "Alice" }, store.GetValues<string>(Person, RdfCoreProperty.Name.Id).ToArray());
+                Assert.Equal(new[] { Conversation }, store.GetValues<Identity>(Message, RdfCoreProperty.ConversationOfMessage.Id).ToArray());
+                Assert.Equal(new[] { Message }, store.GetIdentities(RdfCoreProperty.ConversationOfMessage.Id, Conversation).ToArray());
+                RdfNodeKindCache.InitializeTypeNumbers(store);
+                var personKind = store.SelectKeys(store.WithStatement("select t.node from [http://www.w3.org/1999/02/22-rdf-syntax-ns#type] t where t.value = @kind"),
+                    store.WithValue("@kind", RdfNodeKindCache.GetTypeNumber(NodeKind.Person)));
+                Assert.Single(personKind);
+            }
+        }
+
+        [Fact]
+        public void FullTextSearchFindsANodeByAWordOfItsText()
+        {
+            using (var store = Open())
+            {
+                store.SetTriples(new RdfTriple[]
+                {
+                    RdfCoreProperty.Text.CreateTriple(Message, "The quarterly budget review is on Friday"),
+                    RdfCoreProperty.Text.CreateTriple(Conversation, "Lunch plans"),
+                });
+                var search = new FullTextSearchRuntime2(store, "Text");
+                var kernel = store.WithStatement("select n.id from [kernel] k join node n on n.num = k.docid");
+                Assert.Equal(new[] { Message }, search.SelectRelations("budget", new[] { kernel }).Select(r => r.Get<Identity>(0)).ToArray());
+                Assert.Empty(search.SelectRelations("holiday", new[] { kernel }).ToArray());
+            }
+        }
+
+        [Fact]
+        public void NTriplesLoadLinksAndLiterals()
+        {
+            using (var store = Open())
+            {
+                using (var reader = new StringReader("<urn:a> <urn:knows> <urn:b>.\n<urn:a> <urn:label> \"Line\\none\".\n"))
+                    store.SetNTriples(reader);
+                Assert.Equal(new[] { Identity.FromString("urn:b") }, store.GetValues<Identity>(Identity.FromString("urn:a"), Identity.FromString("urn:knows"), KeyPolicy.Default).ToArray());
+                Assert.Equal(new[] { "Line\none" }, store.GetValues<string>(Identity.FromString("urn:a"), Identity.FromString("urn:label"), KeyPolicy.Default).ToArray());
+            }
+        }
+
+        [Fact]
+        public void UniqueModesDecideWhichValueStaysAndAnIncompleteScopeKeepsNothing()
+        {
+            var first = Identity.FromString("urn:first");
+            var last = Identity.FromString("urn:last");
+            using (var store = Open())
+            {
+                store.SetKeyValue(Person, first, KeyPolicy.SingleFirst, "one");
+                store.SetKeyValue(Person, first, KeyPolicy.SingleFirst, "two");
+                store.SetKeyValue(Person, last, KeyPolicy.SingleLast, "one");
+                store.SetKeyValue(Person, last, KeyPolicy.SingleLast, "two");
+                using (store.BeginReadWriteScope())
+                    store.SetKeyValue(Message, last, KeyPolicy.SingleLast, "discarded");
+
+                Assert.Equal(new[] { "one" }, store.GetValues<string>(Person, first, KeyPolicy.SingleFirst).ToArray());
+                Assert.Equal(new[] { "two" }, store.GetValues<string>(Person, last, KeyPolicy.SingleLast).ToArray());
+                Assert.Empty(store.GetValues<string>(Message, last, KeyPolicy.SingleLast));
+            }
+        }
+
+        [Fact]
+        public void DeletedNodesLoseTheirValuesAndTheLinksToThem()
+        {
+            using (var store = Open())
+            {
+                store.SetTriples(new RdfTriple[]
+                {
+                    RdfCoreProperty.Name.CreateTriple(Conversation, "Plans"),
+                    RdfCoreProperty.ConversationOfMessage.CreateTriple(Message, Conversation),
+                });
+                store.DeleteNodes(new[] { Conversation });
+                Assert.False(store.IsExistingNode(Conversation));
+                Assert.Empty(store.GetValues<Identity>(Message, RdfCoreProperty.ConversationOfMessage.Id));
+                Assert.Empty(store.GetValues<string>(Conversation, RdfCoreProperty.Name.Id));
+            }
+        }
+    }
+}
