@@ -57,7 +57,7 @@ namespace Priberex.Filter
 					// Released in finally so a COM reference is not held if a type check throws.
 					if ( filter != null )
 					{
-						Marshal.ReleaseComObject( filter );
+						ComUtilities.ReleaseComObject( filter );
 					}
 				}
 			}

@@ -59,7 +59,7 @@ namespace Priberex.Filter
                     {
                         // Releases the COM object at once instead of waiting for finalization, so
                         // the plug-in is not held while later extensions load.
-                        Marshal.ReleaseComObject(filter);
+                        Priberex.Merced.Utilities.ComUtilities.ReleaseComObject(filter);
                     }
                 }
             }

@@ -182,12 +182,12 @@ namespace Priberex.Filter
 						// After Load succeeded the filter may be half initialised, so it is
 						// released and the failure is reported as PartiallyInitializedException
 						// instead of falling back.
-						Marshal.ReleaseComObject( iFilter );
+						ComUtilities.ReleaseComObject( iFilter );
 						throw new PartiallyInitializedException( String.Format( "Filter for [{0}] exists, "
 							+ "but failed to initialize for current stream", extension ), ex );
 					}
 				}
-				Marshal.ReleaseComObject( iFilter );
+				ComUtilities.ReleaseComObject( iFilter );
 			}
 			return null;
 		}

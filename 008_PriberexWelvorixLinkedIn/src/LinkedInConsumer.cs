@@ -8,6 +8,7 @@ using System.Xml;
 using System.Xml.Linq;
 using System.Web;
 using System.Net;
+using Utilities = Priberex.Merced.Utilities;
 
 namespace Priberex.Welvorix.LinkedIn
 {

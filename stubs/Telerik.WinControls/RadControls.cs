@@ -1,4 +1,4 @@
-// Stand-in for Telerik.WinControls.UI RadPanel, RadHostItem and RadRotator on plain Windows Forms:
+// Stand-in for Telerik.WinControls.UI RadPanel (with its PanelElement border settings), RadHostItem and RadRotator on plain Windows Forms:
 // RadPanel is a Panel, RadHostItem hosts a control as an item, RadRotator shows one item at a time
 // and slides the next one in.
 using System;
@@ -18,6 +18,32 @@ namespace Telerik.WinControls.UI
         {
             get { return _rootElement ?? (_rootElement = new VisualElement(this)); }
         }
+
+        private RadPanelElement _panelElement;
+
+        /// <summary>The panel's border settings; this stand-in draws no border of its own.</summary>
+        public RadPanelElement PanelElement
+        {
+            get { return _panelElement ?? (_panelElement = new RadPanelElement(this)); }
+        }
+    }
+
+    public class RadPanelElement : VisualElement
+    {
+        internal RadPanelElement(Control control)
+            : base(control)
+        {
+            PanelBorder = new BorderPrimitive();
+        }
+
+        public Padding BorderThickness { get; set; }
+
+        public BorderPrimitive PanelBorder { get; private set; }
+    }
+
+    public class BorderPrimitive
+    {
+        public float Width { get; set; }
     }
 
     public class RadHostItem : RadItem

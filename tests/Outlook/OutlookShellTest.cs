@@ -79,6 +79,7 @@ namespace Priberex.Tests.Outlook
                     var mailbox = OutlookMailbox.Mailbox.Load(Path.Combine(BinDirectory, "SampleMailbox", "mailbox.xml"));
                     var host = new AddInHost(new ApplicationClass(mailbox), Program.AddInProgId);
                     host.Connect(null);
+                    host.Shutdown();
                     return host.AddIn.GetType().FullName;
                 });
             }
@@ -111,8 +112,12 @@ namespace Priberex.Tests.Outlook
                     }
                     finally
                     {
-                        Store(key, VersionLocator.CurrentVersionKeyName, savedCurrent);
-                        Store(key, VersionLocator.PreviousVersionKeyName, savedPrevious);
+                        // The add-in's shutdown may have made the settings key anew.
+                        using (var current = RegistryUtilities.CurrentUserSettingsKey)
+                        {
+                            Store(current, VersionLocator.CurrentVersionKeyName, savedCurrent);
+                            Store(current, VersionLocator.PreviousVersionKeyName, savedPrevious);
+                        }
                     }
                 }
             }

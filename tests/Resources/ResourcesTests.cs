@@ -23,7 +23,7 @@ namespace Priberex.Tests.Resources
                 .ToList();
             var names = resources.Concat(typeof(Priberex.Merced.Outlook.Ui.Assets.Assets).GetProperties());
 
-            Assert.Equal(311, resources.Count);
+            Assert.Equal(313, resources.Count);
             Assert.Empty(names.Where(p => p.GetValue(null) == null || "".Equals(p.GetValue(null))).Select(p => p.Name));
         }
 

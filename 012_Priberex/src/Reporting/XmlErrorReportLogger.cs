@@ -170,7 +170,7 @@ namespace Priberex.Reporting
             string directory = FileUtilities.GetTemporaryDirectoryName("XMLErrorLog");
             // The file name is made unique by adding 0 to 9 to the local tick count, so two
             // reports for the same client and session at the same tick may still share a name.
-            string file = string.Format("{0}\\{1}_{2}.{3}.xml", directory, clientId, sessionId, DateTime.Now.Ticks + (new Random()).Next(10));
+            string file = Path.Combine(directory, string.Format("{0}_{1}.{2}.xml", clientId, sessionId, DateTime.Now.Ticks + (new Random()).Next(10)));
 
             if (isAsyncWrite)
             {

@@ -25,6 +25,8 @@ namespace Priberex.Merced.Core.Indexer
     PhoneNumber,
     StreetAddress,
     DateTime,
+    Custom,
+    Web,
   }
 
   [Flags]

@@ -216,7 +216,7 @@ namespace Priberex.Merced.Utilities
             {
                 // Releases one reference count per Dispose; a second Dispose does nothing because
                 // the field has been cleared.
-                Marshal.ReleaseComObject(_comObject);
+                ComUtilities.ReleaseComObject(_comObject);
                 _comObject = null;
             }
         }
@@ -288,7 +288,7 @@ namespace Priberex.Merced.Utilities
 
                 if(_object != null)
                 {
-                    Marshal.ReleaseComObject(_object);
+                    ComUtilities.ReleaseComObject(_object);
                     _object = default(T);
                 }
             }

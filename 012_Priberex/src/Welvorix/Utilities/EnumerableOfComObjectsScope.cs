@@ -68,7 +68,7 @@ namespace Priberex.Merced.Utilities
                 {
                     foreach (var comObject in _objects)
                     {
-                        Marshal.ReleaseComObject(comObject);
+                        ComUtilities.ReleaseComObject(comObject);
                     }
 
                     _objects = null;

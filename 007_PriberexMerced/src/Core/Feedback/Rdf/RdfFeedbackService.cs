@@ -159,15 +159,14 @@ namespace Priberex.Merced.Core.Feedback.Rdf
                 // kept on the object.
                 if (subjectId.IsEmpty)
                 {
-                    // The value is selected as float and widened to double, so precision beyond
-                    // float is lost on read.
-                    return _store.SelectScalar<float>(
+                    // The store keeps the value as a double and gives it back as one.
+                    return _store.SelectScalar<double>(
                         _store.WithResourceStatement(FormatResourceName("FeedbackValue")),
                         _store.WithValue("@id", task.State.ObjectId));
                 }
                 else
                 {
-                    return _store.SelectScalar<float>(
+                    return _store.SelectScalar<double>(
                         _store.WithResourceStatement(FormatResourceName("FeedbackSubjectValue")),
                         _store.WithValue("@object_id", task.State.ObjectId),
                         _store.WithValue("@subject_id", task.State.SubjectId));

@@ -76,6 +76,10 @@ namespace Priberex.Merced.Core.Indexer.Rdf
                     return NodeKind.StreetAddress;
                 case EntityType.DateTime:
                     return NodeKind.DateTime;
+                case EntityType.Custom:
+                    return NodeKind.CapitalizedSequence;
+                case EntityType.Web:
+                    return NodeKind.Url;
                 default:
                     return NodeKind.None;
             }

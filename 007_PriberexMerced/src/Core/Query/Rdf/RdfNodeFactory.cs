@@ -383,10 +383,11 @@ internal sealed class RdfNodeFactory {
             // List<IProperty> holding both, and later ones are appended. For example, four filled
             // attribute pairs give one list of four AttributeProperty values.
             foreach (var p in properties) {
-                types = p.GetType().GetInterfaces();
-                // Properties are keyed by the first interface reported for their class. Has, Get
+                // Properties are keyed by the most derived interface of their class (Mono reports
+                // the interfaces in no fixed order, so the first one may be IProperty). Has, Get
                 // and GetAll look up typeof(T), so T must be that same interface or nothing is
                 // found.
+                types = p.GetType().GetInterfaces().OrderByDescending(i => i.GetInterfaces().Length).ToArray();
                 if (TryGetValue(types[0], out exist)) {
                     prop = exist as IProperty;
                     if (prop != null) {

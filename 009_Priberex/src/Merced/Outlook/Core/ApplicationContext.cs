@@ -459,7 +459,7 @@ namespace Priberex.Merced.Outlook.Core
                         {
                             DatabaseSuffix = OutlookUtilities.CurrentProfileName,
                             IsDatabaseFolderCleanUpEnabled = this._optionsManager.EnableDBFolderCleanUp,
-                            Consistency = this._optionsManager.IndexerStoreConsistency,
+                            Consistency = (StoreConsistency)this._optionsManager.IndexerStoreConsistency,
                             IsRecreatingDatabase = databaseRecovery
                         }
                         );
@@ -475,7 +475,7 @@ namespace Priberex.Merced.Outlook.Core
                             {
                                 DatabaseSuffix = OutlookUtilities.CurrentProfileName,
                                 IsDatabaseFolderCleanUpEnabled = this._optionsManager.EnableDBFolderCleanUp,
-                                Consistency = this._optionsManager.IndexerStoreConsistency,
+                                Consistency = (StoreConsistency)this._optionsManager.IndexerStoreConsistency,
                                 IsRecreatingDatabase = true
                             }
                             );
@@ -539,7 +539,7 @@ namespace Priberex.Merced.Outlook.Core
                         enableAttachmentVariants,
                         indexedAttachmentExtensionsArray,
                         disabledAttachmentExtensionsArray,
-                        IndexerServiceTestMode.DontSkip,
+                        IndexerServiceTestMode.None,
                         indexerServiceThreadCount);
 
                 // The indexer is created with _store, so InitializeStore must have run first.

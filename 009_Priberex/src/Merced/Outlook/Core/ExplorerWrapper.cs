@@ -21,17 +21,13 @@ using Priberex.Merced.Outlook.Ui.Controls;
 using Redemption;
 
 using System.Linq;
-using System.Windows.Forms.Integration;
-using System.Windows.Controls;
 using Priberex.Merced.UpdateService.Client.Model;
 using Priberex.Merced.Outlook.Properties;
 using Priberex.Merced.Outlook.Ui.Notifications;
 using Priberex.Merced.UpdateService.Client;
 using Priberex.Merced.Outlook.Utilities;
-using Priberex.Merced.UpdateService.Model;
 using Priberex.Merced.Outlook.Ui.Assets;
 using Priberex.Merced.Utilities;
-using NLog;
 using Priberex.Threading;
 using Priberex.Merced.Outlook;
 using System.Drawing;

@@ -37,7 +37,7 @@ namespace Priberex.Merced.Outlook.Core
             lock (_firstLaunchMonitor)
             {
                 // check if this is the first launch - no need to wait otherwise
-                if (Context.OptionsManager.IsFirstLaunch)
+                if (Context.OptionsManager.IsFirstLaunch && CanShowFirstExperience)
                 {
                     // The notification is raised while the lock is held, so a completion handler
                     // that pulses has to wait until Monitor.Wait releases the lock and cannot be
@@ -48,6 +48,15 @@ namespace Priberex.Merced.Outlook.Core
                     Monitor.Wait(_firstLaunchMonitor);
                 }
             }
+        }
+
+        /// <summary>
+        /// The first-experience view plays its video through WPF (ElementHost); where WPF is missing,
+        /// as under Mono, the view cannot complete and nothing waits for it.
+        /// </summary>
+        internal static bool CanShowFirstExperience
+        {
+            get { return Type.GetType("System.Windows.Forms.Integration.ElementHost, WindowsFormsIntegration, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35") != null; }
         }
 
         #endregion

@@ -177,7 +177,7 @@ namespace Priberex.Merced.Outlook.Core
                 folderList.Remove(foundFolder);
                 // The removed wrapper is released here because the list owned it. Folders left in
                 // the returned list belong to the caller to release.
-                Marshal.ReleaseComObject(foundFolder);
+                ComUtilities.ReleaseComObject(foundFolder);
             }
         }
 
@@ -226,7 +226,7 @@ namespace Priberex.Merced.Outlook.Core
                 }
 
                 // Clean up parent folder
-                Marshal.ReleaseComObject(parentFolder);
+                ComUtilities.ReleaseComObject(parentFolder);
                 
                 // Move on to next folder
                 parentFolder = grandParentFolder;
@@ -236,11 +236,11 @@ namespace Priberex.Merced.Outlook.Core
             // Cleanup
             if (parentFolder != null)
             {
-                Marshal.ReleaseComObject(parentFolder);
+                ComUtilities.ReleaseComObject(parentFolder);
             }
             if (grandParentFolder != null)
             {
-                Marshal.ReleaseComObject(grandParentFolder); 
+                ComUtilities.ReleaseComObject(grandParentFolder); 
             }
             return retVal;
         }

@@ -69,8 +69,8 @@ namespace Priberex.Merced.Outlook.Core
                 {
                     UnsubscribeFromEvents();
 
-                    // The scheduler is dropped but not stopped, so work already enqueued may still
-                    // run after Dispose.
+                    // Its thread is a foreground thread: stopped here, so the host process can end.
+                    _selectionIndexerScheduler.Dispose();
                     _selectionIndexerScheduler = null;
 
                     _isDisposed = true;

@@ -612,7 +612,7 @@ namespace Priberex.Merced.Outlook.Model
         /// </summary>
         public string SaveAndGetPath()
         {
-            using (new StopwatchScope("AttachmentItem.SaveAndGetPath() - Saving attachment to cache.", 10))
+            using (new StopwatchScope("AttachmentItem.SaveAndGetPath() - Saving attachment to cache.", 10, false))
             {
                 string path = null;
                 using (var attachmentScope = this.GetAttachmentWrapper())
@@ -621,7 +621,7 @@ namespace Priberex.Merced.Outlook.Model
                     {
                         string messageStableId = MailItemHelper.CreateStableId(a.Parent);
 
-                        path = this.Context.AttachmentManager.GetCachedAttachmentPath(messageStableId, this.AttachmentIndex, a.FileName, p => a.SaveAsFile(p));
+                        path = Context.AttachmentManager.GetCachedAttachmentPath(messageStableId, this.AttachmentIndex, a.FileName, p => a.SaveAsFile(p));
                     });
 
                     return path;
@@ -675,7 +675,7 @@ namespace Priberex.Merced.Outlook.Model
                 {
                     if (this._doRelease && this._theAttachment != null)
                     {
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(_theAttachment);
+                        ComUtilities.ReleaseComObject(_theAttachment);
                     }
 
                     this._isDisposed = true;
@@ -836,7 +836,7 @@ namespace Priberex.Merced.Outlook.Model
                         // Empty images are not cached, so a later request tries again.
                         if (image.Size.IsEmpty == false)
                         {
-                            BlockServiceUtilities.SetImage(Context.BlockService, blockIdentity, BlockMetadata.New(), image);
+                            BlockServiceExtension.SetImage(Context.BlockService, blockIdentity, BlockMetadata.New(), image);
                         }
                     }
                 }
@@ -870,7 +870,7 @@ namespace Priberex.Merced.Outlook.Model
 
             try
             {
-                using (new StopwatchScope("AttachmentItem.GetFileThumbnail()", 10))
+                using (new StopwatchScope("AttachmentItem.GetFileThumbnail()", 10, false))
                 {
                     bitmap = Context.ThumbnailCreatorClient.GetThumbnail(filePath);
 

@@ -257,7 +257,7 @@ namespace Priberex.Merced.Outlook.Model
 
             if (_appointmentItem != null)
             {
-                Marshal.ReleaseComObject(_appointmentItem);
+                ComUtilities.ReleaseComObject(_appointmentItem);
                 _appointmentItem = null;
             }
 

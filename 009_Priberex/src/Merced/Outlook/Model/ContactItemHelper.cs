@@ -107,7 +107,7 @@ namespace Priberex.Merced.Outlook.Model
                 {
                     // Releases the COM reference now rather than waiting for finalisation; the
                     // field is then nulled so a second dispose skips it.
-                    Marshal.ReleaseComObject(_contactItem);
+                    Priberex.Merced.Utilities.ComUtilities.ReleaseComObject(_contactItem);
                     _contactItem = null;
                 }
             }

@@ -57,6 +57,7 @@ namespace Priberex.Merced.Outlook.Model {
         public static readonly string SenderPropertyName = "Sender";
         public static readonly string ConversationPropertyName = "Conversation";
         public static readonly string RssSourcePropertyName = "Source";
+        public static readonly string EntryIDPropertyName = "EntryID";
         public static readonly string OrganizationPropertyName = "Organization";
         public static readonly string OrganizationInfoPropertyName = "OrganizationInfo";
         public static readonly string PersonDetailsPropertyName = "PersonDetails";

@@ -80,7 +80,7 @@ namespace Priberex.Merced.Outlook.Model
                 {
                     try
                     {
-                        Marshal.ReleaseComObject(attachment);
+                        ComUtilities.ReleaseComObject(attachment);
                     }
                     catch (System.Exception)
                     {
@@ -503,10 +503,10 @@ namespace Priberex.Merced.Outlook.Model
                         }
                     }
 
-                    Marshal.ReleaseComObject(mailRecipient);
+                    ComUtilities.ReleaseComObject(mailRecipient);
                 }
 
-                Marshal.ReleaseComObject(mailRecipients);
+                ComUtilities.ReleaseComObject(mailRecipients);
             }
         }
 
@@ -530,10 +530,10 @@ namespace Priberex.Merced.Outlook.Model
                         }
                     }
 
-                    Marshal.ReleaseComObject(mailRecipient);
+                    ComUtilities.ReleaseComObject(mailRecipient);
                 }
 
-                Marshal.ReleaseComObject(mailRecipients);
+                ComUtilities.ReleaseComObject(mailRecipients);
             }
         }
 
@@ -557,10 +557,10 @@ namespace Priberex.Merced.Outlook.Model
                         }
                     }
 
-                    Marshal.ReleaseComObject(mailRecipient);
+                    ComUtilities.ReleaseComObject(mailRecipient);
                 }
 
-                Marshal.ReleaseComObject(mailRecipients);
+                ComUtilities.ReleaseComObject(mailRecipients);
             }
         }
 

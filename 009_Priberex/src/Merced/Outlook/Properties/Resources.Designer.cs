@@ -2762,6 +2762,24 @@ namespace Priberex.Merced.Outlook.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Update.
+        /// </summary>
+        internal static string SoftwareUpdatesOKButtonText {
+            get {
+                return ResourceManager.GetString("SoftwareUpdatesOKButtonText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Updates are turned off. You can turn them on again in the settings..
+        /// </summary>
+        internal static string SoftwareUpdatesReenable {
+            get {
+                return ResourceManager.GetString("SoftwareUpdatesReenable", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to A new version of Prilator is available..
         /// </summary>
         internal static string SoftwareUpdatesUpdateAvailable {

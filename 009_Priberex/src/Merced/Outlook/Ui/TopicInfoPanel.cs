@@ -540,7 +540,7 @@ namespace Priberex.Merced.Outlook.Ui
                                     // Caching keys the image by its URL identity, so a later
                                     // InitializeLogo for the same URL finds it without
                                     // downloading.
-                                    BlockServiceUtilities.SetImage(Context.BlockService, logoId, BlockMetadata.New(), logoImage);
+                                    BlockServiceExtension.SetImage(Context.BlockService, logoId, BlockMetadata.New(), logoImage);
                                 }
                             }
                         );

@@ -409,6 +409,9 @@ namespace Priberex.Merced.Outlook.Utilities
         #region Custom Task Pane Windows
         public static IntPtr FindRightDockedCustomTaskPaneWindow(IntPtr outlookWindow)
         {
+            // No Outlook window (the stand-in host has none): no pane window either.
+            if (outlookWindow == IntPtr.Zero)
+                return IntPtr.Zero;
             // "MsoCommandBarDock", "MsoDockRight"
             return SafeNativeMethods.FindWindowEx(
                 outlookWindow,
@@ -1070,7 +1073,7 @@ namespace Priberex.Merced.Outlook.Utilities
                 {
                     if (__redemptionSession == null)
                     {
-                        Type redemptionType = Type.GetTypeFromProgID("OutlookConnectorAPI.OutlookRDOSession");
+                        Type redemptionType = ComUtilities.GetTypeFromProgID("OutlookConnectorAPI.OutlookRDOSession");
                         if (redemptionType != null)
                         {
                             __redemptionSession = (RDOSession)Activator.CreateInstance(redemptionType);
@@ -1166,7 +1169,7 @@ namespace Priberex.Merced.Outlook.Utilities
                     {
                         if (__mapiUtils == null)
                         {
-                            Type redemptionUtilsType = Type.GetTypeFromProgID("OutlookConnectorAPI.OutlookMAPIUtils");
+                            Type redemptionUtilsType = ComUtilities.GetTypeFromProgID("OutlookConnectorAPI.OutlookMAPIUtils");
                             __mapiUtils = (MAPIUtils)Activator.CreateInstance(redemptionUtilsType);
                             __mapiUtils.AuthKey = REDEMPTION_AUTH_KEY;
                         }
@@ -1289,14 +1292,15 @@ namespace Priberex.Merced.Outlook.Utilities
             if (item != null)
             {
                 // Filter supported items only
-                if (item.IsValid() && IsSupportedMessageClass(item.MessageClass))
+                // A shallow check: the deep one reopens the item through this method again.
+                if (item.IsValid(false) && IsSupportedMessageClass(item.MessageClass))
                 {
                     ret = item;
                 }
                 else
                 {
                     // un-supported item - release
-                    Marshal.ReleaseComObject(item);
+                    ComUtilities.ReleaseComObject(item);
                 }
             }
 
@@ -1551,7 +1555,7 @@ namespace Priberex.Merced.Outlook.Utilities
                 // Starting the count at 1 makes the loop run at least once for a non-null item.
                 while (count > 0)
                 {
-                    count = System.Runtime.InteropServices.Marshal.ReleaseComObject(item);
+                    count = ComUtilities.ReleaseComObject(item);
                 }
             }
         }

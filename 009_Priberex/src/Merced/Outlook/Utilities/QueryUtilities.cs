@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using Priberex.Merced.Core;
 using Priberex.Merced.Core.Query;
@@ -17,10 +18,15 @@ namespace Priberex.Merced.Outlook.Utilities
     {
         /// <summary>
         /// Retry backoff for resolving the current user starts at 1 second and is capped at 10
-        /// seconds, with jitter added.
+        /// seconds; a lookup that keeps failing ends with false rather than an exception.
         /// </summary>
         private const int InitialBackoffMilliseconds = 1000;
         private const int MaximumBackoffMilliseconds = 10000;
+
+        /// <summary>
+        /// Property key looked up through StateManager: the folder of the relevance feedback files.
+        /// </summary>
+        private const string FeedbackFolderKeyName = "_Debug.Feedback.Folder";
 
         #region Static
 
@@ -62,7 +68,7 @@ namespace Priberex.Merced.Outlook.Utilities
             var rs = new Priberex.Reliability.RetrySection<Exception>(
                 InitialBackoffMilliseconds, 
                 MaximumBackoffMilliseconds,
-                useJitter:true);
+                false);
             bool success = rs.Try(InitializeMyPersonItemImpl);
             if (!success)
             {
@@ -252,10 +258,14 @@ namespace Priberex.Merced.Outlook.Utilities
             }
             else
             {
-                // A failed write of the feedback file is silently ignored.
+                // A failed write of the feedback file is silently ignored. The folder is the
+                // setting's when one is stored.
                 try
                 {
-                    System.IO.File.AppendAllText("\\\\fileserver.example\\feedback\\OperationUnrelated\\" + Environment.UserName + ".csv", extraDump);
+                    string folder = new StateManager().GetPropertyValueAsString(FeedbackFolderKeyName, null);
+                    if (string.IsNullOrEmpty(folder))
+                        folder = "\\\\fileserver.example\\feedback\\OperationUnrelated";
+                    System.IO.File.AppendAllText(System.IO.Path.Combine(folder, Environment.UserName + ".csv"), extraDump);
                 }
                 catch
                 {

@@ -21,6 +21,7 @@ using Priberex.Merced.Outlook.Model;
 using Priberex.Merced.Utilities;
 using Priberex.Threading;
 using Affirma.ThreeSharp;
+using ApplicationContext = Priberex.Merced.Outlook.Core.ApplicationContext;
 namespace Priberex.Merced.Outlook.Utilities
 {
     /// <summary>
@@ -321,7 +322,7 @@ namespace Priberex.Merced.Outlook.Utilities
                         // gives factor 0.5 and a 200x150 bitmap.
                         float fAspectRatio = (200 / svgDoc.GetDimensions().Width);
                         image = new Bitmap((int)Math.Ceiling((svgDoc.Width * fAspectRatio)), (int)Math.Ceiling((svgDoc.Height * fAspectRatio)));
-                        using (Svg.SvgRenderer rend = Svg.SvgRenderer.FromImage(image))
+                        using (Svg.ISvgRenderer rend = Svg.SvgRenderer.FromImage(image))
                         {
                             rend.ScaleTransform(fAspectRatio, fAspectRatio);
                             svgDoc.Draw(rend);

@@ -619,7 +619,7 @@ LogUtilities.LogMethodInfo(string.Format("Updating failure count in index: stabl
         /// <param name="appointmentItem">RDOAppointmentItem object</param>
 		public static void IndexAppointmentItem(RDOAppointmentItem appointmentItem) {
 			try {
-				using (var item = new IndexedOutlookItem(appointmentItem, Context)) {
+				using (var item = new AppointmentItemHelper(appointmentItem, Context)) {
 					if (! item.IsIndexed()) {
 
 						bool isIndexed = item.IsIndexedButNotSynchronized();
@@ -650,7 +650,7 @@ LogUtilities.LogMethodInfo(string.Format("Updating failure count in index: stabl
 
                 using (LogMethodInfoScope.Create(contactItem.EntryID + " - " + contactItem.FullName)) {
 
-                    using (IndexedOutlookItem outlookItem = new IndexedOutlookItem(contactItem, Context))
+                    using (ContactItemHelper outlookItem = new ContactItemHelper(contactItem, Context))
         {
                         if (! outlookItem.IsIndexed()) {
 							bool isIndexed = outlookItem.IsIndexedButNotSynchronized();
@@ -687,7 +687,7 @@ LogUtilities.LogMethodInfo(string.Format("Updating failure count in index: stabl
 			try {				
                 using (LogMethodInfoScope.Create(contactItem.EntryID + " - " + contactItem.FullName)) {
 
-                    using (IndexedOutlookItem outlookItem = new IndexedOutlookItem(contactItem, Context)) {
+                    using (ContactItemHelper outlookItem = new ContactItemHelper(contactItem, Context)) {
                         if (!outlookItem.IsIndexed()) {
                             if (outlookItem.IsIndexedButNotSynchronized()) {
                                 LogUtilities.LogMethodInfo("Status: Indexed, but not synchronized");
@@ -767,7 +767,7 @@ LogUtilities.LogMethodInfo(string.Format("Updating failure count in index: stabl
 						RDOContactItem contactItem = OutlookUtilities.GetContactItemFromEntryId(strEntryId);
 
 						if (contactItem != null) {
-							using (IndexedOutlookItem outlookItem = new IndexedOutlookItem(contactItem, Context)) {
+							using (ContactItemHelper outlookItem = new ContactItemHelper(contactItem, Context)) {
 								// The index node id is stored on the contact before it is marked
 								// indexed.
 								outlookItem.IndexNodeId = identity.ToString();

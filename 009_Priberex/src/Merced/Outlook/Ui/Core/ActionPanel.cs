@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using ApplicationContext = Priberex.Merced.Outlook.Core.ApplicationContext;
 using Redemption;
 using Priberex.Merced.Outlook.Commands.Core;
 using Priberex.Merced.Outlook.Commands.UI;
@@ -207,13 +208,13 @@ namespace Priberex.Merced.Outlook.Ui.Core
 			{
 				if (Context != null)
 				{
-                    _loadedHandler = GenericUtilities.EventHandler<object, EventArgs>(OnLoaded);
+                    _loadedHandler = GenericUtilities.EventHandler<object, EventArgs>(OnLoaded).Invoke;
 
-                    _viewActivatedHandler = GenericUtilities.EventHandler<ViewActivatedEventArgs>(OnViewActivated);
-                    _initializationCompleteHandler = GenericUtilities.EventHandler(OnInitializationComplete);
-                    _outlookIndexingQueueModified =  GenericUtilities.EventHandler<object, EventArgs>(OnIndexingQueueModified);
-                    _indexerMonitorStarted = GenericUtilities.EventHandler<string>(OnIndexerMonitorStarted);
-                    _indexerMonitorFinished = GenericUtilities.EventHandler<string, ItemIndexedState>(OnIndexerMonitorFinished);
+                    _viewActivatedHandler = GenericUtilities.EventHandler<ViewActivatedEventArgs>(OnViewActivated).Invoke;
+                    _initializationCompleteHandler = GenericUtilities.EventHandler(OnInitializationComplete).Invoke;
+                    _outlookIndexingQueueModified =  GenericUtilities.EventHandler<object, EventArgs>(OnIndexingQueueModified).Invoke;
+                    _indexerMonitorStarted = GenericUtilities.EventHandler<string>(OnIndexerMonitorStarted).Invoke;
+                    _indexerMonitorFinished = GenericUtilities.EventHandler<string, ItemIndexedState>(OnIndexerMonitorFinished).Invoke;
 
                     Load += _loadedHandler;
 
@@ -256,7 +257,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 		private void StartInitialization()
 		{
 			toggleBarButton.Image = Merced.Outlook.Ui.Assets.Assets.ClosePane;
-			toggleBarButton.Click += GenericUtilities.EventHandler<object, EventArgs>(OnToggleSideBar);
+			toggleBarButton.Click += GenericUtilities.EventHandler<object, EventArgs>(OnToggleSideBar).Invoke;
 
 			#region pre-loaded button images
 
@@ -311,16 +312,16 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
 			buttonSettings.DisplayName = "Options";
 
-			buttonSettings.Click += GenericUtilities.EventHandler<object, EventArgs>(OnSettingsButtonClicked);
-			buttonNavigateHome.Click += GenericUtilities.EventHandler<object, EventArgs>(OnNavigateHome);
-			buttonNavigateConversation.Click += GenericUtilities.EventHandler<object, EventArgs>(OnNavigateConversation);
-			buttonNavigateSender.Click += GenericUtilities.EventHandler<object, EventArgs>(OnNavigateSender);
-			buttonNavigateOrganization.Click += GenericUtilities.EventHandler<object, EventArgs>(OnNavigateOrganization);
-			buttonSettings.Click += GenericUtilities.EventHandler<object, EventArgs>(OnNavigateSettings);
-			buttonDashboard.Click += GenericUtilities.EventHandler<object, EventArgs>(OnNavigateDashboard);
-			buttonFeedback.Click += GenericUtilities.EventHandler<object, EventArgs>(OnSendFeedback);
-			buttonAbout.Click += GenericUtilities.EventHandler<object, EventArgs>(OnAbout);
-			buttonTellAFriend.Click += GenericUtilities.EventHandler<object, EventArgs>(OnTellAFriend);
+			buttonSettings.Click += GenericUtilities.EventHandler<object, EventArgs>(OnSettingsButtonClicked).Invoke;
+			buttonNavigateHome.Click += GenericUtilities.EventHandler<object, EventArgs>(OnNavigateHome).Invoke;
+			buttonNavigateConversation.Click += GenericUtilities.EventHandler<object, EventArgs>(OnNavigateConversation).Invoke;
+			buttonNavigateSender.Click += GenericUtilities.EventHandler<object, EventArgs>(OnNavigateSender).Invoke;
+			buttonNavigateOrganization.Click += GenericUtilities.EventHandler<object, EventArgs>(OnNavigateOrganization).Invoke;
+			buttonSettings.Click += GenericUtilities.EventHandler<object, EventArgs>(OnNavigateSettings).Invoke;
+			buttonDashboard.Click += GenericUtilities.EventHandler<object, EventArgs>(OnNavigateDashboard).Invoke;
+			buttonFeedback.Click += GenericUtilities.EventHandler<object, EventArgs>(OnSendFeedback).Invoke;
+			buttonAbout.Click += GenericUtilities.EventHandler<object, EventArgs>(OnAbout).Invoke;
+			buttonTellAFriend.Click += GenericUtilities.EventHandler<object, EventArgs>(OnTellAFriend).Invoke;
 
 			#endregion button callbacks
 
@@ -367,7 +368,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 			StyleName = "ActionPanel";
 
 			PreviewDelayTimer = new Timer { Interval = PreviewDelay };
-			PreviewDelayTimer.Tick += GenericUtilities.EventHandler<object, EventArgs>(OnPreviewDelayTimerTick);
+			PreviewDelayTimer.Tick += GenericUtilities.EventHandler<object, EventArgs>(OnPreviewDelayTimerTick).Invoke;
 
 			// Set before the visibility update, because the navigation and bottom buttons stay
 			// hidden while this is false.
@@ -384,8 +385,8 @@ namespace Priberex.Merced.Outlook.Ui.Core
 		{
 			if(_controller != null)
 			{
-                _selectedEntryIdChangedHandler = GenericUtilities.EventHandler<object, EventArgs>(OnControllerSelectionChanged);
-			    _currentEntryIdChangedHandler = GenericUtilities.EventHandler<object, EventArgs>(OnControllerSelectionChanged);
+                _selectedEntryIdChangedHandler = GenericUtilities.EventHandler<object, EventArgs>(OnControllerSelectionChanged).Invoke;
+			    _currentEntryIdChangedHandler = GenericUtilities.EventHandler<object, EventArgs>(OnControllerSelectionChanged).Invoke;
 
                 _controller.SelectedEntryIdChanged += _selectedEntryIdChangedHandler;
 				_controller.CurrentEntryIdChanged += _currentEntryIdChangedHandler;

@@ -48,7 +48,9 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
         private ViewHeaderPanelController _headerController;
         private IndexStatusController _indexStatusController;
-        private InformativeViewPanel _informativeView;
+        // Typed ViewPanel: under Mono, without WPF, a field of the informative view's type keeps
+        // this class from loading at all.
+        private ViewPanel _informativeView;
 
         private EventHandler _informationAlertClosedHandler;
         private EventHandler _viewStyleNameChangedHandler;
@@ -99,11 +101,12 @@ namespace Priberex.Merced.Outlook.Ui.Core
 
             _contentPane1.Controls.Add(_welcomeView);
 
-            // The informative view exists only on first launch. ExecuteFirstLaunchExperience
-            // depends on this, because otherwise _informativeView is null.
-            if (Context.OptionsManager.IsFirstLaunch)
+            // The informative view exists only on first launch, where its WPF video can play
+            // (FirstLaunchManager waits for it only there). ExecuteFirstLaunchExperience depends on
+            // this, because otherwise _informativeView is null.
+            if (Context.OptionsManager.IsFirstLaunch && FirstLaunchManager.CanShowFirstExperience)
             {
-                _informativeView = new InformativeViewPanel();
+                _informativeView = CreateInformativeView();
                 AddView(_informativeView);
             }
 
@@ -274,10 +277,16 @@ namespace Priberex.Merced.Outlook.Ui.Core
             {
                 Context.OptionsManager.IsFirstLaunch = false;
 
-                _informativeView.Status = Resources.WelcomeNoteInitializingPrilator;
-                ActivateView(_informativeView, false);
-                _informativeView.ExecuteFirstLaunchExperience();
+                var informativeView = (InformativeViewPanel)_informativeView;
+                informativeView.Status = Resources.WelcomeNoteInitializingPrilator;
+                ActivateView(informativeView, false);
+                informativeView.ExecuteFirstLaunchExperience();
             }
+        }
+
+        private static ViewPanel CreateInformativeView()
+        {
+            return new InformativeViewPanel();
         }
 
         #endregion
@@ -958,7 +967,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
             get { return _notIndexedView; }
         }
 
-        public InformativeViewPanel InformativeView
+        public ViewPanel InformativeView
         {
             get { return _informativeView; }
         }

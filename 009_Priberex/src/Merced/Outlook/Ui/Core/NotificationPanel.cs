@@ -608,7 +608,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
             return false;
         }
 
-        private static void OnRemoveFromRegistry(object sender, NotificationEventArgs args)
+        private void OnRemoveFromRegistry(object sender, NotificationEventArgs args)
         {
             RemoveFromRegistry(args.Notification.GetType().ToString());
         }

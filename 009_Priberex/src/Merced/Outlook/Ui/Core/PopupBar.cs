@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using ApplicationContext = Priberex.Merced.Outlook.Core.ApplicationContext;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using Priberex.Merced.Outlook.Core;

@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using ApplicationContext = Priberex.Merced.Outlook.Core.ApplicationContext;
 using Priberex.Merced.Outlook.Core;
 using Priberex.Merced.Outlook.Ui.Controls;
 using Priberex.Merced.Outlook.Ui.Panels;

@@ -555,6 +555,11 @@ namespace Priberex.Merced.Outlook.Ui.Panels {
 
         #region Display Management - Perspectives.
 
+        /// <summary>
+        /// Names of the properties that identify an item when items are dragged from the list.
+        /// </summary>
+        protected string[] IdentityProperties { get; set; }
+
         protected int MinimumNumberOfVisibleItems {
             get { return _minimumNumberOfVisibleItems; }
             set { _minimumNumberOfVisibleItems = value; }
@@ -2144,7 +2149,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels {
             var backGrippieColors = new Priberex.Merced.Outlook.Utilities.RectangleColors();
             var componentResourceManager = new System.ComponentModel.ComponentResourceManager(typeof(Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel));
             var rectangleColors1 = new Priberex.Merced.Outlook.Utilities.RectangleColors();
-            this.listViewHolder = new Priberex.Merced.Outlook.Ui.Core.ListViewPanel();
+            this.listViewHolder = new Priberex.Merced.Outlook.Ui.Controls.ListViewPanel();
             this.iconImageList = new System.Windows.Forms.ImageList(this.components);
             this.previewImageList = new System.Windows.Forms.ImageList(this.components);
             this.buttonSearch = new Priberex.Merced.Outlook.Ui.Controls.ButtonEx();

@@ -113,10 +113,10 @@ namespace Priberex.Merced.Outlook.Ui.Panels
 			// Without a person, a click is ignored rather than navigating.
 			if (_personItem != null)
 			{
-				var viewActivatedEventArgs = new Core.ViewActivatedEventArgs
+				var viewActivatedEventArgs = new Outlook.Core.ViewActivatedEventArgs
 				{
 					Source = this,
-					SourceType = Core.EventSourceType.PreviewActionClick,
+					SourceType = Outlook.Core.EventSourceType.PreviewActionClick,
 					ActivatedManually = true
 				};
 				_personItem.Navigate(SideBarController, viewActivatedEventArgs);

@@ -10,7 +10,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
 
         private System.ComponentModel.IContainer components;
         private AttachmentInfoPanel attachmentInfoPanel;
-        private AttachmentPreviewActionsPanel attachmentActionsPanel;
+        private AttachmentActionsPanel attachmentActionsPanel;
         private ImagePreviewPanel imagePreviewPanel;
         private MessagesPanel messagesPanel;
         private AttachmentsPanel attachmentVariantsPanel;
@@ -45,7 +45,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
         private void InitializeComponent()
         {
             this.attachmentInfoPanel = new AttachmentInfoPanel();
-            this.attachmentActionsPanel = new AttachmentPreviewActionsPanel();
+            this.attachmentActionsPanel = new AttachmentActionsPanel();
             this.imagePreviewPanel = new ImagePreviewPanel();
             this.messagesPanel = new MessagesPanel();
             this.attachmentVariantsPanel = new AttachmentsPanel();

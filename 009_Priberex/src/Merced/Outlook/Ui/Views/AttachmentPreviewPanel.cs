@@ -98,7 +98,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
                 return this.attachmentVariantsPanel;
             }
         }
-        public AttachmentPreviewActionsPanel AttachmentActionsPanel
+        public AttachmentActionsPanel AttachmentActionsPanel
         {
             get
             {

@@ -240,8 +240,8 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.messagesPanel.EnableResizing = true;
             this.messagesPanel.EnableSubItemCountIndicator = false;
             this.messagesPanel.EnableSubSearch = false;
-            this.messagesPanel.ExpandedForcedState = Panels.ItemsPanel.State.None;
-            this.messagesPanel.ExpandedState = Panels.ItemsPanel.State.Normal;
+            this.messagesPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+            this.messagesPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
             this.messagesPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.messagesPanel.HeaderPrefix =
                 global::Priberex.Merced.Outlook.Properties.Resources.ListHeaderConversationMessages;
@@ -303,8 +303,8 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.participantsPanel.EnableResizing = true;
             this.participantsPanel.EnableSubItemCountIndicator = false;
             this.participantsPanel.EnableSubSearch = false;
-            this.participantsPanel.ExpandedForcedState = Panels.ItemsPanel.State.None;
-            this.participantsPanel.ExpandedState = Panels.ItemsPanel.State.Normal;
+            this.participantsPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+            this.participantsPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
             this.participantsPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.participantsPanel.HeaderPrefix =
                 global::Priberex.Merced.Outlook.Properties.Resources.ListHeaderPeople;
@@ -389,8 +389,8 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.attachmentsPanel.EnableResizing = true;
             this.attachmentsPanel.EnableSubItemCountIndicator = false;
             this.attachmentsPanel.EnableSubSearch = false;
-            this.attachmentsPanel.ExpandedForcedState = Panels.ItemsPanel.State.None;
-            this.attachmentsPanel.ExpandedState = Panels.ItemsPanel.State.Normal;
+            this.attachmentsPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+            this.attachmentsPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
             this.attachmentsPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.attachmentsPanel.HeaderPrefix = "Attachments";
             this.attachmentsPanel.IncludeInMinimizedView = false;
@@ -449,8 +449,8 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.conversationsPanel.EnableResizing = true;
             this.conversationsPanel.EnableSubItemCountIndicator = true;
             this.conversationsPanel.EnableSubSearch = false;
-            this.conversationsPanel.ExpandedForcedState = Panels.ItemsPanel.State.None;
-            this.conversationsPanel.ExpandedState = Panels.ItemsPanel.State.Normal;
+            this.conversationsPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+            this.conversationsPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
             this.conversationsPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.conversationsPanel.HeaderPrefix = "Related conversations";
             this.conversationsPanel.IncludeInMinimizedView = false;
@@ -510,8 +510,8 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.extractedItemsPanel.EnableResizing = true;
             this.extractedItemsPanel.EnableSubItemCountIndicator = false;
             this.extractedItemsPanel.EnableSubSearch = false;
-            this.extractedItemsPanel.ExpandedForcedState = Panels.ItemsPanel.State.None;
-            this.extractedItemsPanel.ExpandedState = Panels.ItemsPanel.State.Normal;
+            this.extractedItemsPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+            this.extractedItemsPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
             this.extractedItemsPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.extractedItemsPanel.HeaderPrefix = "Extracted items";
             this.extractedItemsPanel.IncludeInMinimizedView = false;
@@ -574,8 +574,8 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.linksPanel.EnableResizing = true;
             this.linksPanel.EnableSubItemCountIndicator = false;
             this.linksPanel.EnableSubSearch = false;
-            this.linksPanel.ExpandedForcedState = Panels.ItemsPanel.State.None;
-            this.linksPanel.ExpandedState = Panels.ItemsPanel.State.Normal;
+            this.linksPanel.ExpandedForcedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.None;
+            this.linksPanel.ExpandedState = Priberex.Merced.Outlook.Ui.Panels.ItemsPanel.State.Normal;
             this.linksPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.linksPanel.HeaderPrefix = "Links";
             this.linksPanel.IncludeInMinimizedView = false;

@@ -15,6 +15,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
     using DocumentInfoPanel = Priberex.Merced.Outlook.Ui.Panels.DocumentInfoPanel;
     using FeedbackInfoPanel = Priberex.Merced.Outlook.Ui.Panels.FeedbackInfoPanel;
     using NodeKind = Priberex.Merced.Core.NodeKind;
+    using PanelSizeMode = Priberex.Merced.Outlook.Ui.Panels.DataPanel.PanelSizeMode;
     using StyleManager = Priberex.Merced.Outlook.Utilities.StyleManager;
     using ViewFeedbackController2 = Priberex.Merced.Outlook.Ui.Panels.ViewFeedbackController2;
 
@@ -159,9 +160,9 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.attachmentsPanel.CornerRadiusRightBottom = 0;
             this.attachmentsPanel.CornerRadiusRightTop = 0;
             this.attachmentsPanel.DefaultSortedByProperty = null;
-            this.attachmentsPanel.Direction = Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
+            this.attachmentsPanel.Direction = Priberex.Merced.Outlook.Ui.Panels.DirectionalListItemsPanel.ItemDirection.Mixed;
             this.attachmentsPanel.DisplayName = "Attachments";
-            this.attachmentsPanel.EmptyListHandling = Panels.ListItemsPanel.EmptyListHandlingOptions.HidePanel;
+            this.attachmentsPanel.EmptyListHandling = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.EmptyListHandlingOptions.HidePanel;
             this.attachmentsPanel.EmptyListStatus = "There are no items in this list";
             this.attachmentsPanel.EnableCollapsing = false;
             this.attachmentsPanel.EnableFeedback = false;
@@ -190,7 +191,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.attachmentsPanel.NodeKind = NodeKind.EmailAttachment;
             this.attachmentsPanel.OverrideKeyboardHandling = false;
             this.attachmentsPanel.RelationKind = RelationKind.Metadata;
-            this.attachmentsPanel.RowSize = Panels.ListItemsPanel.ItemSize.DoubleLine;
+            this.attachmentsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;
             this.attachmentsPanel.ScaleImageSize = true;
             this.attachmentsPanel.SearchCriteria = "";
             this.attachmentsPanel.SeparateFromPreviousPanel = true;

@@ -34,7 +34,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
         private RelatedMessagesPanel messagesPanel;
         private NamedItemsPanel extractedItemsPanel;
         private DocumentInfoPanel documentInfoPanel;
-        private MessageActionsPanel messageActionsPanel;
+        private MessagePreviewActionsPanel2 messageActionsPanel;
         private NamedItemsPanel extraItemsPanel;
         private MessageAttachmentsPanel attachmentsPanel;
         private SuggestedMessageActionsPanel suggestedActionsPanel;
@@ -191,7 +191,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             }
         }
 
-        public MessageActionsPanel MessageActionsPanel
+        public MessagePreviewActionsPanel2 MessageActionsPanel
         {
             get
             {
@@ -305,7 +305,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.recipientsPanel = new Priberex.Merced.Outlook.Ui.Panels.RecipientsPanel();
             this.extractedItemsPanel = new Priberex.Merced.Outlook.Ui.Panels.NamedItemsPanel();
             this.documentInfoPanel = new Priberex.Merced.Outlook.Ui.Panels.DocumentInfoPanel();
-            this.messageActionsPanel = new Priberex.Merced.Outlook.Ui.Panels.MessageActionsPanel();
+            this.messageActionsPanel = new Priberex.Merced.Outlook.Ui.Panels.MessagePreviewActionsPanel2();
             this.extraItemsPanel = new Priberex.Merced.Outlook.Ui.Panels.NamedItemsPanel();
             this.attachmentsPanel = new Priberex.Merced.Outlook.Ui.Panels.MessageAttachmentsPanel();
             this.suggestedActionsPanel = new Priberex.Merced.Outlook.Ui.Panels.SuggestedMessageActionsPanel();
@@ -550,7 +550,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.messageActionsPanel.CornerRadiusRightTop = 0;
             this.messageActionsPanel.EnableGradient = false;
             this.messageActionsPanel.EnableSeparator = false;
-            this.messageActionsPanel.EnableVoting = false;
+            this.messageActionsPanel.EnableFeedback = false;
             this.messageActionsPanel.FeedbackActionsController = null;
             this.messageActionsPanel.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
             this.messageActionsPanel.IncludeInMinimizedView = false;

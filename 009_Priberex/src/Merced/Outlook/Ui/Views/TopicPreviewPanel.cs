@@ -111,7 +111,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
       /// </summary>
       private void InitializeComponent()
       {
-        this.topicInfoPanel = new Priberex.Merced.Outlook.Ui.Views.TopicInfoPanel();
+        this.topicInfoPanel = new Priberex.Merced.Outlook.Ui.TopicInfoPanel();
         this.SuspendLayout();
         // 
         // topicInfoPanel

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using ApplicationContext = Priberex.Merced.Outlook.Core.ApplicationContext;
 using Priberex.Merced.Core;
 using Priberex.Merced.Core.Query;
 using Priberex.Merced.Outlook.Core;
@@ -363,8 +364,8 @@ namespace Priberex.Merced.Outlook.Ui.Core
         {
             // The wrapped delegates are stored in fields so that the exact instances can be
             // removed later.
-            _pullTabButtonClickHandler = GenericUtilities.EventHandler<Object, EventArgs>(OnPullTabButtonClick);
-            _cloudItemSizeChangedHandler = GenericUtilities.EventHandler(OnCloudItemSizedChanged);
+            _pullTabButtonClickHandler = GenericUtilities.EventHandler<Object, EventArgs>(OnPullTabButtonClick).Invoke;
+            _cloudItemSizeChangedHandler = GenericUtilities.EventHandler(OnCloudItemSizedChanged).Invoke;
         }
 
         private void UninitializeEventHandlers()

@@ -229,10 +229,11 @@ namespace Priberex.Merced.Outlook.Ui.Dialogs
 
         private void SubscribeToEvents()
         {
-            this.buttonDumpThreads.Click += GenericUtilities.EventHandler<Object, EventArgs>(this.OnDumpThreads);
-            this.buttonFindEmail.Click += GenericUtilities.EventHandler<Object, EventArgs>(this.OnFindEmail);
-            this.buttonOk.Click += GenericUtilities.EventHandler<Object, EventArgs>(this.OnOKClicked);
-            this.updatesEnabledCheckBox.CheckedChanged += GenericUtilities.EventHandler<Object, EventArgs>(this.OnUpdatesEnabledCheckedChanged);
+            this.buttonDumpThreads.Click += GenericUtilities.EventHandler<Object, EventArgs>(this.OnDumpThreads).Invoke;
+            this.buttonFindEmail.Click += GenericUtilities.EventHandler<Object, EventArgs>(this.OnFindEmail).Invoke;
+            this.buttonOk.Click += GenericUtilities.EventHandler<Object, EventArgs>(this.OnOKClicked).Invoke;
+            this.updatesEnabledCheckBox.CheckedChanged += GenericUtilities.EventHandler<Object, EventArgs>(this.OnUpdatesEnabledCheckedChanged).Invoke;
+            this.enableInspectorSidebarCheckBox.CheckedChanged += GenericUtilities.EventHandler<Object, EventArgs>(this.OnEnableInspectorSidebarCheckedChanged).Invoke;
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace Priberex.Merced.Outlook.Ui.Dialogs
         private Controls.PanelEx panelTopMargin;
         private Controls.LinkButtonEx buttonLinkedIn;
         private Controls.LinkButtonEx buttonFacebook;
-        private Core.ApplicationContext _context;
+        private Outlook.Core.ApplicationContext _context;
         #endregion
 
         #region Constructors
@@ -315,7 +315,7 @@ namespace Priberex.Merced.Outlook.Ui.Dialogs
 
         }
 
-        public SocialNetworkLogin(Core.ApplicationContext context)
+        public SocialNetworkLogin(Outlook.Core.ApplicationContext context)
             : this(context, true)
         { }
 
@@ -324,7 +324,7 @@ namespace Priberex.Merced.Outlook.Ui.Dialogs
         /// overwritten before display.
         /// </summary>
         private bool _facebookView = true;
-        public SocialNetworkLogin(Core.ApplicationContext context, bool showRelevant)
+        public SocialNetworkLogin(Outlook.Core.ApplicationContext context, bool showRelevant)
             : base()
         {
             this.InitializeComponent();
@@ -354,7 +354,7 @@ namespace Priberex.Merced.Outlook.Ui.Dialogs
 
         #region Properties
 
-        private Core.ApplicationContext Context
+        private Outlook.Core.ApplicationContext Context
         {
             get { return _context; }
             set { _context = value; }

@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 using Priberex.Merced.Core;
 using Priberex.Merced.Outlook.Model;
 using Priberex.Merced.Outlook.Properties;
-using Priberex.Welvorix.UpdateService.User;
 using Priberex.Merced.Outlook.Ui.Assets;
 using Priberex.Merced.Outlook.Ui.Controls;
 using Priberex.Merced.Outlook.Utilities;
@@ -63,7 +62,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
 
 		    var actualRecipients = mailItem.Recipients;
             InitializeRecipients(actualRecipients);
-            Marshal.ReleaseComObject(actualRecipients);
+            Priberex.Merced.Utilities.ComUtilities.ReleaseComObject(actualRecipients);
 
             UpdateHeader();
 			UpdateControl();
@@ -75,7 +74,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
 
             var actualRecipients = appointmentItem.Recipients;
             InitializeRecipients(actualRecipients);
-            Marshal.ReleaseComObject(actualRecipients);
+            Priberex.Merced.Utilities.ComUtilities.ReleaseComObject(actualRecipients);
 
             UpdateHeader();
             UpdateControl();
@@ -95,7 +94,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
 					AddPerson(recipient.Name, recipient.Address, recipient.AddressEntry.Type);
                 }
 
-                Marshal.ReleaseComObject(recipient);
+                Priberex.Merced.Utilities.ComUtilities.ReleaseComObject(recipient);
             }
 
 			RaiseContentChanged();

@@ -51,14 +51,14 @@ namespace Priberex.Merced.Outlook.Ui.Views
         private EventHandler _selectedIndexChangedHandler;
         private EventHandler _textChangedHandler;
         private WebBrowserDocumentCompletedEventHandler _documentCompletedHandler;
-        private Core.EventDispatcher.ItemPreviewHiddenHandler _itemPreviewHiddenHandler;
+        private Outlook.Core.EventDispatcher.ItemPreviewHiddenHandler _itemPreviewHiddenHandler;
 
         private void SubscribeToEvents()
 	    {
             _selectedIndexChangedHandler = GenericUtilities.EventHandler(new Action<object, EventArgs>(comboBox1_SelectedIndexChanged)).Invoke;
             _textChangedHandler = GenericUtilities.EventHandler(new Action<object, EventArgs>(comboBox1_TextChanged)).Invoke;
             _documentCompletedHandler = GenericUtilities.EventHandler(new Action<object, WebBrowserDocumentCompletedEventArgs>(webBrowser_DocumentCompleted)).Invoke;
-            _itemPreviewHiddenHandler = GenericUtilities.EventHandler(new Action<Core.ItemPreviewHiddenEventArgs>(OnItemPreviewHidden)).Invoke;
+            _itemPreviewHiddenHandler = GenericUtilities.EventHandler(new Action<Outlook.Core.ItemPreviewHiddenEventArgs>(OnItemPreviewHidden)).Invoke;
 
             zoomValue.SelectedIndexChanged += _selectedIndexChangedHandler;
             zoomValue.TextChanged += _textChangedHandler;
@@ -196,7 +196,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.LinkInfoPanel.SetBrowserZoom(int.Parse(zoomValue.Text));
         }
 
-        private void OnItemPreviewHidden(Core.ItemPreviewHiddenEventArgs arguments)
+        private void OnItemPreviewHidden(Outlook.Core.ItemPreviewHiddenEventArgs arguments)
         {
             // Clearing the document stops the last link's content from showing while hidden.
             // Setting DocumentText loads a new document, so DocumentCompleted runs again and

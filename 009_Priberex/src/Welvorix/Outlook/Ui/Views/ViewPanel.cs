@@ -729,6 +729,14 @@ namespace Priberex.Merced.Outlook.Ui.Views
     }
 
     /// <summary>
+    /// Takes data the view asked for to use rather than to show (the search pad's entities);
+    /// the views that ask for such data override it.
+    /// </summary>
+    public virtual void UseData(Utilities.NodeEnumerator nodeEnumerator)
+    {
+    }
+
+    /// <summary>
     /// Indicates whether the view should initialize itself with the specified node enumerator.
     /// </summary>
     /// <param name="nodeEnumerator">The node enumerator.</param>

@@ -1,0 +1,1 @@
+(select max(d.value) from [http://schema.merced.priberex.com/Email/2009/Property/ConversationOfMessage] c join [http://schema.merced.priberex.com/Email/2009/Property/DateTimeOfMessage] d on d.node = c.node where c.value = ke.num) desc

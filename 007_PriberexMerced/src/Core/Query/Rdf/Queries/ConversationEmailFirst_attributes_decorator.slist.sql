@@ -1,0 +1,1 @@
+, '{0}' as mb_emf_attribute_key{1}, (select cast(n.id as text) from [{0}] a join node n on n.num = a.value where a.node = d.q_first_message) as mb_emf_attribute_value{1}

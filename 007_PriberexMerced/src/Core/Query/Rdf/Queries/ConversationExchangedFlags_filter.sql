@@ -1,0 +1,2 @@
+-- Conversations exchanged in the direction @filter_exchanged_flags_flag.
+select ke.* from [kernel] ke where ((case when exists (select 1 from [http://schema.merced.priberex.com/Email/2009/Property/ExchangedConversationOfSenderParticipant] where value = ke.num) then 240 else 0 end | case when exists (select 1 from [http://schema.merced.priberex.com/Email/2009/Property/ExchangedConversationOfRecipientParticipant] where value = ke.num) then 15 else 0 end) & @filter_exchanged_flags_flag) <> 0

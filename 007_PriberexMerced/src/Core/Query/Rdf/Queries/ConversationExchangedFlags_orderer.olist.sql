@@ -1,0 +1,1 @@
+(case when exists (select 1 from [http://schema.merced.priberex.com/Email/2009/Property/ExchangedConversationOfSenderParticipant] where value = ke.num) then 240 else 0 end | case when exists (select 1 from [http://schema.merced.priberex.com/Email/2009/Property/ExchangedConversationOfRecipientParticipant] where value = ke.num) then 15 else 0 end) desc

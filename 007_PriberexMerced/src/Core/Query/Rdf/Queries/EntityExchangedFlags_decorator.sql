@@ -1,0 +1,4 @@
+-- exchanged_flags: To (0xF0) when received from the entity, From (0x0F) when sent to it.
+select k.*,
+  (case when exists (select 1 from [http://schema.merced.priberex.com/Email/2009/Property/ExchangedAtomicOfSenderParticipant] where value = k.num) or exists (select 1 from [http://schema.merced.priberex.com/Email/2009/Property/PersonOfParticipant] p join [http://schema.merced.priberex.com/Email/2009/Property/ExchangedMessageOfSenderParticipant] s on s.node = p.node where p.value = k.num) then 240 else 0 end | case when exists (select 1 from [http://schema.merced.priberex.com/Email/2009/Property/ExchangedAtomicOfRecipientParticipant] where value = k.num) or exists (select 1 from [http://schema.merced.priberex.com/Email/2009/Property/PersonOfParticipant] p join [http://schema.merced.priberex.com/Email/2009/Property/ExchangedMessageOfRecipientParticipant] s on s.node = p.node where p.value = k.num) then 15 else 0 end) as exchanged_flags
+from [kernel] k

@@ -1,0 +1,1 @@
+(select value from [http://schema.merced.priberex.com/Core/2009/Property/Name] where node = ke.num) collate nocase

@@ -1,0 +1,1 @@
+(select value from [http://schema.merced.priberex.com/Email/2009/Property/DateTimeOfMessage] where node = ke.num) desc

@@ -1,0 +1,1 @@
+(select value from [http://schema.merced.priberex.com/Core/2009/Property/Name] where node = (select p.value from [http://schema.merced.priberex.com/Email/2009/Property/MessageOfSenderParticipant] s join [http://schema.merced.priberex.com/Email/2009/Property/PersonOfParticipant] p on p.node = s.node where s.value = ke.num limit 1)) collate nocase

@@ -1,0 +1,2 @@
+-- The node with identity @id.
+select num from node where id = @id

@@ -1,0 +1,1 @@
+(select min(value) from [http://www.w3.org/1999/02/22-rdf-syntax-ns#type] where node = ke.num)

@@ -1,0 +1,1 @@
+ke.rank desc

@@ -1,0 +1,4 @@
+-- mb_count: the messages of the organization.
+select k.*,
+  (select count(distinct value) from [http://schema.merced.priberex.com/Email/2009/Property/MessageOfParticipant] where node in (select a.node from [http://schema.merced.priberex.com/Email/2009/Property/AddressOfParticipant] a join [http://schema.merced.priberex.com/Core/2009/Property/DnsDomainOfEmailAddress] d on d.node = a.value where d.value in (select node from [http://schema.merced.priberex.com/Core/2009/Property/OrganizationOfDnsDomain] where value = k.num union select node from [http://schema.merced.priberex.com/Core/2009/Property/SameAs] where value = k.num))) as mb_count
+from [kernel] k

@@ -1,0 +1,301 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Office.Interop.Outlook;
+using OutlookMailbox;
+using OutlookStandIn;
+using Priberex.Merced.CommonShell;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Ui.Core;
+using Priberex.Merced.Outlook.Ui.Views;
+using Xunit;
+
+namespace Priberex.Tests.Sidebar
+{
+    /// <summary>
+    /// Starts the add-in once in the Outlook stand-in on the sample mailbox (its own AppDomain),
+    /// waits for the index, and drives the explorer's sidebar as the user does.
+    /// </summary>
+    public class SidebarTest : IClassFixture<SidebarTest.StartedAddIn>
+    {
+        private readonly Probe _sidebar;
+
+        public SidebarTest(StartedAddIn startedAddIn)
+        {
+            _sidebar = startedAddIn.Sidebar;
+        }
+
+        [Fact]
+        public void SelectingAMailShowsItsPeopleAttachmentAndConversation()
+        {
+            _sidebar.Select("Inbox", "Bridge survey schedule");
+
+            Assert.True(_sidebar.Shows("Bridge survey schedule", "Carla Diaz", "survey-notes.txt", "RE: Bridge survey schedule"));
+            Assert.Equal("DocumentViewPanel", _sidebar.ActiveView());
+        }
+
+        [Fact]
+        public void ASearchShowsMatchingMessagesAndAttachmentsAndBackReturnsToTheMail()
+        {
+            _sidebar.Select("Inbox", "Site photos");
+            Assert.True(_sidebar.Shows("Site photos", "Carla Diaz"));
+
+            Assert.True(_sidebar.Search("survey", "Bridge survey schedule", "survey-notes.txt"));
+            Assert.Equal("SearchViewPanel", _sidebar.ActiveView());
+            Assert.True(_sidebar.Search("Carla", "Carla Diaz"));
+
+            _sidebar.Back();
+            Assert.True(_sidebar.WaitForView("DocumentViewPanel", "Carla Diaz"));
+            Assert.Equal("Site photos", _sidebar.CurrentItem());
+        }
+
+        [Fact]
+        public void AnEmptySearchEmptiesTheSearchViewAndAMailOutsideTheIndexGetsTheNotIndexedView()
+        {
+            Assert.True(_sidebar.Search("survey", "Bridge survey schedule"));
+            Assert.True(_sidebar.Search("", new string[0]));
+            Assert.Empty(_sidebar.ShownItems());
+
+            _sidebar.Select("Deleted Items", _sidebar.AddMail("Deleted Items", "Old notice"));
+            Assert.True(_sidebar.WaitForView("NotIndexedViewPanel"));
+            _sidebar.Select(null, null);
+            Assert.True(_sidebar.WaitForView("EmptyViewPanel"));
+        }
+
+        [Fact]
+        public void HoveringAPersonShowsThePersonPreview()
+        {
+            _sidebar.Select("Inbox", "Bridge survey schedule");
+            Assert.True(_sidebar.Shows("Bridge survey schedule", "Carla Diaz"));
+
+            Assert.True(_sidebar.Preview("Carla Diaz"));
+        }
+
+        public sealed class StartedAddIn : IDisposable
+        {
+            private readonly AppDomain _domain;
+
+            public StartedAddIn()
+            {
+                string binDirectory = Path.GetDirectoryName(typeof(SidebarTest).Assembly.Location);
+                _domain = AppDomain.CreateDomain("sidebar", null, new AppDomainSetup { ApplicationBase = binDirectory });
+                Sidebar = (Probe)_domain.CreateInstanceAndUnwrap(typeof(Probe).Assembly.FullName, typeof(Probe).FullName);
+                Sidebar.Start(Path.Combine(binDirectory, "SampleMailbox", "mailbox.xml"));
+            }
+
+            public Probe Sidebar { get; private set; }
+
+            public void Dispose()
+            {
+                Sidebar.Stop();
+                AppDomain.Unload(_domain);
+            }
+        }
+
+        /// <summary>
+        /// Plays Outlook on its own UI thread with a fresh profile (so a fresh index) and the first
+        /// launch done; every look at the sidebar runs on that thread.
+        /// </summary>
+        public class Probe : MarshalByRefObject
+        {
+            private const int Timeout = 60000;
+            private const string SettingsKey = @"Software\PRIBEREX\Prilator\Settings";
+            private static readonly string[] SavedSettings = { "Startup.IsFirstLaunch", VersionLocator.CurrentVersionKeyName };
+
+            private readonly Dictionary<string, object> _savedSettings = new Dictionary<string, object>();
+            private Mailbox _mailbox;
+            private ApplicationClass _application;
+            private Explorer _explorer;
+            private Form _window;
+            private Thread _uiThread;
+
+            private static OutlookSideBarController Controller
+            {
+                get { return MercedAddIn.Context.UiManager.ExplorerWrappers.First().SideBarController; }
+            }
+
+            public override object InitializeLifetimeService()
+            {
+                return null;
+            }
+
+            public void Start(string mailboxPath)
+            {
+                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(SettingsKey))
+                {
+                    foreach (string name in SavedSettings)
+                        _savedSettings[name] = key.GetValue(name);
+                    key.SetValue("Startup.IsFirstLaunch", "False");
+                    key.SetValue(VersionLocator.CurrentVersionKeyName, AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+                }
+
+                _mailbox = Mailbox.Load(mailboxPath);
+                _mailbox.ProfileName = "sidebar-" + Guid.NewGuid().ToString("N");
+                var started = new ManualResetEvent(false);
+                _uiThread = new Thread(() =>
+                {
+                    _application = new ApplicationClass(_mailbox);
+                    _explorer = _application.Explorers.Add(_application.Session.GetFolderFromID(Folder("Inbox").EntryID));
+                    var host = new AddInHost(_application, Program.AddInProgId);
+                    var taskPanes = new TaskPaneFactory(_application);
+                    var window = new ExplorerForm(_application, _explorer, host);
+                    _window = window;
+                    taskPanes.Windows[_explorer] = window;
+                    host.Connect(taskPanes);
+                    host.StartupComplete();
+                    started.Set();
+                    System.Windows.Forms.Application.Run(window);
+                });
+                _uiThread.SetApartmentState(ApartmentState.STA);
+                _uiThread.Start();
+                started.WaitOne();
+
+                Assert.True(WaitFor(() => MercedAddIn.Context.InitializationManager.InitializationComplete && !MercedAddIn.Context.OutlookCrawler.IsCrawling
+                    && MercedAddIn.Context.UiManager.ExplorerWrappers.Any(wrapper => wrapper.SideBarController != null)));
+            }
+
+            public void Stop()
+            {
+                _window.BeginInvoke((Action)_window.Close);
+                _uiThread.Join(Timeout);
+                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(SettingsKey))
+                {
+                    foreach (var saved in _savedSettings)
+                    {
+                        if (saved.Value != null)
+                            key.SetValue(saved.Key, saved.Value);
+                        else
+                            key.DeleteValue(saved.Key, false);
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Selects the mail in the explorer (nothing with a null subject).
+            /// </summary>
+            public void Select(string folderName, string subject)
+            {
+                OnUi(() =>
+                {
+                    _explorer.ClearSelection();
+                    if (subject != null)
+                        _explorer.AddToSelection(_application.Session.GetItemFromID(Mail(folderName, subject).EntryID));
+                });
+            }
+
+            /// <summary>
+            /// Waits until the sidebar shows the mail with the given names among its lists.
+            /// </summary>
+            public bool Shows(string subject, params string[] names)
+            {
+                return WaitFor(() => OnUi(() => CurrentItem() == subject && names.All(ShownItems().Contains)));
+            }
+
+            /// <summary>
+            /// Types the text into the sidebar's search bar and waits for the search view's lists.
+            /// </summary>
+            public bool Search(string text, params string[] names)
+            {
+                OnUi(() => Controller.SideBar.SearchBar.SearchText = text);
+                return WaitFor(() => OnUi(() => names.All(ShownItems().Contains)));
+            }
+
+            public void Back()
+            {
+                OnUi(() => Controller.NavigateBack(new ViewActivatedEventArgs { Source = this, SourceType = EventSourceType.ActionClick, ActivatedManually = true, Backwards = true }));
+            }
+
+            /// <summary>
+            /// As the lists do when the pointer rests on an item: the item shows its preview.
+            /// </summary>
+            public bool Preview(string name)
+            {
+                OnUi(() =>
+                {
+                    Item item = ListItems(Controller.ActiveView).First(listItem => listItem.ToString() == name);
+                    item.ShowPreview(Controller, new ActivatePreviewArguments { Location = Controller.SideBar.PointToScreen(System.Drawing.Point.Empty) });
+                });
+                return WaitFor(() => OnUi(() => Controller.SideBar.Preview.Visible && Controller.SideBar.Preview.ActiveView is PersonPreviewPanel
+                    && Controller.SideBar.Preview.ActiveView.CurrentItem.ToString() == name));
+            }
+
+            public bool WaitForView(string viewType, params string[] names)
+            {
+                return WaitFor(() => OnUi(() => ActiveView() == viewType && names.All(ShownItems().Contains)));
+            }
+
+            public string ActiveView()
+            {
+                return OnUi(() => Controller.ActiveView.GetType().Name);
+            }
+
+            public string CurrentItem()
+            {
+                return OnUi(() => Controller.ActiveView.CurrentItem is MessageItem ? ((MessageItem)Controller.ActiveView.CurrentItem).Subject : null);
+            }
+
+            public string[] ShownItems()
+            {
+                return OnUi(() => ListItems(Controller.ActiveView).Select(item => item is MessageItem ? ((MessageItem)item).Subject : item.ToString()).ToArray());
+            }
+
+            public string AddMail(string folderName, string subject)
+            {
+                Folder(folderName).Add(new MailboxItem(_mailbox, "IPM.Note")
+                {
+                    Subject = subject,
+                    Body = "This notice is out of date.",
+                    SenderName = "Dev Patel",
+                    SenderEmailAddress = "dev.patel@example.com",
+                    SentOn = DateTime.Now,
+                    ReceivedTime = DateTime.Now
+                });
+                return subject;
+            }
+
+            private static IEnumerable<Item> ListItems(Control control)
+            {
+                var listView = control as ListView;
+                var items = listView != null ? listView.Items.OfType<ListViewItemEx>().Select(listItem => listItem.Item) : Enumerable.Empty<Item>();
+                return items.Concat(control.Controls.Cast<Control>().SelectMany(ListItems));
+            }
+
+            private MailboxItem Mail(string folderName, string subject)
+            {
+                return Folder(folderName).Items.First(item => item.Subject == subject);
+            }
+
+            private MailFolder Folder(string name)
+            {
+                return _mailbox.AllFolders.First(folder => folder.Name == name);
+            }
+
+            private T OnUi<T>(Func<T> function)
+            {
+                return (T)_window.Invoke(function);
+            }
+
+            private void OnUi(Action action)
+            {
+                _window.Invoke(action);
+            }
+
+            private static bool WaitFor(Func<bool> condition, int timeout = Timeout)
+            {
+                var deadline = DateTime.Now.AddMilliseconds(timeout);
+                while (!condition())
+                {
+                    if (DateTime.Now > deadline)
+                        return false;
+                    Thread.Sleep(100);
+                }
+                return true;
+            }
+        }
+    }
+}
