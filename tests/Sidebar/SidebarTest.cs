@@ -34,8 +34,11 @@ namespace Priberex.Tests.Sidebar
         public void SelectingAMailShowsItsPeopleAttachmentAndConversation()
         {
             _sidebar.Select("Inbox", "Bridge survey schedule");
+            Assert.True(_sidebar.Shows("Bridge survey schedule", "Carla Diaz", "RE: Bridge survey schedule"));
 
-            Assert.True(_sidebar.Shows("Bridge survey schedule", "Carla Diaz", "survey-notes.txt", "RE: Bridge survey schedule"));
+            // Of the sample's attachments only the picture's kind is indexed by default.
+            _sidebar.Select("Inbox", "Site photos");
+            Assert.True(_sidebar.Shows("Site photos", "Carla Diaz", "site-photo.png"));
             Assert.Equal("DocumentViewPanel", _sidebar.ActiveView());
         }
 
@@ -45,7 +48,7 @@ namespace Priberex.Tests.Sidebar
             _sidebar.Select("Inbox", "Site photos");
             Assert.True(_sidebar.Shows("Site photos", "Carla Diaz"));
 
-            Assert.True(_sidebar.Search("survey", "Bridge survey schedule", "survey-notes.txt"));
+            Assert.True(_sidebar.Search("photo", "Site photos", "site-photo.png"));
             Assert.Equal("SearchViewPanel", _sidebar.ActiveView());
             Assert.True(_sidebar.Search("Carla", "Carla Diaz"));
 

@@ -309,6 +309,10 @@ namespace Priberex.Merced.Utilities
 		{
 			IntPtr handle = Process.GetCurrentProcess().Handle;
 			string fileName = System.IO.Path.Combine(Environment.SystemDirectory, "shell32.dll");
+			// Without Windows' shell32 (under Mono) the unknown file type gets Windows Forms'
+			// application icon.
+			if (!System.IO.File.Exists(fileName))
+				return SystemIcons.Application.ToBitmap();
 			// The return of ExtractIcon is not checked before Icon.FromHandle. This handle is
 			// never destroyed.
 			IntPtr hIcon = ExtractIcon(handle.ToInt32(), fileName, UnknownFileTypeIconIndex);

@@ -289,7 +289,8 @@ namespace Priberex.Merced.Outlook.Utilities {
         /// <summary>
         /// Does nothing while MercedAddIn.Context is null. skipNotification chooses ReportInfo over
         /// ReportError. The UI hand-off happens inside the lock, so reports from different threads
-        /// are passed on one at a time.
+        /// are queued one at a time; it does not wait for the UI thread, which may itself be
+        /// waiting for this lock to report.
         /// </summary>
         internal static void DisplayReport(string reportText, bool skipNotification)
         {
@@ -313,7 +314,7 @@ namespace Priberex.Merced.Outlook.Utilities {
                             }
                         };
                     }
-                    UiUtilities.Invoke(action);
+                    UiUtilities.InvokeAsync(action);
                 }
             }
         }

@@ -521,8 +521,8 @@ namespace Priberex.Merced.Outlook.Ui.Core
             RegistryKey notifications = Registry.CurrentUser.CreateSubKey(NotificationsRegistryKey);
             if (notifications != null)
             {
-                // Both a subkey and a value with the same name are written. TheRegistry lists the
-                // subkey names but reads the values, so both must exist for an entry to load.
+                // Both a subkey and a value with the same name are written; TheRegistry lists the
+                // values (Mono keeps subkey names in lower case only).
                 RegistryKey key = notifications.CreateSubKey(registryKey);
                 notifications.SetValue(registryKey, registryValue);
             }
@@ -650,9 +650,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
                 RegistryKey notifications = Registry.CurrentUser.OpenSubKey(NotificationsRegistryKey);
                 if (notifications != null)
                 {
-                    string[] valueNames = notifications.GetSubKeyNames();
-                    // GetValue returns null when the value is missing, so a subkey without a
-                    // matching value would throw NullReferenceException here.
+                    string[] valueNames = notifications.GetValueNames();
                     notificationStrings.AddRange(valueNames.Select(t => new KeyValuePair<string, string>(t, notifications.GetValue(t).ToString())));
                 }
                 return notificationStrings;
