@@ -1,0 +1,285 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Microsoft.Office.Interop.Outlook;
+using Microsoft.Win32;
+using OutlookMailbox;
+using OutlookStandIn;
+using Priberex.Merced.CommonShell;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Logging.ErrorLog;
+using Priberex.Merced.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Ui.Core;
+using Priberex.Merced.Outlook.Ui.Notifications;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Utilities;
+using Priberex.Reporting;
+using Xunit;
+
+namespace Priberex.Tests.Logs
+{
+    /// <summary>
+    /// The S3 stand-in keeps each bucket as a folder under THREESHARP_FOLDER.
+    /// </summary>
+    public class LogsTest
+    {
+        private static readonly string BinDirectory = Path.GetDirectoryName(typeof(LogsTest).Assembly.Location);
+
+        [Fact]
+        public void AnErrorReportIsWrittenAsXmlThenUploadedAndRemovedLocally()
+        {
+            string storage = NewStorageFolder();
+            string title = "Report " + Guid.NewGuid().ToString("N");
+            try
+            {
+                throw new InvalidOperationException("The crane is broken.");
+            }
+            catch (System.Exception exception)
+            {
+                ExceptionHandler.HandleAndReport(exception, title, ReportingMode.GlobalLog);
+            }
+
+            string local = FileUtilities.GetTemporaryDirectoryName("XMLErrorLog");
+            string bucket = Path.Combine(storage, "priberex-welvorix-outlook-errorlog");
+            Assert.True(WaitFor(() => Reports(local, title).Any()));
+            using (new ErrorLogManager(null))
+            {
+                Assert.True(WaitFor(() => Reports(bucket, title).Any() && !Reports(local, title).Any()));
+            }
+            XElement details = XDocument.Load(Reports(bucket, title).Single()).Root.Element("Details");
+            Assert.Equal("The crane is broken.", details.Element("Exception").Element("Message").Value);
+            Directory.Delete(storage, true);
+        }
+
+        [Fact]
+        public void TheUsageLogNotificationShowsNoStopsItAskingAndYesTurnsTheUsageLogOn()
+        {
+            InAddIn(false, addIn => addIn.AnswerUsageLogNotifications());
+        }
+
+        [Fact]
+        public void ReportsShownFromAWorkerAndFromTheUiThreadAtOnceDoNotBlockEachOther()
+        {
+            InAddIn(false, addIn => addIn.ReportFromAWorkerAndFromTheUiThread());
+        }
+
+        [Fact]
+        public void ASessionsActivitiesLandInTheUsageLogAndAreUploaded()
+        {
+            string storage = NewStorageFolder();
+            string[] result = InAddIn(true, addIn => addIn.RecordActivities());
+
+            XElement session = XDocument.Parse("<log>" + File.ReadAllText(result[0]) + "</log>").Root.Elements("ApplicationUsagesAnalytics")
+                .Single(element => (string)element.Attribute("SessionId") == result[1]);
+            string[] activities = session.Element("LogEntries").Elements("LogEntry").Select(entry => entry.Elements().Single().Name.LocalName).ToArray();
+            Assert.Equal("StartupActivity", activities.First());
+            Assert.Contains("SideBarResizedActivity", activities);
+            Assert.Equal("ShutdownActivity", activities.Last());
+            Assert.Equal("260", session.Descendants("NewWidth").Single().Value);
+            Assert.Equal(File.ReadAllText(result[0]), File.ReadAllText(Path.Combine(storage, "priberex-welvorix-outlook-usagelog", Path.GetFileName(result[0]))));
+            Directory.Delete(storage, true);
+        }
+
+        private static string NewStorageFolder()
+        {
+            string storage = Path.Combine(Path.GetTempPath(), "threesharp-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("THREESHARP_FOLDER", storage);
+            return storage;
+        }
+
+        private static string[] Reports(string folder, string title)
+        {
+            return Directory.Exists(folder)
+                ? Directory.GetFiles(folder, "*.xml").Where(file => File.ReadAllText(file).Contains(title)).ToArray()
+                : new string[0];
+        }
+
+        private static bool WaitFor(Func<bool> condition, int timeout = 60000)
+        {
+            return SpinWait.SpinUntil(() => { Thread.Sleep(100); return condition(); }, timeout);
+        }
+
+        /// <summary>
+        /// Starts the add-in in the Outlook stand-in, in a fresh AppDomain (the add-in's context is
+        /// static), runs the step on it, then closes Outlook.
+        /// </summary>
+        private static string[] InAddIn(bool usageLogEnabled, Func<Probe, string[]> step)
+        {
+            var domain = AppDomain.CreateDomain("logs", null, new AppDomainSetup { ApplicationBase = BinDirectory });
+            try
+            {
+                var probe = (Probe)domain.CreateInstanceAndUnwrap(typeof(Probe).Assembly.FullName, typeof(Probe).FullName);
+                probe.Start(Path.Combine(BinDirectory, "SampleMailbox", "mailbox.xml"), usageLogEnabled);
+                try
+                {
+                    string[] result = step(probe);
+                    return result.Concat(probe.Stop()).ToArray();
+                }
+                catch
+                {
+                    probe.Stop();
+                    throw;
+                }
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>
+        /// Plays Outlook on its own UI thread with a fresh profile, the first launch done, the given
+        /// UsageLog.Enabled and no notification shown before; Stop puts the settings back.
+        /// </summary>
+        public class Probe : MarshalByRefObject
+        {
+            private const string SettingsKey = @"Software\PRIBEREX\Prilator\Settings";
+            private const string NotificationsKey = @"Software\PRIBEREX\Prilator\Notifications";
+            private static readonly string[] SavedSettings = { "Startup.IsFirstLaunch", "UsageLog.Enabled", "UsageLog.NeverRemind", VersionLocator.CurrentVersionKeyName };
+
+            private readonly System.Collections.Generic.Dictionary<string, object> _savedSettings = new System.Collections.Generic.Dictionary<string, object>();
+            private ExplorerForm _window;
+            private Thread _uiThread;
+            private Guid _sessionId;
+
+            private static Priberex.Merced.Outlook.Core.ApplicationContext Context
+            {
+                get { return MercedAddIn.Context; }
+            }
+
+            public override object InitializeLifetimeService()
+            {
+                return null;
+            }
+
+            public void Start(string mailboxPath, bool usageLogEnabled)
+            {
+                using (var key = Registry.CurrentUser.CreateSubKey(SettingsKey))
+                {
+                    foreach (string name in SavedSettings)
+                        _savedSettings[name] = key.GetValue(name);
+                    key.SetValue("Startup.IsFirstLaunch", "False");
+                    key.SetValue("UsageLog.Enabled", usageLogEnabled ? 1 : 0);
+                    key.DeleteValue("UsageLog.NeverRemind", false);
+                    key.SetValue(VersionLocator.CurrentVersionKeyName, AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+                }
+                Registry.CurrentUser.DeleteSubKeyTree(NotificationsKey, false);
+
+                var mailbox = Mailbox.Load(mailboxPath);
+                mailbox.ProfileName = "logs-" + Guid.NewGuid().ToString("N");
+                var started = new ManualResetEvent(false);
+                _uiThread = new Thread(() =>
+                {
+                    var application = new ApplicationClass(mailbox);
+                    var inbox = mailbox.AllFolders.First(folder => folder.Name == "Inbox");
+                    var explorer = application.Explorers.Add(application.Session.GetFolderFromID(inbox.EntryID));
+                    var host = new AddInHost(application, Program.AddInProgId);
+                    var taskPanes = new TaskPaneFactory(application);
+                    _window = new ExplorerForm(application, explorer, host);
+                    taskPanes.Windows[explorer] = _window;
+                    host.Connect(taskPanes);
+                    host.StartupComplete();
+                    started.Set();
+                    System.Windows.Forms.Application.Run(_window);
+                });
+                _uiThread.SetApartmentState(ApartmentState.STA);
+                _uiThread.Start();
+                started.WaitOne();
+                Assert.True(WaitFor(() => Context.InitializationManager.InitializationComplete));
+                _sessionId = Context.UsageLogManager.SessionId;
+            }
+
+            /// <summary>
+            /// Closes Outlook; gives the usage log file and this session's id.
+            /// </summary>
+            public string[] Stop()
+            {
+                _window.BeginInvoke((Action)_window.Close);
+                _uiThread.Join(60000);
+                using (var key = Registry.CurrentUser.CreateSubKey(SettingsKey))
+                {
+                    foreach (var saved in _savedSettings)
+                    {
+                        if (saved.Value != null)
+                            key.SetValue(saved.Key, saved.Value);
+                        else
+                            key.DeleteValue(saved.Key, false);
+                    }
+                }
+                return new[] { Path.Combine(FileUtilities.GetTemporaryDirectoryName("Usage Log"), ClientIdUtilities.ClientId + ".log"), _sessionId.ToString() };
+            }
+
+            /// <summary>
+            /// A notification panel loads the usage log and social media notifications the start put
+            /// in the registry and shows them one after the other; a usage log notification as the
+            /// debug menu shows it waits behind them.
+            /// </summary>
+            public string[] AnswerUsageLogNotifications()
+            {
+                NotificationPanel panel = OnUi(() => { var p = new NotificationPanel(); _window.Controls.Add(p); p.Initialize(); return p; });
+                Assert.True(WaitFor(() => OnUi(() => Shown(panel) is UsageLogsNotification)));
+                OnUi(() => Click(Shown(panel), "No"));
+                Assert.True(Context.OptionsManager.NeverRemindUsageLogs);
+                Assert.False(Context.OptionsManager.EnableUsageLog);
+                Assert.Equal(string.Empty, Reminder(NotificationPanel.UsageLogs));
+
+                OnUi(() => panel.AddActiveNotification(new UsageLogsNotification()));
+                OnUi(() => Click(Shown(panel), "Yes"));
+                Assert.True(DateTime.Parse(Reminder(NotificationPanel.SocialMedia)) > DateTime.Today);
+                OnUi(() => Click(Shown(panel), "Yes"));
+                Assert.True(Context.OptionsManager.EnableUsageLog);
+                Assert.False(OnUi(() => panel.Visible));
+                return new string[0];
+            }
+
+            private static string Reminder(string notification)
+            {
+                return NotificationPanel.TheRegistry.Cast<System.Collections.Generic.KeyValuePair<string, string>>().Single(kvp => kvp.Key == notification).Value;
+            }
+
+            /// <summary>
+            /// The worker's report holds the reporting lock while it hands the report to the UI
+            /// thread, which meanwhile reports too.
+            /// </summary>
+            public string[] ReportFromAWorkerAndFromTheUiThread()
+            {
+                IAsyncResult reported = _window.BeginInvoke((Func<bool>)(() =>
+                {
+                    var worker = new Thread(() => ReportingUtilities.ReportError("worker", ReportingMode.ShowToUser));
+                    worker.Start();
+                    Thread.Sleep(1000);
+                    ReportingUtilities.ReportError("ui", ReportingMode.ShowToUser);
+                    return worker.Join(10000);
+                }));
+                Assert.True(reported.AsyncWaitHandle.WaitOne(20000));
+                Assert.True((bool)_window.EndInvoke(reported));
+                return new string[0];
+            }
+
+            public string[] RecordActivities()
+            {
+                Context.EventDispatcher.NotifySideBarPanelResized(new SideBarPanelResizedEventArgs { OldWidth = 200, NewWidth = 260 });
+                return new string[0];
+            }
+
+            private static Notification Shown(NotificationPanel panel)
+            {
+                return panel.Controls.Cast<Control>().SelectMany(child => child.Controls.OfType<Notification>()).SingleOrDefault();
+            }
+
+            private static bool Click(Control notification, string text)
+            {
+                notification.Controls.OfType<ButtonEx>().Single(button => button.Text == text).PerformClick();
+                return true;
+            }
+
+            private T OnUi<T>(Func<T> call)
+            {
+                return (T)_window.Invoke(call);
+            }
+        }
+    }
+}
