@@ -1,0 +1,319 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Microsoft.Office.Interop.Outlook;
+using OutlookMailbox;
+using OutlookStandIn;
+using Priberex.Merced.CommonShell;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Ui.Core;
+using Priberex.Merced.Outlook.Utilities;
+using Priberex.Merced.Utilities;
+using Xunit;
+
+namespace Priberex.Tests.Indexing
+{
+    /// <summary>
+    /// Starts the add-in once, in the Outlook stand-in on the sample mailbox in its own AppDomain,
+    /// and follows the indexing of its chosen folders (Inbox with Projects below it, Sent Items).
+    /// </summary>
+    public class IndexingTest : IClassFixture<IndexingTest.StartedAddIn>
+    {
+        private readonly Probe _addIn;
+
+        public IndexingTest(StartedAddIn startedAddIn)
+        {
+            _addIn = startedAddIn.AddIn;
+        }
+
+        [Fact]
+        public void TheStartCrawlsTheChosenFoldersIntoTheIndexAndReportsItsProgress()
+        {
+            // The store writes what the indexer gave it in batches (at most 10 s later).
+            Assert.All(_addIn.MailEntryIds("Inbox", "Projects", "Sent Items"), entryId => Assert.True(_addIn.WaitUntilIndexed(entryId, true)));
+            Assert.Equal(_addIn.MailEntryIds("Inbox", "Projects", "Sent Items").OrderBy(id => id), _addIn.IndexedEntryIds().OrderBy(id => id));
+            Assert.Contains(_addIn.StatusTexts(), text => text.StartsWith("Indexing your email... ") && text.EndsWith("% complete."));
+            Assert.Equal(new[] { "Idle", "False" }, _addIn.ProgressState());
+        }
+
+        [Fact]
+        public void AMailAddedToTheInboxIsIndexedAndAnnouncedToTheSidebar()
+        {
+            string entryId = _addIn.AddMail("Inbox", "Harbour crane permit");
+
+            Assert.True(_addIn.WaitUntilIndexed(entryId, true));
+            Assert.Contains(entryId, _addIn.AnnouncedEntryIds());
+        }
+
+        [Fact]
+        public void APausedCrawlHoldsNewMailUntilResumed()
+        {
+            _addIn.Pause(true);
+            string entryId = _addIn.AddMail("Inbox", "Tender documents");
+            try
+            {
+                Assert.False(_addIn.WaitUntilIndexed(entryId, true, 3000));
+                Assert.Equal("Paused", _addIn.ProgressState()[0]);
+            }
+            finally
+            {
+                _addIn.Pause(false);
+            }
+            Assert.True(_addIn.WaitUntilIndexed(entryId, true));
+        }
+
+        [Fact]
+        public void AFolderUnselectedInTheSettingsIsLeftOutOfTheIndex()
+        {
+            var sentEntryIds = _addIn.MailEntryIds("Sent Items");
+            _addIn.SelectFolder("Sent Items", false);
+            try
+            {
+                Assert.All(sentEntryIds, entryId => Assert.True(_addIn.WaitUntilIndexed(entryId, false)));
+                Assert.All(_addIn.MailEntryIds("Inbox"), entryId => Assert.Contains(entryId, _addIn.IndexedEntryIds()));
+            }
+            finally
+            {
+                _addIn.SelectFolder("Sent Items", true);
+            }
+            Assert.All(sentEntryIds, entryId => Assert.True(_addIn.WaitUntilIndexed(entryId, true)));
+        }
+
+        public sealed class StartedAddIn : IDisposable
+        {
+            private readonly AppDomain _domain;
+
+            public StartedAddIn()
+            {
+                string binDirectory = Path.GetDirectoryName(typeof(IndexingTest).Assembly.Location);
+                _domain = AppDomain.CreateDomain("indexing", null, new AppDomainSetup { ApplicationBase = binDirectory });
+                AddIn = (Probe)_domain.CreateInstanceAndUnwrap(typeof(Probe).Assembly.FullName, typeof(Probe).FullName);
+                AddIn.Start(Path.Combine(binDirectory, "SampleMailbox", "mailbox.xml"));
+            }
+
+            public Probe AddIn { get; private set; }
+
+            public void Dispose()
+            {
+                AddIn.Stop();
+                AppDomain.Unload(_domain);
+            }
+        }
+
+        /// <summary>
+        /// Plays Outlook on its own UI thread, as OutlookStandIn.exe does, with a fresh profile (so
+        /// a fresh index) and the first-launch experience already done.
+        /// </summary>
+        public class Probe : MarshalByRefObject
+        {
+            private const int Timeout = 60000;
+            private const string SettingsKey = @"Software\PRIBEREX\Prilator\Settings";
+            private static readonly string[] SavedSettings = { "Startup.IsFirstLaunch", VersionLocator.CurrentVersionKeyName };
+
+            private readonly List<string> _statusTexts = new List<string>();
+            private readonly List<string> _announcedEntryIds = new List<string>();
+            private readonly Dictionary<string, object> _savedSettings = new Dictionary<string, object>();
+            private Mailbox _mailbox;
+            private ExplorerForm _window;
+            private Thread _uiThread;
+
+            private static ApplicationContext Context
+            {
+                get { return MercedAddIn.Context; }
+            }
+
+            public override object InitializeLifetimeService()
+            {
+                return null;
+            }
+
+            public void Start(string mailboxPath)
+            {
+                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(SettingsKey))
+                {
+                    foreach (string name in SavedSettings)
+                        _savedSettings[name] = key.GetValue(name);
+                    key.SetValue("Startup.IsFirstLaunch", "False");
+                    key.SetValue(VersionLocator.CurrentVersionKeyName, AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+                }
+
+                _mailbox = Mailbox.Load(mailboxPath);
+                _mailbox.ProfileName = "indexing-" + Guid.NewGuid().ToString("N");
+                var started = new ManualResetEvent(false);
+                _uiThread = new Thread(() =>
+                {
+                    var application = new ApplicationClass(_mailbox);
+                    var explorer = application.Explorers.Add(application.Session.GetFolderFromID(Folder("Inbox").EntryID));
+                    var host = new AddInHost(application, Program.AddInProgId);
+                    var taskPanes = new TaskPaneFactory(application);
+                    _window = new ExplorerForm(application, explorer, host);
+                    taskPanes.Windows[explorer] = _window;
+                    host.Connect(taskPanes);
+                    Context.EventDispatcher.MailItemIndexed += mailItem => { lock (_announcedEntryIds) _announcedEntryIds.Add(mailItem.EntryId); };
+                    host.StartupComplete();
+                    started.Set();
+                    System.Windows.Forms.Application.Run(_window);
+                });
+                _uiThread.SetApartmentState(ApartmentState.STA);
+                _uiThread.Start();
+                started.WaitOne();
+
+                // The status panel's controller is made as soon as the crawler exists, before the
+                // crawl starts, and records what it would show.
+                Assert.True(WaitFor(() => Context.OutlookCrawler != null));
+                new IndexStatusController(new RecordingPanel(_statusTexts));
+                Assert.True(WaitFor(() => Context.InitializationManager.InitializationComplete && Context.OutlookItemSynchronizer.TotalFolderCount > 0 && !Context.OutlookCrawler.IsCrawling));
+            }
+
+            public void Stop()
+            {
+                _window.BeginInvoke((Action)_window.Close);
+                _uiThread.Join(Timeout);
+                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(SettingsKey))
+                {
+                    foreach (var saved in _savedSettings)
+                    {
+                        if (saved.Value != null)
+                            key.SetValue(saved.Key, saved.Value);
+                        else
+                            key.DeleteValue(saved.Key, false);
+                    }
+                }
+            }
+
+            public string[] MailEntryIds(params string[] folderNames)
+            {
+                return folderNames.SelectMany(name => Folder(name).Items).Where(item => item.IsMail).Select(item => item.EntryID).ToArray();
+            }
+
+            public string[] IndexedEntryIds()
+            {
+                return Context.AttributeService.GetValues(IndexerUtilities.EntryIdProperty).Select(pair => pair.Value).Where(value => !string.IsNullOrEmpty(value)).ToArray();
+            }
+
+            public string[] AnnouncedEntryIds()
+            {
+                lock (_announcedEntryIds)
+                    return _announcedEntryIds.ToArray();
+            }
+
+            public string[] StatusTexts()
+            {
+                lock (_statusTexts)
+                    return _statusTexts.ToArray();
+            }
+
+            public string[] ProgressState()
+            {
+                return new[] { Context.ProgressMonitor.CurrentProgressStatus.ToString(), Context.OutlookCrawler.IsCrawling.ToString() };
+            }
+
+            public string AddMail(string folderName, string subject)
+            {
+                var mail = new MailboxItem(_mailbox, "IPM.Note")
+                {
+                    Subject = subject,
+                    Body = "Please see the attached notes on " + subject + ".",
+                    SenderName = "Bob Stone",
+                    SenderEmailAddress = "bob.stone@example.com",
+                    SentOn = DateTime.Now,
+                    ReceivedTime = DateTime.Now
+                };
+                Folder(folderName).Add(mail);
+                return mail.EntryID;
+            }
+
+            public bool WaitUntilIndexed(string entryId, bool indexed, int timeout = Timeout)
+            {
+                return WaitFor(() => IndexedEntryIds().Contains(entryId) == indexed, timeout);
+            }
+
+            public void Pause(bool pause)
+            {
+                if (pause)
+                    Context.OutlookCrawler.PauseCrawler();
+                else
+                    Context.OutlookCrawler.ResumeCrawler();
+            }
+
+            /// <summary>
+            /// As the settings dialog's folder tree does: the allow or deny list, then the
+            /// notification.
+            /// </summary>
+            public void SelectFolder(string folderName, bool select)
+            {
+                var folder = Folder(folderName);
+                if (select)
+                {
+                    Context.FolderSettingsManager.RemoveFolderFromBlackList(folder.EntryID, folder.Name);
+                    Context.EventDispatcher.NotifyFolderSelectedForIndexing(folder.EntryID);
+                }
+                else
+                {
+                    Context.FolderSettingsManager.SaveFolderToBlackList(folder.EntryID, folder.Name);
+                    Context.EventDispatcher.NotifyFolderUnselectedForIndexing(folder.EntryID);
+                }
+            }
+
+            private MailFolder Folder(string name)
+            {
+                return _mailbox.AllFolders.First(folder => folder.Name == name);
+            }
+
+            private static bool WaitFor(Func<bool> condition, int timeout = Timeout)
+            {
+                var deadline = DateTime.Now.AddMilliseconds(timeout);
+                while (!condition())
+                {
+                    if (DateTime.Now > deadline)
+                        return false;
+                    Thread.Sleep(100);
+                }
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// An index status panel that keeps the status lines it is given.
+        /// </summary>
+        private class RecordingPanel : IndexStatusPanelBase
+        {
+            private readonly List<string> _statusTexts;
+
+            public RecordingPanel(List<string> statusTexts)
+            {
+                _statusTexts = statusTexts;
+            }
+
+            public IndexStatusController Controller { get; set; }
+
+            public System.Windows.Forms.Control Host
+            {
+                get { return null; }
+            }
+
+            public string StatusText
+            {
+                get { return _statusTexts.LastOrDefault(); }
+                set { lock (_statusTexts) _statusTexts.Add(value); }
+            }
+
+            public string ShortStatusText { get; set; }
+
+            public string ExtendedStatusText { get; set; }
+
+            public string PercentageComplete { get; set; }
+
+            public bool IsUpdateRequired()
+            {
+                return false;
+            }
+
+            public void UpdateControls()
+            {
+            }
+        }
+    }
+}
