@@ -17,6 +17,7 @@ using Priberex.Merced.Outlook.Ui.Notifications;
 using Priberex.Merced.Outlook.Utilities;
 using Priberex.Merced.Utilities;
 using Priberex.Reporting;
+using Priberex.Threading;
 using Xunit;
 
 namespace Priberex.Tests.Logs
@@ -33,13 +34,22 @@ namespace Priberex.Tests.Logs
         {
             string storage = NewStorageFolder();
             string title = "Report " + Guid.NewGuid().ToString("N");
-            try
+            // As in the add-in, another activity is at work while the report is made.
+            using (var scheduler = new Scheduler(1))
+            using (var running = new ManualResetEvent(false))
+            using (var release = new ManualResetEvent(false))
             {
-                throw new InvalidOperationException("The crane is broken.");
-            }
-            catch (System.Exception exception)
-            {
-                ExceptionHandler.HandleAndReport(exception, title, ReportingMode.GlobalLog);
+                scheduler.Enqueue(() => { running.Set(); release.WaitOne(); }, null, false, ThreadingTraceBuilder.Complete("busy"), TimeSpan.MaxValue);
+                running.WaitOne();
+                try
+                {
+                    throw new InvalidOperationException("The crane is broken.");
+                }
+                catch (System.Exception exception)
+                {
+                    ExceptionHandler.HandleAndReport(exception, title, ReportingMode.GlobalLog);
+                }
+                release.Set();
             }
 
             string local = FileUtilities.GetTemporaryDirectoryName("XMLErrorLog");
@@ -131,8 +141,8 @@ namespace Priberex.Tests.Logs
         }
 
         /// <summary>
-        /// Plays Outlook on its own UI thread with a fresh profile, the first launch done, the given
-        /// UsageLog.Enabled and no notification shown before; Stop puts the settings back.
+        /// Plays Outlook on its own UI thread with a fresh, empty profile, the first launch done, the
+        /// given UsageLog.Enabled and no notification shown before; Stop puts the settings back.
         /// </summary>
         public class Probe : MarshalByRefObject
         {
@@ -170,6 +180,9 @@ namespace Priberex.Tests.Logs
 
                 var mailbox = Mailbox.Load(mailboxPath);
                 mailbox.ProfileName = "logs-" + Guid.NewGuid().ToString("N");
+                // Nothing to index: these jobs need no mail.
+                foreach (MailFolder folder in mailbox.AllFolders)
+                    folder.Items.Clear();
                 var started = new ManualResetEvent(false);
                 _uiThread = new Thread(() =>
                 {

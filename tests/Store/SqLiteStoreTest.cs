@@ -55,6 +55,23 @@ namespace Priberex.Tests.Store
         }
 
         [Fact]
+        public void AKeyDeclaredInAnOpenWriteIsReadAsEmptyElsewhereUntilItCommits()
+        {
+            var key = Identity.FromString("urn:key/nickname");
+            using (var store = Open())
+            {
+                using (var scope = store.BeginScope(true, null, null, null))
+                {
+                    store.SetKeyValue(Person, key, KeyPolicy.Default, "Ally");
+                    var elsewhere = System.Threading.Tasks.Task.Run(() => store.GetValues<string>(key, KeyPolicy.Default).Count());
+                    Assert.Equal(0, elsewhere.Result);
+                    scope.SetComplete();
+                }
+                Assert.Equal("Ally", store.GetValues<string>(key, KeyPolicy.Default).Single().Value);
+            }
+        }
+
+        [Fact]
         public void FullTextSearchFindsANodeByAWordOfItsText()
         {
             using (var store = Open())

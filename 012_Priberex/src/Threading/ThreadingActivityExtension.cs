@@ -9,7 +9,8 @@ namespace Priberex.Threading
 
         /// <summary>
         /// Returns null when called on the activity's own thread, or when its thread cannot be
-        /// suspended or resumed, because ThreadStateException is swallowed.
+        /// suspended or resumed, because ThreadStateException is swallowed, or when the runtime
+        /// cannot take another thread's stack (Mono's StackTrace(Thread) is not implemented).
         /// </summary>
         public static StackTrace CaptureStackTrace(this IThreadingActivity activity, bool needFileInfo)
         {
@@ -38,6 +39,9 @@ namespace Priberex.Threading
                 }
             }
             catch (ThreadStateException)
+            {
+            }
+            catch (System.NotImplementedException)
             {
             }
 

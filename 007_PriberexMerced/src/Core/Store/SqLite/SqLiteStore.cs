@@ -164,6 +164,8 @@ namespace Priberex.Merced.Core.Store.SqLite
             private readonly AttachedDatabase[] _attachedDatabases;
             private readonly object _causality;
             private IPooled<ConnectionSite> _pooled;
+            // Keys declared in this transaction: other connections see them once it commits.
+            public readonly List<SqLiteKeyCacheEntry> PendingKeys = new List<SqLiteKeyCacheEntry>();
             private bool _isComplete;
             private bool _isFailed;
             private bool _isCanceled;
@@ -185,6 +187,11 @@ namespace Priberex.Merced.Core.Store.SqLite
                     Execute(isWriting ? "begin immediate" : "begin", null);
                 }
                 store._currentScope.Value = this;
+            }
+
+            public Scope Root
+            {
+                get { return _root; }
             }
 
             private IDbConnection Connection
@@ -276,6 +283,8 @@ namespace Priberex.Merced.Core.Store.SqLite
                 try
                 {
                     Execute(_isFailed || _isCanceled ? "rollback" : "commit", null);
+                    if (!_isFailed && !_isCanceled)
+                        SqLiteStoreKeyCache.Merge(_store._keyCacheGuard, ref _store._keyCache, SqLiteStoreKeyCache.Create(PendingKeys));
                     foreach (var database in _attachedDatabases)
                         Execute("detach database [" + database.Name + "]", null);
                 }
@@ -296,12 +305,20 @@ namespace Priberex.Merced.Core.Store.SqLite
         }
 
         /// <summary>
-        /// A key declared by another connection is found by reloading the cache from table key.
+        /// A key declared by another connection is found by reloading the cache from table key;
+        /// one declared in the scope's own transaction, among its pending keys.
         /// </summary>
         private bool TryGetKeyNumber(IScopeInternal scope, Identity keyId, out long number)
         {
             if (_keyCache.TryGetKeyNumber(keyId, out number))
                 return true;
+            var pendingKeys = ((Scope)scope).Root.PendingKeys;
+            var pending = pendingKeys.FirstOrDefault(e => e.Id == keyId);
+            if (pending != null)
+            {
+                number = pending.Number;
+                return true;
+            }
             var entries = new List<SqLiteKeyCacheEntry>();
             using (IDbCommand command = scope.CreateCommand())
             {
@@ -314,6 +331,7 @@ namespace Priberex.Merced.Core.Store.SqLite
                         entries.Add(new SqLiteKeyCacheEntry(ReadValue<Identity>(reader, 0), ReadValue<long>(reader, 1), Type.GetType(ReadValue<string>(reader, 2))));
                 }
             }
+            entries.RemoveAll(e => pendingKeys.Any(p => p.Id == e.Id));
             SqLiteStoreKeyCache.Merge(_keyCacheGuard, ref _keyCache, SqLiteStoreKeyCache.Create(entries));
             return _keyCache.TryGetKeyNumber(keyId, out number);
         }
@@ -385,7 +403,7 @@ namespace Priberex.Merced.Core.Store.SqLite
                 P("@num", number), P("@type", typeof(T).AssemblyQualifiedName));
             if (keyPolicy.Get<KeyValueMode>() == KeyValueMode.Index)
                 ExecuteNonQuery(scope, string.Format("create index {0}_value on {0} (value)", table));
-            SqLiteStoreKeyCache.Merge(_keyCacheGuard, ref _keyCache, SqLiteStoreKeyCache.Create(new[] { new SqLiteKeyCacheEntry(keyId, number, typeof(T)) }));
+            ((Scope)scope).Root.PendingKeys.Add(new SqLiteKeyCacheEntry(keyId, number, typeof(T)));
             return number;
         }
 

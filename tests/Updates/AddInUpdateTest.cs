@@ -1,0 +1,141 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Priberex.Merced.CommonShell;
+using Priberex.Merced.Outlook.Core;
+using Texts = Priberex.Merced.Outlook.Properties.Resources;
+using Priberex.Merced.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Ui.Core;
+using Priberex.Merced.Outlook.Ui.Notifications;
+using Xunit;
+
+namespace Priberex.Tests.Updates
+{
+    /// <summary>
+    /// The add-in in the Outlook stand-in (LogsTest's probe, its own AppDomain) asks the update-server
+    /// stand-in 15 s after its start, shows the update notification in the sidebar, and OK installs.
+    /// </summary>
+    public class AddInUpdateTest
+    {
+        private static readonly string BinPath = Path.GetDirectoryName(typeof(AddInUpdateTest).Assembly.Location);
+
+        [Fact]
+        public void TheAddInShowsTheUpdateOfAnOlderVersionInTheSidebarAndOkInstallsIt()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string serviceUrl = "http://localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+            listener.Stop();
+            string packages = Path.Combine(Path.GetTempPath(), "updates-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(packages);
+            using (var zip = new ZipArchive(File.Create(Path.Combine(packages, "Prilator-1.2.0.0.zip")), ZipArchiveMode.Create))
+            using (var writer = new StreamWriter(zip.CreateEntry("readme.txt").Open()))
+                writer.Write("version 1.2");
+            File.WriteAllText(Path.Combine(packages, "updates.txt"), string.Format("{0:N} {1:N} 1.2.0.0 {2}Prilator-1.2.0.0.zip\n",
+                UpdateManager.ProductLineId, UpdateManager.UpdateScopeId, serviceUrl));
+
+            var server = Process.Start(new ProcessStartInfo("mono", Path.Combine(BinPath, "UpdateService.exe") + " " + serviceUrl + " " + Path.Combine(packages, "updates.txt"))
+                { UseShellExecute = false, RedirectStandardOutput = true });
+            var domain = AppDomain.CreateDomain("updates", null, new AppDomainSetup { ApplicationBase = BinPath });
+            try
+            {
+                Assert.StartsWith("Listening", server.StandardOutput.ReadLine());
+                var probe = (Probe)domain.CreateInstanceAndUnwrap(typeof(Probe).Assembly.FullName, typeof(Probe).FullName);
+                string[] result = probe.ShowAndInstallUpdate(Path.Combine(BinPath, "SampleMailbox", "mailbox.xml"), serviceUrl);
+
+                Assert.Equal(new[] { Texts.SoftwareUpdatesUpdateAvailable, "version 1.2", Texts.SoftwareUpdatesUpdated }, result);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                server.Kill();
+                Directory.Delete(packages, true);
+            }
+        }
+
+        /// <summary>
+        /// Points the add-in at the service (updates on, not silent, no social media notice in the
+        /// way), answers the notice with OK and gives the notice's text, the installed file and the
+        /// notice that follows; all settings and the installed folder are put back.
+        /// </summary>
+        public class Probe : Priberex.Tests.Logs.LogsTest.Probe
+        {
+            private const string SettingsKey = @"Software\PRIBEREX\Prilator\Settings";
+            private static readonly string[] Names = { "Updates.ServiceUrl", "Updates.Enabled", "Updates.Silent", "SocialMedia.NeverRemind", VersionLocator.PreviousVersionKeyName };
+
+            public string[] ShowAndInstallUpdate(string mailboxPath, string serviceUrl)
+            {
+                var saved = new System.Collections.Generic.Dictionary<string, object>();
+                using (var key = Registry.CurrentUser.CreateSubKey(SettingsKey))
+                {
+                    foreach (string name in Names)
+                        saved[name] = key.GetValue(name);
+                    key.SetValue("Updates.ServiceUrl", serviceUrl);
+                    key.SetValue("Updates.Enabled", 1);
+                    key.SetValue("Updates.Silent", 0);
+                    key.SetValue("SocialMedia.NeverRemind", 1);
+                }
+                string installed = Path.Combine(VersionLocator.GetApplicationVersionRootPath(), "1.2.0.0");
+                try
+                {
+                    Start(mailboxPath, true);
+                    try
+                    {
+                        NotificationPanel panel = null;
+                        WaitFor(() => (panel = SideBar() == null ? null : SideBar().NotificationPanel) != null && Shown(panel) is UpdateNotification);
+                        string notice = Shown(panel) == null ? null : Shown(panel).NotificationText;
+                        if (notice != null)
+                            OnUi(() => { Shown(panel).Controls.OfType<ButtonEx>().Single(button => button.Text == Texts.SoftwareUpdatesOKButtonText).PerformClick(); return true; });
+                        WaitFor(() => File.Exists(Path.Combine(installed, "readme.txt")) && Shown(panel) != null && Shown(panel).NotificationText != notice);
+                        return new[] { notice, File.Exists(Path.Combine(installed, "readme.txt")) ? File.ReadAllText(Path.Combine(installed, "readme.txt")) : null,
+                            Shown(panel) == null ? null : Shown(panel).NotificationText };
+                    }
+                    finally
+                    {
+                        Stop();
+                    }
+                }
+                catch (Exception exception)
+                {
+                    return new[] { exception.ToString() };
+                }
+                finally
+                {
+                    using (var key = Registry.CurrentUser.CreateSubKey(SettingsKey))
+                        foreach (var value in saved)
+                            if (value.Value != null) key.SetValue(value.Key, value.Value); else key.DeleteValue(value.Key, false);
+                    if (Directory.Exists(installed))
+                        Directory.Delete(installed, true);
+                }
+            }
+
+            private static SideBarPanel SideBar()
+            {
+                var wrapper = MercedAddIn.Context.UiManager.ExplorerWrappers.FirstOrDefault();
+                return wrapper == null || wrapper.SideBarController == null ? null : wrapper.SideBarController.SideBar;
+            }
+
+            private static Notification Shown(NotificationPanel panel)
+            {
+                return OnUi(() => panel.Visible ? panel.Controls.Cast<Control>().SelectMany(child => child.Controls.OfType<Notification>()).SingleOrDefault() : null);
+            }
+
+            private static T OnUi<T>(Func<T> call)
+            {
+                return (T)SideBar().Invoke(call);
+            }
+
+            private static void WaitFor(Func<bool> condition)
+            {
+                SpinWait.SpinUntil(() => { Thread.Sleep(200); return condition(); }, 120000);
+            }
+        }
+    }
+}
