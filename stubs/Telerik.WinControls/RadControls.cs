@@ -126,12 +126,13 @@ namespace Telerik.WinControls.UI
             RadItem previous = _current >= 0 ? Items[_current] : null;
             _current = (_current + 1) % Items.Count;
             RadItem next = Items[_current];
-            Rectangle shown = ClientRectangle;
-            Size offset = new Size((int)(LocationAnimation.Width * shown.Width), (int)(LocationAnimation.Height * shown.Height));
             next.Control.Visible = true;
             next.Control.BringToFront();
             _step = t =>
             {
+                // The rotator's size at this frame: it may be resized while the slide runs.
+                Rectangle shown = ClientRectangle;
+                Size offset = new Size((int)(LocationAnimation.Width * shown.Width), (int)(LocationAnimation.Height * shown.Height));
                 next.Bounds = AnimatedPropertySetting.Step(new Rectangle(shown.Location + offset, shown.Size), shown, t);
                 if (previous != null && previous != next)
                 {
@@ -140,7 +141,7 @@ namespace Telerik.WinControls.UI
                 }
             };
 
-            if (offset.IsEmpty || AnimationFrames <= 1)
+            if (LocationAnimation.IsEmpty || AnimationFrames <= 1)
             {
                 Settle();
                 return;

@@ -106,7 +106,7 @@ namespace Priberex.Tests.Sidebar
         /// </summary>
         public class Probe : MarshalByRefObject
         {
-            private const int Timeout = 60000;
+            protected const int Timeout = 60000;
             private const string SettingsKey = @"Software\PRIBEREX\Prilator\Settings";
             private static readonly string[] SavedSettings = { "Startup.IsFirstLaunch", VersionLocator.CurrentVersionKeyName };
 
@@ -117,7 +117,7 @@ namespace Priberex.Tests.Sidebar
             private Form _window;
             private Thread _uiThread;
 
-            private static OutlookSideBarController Controller
+            protected static OutlookSideBarController Controller
             {
                 get { return MercedAddIn.Context.UiManager.ExplorerWrappers.First().SideBarController; }
             }
@@ -261,7 +261,7 @@ namespace Priberex.Tests.Sidebar
                 return subject;
             }
 
-            private static IEnumerable<Item> ListItems(Control control)
+            protected static IEnumerable<Item> ListItems(Control control)
             {
                 var listView = control as ListView;
                 var items = listView != null ? listView.Items.OfType<ListViewItemEx>().Select(listItem => listItem.Item) : Enumerable.Empty<Item>();
@@ -278,17 +278,17 @@ namespace Priberex.Tests.Sidebar
                 return _mailbox.AllFolders.First(folder => folder.Name == name);
             }
 
-            private T OnUi<T>(Func<T> function)
+            protected T OnUi<T>(Func<T> function)
             {
                 return (T)_window.Invoke(function);
             }
 
-            private void OnUi(Action action)
+            protected void OnUi(Action action)
             {
                 _window.Invoke(action);
             }
 
-            private static bool WaitFor(Func<bool> condition, int timeout = Timeout)
+            protected static bool WaitFor(Func<bool> condition, int timeout = Timeout)
             {
                 var deadline = DateTime.Now.AddMilliseconds(timeout);
                 while (!condition())

@@ -397,7 +397,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
             this.attachmentsPanel.LoadingListStatus = "Loading...";
             this.attachmentsPanel.Location = new System.Drawing.Point(0, 300);
             this.attachmentsPanel.Name = "attachmentsPanel";
-            this.attachmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.File;
+            this.attachmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.EmailAttachment;
             this.attachmentsPanel.OverrideKeyboardHandling = false;
             this.attachmentsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Metadata;
             this.attachmentsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;

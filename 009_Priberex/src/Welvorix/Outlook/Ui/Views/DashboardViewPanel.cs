@@ -465,7 +465,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
 			this.attachmentsPanel.LoadingListStatus = "Loading...";
 			this.attachmentsPanel.Location = new System.Drawing.Point(0, 448);
 			this.attachmentsPanel.Name = "attachmentsPanel";
-			this.attachmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.File;
+			this.attachmentsPanel.NodeKind = Priberex.Merced.Core.NodeKind.EmailAttachment;
 			this.attachmentsPanel.OverrideKeyboardHandling = true;
 			this.attachmentsPanel.RelationKind = Priberex.Merced.Outlook.Model.RelationKind.Related | Priberex.Merced.Outlook.Model.RelationKind.Direct | Priberex.Merced.Outlook.Model.RelationKind.Metadata;
 			this.attachmentsPanel.RowSize = Priberex.Merced.Outlook.Ui.Panels.ListItemsPanel.ItemSize.DoubleLine;

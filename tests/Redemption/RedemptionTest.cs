@@ -1,0 +1,315 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Office.Interop.Outlook;
+using OutlookMailbox;
+using OutlookStandIn;
+using Priberex.Merced.CommonShell;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Ui.Core;
+using Priberex.Merced.Outlook.Utilities;
+using Xunit;
+
+namespace Priberex.Tests.Redemption
+{
+    /// <summary>
+    /// Starts the add-in once in the Outlook stand-in on the sample mailbox (its own AppDomain) and
+    /// reads and writes the mailbox through 009's Redemption helpers, then draws the Telerik-based
+    /// panels.
+    /// </summary>
+    public class RedemptionTest : IClassFixture<RedemptionTest.StartedAddIn>
+    {
+        private readonly Probe _addIn;
+
+        public RedemptionTest(StartedAddIn startedAddIn)
+        {
+            _addIn = startedAddIn.AddIn;
+        }
+
+        /// <summary>
+        /// The contact look-up (MAPITable.ExecSQL over the Contacts folder) finds a contact by its
+        /// address alone, and no contact for an unknown address.
+        /// </summary>
+        [Fact]
+        public void TheContactLookUpFindsAContactByItsAddress()
+        {
+            Assert.Equal(new[] { "True", "False" }, _addIn.CanEditInContacts("bob.stone@example.com", "nobody@example.com"));
+        }
+
+        /// <summary>
+        /// A known sender opens their own contact; an unknown one opens a new contact that, once
+        /// saved, is in the Contacts folder, seen through Outlook and found by the look-up.
+        /// </summary>
+        [Fact]
+        public void AddToContactsOpensAKnownSendersContactAndANewSenderIsSavedToContacts()
+        {
+            string bob = "Bob Stone|bob.stone@example.com|Contacts", dev = "Dev Patel|dev.patel@example.com|";
+            Assert.Equal(new[] { bob, bob, "True" }, _addIn.AddSenderToContacts("Bridge survey schedule", false));
+            Assert.Equal(new[] { dev, dev + "Contacts", "True" }, _addIn.AddSenderToContacts("Lunch on Friday?", true));
+        }
+
+        [Fact]
+        public void MailItemHelperReadsTheSenderRecipientsAndAttachments()
+        {
+            string notes = File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(RedemptionTest).Assembly.Location), "SampleMailbox", "files", "survey-notes.txt"));
+            Assert.Equal(new[] { "Bob Stone <bob.stone@example.com>", "to ann.lee@example.org", "cc carla.diaz@example.net", "survey-notes.txt " + notes }, _addIn.ReadMail("Bridge survey schedule"));
+        }
+
+        /// <summary>
+        /// NotificationPanel slides a notification in (AnimatedPropertySetting) and ExpandedPanel
+        /// slides its welcome view in (RadRotator), filling the rotator though the panel was
+        /// resized during the slide; both draw in a form.
+        /// </summary>
+        [Fact]
+        public void NotificationAndExpandedPanelsAnimateAndDrawInAForm()
+        {
+            Assert.Equal(new[] { "slid in", "notification drawn", "welcome view drawn" }, _addIn.DrawPanels());
+        }
+
+        public sealed class StartedAddIn : IDisposable
+        {
+            private readonly AppDomain _domain;
+
+            public StartedAddIn()
+            {
+                string binDirectory = Path.GetDirectoryName(typeof(RedemptionTest).Assembly.Location);
+                _domain = AppDomain.CreateDomain("redemption", null, new AppDomainSetup { ApplicationBase = binDirectory });
+                AddIn = (Probe)_domain.CreateInstanceAndUnwrap(typeof(Probe).Assembly.FullName, typeof(Probe).FullName);
+                string error = AddIn.Start(Path.Combine(binDirectory, "SampleMailbox", "mailbox.xml"));
+                if (error != null)
+                {
+                    Dispose();
+                    throw new InvalidOperationException(error);
+                }
+            }
+
+            public Probe AddIn { get; private set; }
+
+            public void Dispose()
+            {
+                AddIn.Stop();
+                AppDomain.Unload(_domain);
+            }
+        }
+
+        /// <summary>
+        /// Plays Outlook on its own UI thread with a fresh profile, animations on and the first
+        /// launch done; every step runs on that thread and gives plain values (an error as text).
+        /// </summary>
+        public class Probe : MarshalByRefObject
+        {
+            private const int Timeout = 60000;
+            private const string SettingsKey = @"Software\PRIBEREX\Prilator\Settings";
+            private static readonly string[] SavedSettings = { "Startup.IsFirstLaunch", "Animations.EnableAnimations", VersionLocator.CurrentVersionKeyName };
+
+            private readonly Dictionary<string, object> _savedSettings = new Dictionary<string, object>();
+            private Mailbox _mailbox;
+            private ApplicationClass _application;
+            private Form _window;
+            private Thread _uiThread;
+
+            public override object InitializeLifetimeService()
+            {
+                return null;
+            }
+
+            public string Start(string mailboxPath)
+            {
+                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(SettingsKey))
+                {
+                    foreach (string name in SavedSettings)
+                        _savedSettings[name] = key.GetValue(name);
+                    key.SetValue("Startup.IsFirstLaunch", 0);
+                    key.SetValue("Animations.EnableAnimations", 1);
+                    key.SetValue(VersionLocator.CurrentVersionKeyName, AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+                }
+
+                _mailbox = Mailbox.Load(mailboxPath);
+                _mailbox.ProfileName = "redemption-" + Guid.NewGuid().ToString("N");
+                var started = new ManualResetEvent(false);
+                _uiThread = new Thread(() =>
+                {
+                    _application = new ApplicationClass(_mailbox);
+                    var explorer = _application.Explorers.Add(_application.Session.GetFolderFromID(Folder("Inbox").EntryID));
+                    var host = new AddInHost(_application, Program.AddInProgId);
+                    var taskPanes = new TaskPaneFactory(_application);
+                    var window = new ExplorerForm(_application, explorer, host);
+                    _window = window;
+                    taskPanes.Windows[explorer] = window;
+                    host.Connect(taskPanes);
+                    host.StartupComplete();
+                    started.Set();
+                    System.Windows.Forms.Application.Run(_window);
+                });
+                _uiThread.SetApartmentState(ApartmentState.STA);
+                _uiThread.Start();
+                started.WaitOne();
+                return WaitFor(() => MercedAddIn.Context != null && MercedAddIn.Context.InitializationManager.InitializationComplete) ? null : "The add-in did not start.";
+            }
+
+            public void Stop()
+            {
+                _window.BeginInvoke((Action)_window.Close);
+                _uiThread.Join(Timeout);
+                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(SettingsKey))
+                {
+                    foreach (var saved in _savedSettings)
+                    {
+                        if (saved.Value != null)
+                            key.SetValue(saved.Key, saved.Value);
+                        else
+                            key.DeleteValue(saved.Key, false);
+                    }
+                }
+            }
+
+            public string[] CanEditInContacts(params string[] addresses)
+            {
+                return OnUi(() => addresses.Select(address => OutlookUtilities.CanEditInContacts(PersonItem.Create(null, string.Empty, address, "SMTP")).ToString()).ToArray());
+            }
+
+            /// <summary>
+            /// Adds the mail's sender (as the sidebar makes it) to the contacts; gives the contact
+            /// opened (name|address|folder), the same read through Outlook after the user saved it
+            /// (when asked), and whether the look-up then finds the sender.
+            /// </summary>
+            public string[] AddSenderToContacts(string subject, bool save)
+            {
+                return OnUi(() =>
+                {
+                    var sender = (PersonItem)Helper(subject).Sender;
+                    int before = _application.Inspectors.Count;
+                    OutlookUtilities.AddToContacts(sender);
+                    if (_application.Inspectors.Count == before)
+                        return new[] { "no contact opened" };
+                    var contact = (ContactItem)_application.Inspectors[_application.Inspectors.Count].CurrentItem;
+                    Func<ContactItem, string> seen = c => c.FullName + "|" + c.Email1Address + "|" + (_mailbox.FindItem(c.EntryID) != null ? _mailbox.FindItem(c.EntryID).Parent.Name : "");
+                    string opened = seen(contact);
+                    if (save)
+                        contact.Save();
+                    return new[] { opened, seen((ContactItem)_application.Session.GetItemFromID(contact.EntryID)), OutlookUtilities.CanEditInContacts(sender).ToString() };
+                });
+            }
+
+            /// <summary>
+            /// The mail's sender, its To and Cc addresses, and each attachment's name and text as
+            /// the indexer reads it.
+            /// </summary>
+            public string[] ReadMail(string subject)
+            {
+                return OnUi(() =>
+                {
+                    var mail = Helper(subject);
+                    var sender = mail.Sender;
+                    return new[] { sender.Name + " <" + sender.Address + ">" }
+                        .Concat(mail.ToList.Select(person => "to " + person.Address))
+                        .Concat(mail.CcList.Select(person => "cc " + person.Address))
+                        .Concat(mail.Attachments.Select(attachment => attachment.File.Name + " " + new StreamReader(attachment.File.GetStream()).ReadToEnd()))
+                        .ToArray();
+                });
+            }
+
+            /// <summary>
+            /// Shows a NotificationPanel with a notification and an ExpandedPanel in a form, waits
+            /// for their slides to end and draws them.
+            /// </summary>
+            public string[] DrawPanels()
+            {
+                Form form = null;
+                NotificationPanel notifications = null;
+                try
+                {
+                    int start = OnUi(() =>
+                    {
+                        form = new Form { ClientSize = new Size(320, 480) };
+                        notifications = new NotificationPanel { Location = new Point(0, 400), Width = 306 };
+                        form.Controls.Add(notifications);
+                        form.Controls.Add(new ExpandedPanel { Dock = DockStyle.Top, Height = 390 });
+                        form.Show();
+                        notifications.Initialize();
+                        notifications.AddActiveNotification(new Notification { NotificationText = "Notified" });
+                        return notifications.Top;
+                    });
+                    bool slid = WaitFor(() => OnUi(() => notifications.Top == 400 && notifications.Height >= 72 ? 1 : 0) == 1);
+                    string[] shown = null;
+                    WaitFor(() => !(shown = OnUi(() =>
+                    {
+                        var expanded = form.Controls.OfType<ExpandedPanel>().Single();
+                        var pane = expanded.WelcomeView.Parent;
+                        using (var shot = new Bitmap(form.ClientSize.Width, form.ClientSize.Height))
+                        {
+                            using (var g = Graphics.FromImage(shot))
+                                g.CopyFromScreen(form.PointToScreen(Point.Empty), Point.Empty, shot.Size);
+                            Func<int, int, bool> drawn = (x, y) => shot.GetPixel(x, y).ToArgb() != form.BackColor.ToArgb() && shot.GetPixel(x, y).ToArgb() != Color.Black.ToArgb();
+                            return new[]
+                            {
+                                slid && start == 472 ? "slid in" : "from " + start + " to " + notifications.Bounds,
+                                drawn(150, 430) ? "notification drawn" : "no notification",
+                                expanded.ActiveView == expanded.WelcomeView && expanded.WelcomeView.Visible && pane.Bounds == pane.Parent.ClientRectangle && drawn(150, 200) ? "welcome view drawn" : "no welcome view"
+                            };
+                        }
+                    })).Any(entry => entry.StartsWith("no ")));
+                    return shown;
+                }
+                catch (System.Exception e)
+                {
+                    return new[] { e.ToString() };
+                }
+                finally
+                {
+                    if (form != null)
+                        OnUi(() => { form.Dispose(); return 0; });
+                }
+            }
+
+            private MailItemHelper Helper(string subject)
+            {
+                var item = _mailbox.AllFolders.SelectMany(folder => folder.Items).First(i => i.Subject == subject);
+                return new MailItemHelper(OutlookUtilities.GetMailItemFromEntryId(item.EntryID), MercedAddIn.Context);
+            }
+
+            private T OnUi<T>(Func<T> call) where T : class
+            {
+                return (T)_window.Invoke((Func<object>)(() =>
+                {
+                    try
+                    {
+                        return call();
+                    }
+                    catch (System.Exception e)
+                    {
+                        return typeof(T) == typeof(string[]) ? new[] { e.ToString() } : null;
+                    }
+                }));
+            }
+
+            private int OnUi(Func<int> call)
+            {
+                return (int)_window.Invoke(call);
+            }
+
+            private MailFolder Folder(string name)
+            {
+                return _mailbox.AllFolders.First(folder => folder.Name == name);
+            }
+
+            private static bool WaitFor(Func<bool> condition, int timeout = Timeout)
+            {
+                var end = DateTime.Now.AddMilliseconds(timeout);
+                while (!condition())
+                {
+                    if (DateTime.Now > end)
+                        return false;
+                    Thread.Sleep(100);
+                }
+                return true;
+            }
+        }
+    }
+}

@@ -1,0 +1,191 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Ui.Panels;
+using Priberex.Tests.Sidebar;
+using Xunit;
+
+namespace Priberex.Tests.Views
+{
+    /// <summary>
+    /// Starts the add-in once in the Outlook stand-in on the sample mailbox and opens the
+    /// sidebar's views from the items in its lists, as a click on an item does.
+    /// </summary>
+    public class ViewsTest : IClassFixture<ViewsTest.StartedAddIn>
+    {
+        private const string Link = "http://www.harbourton.example/council/budget-2024";
+        private readonly ViewsProbe _sidebar;
+
+        public ViewsTest(StartedAddIn startedAddIn)
+        {
+            _sidebar = startedAddIn.Sidebar;
+        }
+
+        /// <summary>
+        /// A person (with a list that has nothing to show), their text attachment and the
+        /// conversation, whose attachments panel takes the conversation's attachments.
+        /// </summary>
+        [Fact]
+        public void APersonTheirTextAttachmentAndTheirConversationOpenWithTheirPanelsFilled()
+        {
+            Assert.True(_sidebar.ShowMail("Inbox", "Bridge survey schedule"));
+
+            Assert.True(_sidebar.Open("Bob Stone", "PersonViewPanel", new[] { "Bridge survey schedule", "survey-notes.txt" },
+                "Bob Stone", "bob.stone@example.com", "No exchanged links"));
+            Assert.True(_sidebar.Open("survey-notes.txt", "AttachmentViewPanel", new[] { "Bridge survey schedule" },
+                "survey-notes.txt", "274 bytes", "Bob Stone"));
+
+            _sidebar.Back();
+            Assert.True(_sidebar.WaitForView("PersonViewPanel", "survey-notes.txt"));
+            Assert.True(_sidebar.Open("Bridge survey schedule", "ConversationViewPanel",
+                new[] { "Ann Lee", "Carla Diaz", "Bob Stone", "RE: Bridge survey schedule", "survey-notes.txt" },
+                "Bridge survey schedule", "3 emails, 3 people"));
+        }
+
+        [Fact]
+        public void AnImageAttachmentOpensWithItsPicture()
+        {
+            Assert.True(_sidebar.ShowMail("Inbox", "Site photos"));
+
+            Assert.True(_sidebar.Open("site-photo.png", "AttachmentViewPanel", new[] { "Site photos" }, "site-photo.png", "Carla Diaz"));
+            Assert.True(_sidebar.ShowsPicture());
+        }
+
+        /// <summary>
+        /// The dashboard lists what the index holds; its organisation (people from its mail
+        /// domain; a cc of a received mail is no exchange, so the other lists show their empty
+        /// state), its topic and the link's preview open.
+        /// </summary>
+        [Fact]
+        public void TheDashboardListsTheIndexAndOpensItsOrganizationTopicAndLink()
+        {
+            Assert.True(_sidebar.Dashboard("Carla Diaz", "Dev Patel", "IBM", "climate change", Link, "site-photo.png", "survey-notes.txt"));
+
+            Assert.True(_sidebar.Open("IBM", "OrganizationViewPanel", new[] { "Erin Walsh" }, "IBM", "No exchanged conversations", "No exchanged attachments"));
+            Assert.True(_sidebar.Dashboard("climate change"));
+            Assert.True(_sidebar.Open("climate change", "TopicViewPanel", new[] { "Budget review 2024" }, "climate change"));
+            Assert.True(_sidebar.Dashboard(Link));
+            Assert.True(_sidebar.PreviewLink(Link));
+        }
+
+        /// <summary>
+        /// A mail dropped on the search bar: the search pad shows the mail and its entities, the
+        /// view the messages sharing them.
+        /// </summary>
+        [Fact]
+        public void AMailDroppedOnTheSearchBarFillsTheSearchPadAndItsRelatedMessages()
+        {
+            Assert.True(_sidebar.ShowMail("Projects", "Budget review 2024"));
+
+            Assert.True(_sidebar.Drop("Budget review 2024", "IBM", "climate change"));
+        }
+
+        public sealed class StartedAddIn : IDisposable
+        {
+            private readonly AppDomain _domain;
+
+            public StartedAddIn()
+            {
+                string binDirectory = Path.GetDirectoryName(typeof(ViewsTest).Assembly.Location);
+                _domain = AppDomain.CreateDomain("views", null, new AppDomainSetup { ApplicationBase = binDirectory });
+                Sidebar = (ViewsProbe)_domain.CreateInstanceAndUnwrap(typeof(ViewsProbe).Assembly.FullName, typeof(ViewsProbe).FullName);
+                Sidebar.Start(Path.Combine(binDirectory, "SampleMailbox", "mailbox.xml"));
+            }
+
+            public ViewsProbe Sidebar { get; private set; }
+
+            public void Dispose()
+            {
+                Sidebar.Stop();
+                AppDomain.Unload(_domain);
+            }
+        }
+
+        /// <summary>
+        /// The sidebar probe, with the clicks that open views and the looks at their panels.
+        /// </summary>
+        public class ViewsProbe : SidebarTest.Probe
+        {
+            private static ViewActivatedEventArgs Click
+            {
+                get { return new ViewActivatedEventArgs { Source = Controller, SourceType = EventSourceType.ItemClick, ActivatedManually = true }; }
+            }
+
+            /// <summary>
+            /// Selects the mail afresh (another first, so the same mail again is a new selection).
+            /// </summary>
+            public bool ShowMail(string folderName, string subject)
+            {
+                string other = subject == "Site photos" ? "Lunch on Friday?" : "Site photos";
+                Select("Inbox", other);
+                if (!Shows(other))
+                    return false;
+                Select(folderName, subject);
+                return Shows(subject);
+            }
+
+            /// <summary>
+            /// Clicks the item of the active view's lists, then waits for the view with the items
+            /// in its lists and the texts on its panels.
+            /// </summary>
+            public bool Open(string name, string viewType, string[] items, params string[] texts)
+            {
+                Item clicked = null;
+                if (!WaitFor(() => (clicked = OnUi(() => ListItems(Controller.ActiveView).FirstOrDefault(item => item.ToString() == name))) != null))
+                    return false;
+                OnUi(() => clicked.Navigate(Controller, Click));
+                return WaitFor(() => OnUi(() => ActiveView() == viewType && Controller.ActiveView.CurrentItem.ToString() == name
+                    && items.All(ShownItems().Contains) && texts.All(Texts(Controller.ActiveView).Contains)));
+            }
+
+            /// <summary>
+            /// Opens the dashboard until it lists the items: it is filled from the index, whose
+            /// weights settle a little after the crawl; as the user does, it is opened again.
+            /// </summary>
+            public bool Dashboard(params string[] items)
+            {
+                return WaitFor(() =>
+                {
+                    OnUi(() => Controller.NavigateToDashboard(Click));
+                    return WaitFor(() => items.All(ShownItems().Contains), 5000);
+                });
+            }
+
+            public bool ShowsPicture()
+            {
+                return WaitFor(() => OnUi(() => Controller.ActiveView.Controls.OfType<ImagePreviewPanel>()
+                    .Any(panel => panel.Controls.OfType<PictureBox>().Any(box => box.Image != null && box.Image.Width > 16))));
+            }
+
+            public bool PreviewLink(string link)
+            {
+                OnUi(() => ListItems(Controller.ActiveView).First(item => item.ToString() == link)
+                    .ShowPreview(Controller, new ActivatePreviewArguments { Location = Controller.SideBar.PointToScreen(System.Drawing.Point.Empty) }));
+                return WaitFor(() => OnUi(() => Controller.SideBar.Preview.Visible && Controller.SideBar.Preview.ActiveView.GetType().Name == "LinkPreviewPanel"
+                    && Controller.SideBar.Preview.ActiveView.CurrentItem.ToString() == link));
+            }
+
+            /// <summary>
+            /// Drops the shown mail on the search bar; waits for its related messages loaded and
+            /// the mail and its entities in the search pad.
+            /// </summary>
+            public bool Drop(string subject, params string[] entities)
+            {
+                OnUi(() => Controller.SideBar.SearchBar.SearchItem(new DataObject(typeof(Item).ToString(), Controller.ActiveView.CurrentItem)));
+                return WaitFor(() => OnUi(() => ActiveView() == "RelatedMessagesViewPanel" && ShownItems().Contains(subject)
+                    && Controller.ActiveView.Panels.All(panel => panel.LoadingState == DataPanel.PanelLoadingState.Loaded)
+                    && ListItems(Controller.SideBar.SearchPad).Any(item => item.ToString() == subject)
+                    && entities.All(Texts(Controller.SideBar.SearchPad).Contains)));
+            }
+
+            private static string[] Texts(Control control)
+            {
+                return control.Controls.Cast<Control>().Where(child => child.Visible)
+                    .SelectMany(child => Texts(child).Concat(new[] { child.Text })).ToArray();
+            }
+        }
+    }
+}
