@@ -22,7 +22,7 @@ namespace Priberex.Tests.Commands
     /// Starts the add-in once in the Outlook stand-in with the debug UI on (so the "&amp;Prilator"
     /// menu is built under Outlook 2010) and works its ribbon, menu and dialogs.
     /// </summary>
-    public class CommandsTest : IClassFixture<CommandsTest.StartedAddIn>
+    public partial class CommandsTest : IClassFixture<CommandsTest.StartedAddIn>
     {
         private readonly Probe _addIn;
 
@@ -106,7 +106,7 @@ namespace Priberex.Tests.Commands
         /// Plays Outlook on its own UI thread as OutlookStandIn.exe does, with a fresh profile and
         /// the first-launch experience done; every step runs on that thread.
         /// </summary>
-        public class Probe : MarshalByRefObject
+        public partial class Probe : MarshalByRefObject
         {
             private const int Timeout = 60000;
             private const string SettingsKey = @"Software\PRIBEREX\Prilator\Settings";
@@ -297,24 +297,33 @@ namespace Priberex.Tests.Commands
             }
 
             /// <summary>
-            /// Acts on the first shown form of the type, from a UI timer that ticks inside its modal loop.
+            /// Acts on the first shown form of the type, from a UI timer that ticks inside its modal loop
+            /// (a failed act closes the form rather than leave a modal loop open); the timer can be
+            /// disposed once the form can no longer come.
             /// </summary>
-            private void WhenShown<TForm>(Action<TForm> act) where TForm : Form
+            private System.Windows.Forms.Timer WhenShown<TForm>(Action<TForm> act, Func<TForm, bool> which = null) where TForm : Form
             {
-                OnUi(() =>
+                return OnUi(() =>
                 {
                     var timer = new System.Windows.Forms.Timer { Interval = 100 };
                     timer.Tick += (sender, e) =>
                     {
-                        var form = System.Windows.Forms.Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Visible);
+                        var form = System.Windows.Forms.Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Visible && (which == null || which(f)));
                         if (form != null)
                         {
                             timer.Dispose();
-                            act(form);
+                            try
+                            {
+                                act(form);
+                            }
+                            catch (Exception)
+                            {
+                                form.Close();
+                            }
                         }
                     };
                     timer.Start();
-                    return 0;
+                    return timer;
                 });
             }
 
