@@ -73,112 +73,31 @@ namespace Priberex.Tests.Commands
             Assert.Equal(new[] { "True", entryId }, _addIn.FindEmailInSettings(entryId));
         }
 
-        public sealed class StartedAddIn : IDisposable
+        public sealed class StartedAddIn : StandInFixture<Probe>
         {
-            private readonly AppDomain _domain;
-
             public StartedAddIn()
+                : base("commands")
             {
-                string binDirectory = Path.GetDirectoryName(typeof(CommandsTest).Assembly.Location);
-                _domain = AppDomain.CreateDomain("commands", null, new AppDomainSetup { ApplicationBase = binDirectory });
-                AddIn = (Probe)_domain.CreateInstanceAndUnwrap(typeof(Probe).Assembly.FullName, typeof(Probe).FullName);
-                try
-                {
-                    AddIn.Start(Path.Combine(binDirectory, "SampleMailbox", "mailbox.xml"));
-                }
-                catch
-                {
-                    Dispose();
-                    throw;
-                }
-            }
-
-            public Probe AddIn { get; private set; }
-
-            public void Dispose()
-            {
-                AddIn.Stop();
-                AppDomain.Unload(_domain);
             }
         }
 
         /// <summary>
-        /// Plays Outlook on its own UI thread as OutlookStandIn.exe does, with a fresh profile and
-        /// the first-launch experience done; every step runs on that thread.
+        /// Plays Outlook with a fresh profile, the first-launch experience done and the debug UI on,
+        /// its ribbon shown; every step runs on its UI thread.
         /// </summary>
-        public partial class Probe : MarshalByRefObject
+        public partial class Probe : StandInProbe, IStartable
         {
-            private const int Timeout = 60000;
-            private const string SettingsKey = @"Software\PRIBEREX\Prilator\Settings";
-            private static readonly string[] SavedSettings = { "Startup.IsFirstLaunch", "_Debug.EnableDebugUi", VersionLocator.CurrentVersionKeyName };
-
-            private readonly Dictionary<string, object> _savedSettings = new Dictionary<string, object>();
-            private Mailbox _mailbox;
-            private ApplicationClass _application;
-            private Explorer _explorer;
-            private AddInHost _host;
-            private ExplorerForm _window;
-            private Thread _uiThread;
-
             private static ApplicationContext Context
             {
                 get { return MercedAddIn.Context; }
             }
 
-            public override object InitializeLifetimeService()
-            {
-                return null;
-            }
-
             public void Start(string mailboxPath)
             {
-                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(SettingsKey))
-                {
-                    foreach (string name in SavedSettings)
-                        _savedSettings[name] = key.GetValue(name);
-                    key.SetValue("Startup.IsFirstLaunch", 0);
-                    key.SetValue("_Debug.EnableDebugUi", 1);
-                    key.SetValue(VersionLocator.CurrentVersionKeyName, AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-                }
-
-                _mailbox = Mailbox.Load(mailboxPath);
-                _mailbox.ProfileName = "commands-" + Guid.NewGuid().ToString("N");
-                var started = new ManualResetEvent(false);
-                _uiThread = new Thread(() =>
-                {
-                    _application = new ApplicationClass(_mailbox);
-                    _explorer = _application.Explorers.Add(_application.Session.GetFolderFromID(Folder("Inbox").EntryID));
-                    _host = new AddInHost(_application, Program.AddInProgId);
-                    var taskPanes = new TaskPaneFactory(_application);
-                    _window = new ExplorerForm(_application, _explorer, _host);
-                    taskPanes.Windows[_explorer] = _window;
-                    _host.Connect(taskPanes);
-                    _window.ShowRibbon(new RibbonBar(_host, _host.GetCustomUI("Microsoft.Outlook.Explorer")));
-                    _host.StartupComplete();
-                    started.Set();
-                    System.Windows.Forms.Application.Run(_window);
-                });
-                _uiThread.SetApartmentState(ApartmentState.STA);
-                _uiThread.Start();
-                started.WaitOne();
+                StartOutlook(Mailbox.Load(mailboxPath), "commands", new Dictionary<string, object> { { "Startup.IsFirstLaunch", 0 }, { "_Debug.EnableDebugUi", 1 } },
+                    () => _window.ShowRibbon(new RibbonBar(_host, _host.GetCustomUI("Microsoft.Outlook.Explorer"))));
                 if (!WaitFor(() => Context != null && Context.InitializationManager.InitializationComplete && Menu() != null))
                     throw new InvalidOperationException("The add-in did not start with its menu.");
-            }
-
-            public void Stop()
-            {
-                _window.BeginInvoke((Action)_window.Close);
-                _uiThread.Join(Timeout);
-                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(SettingsKey))
-                {
-                    foreach (var saved in _savedSettings)
-                    {
-                        if (saved.Value != null)
-                            key.SetValue(saved.Key, saved.Value);
-                        else
-                            key.DeleteValue(saved.Key, false);
-                    }
-                }
             }
 
             /// <summary>
@@ -325,28 +244,6 @@ namespace Priberex.Tests.Commands
                     timer.Start();
                     return timer;
                 });
-            }
-
-            private T OnUi<T>(Func<T> call)
-            {
-                return (T)_window.Invoke(call);
-            }
-
-            private MailFolder Folder(string name)
-            {
-                return _mailbox.AllFolders.First(folder => folder.Name == name);
-            }
-
-            private static bool WaitFor(Func<bool> condition, int timeout = Timeout)
-            {
-                var end = DateTime.Now.AddMilliseconds(timeout);
-                while (!condition())
-                {
-                    if (DateTime.Now > end)
-                        return false;
-                    Thread.Sleep(100);
-                }
-                return true;
             }
 
             private class RibbonControl : IRibbonControl

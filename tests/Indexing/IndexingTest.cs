@@ -81,106 +81,38 @@ namespace Priberex.Tests.Indexing
             Assert.All(sentEntryIds, entryId => Assert.True(_addIn.WaitUntilIndexed(entryId, true)));
         }
 
-        public sealed class StartedAddIn : IDisposable
+        public sealed class StartedAddIn : StandInFixture<Probe>
         {
-            private readonly AppDomain _domain;
-
             public StartedAddIn()
+                : base("indexing")
             {
-                string binDirectory = Path.GetDirectoryName(typeof(IndexingTest).Assembly.Location);
-                _domain = AppDomain.CreateDomain("indexing", null, new AppDomainSetup { ApplicationBase = binDirectory });
-                AddIn = (Probe)_domain.CreateInstanceAndUnwrap(typeof(Probe).Assembly.FullName, typeof(Probe).FullName);
-                AddIn.Start(Path.Combine(binDirectory, "SampleMailbox", "mailbox.xml"));
-            }
-
-            public Probe AddIn { get; private set; }
-
-            public void Dispose()
-            {
-                AddIn.Stop();
-                AppDomain.Unload(_domain);
             }
         }
 
         /// <summary>
-        /// Plays Outlook on its own UI thread, as OutlookStandIn.exe does, with a fresh profile (so
-        /// a fresh index) and the first-launch experience already done.
+        /// Plays Outlook with a fresh profile (so a fresh index) and the first-launch experience
+        /// already done.
         /// </summary>
-        public class Probe : MarshalByRefObject
+        public class Probe : StandInProbe, IStartable
         {
-            private const int Timeout = 60000;
-            private const string SettingsKey = @"Software\PRIBEREX\Prilator\Settings";
-            private static readonly string[] SavedSettings = { "Startup.IsFirstLaunch", VersionLocator.CurrentVersionKeyName };
-
             private readonly List<string> _statusTexts = new List<string>();
             private readonly List<string> _announcedEntryIds = new List<string>();
-            private readonly Dictionary<string, object> _savedSettings = new Dictionary<string, object>();
-            private Mailbox _mailbox;
-            private ExplorerForm _window;
-            private Thread _uiThread;
 
             private static ApplicationContext Context
             {
                 get { return MercedAddIn.Context; }
             }
 
-            public override object InitializeLifetimeService()
-            {
-                return null;
-            }
-
             public void Start(string mailboxPath)
             {
-                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(SettingsKey))
-                {
-                    foreach (string name in SavedSettings)
-                        _savedSettings[name] = key.GetValue(name);
-                    key.SetValue("Startup.IsFirstLaunch", "False");
-                    key.SetValue(VersionLocator.CurrentVersionKeyName, AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-                }
-
-                _mailbox = Mailbox.Load(mailboxPath);
-                _mailbox.ProfileName = "indexing-" + Guid.NewGuid().ToString("N");
-                var started = new ManualResetEvent(false);
-                _uiThread = new Thread(() =>
-                {
-                    var application = new ApplicationClass(_mailbox);
-                    var explorer = application.Explorers.Add(application.Session.GetFolderFromID(Folder("Inbox").EntryID));
-                    var host = new AddInHost(application, Program.AddInProgId);
-                    var taskPanes = new TaskPaneFactory(application);
-                    _window = new ExplorerForm(application, explorer, host);
-                    taskPanes.Windows[explorer] = _window;
-                    host.Connect(taskPanes);
-                    Context.EventDispatcher.MailItemIndexed += mailItem => { lock (_announcedEntryIds) _announcedEntryIds.Add(mailItem.EntryId); };
-                    host.StartupComplete();
-                    started.Set();
-                    System.Windows.Forms.Application.Run(_window);
-                });
-                _uiThread.SetApartmentState(ApartmentState.STA);
-                _uiThread.Start();
-                started.WaitOne();
+                StartOutlook(Mailbox.Load(mailboxPath), "indexing", new Dictionary<string, object> { { "Startup.IsFirstLaunch", "False" } },
+                    () => Context.EventDispatcher.MailItemIndexed += mailItem => { lock (_announcedEntryIds) _announcedEntryIds.Add(mailItem.EntryId); });
 
                 // The status panel's controller is made as soon as the crawler exists, before the
                 // crawl starts, and records what it would show.
                 Assert.True(WaitFor(() => Context.OutlookCrawler != null));
                 new IndexStatusController(new RecordingPanel(_statusTexts));
                 Assert.True(WaitFor(() => Context.InitializationManager.InitializationComplete && Context.OutlookItemSynchronizer.TotalFolderCount > 0 && !Context.OutlookCrawler.IsCrawling));
-            }
-
-            public void Stop()
-            {
-                _window.BeginInvoke((Action)_window.Close);
-                _uiThread.Join(Timeout);
-                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(SettingsKey))
-                {
-                    foreach (var saved in _savedSettings)
-                    {
-                        if (saved.Value != null)
-                            key.SetValue(saved.Key, saved.Value);
-                        else
-                            key.DeleteValue(saved.Key, false);
-                    }
-                }
             }
 
             public string[] MailEntryIds(params string[] folderNames)
@@ -257,22 +189,6 @@ namespace Priberex.Tests.Indexing
                 }
             }
 
-            private MailFolder Folder(string name)
-            {
-                return _mailbox.AllFolders.First(folder => folder.Name == name);
-            }
-
-            private static bool WaitFor(Func<bool> condition, int timeout = Timeout)
-            {
-                var deadline = DateTime.Now.AddMilliseconds(timeout);
-                while (!condition())
-                {
-                    if (DateTime.Now > deadline)
-                        return false;
-                    Thread.Sleep(100);
-                }
-                return true;
-            }
         }
 
         /// <summary>

@@ -125,13 +125,11 @@ namespace Priberex.Tests.Logs
                 probe.Start(Path.Combine(BinDirectory, "SampleMailbox", "mailbox.xml"), usageLogEnabled);
                 try
                 {
-                    string[] result = step(probe);
-                    return result.Concat(probe.Stop()).ToArray();
+                    return step(probe).Concat(probe.UsageLog()).ToArray();
                 }
-                catch
+                finally
                 {
                     probe.Stop();
-                    throw;
                 }
             }
             finally
@@ -144,15 +142,10 @@ namespace Priberex.Tests.Logs
         /// Plays Outlook on its own UI thread with a fresh, empty profile, the first launch done, the
         /// given UsageLog.Enabled and no notification shown before; Stop puts the settings back.
         /// </summary>
-        public class Probe : MarshalByRefObject
+        public class Probe : StandInProbe
         {
-            private const string SettingsKey = @"Software\PRIBEREX\Prilator\Settings";
             private const string NotificationsKey = @"Software\PRIBEREX\Prilator\Notifications";
-            private static readonly string[] SavedSettings = { "Startup.IsFirstLaunch", "UsageLog.Enabled", "UsageLog.NeverRemind", VersionLocator.CurrentVersionKeyName };
 
-            private readonly System.Collections.Generic.Dictionary<string, object> _savedSettings = new System.Collections.Generic.Dictionary<string, object>();
-            private ExplorerForm _window;
-            private Thread _uiThread;
             private Guid _sessionId;
 
             private static Priberex.Merced.Outlook.Core.ApplicationContext Context
@@ -160,68 +153,24 @@ namespace Priberex.Tests.Logs
                 get { return MercedAddIn.Context; }
             }
 
-            public override object InitializeLifetimeService()
-            {
-                return null;
-            }
-
             public void Start(string mailboxPath, bool usageLogEnabled)
             {
-                using (var key = Registry.CurrentUser.CreateSubKey(SettingsKey))
-                {
-                    foreach (string name in SavedSettings)
-                        _savedSettings[name] = key.GetValue(name);
-                    key.SetValue("Startup.IsFirstLaunch", "False");
-                    key.SetValue("UsageLog.Enabled", usageLogEnabled ? 1 : 0);
-                    key.DeleteValue("UsageLog.NeverRemind", false);
-                    key.SetValue(VersionLocator.CurrentVersionKeyName, AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-                }
                 Registry.CurrentUser.DeleteSubKeyTree(NotificationsKey, false);
-
                 var mailbox = Mailbox.Load(mailboxPath);
-                mailbox.ProfileName = "logs-" + Guid.NewGuid().ToString("N");
                 // Nothing to index: these jobs need no mail.
                 foreach (MailFolder folder in mailbox.AllFolders)
                     folder.Items.Clear();
-                var started = new ManualResetEvent(false);
-                _uiThread = new Thread(() =>
-                {
-                    var application = new ApplicationClass(mailbox);
-                    var inbox = mailbox.AllFolders.First(folder => folder.Name == "Inbox");
-                    var explorer = application.Explorers.Add(application.Session.GetFolderFromID(inbox.EntryID));
-                    var host = new AddInHost(application, Program.AddInProgId);
-                    var taskPanes = new TaskPaneFactory(application);
-                    _window = new ExplorerForm(application, explorer, host);
-                    taskPanes.Windows[explorer] = _window;
-                    host.Connect(taskPanes);
-                    host.StartupComplete();
-                    started.Set();
-                    System.Windows.Forms.Application.Run(_window);
-                });
-                _uiThread.SetApartmentState(ApartmentState.STA);
-                _uiThread.Start();
-                started.WaitOne();
+                StartOutlook(mailbox, "logs", new System.Collections.Generic.Dictionary<string, object>
+                    { { "Startup.IsFirstLaunch", "False" }, { "UsageLog.Enabled", usageLogEnabled ? 1 : 0 }, { "UsageLog.NeverRemind", null } });
                 Assert.True(WaitFor(() => Context.InitializationManager.InitializationComplete));
                 _sessionId = Context.UsageLogManager.SessionId;
             }
 
             /// <summary>
-            /// Closes Outlook; gives the usage log file and this session's id.
+            /// The usage log file and this session's id.
             /// </summary>
-            public string[] Stop()
+            public string[] UsageLog()
             {
-                _window.BeginInvoke((Action)_window.Close);
-                _uiThread.Join(60000);
-                using (var key = Registry.CurrentUser.CreateSubKey(SettingsKey))
-                {
-                    foreach (var saved in _savedSettings)
-                    {
-                        if (saved.Value != null)
-                            key.SetValue(saved.Key, saved.Value);
-                        else
-                            key.DeleteValue(saved.Key, false);
-                    }
-                }
                 return new[] { Path.Combine(FileUtilities.GetTemporaryDirectoryName("Usage Log"), ClientIdUtilities.ClientId + ".log"), _sessionId.ToString() };
             }
 
@@ -287,11 +236,6 @@ namespace Priberex.Tests.Logs
             {
                 notification.Controls.OfType<ButtonEx>().Single(button => button.Text == text).PerformClick();
                 return true;
-            }
-
-            private T OnUi<T>(Func<T> call)
-            {
-                return (T)_window.Invoke(call);
             }
         }
     }

@@ -72,101 +72,25 @@ namespace Priberex.Tests.Redemption
             Assert.Equal(new[] { "slid in", "notification drawn", "welcome view drawn" }, _addIn.DrawPanels());
         }
 
-        public sealed class StartedAddIn : IDisposable
+        public sealed class StartedAddIn : StandInFixture<Probe>
         {
-            private readonly AppDomain _domain;
-
             public StartedAddIn()
+                : base("redemption")
             {
-                string binDirectory = Path.GetDirectoryName(typeof(RedemptionTest).Assembly.Location);
-                _domain = AppDomain.CreateDomain("redemption", null, new AppDomainSetup { ApplicationBase = binDirectory });
-                AddIn = (Probe)_domain.CreateInstanceAndUnwrap(typeof(Probe).Assembly.FullName, typeof(Probe).FullName);
-                string error = AddIn.Start(Path.Combine(binDirectory, "SampleMailbox", "mailbox.xml"));
-                if (error != null)
-                {
-                    Dispose();
-                    throw new InvalidOperationException(error);
-                }
-            }
-
-            public Probe AddIn { get; private set; }
-
-            public void Dispose()
-            {
-                AddIn.Stop();
-                AppDomain.Unload(_domain);
             }
         }
 
         /// <summary>
-        /// Plays Outlook on its own UI thread with a fresh profile, animations on and the first
-        /// launch done; every step runs on that thread and gives plain values (an error as text).
+        /// Plays Outlook with a fresh profile, animations on and the first launch done; every step
+        /// runs on its UI thread and gives plain values (an error as text).
         /// </summary>
-        public class Probe : MarshalByRefObject
+        public class Probe : StandInProbe, IStartable
         {
-            private const int Timeout = 60000;
-            private const string SettingsKey = @"Software\PRIBEREX\Prilator\Settings";
-            private static readonly string[] SavedSettings = { "Startup.IsFirstLaunch", "Animations.EnableAnimations", VersionLocator.CurrentVersionKeyName };
-
-            private readonly Dictionary<string, object> _savedSettings = new Dictionary<string, object>();
-            private Mailbox _mailbox;
-            private ApplicationClass _application;
-            private Form _window;
-            private Thread _uiThread;
-
-            public override object InitializeLifetimeService()
+            public void Start(string mailboxPath)
             {
-                return null;
-            }
-
-            public string Start(string mailboxPath)
-            {
-                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(SettingsKey))
-                {
-                    foreach (string name in SavedSettings)
-                        _savedSettings[name] = key.GetValue(name);
-                    key.SetValue("Startup.IsFirstLaunch", 0);
-                    key.SetValue("Animations.EnableAnimations", 1);
-                    key.SetValue(VersionLocator.CurrentVersionKeyName, AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-                }
-
-                _mailbox = Mailbox.Load(mailboxPath);
-                _mailbox.ProfileName = "redemption-" + Guid.NewGuid().ToString("N");
-                var started = new ManualResetEvent(false);
-                _uiThread = new Thread(() =>
-                {
-                    _application = new ApplicationClass(_mailbox);
-                    var explorer = _application.Explorers.Add(_application.Session.GetFolderFromID(Folder("Inbox").EntryID));
-                    var host = new AddInHost(_application, Program.AddInProgId);
-                    var taskPanes = new TaskPaneFactory(_application);
-                    var window = new ExplorerForm(_application, explorer, host);
-                    _window = window;
-                    taskPanes.Windows[explorer] = window;
-                    host.Connect(taskPanes);
-                    host.StartupComplete();
-                    started.Set();
-                    System.Windows.Forms.Application.Run(_window);
-                });
-                _uiThread.SetApartmentState(ApartmentState.STA);
-                _uiThread.Start();
-                started.WaitOne();
-                return WaitFor(() => MercedAddIn.Context != null && MercedAddIn.Context.InitializationManager.InitializationComplete) ? null : "The add-in did not start.";
-            }
-
-            public void Stop()
-            {
-                _window.BeginInvoke((Action)_window.Close);
-                _uiThread.Join(Timeout);
-                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(SettingsKey))
-                {
-                    foreach (var saved in _savedSettings)
-                    {
-                        if (saved.Value != null)
-                            key.SetValue(saved.Key, saved.Value);
-                        else
-                            key.DeleteValue(saved.Key, false);
-                    }
-                }
+                StartOutlook(Mailbox.Load(mailboxPath), "redemption", new Dictionary<string, object> { { "Startup.IsFirstLaunch", 0 }, { "Animations.EnableAnimations", 1 } });
+                if (!WaitFor(() => MercedAddIn.Context != null && MercedAddIn.Context.InitializationManager.InitializationComplete))
+                    throw new InvalidOperationException("The add-in did not start.");
             }
 
             public string[] CanEditInContacts(params string[] addresses)
@@ -274,7 +198,7 @@ namespace Priberex.Tests.Redemption
                 return new MailItemHelper(OutlookUtilities.GetMailItemFromEntryId(item.EntryID), MercedAddIn.Context);
             }
 
-            private T OnUi<T>(Func<T> call) where T : class
+            private new T OnUi<T>(Func<T> call) where T : class
             {
                 return (T)_window.Invoke((Func<object>)(() =>
                 {
@@ -292,23 +216,6 @@ namespace Priberex.Tests.Redemption
             private int OnUi(Func<int> call)
             {
                 return (int)_window.Invoke(call);
-            }
-
-            private MailFolder Folder(string name)
-            {
-                return _mailbox.AllFolders.First(folder => folder.Name == name);
-            }
-
-            private static bool WaitFor(Func<bool> condition, int timeout = Timeout)
-            {
-                var end = DateTime.Now.AddMilliseconds(timeout);
-                while (!condition())
-                {
-                    if (DateTime.Now > end)
-                        return false;
-                    Thread.Sleep(100);
-                }
-                return true;
             }
         }
     }

@@ -27,7 +27,7 @@ namespace Priberex.Tests.Sidebar
 
         public SidebarTest(StartedAddIn startedAddIn)
         {
-            _sidebar = startedAddIn.Sidebar;
+            _sidebar = startedAddIn.AddIn;
         }
 
         [Fact]
@@ -79,103 +79,30 @@ namespace Priberex.Tests.Sidebar
             Assert.True(_sidebar.Preview("Carla Diaz"));
         }
 
-        public sealed class StartedAddIn : IDisposable
+        public sealed class StartedAddIn : StandInFixture<Probe>
         {
-            private readonly AppDomain _domain;
-
             public StartedAddIn()
+                : base("sidebar")
             {
-                string binDirectory = Path.GetDirectoryName(typeof(SidebarTest).Assembly.Location);
-                _domain = AppDomain.CreateDomain("sidebar", null, new AppDomainSetup { ApplicationBase = binDirectory });
-                Sidebar = (Probe)_domain.CreateInstanceAndUnwrap(typeof(Probe).Assembly.FullName, typeof(Probe).FullName);
-                Sidebar.Start(Path.Combine(binDirectory, "SampleMailbox", "mailbox.xml"));
-            }
-
-            public Probe Sidebar { get; private set; }
-
-            public void Dispose()
-            {
-                Sidebar.Stop();
-                AppDomain.Unload(_domain);
             }
         }
 
         /// <summary>
-        /// Plays Outlook on its own UI thread with a fresh profile (so a fresh index) and the first
-        /// launch done; every look at the sidebar runs on that thread.
+        /// Plays Outlook with a fresh profile (so a fresh index) and the first launch done; every
+        /// look at the sidebar runs on its UI thread.
         /// </summary>
-        public class Probe : MarshalByRefObject
+        public class Probe : StandInProbe, IStartable
         {
-            protected const int Timeout = 60000;
-            private const string SettingsKey = @"Software\PRIBEREX\Prilator\Settings";
-            private static readonly string[] SavedSettings = { "Startup.IsFirstLaunch", VersionLocator.CurrentVersionKeyName };
-
-            private readonly Dictionary<string, object> _savedSettings = new Dictionary<string, object>();
-            private Mailbox _mailbox;
-            private ApplicationClass _application;
-            private Explorer _explorer;
-            private Form _window;
-            private Thread _uiThread;
-
             protected static OutlookSideBarController Controller
             {
                 get { return MercedAddIn.Context.UiManager.ExplorerWrappers.First().SideBarController; }
             }
 
-            public override object InitializeLifetimeService()
-            {
-                return null;
-            }
-
             public void Start(string mailboxPath)
             {
-                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(SettingsKey))
-                {
-                    foreach (string name in SavedSettings)
-                        _savedSettings[name] = key.GetValue(name);
-                    key.SetValue("Startup.IsFirstLaunch", "False");
-                    key.SetValue(VersionLocator.CurrentVersionKeyName, AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-                }
-
-                _mailbox = Mailbox.Load(mailboxPath);
-                _mailbox.ProfileName = "sidebar-" + Guid.NewGuid().ToString("N");
-                var started = new ManualResetEvent(false);
-                _uiThread = new Thread(() =>
-                {
-                    _application = new ApplicationClass(_mailbox);
-                    _explorer = _application.Explorers.Add(_application.Session.GetFolderFromID(Folder("Inbox").EntryID));
-                    var host = new AddInHost(_application, Program.AddInProgId);
-                    var taskPanes = new TaskPaneFactory(_application);
-                    var window = new ExplorerForm(_application, _explorer, host);
-                    _window = window;
-                    taskPanes.Windows[_explorer] = window;
-                    host.Connect(taskPanes);
-                    host.StartupComplete();
-                    started.Set();
-                    System.Windows.Forms.Application.Run(window);
-                });
-                _uiThread.SetApartmentState(ApartmentState.STA);
-                _uiThread.Start();
-                started.WaitOne();
-
+                StartOutlook(Mailbox.Load(mailboxPath), "sidebar", new Dictionary<string, object> { { "Startup.IsFirstLaunch", "False" } });
                 Assert.True(WaitFor(() => MercedAddIn.Context.InitializationManager.InitializationComplete && !MercedAddIn.Context.OutlookCrawler.IsCrawling
                     && MercedAddIn.Context.UiManager.ExplorerWrappers.Any(wrapper => wrapper.SideBarController != null)));
-            }
-
-            public void Stop()
-            {
-                _window.BeginInvoke((Action)_window.Close);
-                _uiThread.Join(Timeout);
-                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(SettingsKey))
-                {
-                    foreach (var saved in _savedSettings)
-                    {
-                        if (saved.Value != null)
-                            key.SetValue(saved.Key, saved.Value);
-                        else
-                            key.DeleteValue(saved.Key, false);
-                    }
-                }
             }
 
             /// <summary>
@@ -271,33 +198,6 @@ namespace Priberex.Tests.Sidebar
             private MailboxItem Mail(string folderName, string subject)
             {
                 return Folder(folderName).Items.First(item => item.Subject == subject);
-            }
-
-            private MailFolder Folder(string name)
-            {
-                return _mailbox.AllFolders.First(folder => folder.Name == name);
-            }
-
-            protected T OnUi<T>(Func<T> function)
-            {
-                return (T)_window.Invoke(function);
-            }
-
-            protected void OnUi(Action action)
-            {
-                _window.Invoke(action);
-            }
-
-            protected static bool WaitFor(Func<bool> condition, int timeout = Timeout)
-            {
-                var deadline = DateTime.Now.AddMilliseconds(timeout);
-                while (!condition())
-                {
-                    if (DateTime.Now > deadline)
-                        return false;
-                    Thread.Sleep(100);
-                }
-                return true;
             }
         }
     }

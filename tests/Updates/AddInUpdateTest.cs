@@ -67,21 +67,17 @@ namespace Priberex.Tests.Updates
         /// </summary>
         public class Probe : Priberex.Tests.Logs.LogsTest.Probe
         {
-            private const string SettingsKey = @"Software\PRIBEREX\Prilator\Settings";
-            private static readonly string[] Names = { "Updates.ServiceUrl", "Updates.Enabled", "Updates.Silent", "SocialMedia.NeverRemind", VersionLocator.PreviousVersionKeyName };
-
             public string[] ShowAndInstallUpdate(string mailboxPath, string serviceUrl)
             {
-                var saved = new System.Collections.Generic.Dictionary<string, object>();
+                // The install sets the previous version's path: it is kept as it is, to be put back too.
+                object previousVersion;
                 using (var key = Registry.CurrentUser.CreateSubKey(SettingsKey))
+                    previousVersion = key.GetValue(VersionLocator.PreviousVersionKeyName);
+                SetSettings(new System.Collections.Generic.Dictionary<string, object>
                 {
-                    foreach (string name in Names)
-                        saved[name] = key.GetValue(name);
-                    key.SetValue("Updates.ServiceUrl", serviceUrl);
-                    key.SetValue("Updates.Enabled", 1);
-                    key.SetValue("Updates.Silent", 0);
-                    key.SetValue("SocialMedia.NeverRemind", 1);
-                }
+                    { "Updates.ServiceUrl", serviceUrl }, { "Updates.Enabled", 1 }, { "Updates.Silent", 0 }, { "SocialMedia.NeverRemind", 1 },
+                    { VersionLocator.PreviousVersionKeyName, previousVersion }
+                });
                 string installed = Path.Combine(VersionLocator.GetApplicationVersionRootPath(), "1.2.0.0");
                 try
                 {
@@ -89,11 +85,11 @@ namespace Priberex.Tests.Updates
                     try
                     {
                         NotificationPanel panel = null;
-                        WaitFor(() => (panel = SideBar() == null ? null : SideBar().NotificationPanel) != null && Shown(panel) is UpdateNotification);
+                        WaitFor(() => (panel = SideBar() == null ? null : SideBar().NotificationPanel) != null && Shown(panel) is UpdateNotification, 120000);
                         string notice = Shown(panel) == null ? null : Shown(panel).NotificationText;
                         if (notice != null)
                             OnUi(() => { Shown(panel).Controls.OfType<ButtonEx>().Single(button => button.Text == Texts.SoftwareUpdatesOKButtonText).PerformClick(); return true; });
-                        WaitFor(() => File.Exists(Path.Combine(installed, "readme.txt")) && Shown(panel) != null && Shown(panel).NotificationText != notice);
+                        WaitFor(() => File.Exists(Path.Combine(installed, "readme.txt")) && Shown(panel) != null && Shown(panel).NotificationText != notice, 120000);
                         return new[] { notice, File.Exists(Path.Combine(installed, "readme.txt")) ? File.ReadAllText(Path.Combine(installed, "readme.txt")) : null,
                             Shown(panel) == null ? null : Shown(panel).NotificationText };
                     }
@@ -108,9 +104,7 @@ namespace Priberex.Tests.Updates
                 }
                 finally
                 {
-                    using (var key = Registry.CurrentUser.CreateSubKey(SettingsKey))
-                        foreach (var value in saved)
-                            if (value.Value != null) key.SetValue(value.Key, value.Value); else key.DeleteValue(value.Key, false);
+                    RestoreSettings();
                     if (Directory.Exists(installed))
                         Directory.Delete(installed, true);
                 }
@@ -122,19 +116,9 @@ namespace Priberex.Tests.Updates
                 return wrapper == null || wrapper.SideBarController == null ? null : wrapper.SideBarController.SideBar;
             }
 
-            private static Notification Shown(NotificationPanel panel)
+            private Notification Shown(NotificationPanel panel)
             {
                 return OnUi(() => panel.Visible ? panel.Controls.Cast<Control>().SelectMany(child => child.Controls.OfType<Notification>()).SingleOrDefault() : null);
-            }
-
-            private static T OnUi<T>(Func<T> call)
-            {
-                return (T)SideBar().Invoke(call);
-            }
-
-            private static void WaitFor(Func<bool> condition)
-            {
-                SpinWait.SpinUntil(() => { Thread.Sleep(200); return condition(); }, 120000);
             }
         }
     }

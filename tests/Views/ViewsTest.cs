@@ -21,7 +21,7 @@ namespace Priberex.Tests.Views
 
         public ViewsTest(StartedAddIn startedAddIn)
         {
-            _sidebar = startedAddIn.Sidebar;
+            _sidebar = startedAddIn.AddIn;
         }
 
         /// <summary>
@@ -83,24 +83,11 @@ namespace Priberex.Tests.Views
             Assert.True(_sidebar.Drop("Budget review 2024", "IBM", "climate change"));
         }
 
-        public sealed class StartedAddIn : IDisposable
+        public sealed class StartedAddIn : StandInFixture<ViewsProbe>
         {
-            private readonly AppDomain _domain;
-
             public StartedAddIn()
+                : base("views")
             {
-                string binDirectory = Path.GetDirectoryName(typeof(ViewsTest).Assembly.Location);
-                _domain = AppDomain.CreateDomain("views", null, new AppDomainSetup { ApplicationBase = binDirectory });
-                Sidebar = (ViewsProbe)_domain.CreateInstanceAndUnwrap(typeof(ViewsProbe).Assembly.FullName, typeof(ViewsProbe).FullName);
-                Sidebar.Start(Path.Combine(binDirectory, "SampleMailbox", "mailbox.xml"));
-            }
-
-            public ViewsProbe Sidebar { get; private set; }
-
-            public void Dispose()
-            {
-                Sidebar.Stop();
-                AppDomain.Unload(_domain);
             }
         }
 
