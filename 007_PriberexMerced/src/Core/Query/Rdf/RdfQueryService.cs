@@ -120,7 +120,7 @@ namespace Priberex.Merced.Core.Query.Rdf
 
         bool TryCreateExtendedNode(Identity sameAsId, Identity typeId, Identity nodeId, string name, out INode node)
         {
-            var abstractText = _store.GetValues<string>(sameAsId, Identity.FromString("http://www.w3.org/2000/01/rdf-schema#comment#http://www.w3.org/2000/01/rdf-schema#Literal")).FirstOrDefault();
+            var abstractText = _store.GetValues<string>(sameAsId, Identity.FromString("http://www.w3.org/2000/01/rdf-schema#comment")).FirstOrDefault();
             // The four homepage predicates are merged with Union and the first value wins, so
             // which one is picked when several exist depends on store order, not on a fixed
             // priority.

@@ -587,6 +587,13 @@ namespace Priberex.Merced.Outlook.Utilities
             catch (IOException)
             {
             }
+            finally
+            {
+                if (response != null)
+                {
+                    response.Close();
+                }
+            }
             return html;
         }
  
@@ -605,8 +612,10 @@ namespace Priberex.Merced.Outlook.Utilities
                 try
                 {
                     WebRequest request = WebRequest.Create(url);
-                    WebResponse wresponse = request.GetResponse();
-                    image = Image.FromStream(wresponse.GetResponseStream());
+                    using (WebResponse wresponse = request.GetResponse())
+                    {
+                        image = Image.FromStream(wresponse.GetResponseStream());
+                    }
                     if (image != null)
                     {
                         if (!image.Size.IsEmpty)
@@ -646,8 +655,10 @@ namespace Priberex.Merced.Outlook.Utilities
                     try
                     {
                         WebRequest request = WebRequest.Create(url);
-                        WebResponse wresponse = request.GetResponse();
-                        image = Image.FromStream(wresponse.GetResponseStream());
+                        using (WebResponse wresponse = request.GetResponse())
+                        {
+                            image = Image.FromStream(wresponse.GetResponseStream());
+                        }
                         // Empty-size images are returned as null and never cached, so they are
                         // fetched again next time.
                         if (image.Size.IsEmpty)
@@ -931,6 +942,13 @@ namespace Priberex.Merced.Outlook.Utilities
             catch (IOException)
             {
                 image = WebUtilities.GetDefaultUrlIcon();
+            }
+            finally
+            {
+                if (wresponse != null)
+                {
+                    wresponse.Close();
+                }
             }
 
             return image;

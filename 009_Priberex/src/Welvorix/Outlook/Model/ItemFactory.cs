@@ -55,8 +55,8 @@ namespace Priberex.Merced.Outlook.Model
                     item = LinkItem.CreateFromNode(node);
                     break;
 
-                // Document nodes become RSS items.
-                case NodeKind.Document:
+                // Feed results (RssNode) become RSS items.
+                case NodeKind.NewsMessage:
                     item = RssItem.CreateFromNode(node);
                     break;
 
