@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Priberex.Merced.Outlook.Core;
 using Priberex.Merced.Outlook.Model;
+using Priberex.Merced.Outlook.Ui.Controls;
+using Priberex.Merced.Outlook.Ui.Core;
 using Priberex.Merced.Outlook.Ui.Panels;
 using Priberex.Tests.Sidebar;
 using Xunit;
@@ -81,6 +85,18 @@ namespace Priberex.Tests.Views
             Assert.True(_sidebar.ShowMail("Projects", "Budget review 2024"));
 
             Assert.True(_sidebar.Drop("Budget review 2024", "IBM", "climate change"));
+        }
+
+        /// <summary>
+        /// A drag leaving a list upwards moves the pointer above it (Mono's ListView.HitTest throws
+        /// there): no error is reported.
+        /// </summary>
+        [Fact]
+        public void APointerMovedAboveAListReportsNoError()
+        {
+            Assert.True(_sidebar.ShowMail("Inbox", "Bridge survey schedule"));
+
+            Assert.True(_sidebar.MoveAboveList());
         }
 
         public sealed class StartedAddIn : StandInFixture<ViewsProbe>
@@ -166,6 +182,30 @@ namespace Priberex.Tests.Views
                     && Controller.ActiveView.Panels.All(panel => panel.LoadingState == DataPanel.PanelLoadingState.Loaded)
                     && ListItems(Controller.SideBar.SearchPad).Any(item => item.ToString() == subject)
                     && entities.All(Texts(Controller.SideBar.SearchPad).Contains)));
+            }
+
+            /// <summary>
+            /// Moves the pointer, the left button held, above the view's first list once it has items;
+            /// true when no error alert came.
+            /// </summary>
+            public bool MoveAboveList()
+            {
+                ListViewEx list = null;
+                if (!WaitFor(() => (list = OnUi(() => Lists(Controller.ActiveView).FirstOrDefault(view => view.Items.Count > 0))) != null))
+                    return false;
+                OnUi(() =>
+                {
+                    SideBarPanel.DismissErrorAlerts(false);
+                    typeof(Control).GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 0, 10, -20, 0) });
+                });
+                // The alert comes through the UI thread's queue, after the move.
+                return OnUi(() => !Controller.SideBar.ErrorAlertPanel.Visible);
+            }
+
+            private static IEnumerable<ListViewEx> Lists(Control control)
+            {
+                return control.Controls.OfType<ListViewEx>().Concat(control.Controls.Cast<Control>().SelectMany(Lists));
             }
 
             private static string[] Texts(Control control)

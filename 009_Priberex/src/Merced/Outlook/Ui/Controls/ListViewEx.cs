@@ -288,7 +288,9 @@ namespace Priberex.Merced.Outlook.Ui.Controls
     // This one also reports whether the state image or the item image is hit
     public ListViewHitTestInfo HitTest2(System.Drawing.Point location)
     {
-      ListViewHitTestInfo hitTestResult = HitTest(location);
+      // Mono's HitTest throws for a point above or left of the list; .NET's gives an empty hit outside it.
+      ListViewHitTestInfo hitTestResult = ClientRectangle.Contains(location) ? HitTest(location)
+        : new ListViewHitTestInfo(null, null, ListViewHitTestLocations.None);
 
       if (hitTestResult.Item != null)
       {
@@ -1611,7 +1613,10 @@ namespace Priberex.Merced.Outlook.Ui.Controls
       
       var data = new DataObject(typeof(Model.Item).ToString(), ItemToDrag);
       // Items are offered as a copy only, with the data keyed by the model item type's name.
-      DoDragDrop(data, DragDropEffects.Copy);
+      // Started once this move is handled: Mono's ListView reads the pressed item's index after
+      // OnMouseMove, and a drop may have emptied the list by then. Later moves start no second drag.
+      _dragBoxFromMouseDown = Rectangle.Empty;
+      BeginInvoke(new Action(() => DoDragDrop(data, DragDropEffects.Copy)));
     }
 
     private bool ShouldDoDragDrop(MouseEventArgs e)
