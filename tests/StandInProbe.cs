@@ -63,15 +63,15 @@ namespace Priberex.Tests
         /// <summary>
         /// Sets the settings and the add-in's version path (this folder), then starts Outlook on the
         /// mailbox with the explorer on its Inbox; connected runs on the UI thread once the add-in is
-        /// connected, before StartupComplete.
+        /// connected, before StartupComplete. Without a fresh profile the profile is the one named.
         /// </summary>
-        protected void StartOutlook(Mailbox mailbox, string profile, IDictionary<string, object> settings, Action connected = null)
+        protected void StartOutlook(Mailbox mailbox, string profile, IDictionary<string, object> settings, Action connected = null, bool freshProfile = true)
         {
             settings[VersionLocator.CurrentVersionKeyName] = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
             SetSettings(settings);
 
             _mailbox = mailbox;
-            _mailbox.ProfileName = profile + "-" + Guid.NewGuid().ToString("N");
+            _mailbox.ProfileName = freshProfile ? profile + "-" + Guid.NewGuid().ToString("N") : profile;
             var started = new ManualResetEvent(false);
             _uiThread = new Thread(() =>
             {

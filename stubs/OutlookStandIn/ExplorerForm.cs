@@ -223,7 +223,7 @@ namespace OutlookStandIn
             }));
         }
 
-        private static void AddMenuItems(ToolStripItemCollection items, CommandBarControls controls, bool isDropDown)
+        private void AddMenuItems(ToolStripItemCollection items, CommandBarControls controls, bool isDropDown)
         {
             foreach (CommandBarControl control in controls)
             {
@@ -238,7 +238,8 @@ namespace OutlookStandIn
                 else
                 {
                     item.Checked = ((CommandBarButton)control).State == MsoButtonState.msobstDown;
-                    item.Click += (sender, e) => control.Execute();
+                    // As in Outlook, an exception from the add-in's handler is reported and the host goes on.
+                    item.Click += (sender, e) => _host.Call(control.Caption, control.Execute);
                 }
                 items.Add(item);
             }

@@ -62,6 +62,26 @@ namespace Priberex.Tests.Redemption
         }
 
         /// <summary>
+        /// The default folders never indexed are those the store has; one it lacks (a COMException,
+        /// as Redemption gives) is left out.
+        /// </summary>
+        [Fact]
+        public void TheFoldersNeverIndexedAreTheStoresDefaultFolders()
+        {
+            Assert.Equal(new[] { "Calendar", "Contacts", "Deleted Items", "Drafts", "Outbox" }, _addIn.FoldersNeverIndexed());
+        }
+
+        /// <summary>
+        /// A forwarded mail saved as a draft is dated (MailItemHelper.DateTime) when it was saved.
+        /// </summary>
+        [Fact]
+        public void ADraftIsDatedWhenItWasSaved()
+        {
+            var dates = _addIn.SaveForwardAsDraft("Site photos");
+            Assert.InRange(dates[1], dates[0], dates[2]);
+        }
+
+        /// <summary>
         /// NotificationPanel slides a notification in (AnimatedPropertySetting) and ExpandedPanel
         /// slides its welcome view in (RadRotator), filling the rotator though the panel was
         /// resized during the slide; both draw in a form.
@@ -190,6 +210,27 @@ namespace Priberex.Tests.Redemption
                     if (form != null)
                         OnUi(() => { form.Dispose(); return 0; });
                 }
+            }
+
+            public string[] FoldersNeverIndexed()
+            {
+                return new FolderSettingsManager(MercedAddIn.Context).FoldersToNeverInclude.Values.OrderBy(name => name).ToArray();
+            }
+
+            /// <summary>
+            /// The time before the save, the draft's date as the add-in reads it, the time after.
+            /// </summary>
+            public DateTime[] SaveForwardAsDraft(string subject)
+            {
+                return OnUi(() =>
+                {
+                    var item = _mailbox.AllFolders.SelectMany(folder => folder.Items).First(i => i.Subject == subject);
+                    var draft = ((MailItem)_application.Session.GetItemFromID(item.EntryID)).Forward();
+                    var before = DateTime.UtcNow;
+                    draft.Save();
+                    var date = new MailItemHelper(OutlookUtilities.GetMailItemFromEntryId(draft.EntryID), MercedAddIn.Context).DateTime;
+                    return new[] { before, date, DateTime.UtcNow };
+                });
             }
 
             private MailItemHelper Helper(string subject)

@@ -16,7 +16,7 @@ namespace OutlookMailbox
             Kind = kind;
             Folders = new List<MailFolder>();
             Items = new List<MailboxItem>();
-            EntryID = store.Mailbox.Register(this);
+            EntryID = store.Mailbox.Register(this, FolderPath);
         }
 
         public event Action<MailboxItem> ItemAdd;
@@ -89,15 +89,16 @@ namespace OutlookMailbox
         }
 
         /// <summary>
-        /// Puts the item into this folder (out of the one it was in) and gives it an entry id.
+        /// Puts the item into this folder (out of the one it was in) and gives it an entry id (the
+        /// same for the same key, see Mailbox.Register).
         /// </summary>
-        public void Add(MailboxItem item)
+        public void Add(MailboxItem item, string key = null)
         {
             item.Parent?.Remove(item);
             lock (Store.Mailbox.SyncRoot)
             {
                 item.Parent = this;
-                item.EntryID = Store.Mailbox.Register(item);
+                item.EntryID = Store.Mailbox.Register(item, key);
                 Items.Add(item);
             }
             ItemAdd?.Invoke(item);

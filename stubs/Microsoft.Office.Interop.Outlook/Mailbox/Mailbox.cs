@@ -4,6 +4,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace OutlookMailbox
 {
@@ -86,15 +88,29 @@ namespace OutlookMailbox
 
         public IEnumerable<MailFolder> AllFolders => Stores.SelectMany(s => s.RootFolder.AllFolders);
 
-        internal string Register(object entry)
+        /// <summary>
+        /// Gives the entry an id. One made from a key (where and what the entry is in the mailbox
+        /// file) is the same at every load of the file, as Outlook keeps ids from one session to the next.
+        /// </summary>
+        internal string Register(object entry, string key = null)
         {
             lock (SyncRoot)
             {
                 // Entry ids look like MAPI's: long upper-case hex strings, unique in the mailbox.
-                string entryId = "00000000" + Guid.NewGuid().ToString("N").ToUpperInvariant() + (++_lastEntryNumber).ToString("X8");
+                string entryId;
+                int repeat = 0;
+                do
+                    entryId = "00000000" + (key == null ? Guid.NewGuid().ToString("N").ToUpperInvariant() + (++_lastEntryNumber).ToString("X8") : Hash(key) + (repeat++).ToString("X8"));
+                while (_entries.ContainsKey(entryId));
                 _entries[entryId] = entry;
                 return entryId;
             }
+        }
+
+        internal static string Hash(string key)
+        {
+            using (var md5 = MD5.Create())
+                return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(key))).Replace("-", string.Empty);
         }
 
         internal void Unregister(string entryId)
@@ -114,7 +130,7 @@ namespace OutlookMailbox
         {
             Mailbox = mailbox;
             Name = name;
-            EntryID = mailbox.Register(this);
+            EntryID = mailbox.Register(this, "store:" + name);
             RootFolder = new MailFolder(this, null, "Top of Personal Folders", MailFolderKind.Generic);
         }
 

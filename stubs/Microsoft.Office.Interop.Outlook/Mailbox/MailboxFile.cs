@@ -58,7 +58,7 @@ namespace OutlookMailbox
                 foreach (var message in conversation.OrderBy(i => i.SentOn))
                 {
                     message.ConversationIndex = previous == null
-                        ? MailboxItem.NewConversationIndex(message.SentOn)
+                        ? MailboxItem.NewConversationIndex(message.SentOn, conversation.Key)
                         : MailboxItem.ChildConversationIndex(previous.ConversationIndex, message.SentOn);
                     previous = message;
                 }
@@ -75,7 +75,7 @@ namespace OutlookMailbox
                 var folder = parent.AddFolder((string)element.Attribute("name"), kind);
                 foreach (var itemElement in element.Elements().Where(e => e.Name != "folder"))
                 {
-                    folder.Add(ReadItem(itemElement, parent.Store.Mailbox, directory));
+                    folder.Add(ReadItem(itemElement, parent.Store.Mailbox, directory), folder.FolderPath + "\n" + itemElement.ToString(SaveOptions.DisableFormatting));
                 }
                 ReadFolders(element, folder, directory);
             }

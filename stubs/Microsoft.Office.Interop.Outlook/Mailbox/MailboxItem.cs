@@ -97,6 +97,9 @@ namespace OutlookMailbox
         public void Save()
         {
             LastModificationTime = DateTime.Now;
+            // An unsent draft's received time is the time it was saved, as in Outlook.
+            if (!Sent)
+                ReceivedTime = LastModificationTime;
             if (Parent != null)
             {
                 Parent.RaiseItemChange(this);
@@ -125,7 +128,10 @@ namespace OutlookMailbox
 
         public static string TopicOf(string subject) => Regex.Replace(subject ?? string.Empty, @"^((re|fw|fwd|aw|wg)\s*:\s*)+", string.Empty, RegexOptions.IgnoreCase);
 
-        public static string NewConversationIndex(DateTime time) => "01" + (time.ToFileTimeUtc() >> 16).ToString("X10") + Guid.NewGuid().ToString("N").ToUpperInvariant();
+        /// <summary>
+        /// The GUID part is random, or made from the key (the same at every load of a mailbox file).
+        /// </summary>
+        public static string NewConversationIndex(DateTime time, string key = null) => "01" + (time.ToFileTimeUtc() >> 16).ToString("X10") + (key == null ? Guid.NewGuid().ToString("N").ToUpperInvariant() : Mailbox.Hash(key));
 
         public static string ChildConversationIndex(string parentIndex, DateTime time) => parentIndex + (time.Ticks & 0xFFFFFFFFFFL).ToString("X10");
 

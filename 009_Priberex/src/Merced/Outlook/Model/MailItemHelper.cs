@@ -54,7 +54,7 @@ namespace Priberex.Merced.Outlook.Model
         }
 
         public MailItemHelper(string entryId, string indexId, ApplicationContext context)
-            : base(context)
+            : base(context, entryId)
         {
             _entryId = entryId;
             _indexId = indexId;
