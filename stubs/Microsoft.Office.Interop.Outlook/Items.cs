@@ -181,7 +181,7 @@ namespace Microsoft.Office.Interop.Outlook
 
         internal override string Kind => "Contact";
 
-        public string FullName { get => Data.FullName; set => Data.FullName = Data.Subject = value; }
+        public string FullName { get => Data.FullName; set => Data.FullName = Data.Subject = Data.Email1DisplayName = value; }
 
         public string CompanyName { get => Data.CompanyName; set => Data.CompanyName = value; }
 

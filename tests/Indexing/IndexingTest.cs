@@ -7,6 +7,9 @@ using Microsoft.Office.Interop.Outlook;
 using OutlookMailbox;
 using OutlookStandIn;
 using Priberex.Merced.CommonShell;
+using Priberex.Merced.Core;
+using Priberex.Merced.Core.Query;
+using Priberex.Merced.Outlook.Model;
 using Priberex.Merced.Outlook.Core;
 using Priberex.Merced.Outlook.Ui.Core;
 using Priberex.Merced.Outlook.Utilities;
@@ -31,9 +34,11 @@ namespace Priberex.Tests.Indexing
         [Fact]
         public void TheStartCrawlsTheChosenFoldersIntoTheIndexAndReportsItsProgress()
         {
-            // The store writes what the indexer gave it in batches (at most 10 s later).
-            Assert.All(_addIn.MailEntryIds("Inbox", "Projects", "Sent Items"), entryId => Assert.True(_addIn.WaitUntilIndexed(entryId, true)));
-            Assert.Equal(_addIn.MailEntryIds("Inbox", "Projects", "Sent Items").OrderBy(id => id), _addIn.IndexedEntryIds().OrderBy(id => id));
+            // The store writes what the indexer gave it in batches (at most 10 s later). The
+            // Contacts folder's contacts are indexed too.
+            var entryIds = _addIn.MailEntryIds("Inbox", "Projects", "Sent Items").Concat(_addIn.ContactEntryIds()).ToArray();
+            Assert.All(entryIds, entryId => Assert.True(_addIn.WaitUntilIndexed(entryId, true)));
+            Assert.Equal(entryIds.OrderBy(id => id), _addIn.IndexedEntryIds().OrderBy(id => id));
             Assert.Contains(_addIn.StatusTexts(), text => text.StartsWith("Indexing your email... ") && text.EndsWith("% complete."));
             Assert.Equal(new[] { "Idle", "False" }, _addIn.ProgressState());
         }
@@ -81,6 +86,32 @@ namespace Priberex.Tests.Indexing
             Assert.All(sentEntryIds, entryId => Assert.True(_addIn.WaitUntilIndexed(entryId, true)));
         }
 
+        /// <summary>
+        /// The store's idle jobs run after the crawl: the conversation starts with its earliest
+        /// message (Bob's) and ends with its latest (Bob's reply of 3 May), and the entities of the
+        /// text have their weights. No reply prefix "RE" is an entity.
+        /// </summary>
+        [Fact]
+        public void AfterTheCrawlTheIdleJobsSetConversationsAndWeights()
+        {
+            Assert.True(_addIn.WaitForConversation("Inbox", "Bridge survey schedule", "Bob Stone", new DateTime(2024, 5, 3, 8, 40, 0)));
+            Assert.True(_addIn.WaitForWeight(NodeKind.Organization, "IBM"));
+            Assert.False(_addIn.HasNode(NodeKind.Abbreviation, "RE"));
+        }
+
+        /// <summary>
+        /// The Contacts folder's contacts reach the index with their phone numbers, and so does a
+        /// contact saved later.
+        /// </summary>
+        [Fact]
+        public void ContactsReachTheIndexWithTheirPhoneNumbers()
+        {
+            Assert.True(_addIn.WaitForPhone("Bob Stone", "+1 555 0142"));
+
+            _addIn.AddContact("Dev Patel", "dev.patel@example.com", "+1 555 0163");
+            Assert.True(_addIn.WaitForPhone("Dev Patel", "+1 555 0163"));
+        }
+
         public sealed class StartedAddIn : StandInFixture<Probe>
         {
             public StartedAddIn()
@@ -118,6 +149,11 @@ namespace Priberex.Tests.Indexing
             public string[] MailEntryIds(params string[] folderNames)
             {
                 return folderNames.SelectMany(name => Folder(name).Items).Where(item => item.IsMail).Select(item => item.EntryID).ToArray();
+            }
+
+            public string[] ContactEntryIds()
+            {
+                return Folder("Contacts").Items.Select(item => item.EntryID).ToArray();
             }
 
             public string[] IndexedEntryIds()
@@ -160,6 +196,60 @@ namespace Priberex.Tests.Indexing
             public bool WaitUntilIndexed(string entryId, bool indexed, int timeout = Timeout)
             {
                 return WaitFor(() => IndexedEntryIds().Contains(entryId) == indexed, timeout);
+            }
+
+            /// <summary>
+            /// The conversation of the folder's first mail with that subject, as the index has it.
+            /// </summary>
+            public bool WaitForConversation(string folderName, string subject, string initiator, DateTime finishedOn)
+            {
+                string entryId = Folder(folderName).Items.First(item => item.Subject == subject).EntryID;
+                return WaitFor(() =>
+                {
+                    INode node;
+                    var message = Context.AttributeService.GetValues(IndexerUtilities.EntryIdProperty).FirstOrDefault(pair => pair.Value == entryId);
+                    var conversation = message.Value != null && Context.QueryService.TryGetConversationOfMessage(message.Key, out node) ? ConversationItem.CreateFromNode(node) : null;
+                    return conversation != null && conversation.Initiator != null && conversation.Initiator.DisplayName == initiator
+                        && conversation.FirstMessage.Subject == subject && conversation.FinishedOn == finishedOn;
+                });
+            }
+
+            public bool WaitForWeight(NodeKind kind, string name)
+            {
+                return WaitFor(() =>
+                {
+                    var node = Node(kind, name);
+                    return node != null && node.Has<IEntityWeightProperty>() && node.Get<IEntityWeightProperty>().EmailMessageEntityWeight > 0;
+                });
+            }
+
+            public bool WaitForPhone(string person, string phoneNumber)
+            {
+                return WaitFor(() =>
+                {
+                    var node = Node(NodeKind.Person, person);
+                    return node != null && PersonItem.CreateFromNode(node).PhoneNumber == phoneNumber;
+                });
+            }
+
+            public bool HasNode(NodeKind kind, string name)
+            {
+                return Node(kind, name) != null;
+            }
+
+            private static INode Node(NodeKind kind, string name)
+            {
+                INode node;
+                return Context.QueryService.TryGetNodeByName(kind, name, out node) ? node : null;
+            }
+
+            /// <summary>
+            /// As a contact saved in its inspector (Add to Contacts) goes into the Contacts folder.
+            /// </summary>
+            public void AddContact(string name, string address, string phoneNumber)
+            {
+                var contact = new MailboxItem(_mailbox, "IPM.Contact") { FullName = name, Subject = name, Email1DisplayName = name, Email1Address = address, BusinessTelephoneNumber = phoneNumber };
+                OnUi(() => Folder("Contacts").Add(contact));
             }
 
             public void Pause(bool pause)

@@ -71,6 +71,27 @@ namespace Priberex.Tests.Store
             }
         }
 
+        /// <summary>
+        /// A registered job runs by itself once no write has committed for a while (5 s); its own
+        /// writes start no further run.
+        /// </summary>
+        [Fact]
+        public void ARegisteredJobRunsOnceTheStoreIsIdle()
+        {
+            var key = Identity.FromString("urn:key/nickname");
+            int runs = 0;
+            using (var store = Open())
+            {
+                store.AddJob(s => { runs++; s.SetKeyValue(Person, key, KeyPolicy.Default, "Ally"); });
+                store.SetKeyValue(Person, RdfCoreProperty.Name.Id, KeyPolicy.Default, "Alice");
+                System.Threading.Thread.Sleep(2000);
+                Assert.Equal(0, runs);
+                System.Threading.Thread.Sleep(10000);
+                Assert.Equal(1, runs);
+                Assert.Equal("Ally", store.GetValues<string>(key, KeyPolicy.Default).Single().Value);
+            }
+        }
+
         [Fact]
         public void FullTextSearchFindsANodeByAWordOfItsText()
         {

@@ -58,6 +58,7 @@ namespace Priberex.Merced.Core.Rdf
 		public static readonly RdfPredicate<Identity> DocumentOfBlock = new RdfPredicate<Identity>( Identity.FromString( "http://schema.merced.priberex.com/Core/2009/Property/DocumentOfBlock" ) );
 		public static readonly RdfPredicate<Identity> PrimaryAddressOfPerson = new RdfPredicate<Identity>( Identity.FromString( "http://schema.merced.priberex.com/Email/2009/Property/PrimaryAddressOfPerson" ) );
 		public static readonly RdfPredicate<Identity> PrimaryPersonOfAddress = new RdfPredicate<Identity>( Identity.FromString( "http://schema.merced.priberex.com/Email/2009/Property/PrimaryPersonOfAddress" ) );
+		public static readonly RdfPredicate<Identity> PhoneNumberOfPerson = new RdfPredicate<Identity>( Identity.FromString( "http://schema.merced.priberex.com/Email/2009/Property/PhoneNumberOfPerson" ) );
 		public static readonly RdfPredicate<Identity> DnsDomainOfEmailAddress = new RdfPredicate<Identity>( Identity.FromString( "http://schema.merced.priberex.com/Core/2009/Property/DnsDomainOfEmailAddress" ) );
 		public static readonly RdfPredicate<Identity> DnsDomainOfURL = new RdfPredicate<Identity>( Identity.FromString( "http://schema.merced.priberex.com/Core/2009/Property/DnsDomainOfURL" ) );
 		public static readonly RdfPredicate<Identity> OrganizationOfDnsDomain = new RdfPredicate<Identity>( Identity.FromString( "http://schema.merced.priberex.com/Core/2009/Property/OrganizationOfDnsDomain" ) );

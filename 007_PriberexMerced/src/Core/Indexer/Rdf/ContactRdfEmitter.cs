@@ -192,6 +192,16 @@ namespace Priberex.Merced.Core.Indexer.Rdf
 
 						triples.AddList(RdfEmitter2.AttributesToTriples(personId, task.State.SourceAttributes));
 
+						var phoneNumber = String.IsNullOrEmpty(task.State.PhoneNumber) ? null
+							: _client.ApplyAndLocatePatterns("PhoneNumber", task.State.PhoneNumber).FirstOrDefault();
+						if (phoneNumber != null)
+						{
+							var phoneNumberId = GetAtomicIdentity(NodeKind.PhoneNumber.ToType(), phoneNumber.Match);
+							triples.Add(phoneNumberId, RdfCoreProperty.Name, phoneNumber.Match);
+							triples.Add(RdfTypePredicate.Default.CreateTriple(phoneNumberId, NodeKind.PhoneNumber.ToType()));
+							triples.Add(personId, RdfCoreProperty.PhoneNumberOfPerson, phoneNumberId);
+						}
+
 						ContactIndexedParts parts;
 						// Only the side that is real points to the other; when both exist the link
 						// goes both ways.

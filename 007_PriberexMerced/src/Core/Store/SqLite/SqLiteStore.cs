@@ -21,6 +21,8 @@ namespace Priberex.Merced.Core.Store.SqLite
         private const int DefaultTimeoutSeconds = 30;
         private const int DefaultCacheSizePages = 2000;
         private const int ReadingConnectionCount = 4;
+        // The registered jobs run by themselves once no write has committed for this long.
+        private const int IdleJobsDelayMilliseconds = 5000;
 
         private readonly IStoreHost _host;
         private readonly string _databaseFileName;
@@ -31,6 +33,10 @@ namespace Priberex.Merced.Core.Store.SqLite
         private readonly FixedPool<ConnectionSite> _readingPool;
         private readonly ThreadLocal<Scope> _currentScope = new ThreadLocal<Scope>();
         private readonly List<JobHandler> _jobs = new List<JobHandler>();
+        private readonly object _jobsRunGuard = new object();
+        private readonly ThreadLocal<bool> _isRunningJobs = new ThreadLocal<bool>();
+        private readonly Timer _idleTimer;
+        private volatile bool _isDisposed;
         private readonly HashSet<string> _segmentNames = new HashSet<string>();
         private readonly object _keyCacheGuard = new object();
         private SqLiteStoreKeyCache _keyCache = SqLiteStoreKeyCache.Empty;
@@ -61,6 +67,7 @@ namespace Priberex.Merced.Core.Store.SqLite
             }.ToString();
             _writingPool = new FixedPool<ConnectionSite>(OpenConnectionSite, s => s.Connection.Dispose(), 1);
             _readingPool = new FixedPool<ConnectionSite>(OpenConnectionSite, s => s.Connection.Dispose(), ReadingConnectionCount);
+            _idleTimer = new Timer(RunJobsWhenIdle);
         }
 
         public string DatabaseFileName
@@ -124,6 +131,15 @@ namespace Priberex.Merced.Core.Store.SqLite
 
         public virtual void Dispose()
         {
+            lock (_jobs)
+            {
+                _isDisposed = true;
+                _idleTimer.Dispose();
+            }
+            // Waits for jobs that are running.
+            lock (_jobsRunGuard)
+            {
+            }
             _writingPool.Dispose();
             _readingPool.Dispose();
         }
@@ -164,6 +180,7 @@ namespace Priberex.Merced.Core.Store.SqLite
             private readonly AttachedDatabase[] _attachedDatabases;
             private readonly object _causality;
             private IPooled<ConnectionSite> _pooled;
+            private readonly bool _isWriting;
             // Keys declared in this transaction: other connections see them once it commits.
             public readonly List<SqLiteKeyCacheEntry> PendingKeys = new List<SqLiteKeyCacheEntry>();
             private bool _isComplete;
@@ -179,6 +196,7 @@ namespace Priberex.Merced.Core.Store.SqLite
                 _dropOnDisposeTableNames = (dropOnDisposeTableNames ?? new string[0]).ToArray();
                 _attachedDatabases = (attachedDatabases ?? AttachedDatabase.EmptyList).ToArray();
                 _causality = causality ?? (_parent != null ? _parent._causality : null);
+                _isWriting = isWriting;
                 if (_root == this)
                 {
                     _pooled = isWriting ? store._writingPool.Dispense() : store._readingPool.Dispense();
@@ -284,7 +302,11 @@ namespace Priberex.Merced.Core.Store.SqLite
                 {
                     Execute(_isFailed || _isCanceled ? "rollback" : "commit", null);
                     if (!_isFailed && !_isCanceled)
+                    {
                         SqLiteStoreKeyCache.Merge(_store._keyCacheGuard, ref _store._keyCache, SqLiteStoreKeyCache.Create(PendingKeys));
+                        if (_isWriting)
+                            _store.DelayIdleJobs();
+                    }
                     foreach (var database in _attachedDatabases)
                         Execute("detach database [" + database.Name + "]", null);
                 }
@@ -643,7 +665,9 @@ namespace Priberex.Merced.Core.Store.SqLite
         #region Jobs and engine
 
         /// <summary>
-        /// Jobs stay registered; ForceJobs runs each of them.
+        /// Jobs stay registered; they run when the store is idle (IdleJobsDelayMilliseconds after
+        /// the last write committed, writes of the jobs themselves aside), and ForceJobs runs each
+        /// of them at once. One run at a time.
         /// </summary>
         public void AddJob(JobHandler handler)
         {
@@ -656,8 +680,44 @@ namespace Priberex.Merced.Core.Store.SqLite
             JobHandler[] jobs;
             lock (_jobs)
                 jobs = _jobs.ToArray();
-            foreach (var job in jobs)
-                job(this);
+            lock (_jobsRunGuard)
+            {
+                if (_isDisposed)
+                    return;
+                _isRunningJobs.Value = true;
+                try
+                {
+                    foreach (var job in jobs)
+                        job(this);
+                }
+                finally
+                {
+                    _isRunningJobs.Value = false;
+                }
+            }
+        }
+
+        private void DelayIdleJobs()
+        {
+            if (_isRunningJobs.Value)
+                return;
+            lock (_jobs)
+            {
+                if (!_isDisposed && _jobs.Count > 0)
+                    _idleTimer.Change(IdleJobsDelayMilliseconds, Timeout.Infinite);
+            }
+        }
+
+        private void RunJobsWhenIdle(object state)
+        {
+            try
+            {
+                ForceJobs();
+            }
+            catch (Exception exception)
+            {
+                Priberex.Merced.Utilities.LogUtilities.LogError(exception.ToString());
+            }
         }
 
         public string EngineName

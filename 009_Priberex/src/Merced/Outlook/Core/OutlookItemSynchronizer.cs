@@ -15,7 +15,8 @@ namespace Priberex.Merced.Outlook.Core
     /// OutlookCrawler: mail items not indexed yet are queued, items indexed under an older entry id
     /// are marked again, and indexed mail items no longer found in those folders are removed.
     /// Synchronizations run one at a time on the synchronizer's own thread; a change of the folder
-    /// selection starts one.
+    /// selection starts one. The default Contacts folder's contacts are synced too, and from the
+    /// first synchronization on a contact added or changed there is synced when it is saved.
     /// </summary>
     public class OutlookItemSynchronizer : IDisposable
     {
@@ -27,6 +28,9 @@ namespace Priberex.Merced.Outlook.Core
 
         private EventDispatcher.FolderSelectedForIndexingHandler _folderSelectedHandler;
         private EventDispatcher.FolderUnselectedForIndexingHandler _folderUnselectedHandler;
+        private RDOItems _contactItems;
+        private IRDOItemsEvents_ItemAddEventHandler _contactAddHandler;
+        private IRDOItemsEvents_ItemChangeEventHandler _contactChangeHandler;
 
         public OutlookItemSynchronizer(ApplicationContext context)
         {
@@ -50,6 +54,13 @@ namespace Priberex.Merced.Outlook.Core
                 {
                     Context.EventDispatcher.FolderSelectedForIndexing -= _folderSelectedHandler;
                     Context.EventDispatcher.FolderUnselectedForIndexing -= _folderUnselectedHandler;
+                    if (_contactItems != null)
+                    {
+                        ((IRDOItemsEvents_Event)_contactItems).ItemAdd -= _contactAddHandler;
+                        ((IRDOItemsEvents_Event)_contactItems).ItemChange -= _contactChangeHandler;
+                        ComUtilities.ReleaseComObject(_contactItems);
+                        _contactItems = null;
+                    }
                     _scheduler.Dispose();
                     _scheduler = null;
                 }
@@ -126,6 +137,8 @@ namespace Priberex.Merced.Outlook.Core
                         }
                     }
                     _totalItemCount = itemCount;
+
+                    SynchronizeContacts();
 
                     RemoveItemsNotFound(seenStableIds);
                 }
@@ -205,6 +218,56 @@ namespace Priberex.Merced.Outlook.Core
             using (ComObjectScope.Create(mailItem))
             {
                 return mailItem != null && Context.FolderSettingsManager.IsMailItemIdexable(mailItem);
+            }
+        }
+
+        private void SynchronizeContacts()
+        {
+            RDOFolder folder = OutlookUtilities.RedemptionSession.GetDefaultFolder(rdoDefaultFolders.olFolderContacts);
+            using (ComObjectScope.Create(folder))
+            {
+                if (folder == null || !folder.IsValid())
+                {
+                    return;
+                }
+                if (_contactItems == null)
+                {
+                    _contactItems = folder.Items;
+                    _contactAddHandler = GenericUtilities.EventHandler<RDOMail>(OnContactItemSaved).Invoke;
+                    _contactChangeHandler = GenericUtilities.EventHandler<RDOMail>(OnContactItemSaved).Invoke;
+                    ((IRDOItemsEvents_Event)_contactItems).ItemAdd += _contactAddHandler;
+                    ((IRDOItemsEvents_Event)_contactItems).ItemChange += _contactChangeHandler;
+                }
+                // Not through CrawlFolder: a contact is no valid mail item. SyncContactItem
+                // releases each contact.
+                using (var items = new ComObjectScope<RDOItems>(folder.Items))
+                {
+                    foreach (object item in items.Object)
+                    {
+                        var contactItem = item as RDOContactItem;
+                        if (contactItem != null && Context.OutlookCrawler.WaitWhilePaused())
+                        {
+                            IndexerUtilities.SyncContactItem(contactItem);
+                        }
+                    }
+                }
+            }
+        }
+
+        private void OnContactItemSaved(RDOMail item)
+        {
+            string entryId = item != null ? item.EntryID : null;
+            var scheduler = _scheduler;
+            if (!string.IsNullOrEmpty(entryId) && scheduler != null)
+            {
+                scheduler.Enqueue(() =>
+                {
+                    RDOContactItem contactItem = OutlookUtilities.GetContactItemFromEntryId(entryId);
+                    if (contactItem != null)
+                    {
+                        IndexerUtilities.SyncContactItem(contactItem);
+                    }
+                });
             }
         }
 

@@ -726,7 +726,8 @@ LogUtilities.LogMethodInfo(string.Format("Updating failure count in index: stabl
 					person = PersonItem.Create(null,
 					contactItem.Email1DisplayName,
 					contactItem.Email1Address,
-					contactItem.Email1AddressType);
+					contactItem.Email1AddressType,
+					contactItem.BusinessTelephoneNumber);
 				try {
 					// The entry id is passed as the async state so ContactIndexedCallback can
 					// reopen the contact and store the node id on it.
