@@ -108,8 +108,8 @@ namespace Priberex.Tests.Indexing
         {
             Assert.True(_addIn.WaitForPhone("Bob Stone", "+1 555 0142"));
 
-            _addIn.AddContact("Dev Patel", "dev.patel@example.com", "+1 555 0163");
-            Assert.True(_addIn.WaitForPhone("Dev Patel", "+1 555 0163"));
+            _addIn.AddContact("Dev Patel", "dev.patel@example.com", "+46 8 555 0163");
+            Assert.True(_addIn.WaitForPhone("Dev Patel", "+46 8 555 0163"));
         }
 
         public sealed class StartedAddIn : StandInFixture<Probe>
