@@ -21,7 +21,7 @@ namespace Priberex.Tests.Sidebar
     /// Starts the add-in once in the Outlook stand-in on the sample mailbox (its own AppDomain),
     /// waits for the index, and drives the explorer's sidebar as the user does.
     /// </summary>
-    public class SidebarTest : IClassFixture<SidebarTest.StartedAddIn>
+    public partial class SidebarTest : IClassFixture<SidebarTest.StartedAddIn>
     {
         private readonly Probe _sidebar;
 
@@ -88,10 +88,10 @@ namespace Priberex.Tests.Sidebar
         }
 
         /// <summary>
-        /// Plays Outlook with a fresh profile (so a fresh index) and the first launch done; every
-        /// look at the sidebar runs on its UI thread.
+        /// Plays Outlook with a fresh profile (so a fresh index), the first launch done, the debug
+        /// UI on, no update check and its ribbon shown; every look at the sidebar runs on its UI thread.
         /// </summary>
-        public class Probe : StandInProbe, IStartable
+        public partial class Probe : StandInProbe, IStartable
         {
             protected static OutlookSideBarController Controller
             {
@@ -100,7 +100,8 @@ namespace Priberex.Tests.Sidebar
 
             public void Start(string mailboxPath)
             {
-                StartOutlook(Mailbox.Load(mailboxPath), "sidebar", new Dictionary<string, object> { { "Startup.IsFirstLaunch", "False" } });
+                StartOutlook(Mailbox.Load(mailboxPath), "sidebar", new Dictionary<string, object> { { "Startup.IsFirstLaunch", "False" }, { "_Debug.EnableDebugUi", 1 }, { "Updates.Enabled", 0 } },
+                    () => _window.ShowRibbon(new RibbonBar(_host, _host.GetCustomUI("Microsoft.Outlook.Explorer"))));
                 Assert.True(WaitFor(() => MercedAddIn.Context.InitializationManager.InitializationComplete && !MercedAddIn.Context.OutlookCrawler.IsCrawling
                     && MercedAddIn.Context.UiManager.ExplorerWrappers.Any(wrapper => wrapper.SideBarController != null)));
             }

@@ -273,6 +273,7 @@ namespace Priberex.Merced.Outlook.Core
         {
             // The host calls this after GetCustomUI, which is what sets CustomRibbon.
             CustomRibbon.RibbonUI = ribbonUI;
+            CustomRibbon.SetShowHideButtonIsPressed(AddinContext.OptionsManager.EnableSidebar);
             return CustomRibbon;
         }
 

@@ -38,16 +38,18 @@ namespace Priberex.Merced.Outlook.Model
         #region Factory Methods
 
         /// <summary>
-        /// Returns null when the node has no named property or the name is empty. Callers must
+        /// Returns null when the node has no named property (nor is an AddressNode) or the name is empty. Callers must
         /// check for null.
         /// </summary>
         public static AddressItem CreateFromNode(INode node)
         {
             AddressItem addressItem = null;
             INamedProperty namedProperty = node.Get<INamedProperty>();
-            if (namedProperty != null)
+            // An AddressNode (the debug view's addresses) holds its address with no named property.
+            AddressNode addressNode = node as AddressNode;
+            if (namedProperty != null || addressNode != null)
             {
-                string address = namedProperty.Name;
+                string address = addressNode != null ? addressNode.GetAddress() : namedProperty.Name;
                 if (!string.IsNullOrEmpty(address))
                 {
                     addressItem = new AddressItem(node, address);

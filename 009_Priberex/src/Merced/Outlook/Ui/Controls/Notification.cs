@@ -41,8 +41,9 @@ namespace Priberex.Merced.Outlook.Ui.Controls
                 Location = new System.Drawing.Point(8, 6),
                 Size = new System.Drawing.Size(290, 36)
             };
-            Controls.Add(_textLabel);
+            // Sized before the label comes in, so the label's anchors keep it inside the panel.
             Size = new System.Drawing.Size(306, 70);
+            Controls.Add(_textLabel);
             StyleName = "NotificationPanel";
             _reshowTimer.Tick += OnReshowTimerTick;
         }

@@ -731,10 +731,14 @@ namespace Priberex.Merced.Outlook.Ui.Core
             if (this.IsDisposed || this.Disposing || Controller == null || !Controller.Expanded)
                 return;
 
+            // The canvas and the status panel are placed here as their anchors place them under
+            // .NET; under Mono the anchors keep distances taken before the panel's font scaling.
+            viewCanvas.Width = Width - viewCanvas.Left;
             panelViewHeader.Location = new Point(panelViewHeader.Location.X, 0);
             panelViewHeader.Width = viewCanvas.Width;
 
             indexStatusPanel.Visible = Context.OutlookCrawler != null && Context.OutlookCrawler.IsCrawling;
+            indexStatusPanel.SetBounds(viewCanvas.Left, Height - indexStatusPanel.Height, viewCanvas.Width, indexStatusPanel.Height);
             int indexingStatusPanelHeight = indexStatusPanel.Visible ? indexStatusPanel.Height + 2 : 0;
 
             viewCanvas.Location = new Point(viewCanvas.Location.X, panelViewHeader.Bottom);

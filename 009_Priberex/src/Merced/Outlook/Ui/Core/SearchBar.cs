@@ -85,10 +85,15 @@ namespace Priberex.Merced.Outlook.Ui.Core
             }
         }
 
+        /// <summary>
+        /// Empties the box; only a box that held text searches (for the empty text), so a reset
+        /// of the empty box, as at the start before the views exist, searches for nothing.
+        /// </summary>
         public void ResetSearchQuery()
         {
             _searchedItem = null;
-            SearchText = string.Empty;
+            if (SearchText.Length > 0)
+                SearchText = string.Empty;
         }
 
         public void ClearSearchedItem()
@@ -203,7 +208,9 @@ namespace Priberex.Merced.Outlook.Ui.Core
             int textWidth = Math.Max(0, searchIconBox.Left - textLeft);
             int textTop = Math.Max(0, (ClientSize.Height - searchTextBox.Height) / 2);
             searchTextBox.SetBounds(textLeft, textTop, textWidth, searchTextBox.Height);
-            hintLabel.SetBounds(textLeft, textTop, textWidth, searchTextBox.Height);
+            // The hint takes the height its text needs (Mono draws no line that does not fit).
+            int hintHeight = Math.Max(searchTextBox.Height, hintLabel.PreferredHeight);
+            hintLabel.SetBounds(textLeft, Math.Max(0, (ClientSize.Height - hintHeight) / 2), textWidth, hintHeight);
         }
 
         protected override void Dispose(bool disposing)

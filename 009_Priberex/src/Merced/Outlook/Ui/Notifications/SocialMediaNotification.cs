@@ -11,7 +11,7 @@ namespace Priberex.Merced.Outlook.Ui.Notifications
     {
         public SocialMediaNotification()
         {
-            NotificationText = string.Format("Connect {0} to Facebook and LinkedIn in a person's view to see the pictures of the people you e-mail. Remind me later?", Resources.ApplicationName);
+            NotificationText = "Connect Facebook and LinkedIn to see the pictures of people. Remind me later?";
             AddButton(Resources.NotificationPanelYesButtonTextDefault, "NotificationPanelButtonOk", 148, OnYes);
             AddButton(Resources.NotificationPanelNoButtonTextDefault, "NotificationPanelButtonCancel", 226, OnNo);
         }
