@@ -177,7 +177,8 @@ namespace Redemption
         public RDOFolder GetDefaultFolder(rdoDefaultFolders FolderType)
         {
             MailFolderKind kind;
-            MailFolder folder = Enum.TryParse(FolderType.ToString().Substring("olFolder".Length), out kind) ? Store.GetDefaultFolder(kind) : null;
+            string name = FolderType.ToString();
+            MailFolder folder = name.StartsWith("olFolder") && Enum.TryParse(name.Substring("olFolder".Length), out kind) ? Store.GetDefaultFolder(kind) : null;
             if (folder == null)
             {
                 throw new COMException("MAPI_E_NOT_FOUND", unchecked((int)0x8004010F));
