@@ -38,8 +38,8 @@ namespace Priberex.Merced.Outlook.Model
         #region Factory Methods
 
         /// <summary>
-        /// Returns null when the node has no named property (nor is an AddressNode) or the name is empty. Callers must
-        /// check for null.
+        /// Returns null when the node has no named property (nor is an AddressNode) or the name is
+        /// empty. Callers must check for null.
         /// </summary>
         public static AddressItem CreateFromNode(INode node)
         {
