@@ -114,11 +114,11 @@ namespace Priberex.Tests.Restart
             }
 
             /// <summary>
-            /// The index's entry ids are those of these folders' mails.
+            /// The index's entry ids are those of these folders' mails and of the Contacts folder's contacts.
             /// </summary>
             private bool IndexHolds(params string[] folderNames)
             {
-                var entryIds = folderNames.SelectMany(name => Folder(name).Items).Where(item => item.IsMail).Select(item => item.EntryID);
+                var entryIds = folderNames.SelectMany(name => Folder(name).Items).Where(item => item.IsMail).Concat(Folder("Contacts").Items).Select(item => item.EntryID);
                 var indexed = Context.AttributeService.GetValues(IndexerUtilities.EntryIdProperty).Select(pair => pair.Value).Where(value => !string.IsNullOrEmpty(value));
                 return indexed.OrderBy(id => id).SequenceEqual(entryIds.OrderBy(id => id));
             }
