@@ -28,6 +28,7 @@ namespace Priberex.Tests
         protected Explorer _explorer;
         protected AddInHost _host;
         protected ExplorerForm _window;
+        protected TaskPaneFactory _taskPanes;
         private Thread _uiThread;
 
         public override object InitializeLifetimeService()
@@ -78,10 +79,10 @@ namespace Priberex.Tests
                 _application = new ApplicationClass(_mailbox);
                 _explorer = _application.Explorers.Add(_application.Session.GetFolderFromID(Folder("Inbox").EntryID));
                 _host = new AddInHost(_application, Program.AddInProgId);
-                var taskPanes = new TaskPaneFactory(_application);
+                _taskPanes = new TaskPaneFactory(_application);
                 _window = new ExplorerForm(_application, _explorer, _host);
-                taskPanes.Windows[_explorer] = _window;
-                _host.Connect(taskPanes);
+                _taskPanes.Windows[_explorer] = _window;
+                _host.Connect(_taskPanes);
                 if (connected != null)
                     connected();
                 _host.StartupComplete();

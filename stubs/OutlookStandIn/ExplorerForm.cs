@@ -2,7 +2,8 @@
 // folder's items and a reading pane in the middle, the add-in's task panes on the right, its
 // CommandBars menus and ribbon buttons on top. Choosing a folder or an item drives the Explorer
 // object (FolderSwitch, SelectionChange), opening an item displays it (NewInspector), activating
-// and closing the window raise Activate and Close, and closing also shuts the add-in down.
+// and closing the window raise Activate and Close; closing first closes the item windows, and
+// then shuts the add-in down.
 using System;
 using System.Drawing;
 using System.Linq;
@@ -110,6 +111,9 @@ namespace OutlookStandIn
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             base.OnFormClosing(e);
+            // As Outlook's Exit: the item windows close first (each raising its Inspector's Close).
+            foreach (var itemWindow in OwnedForms)
+                itemWindow.Close();
             _explorer.Close();
             _host.Shutdown();
         }

@@ -21,7 +21,7 @@ namespace Priberex.Tests.Sidebar
     /// Starts the add-in once in the Outlook stand-in on the sample mailbox (its own AppDomain),
     /// waits for the index, and drives the explorer's sidebar as the user does.
     /// </summary>
-    public class SidebarTest : IClassFixture<SidebarTest.StartedAddIn>
+    public partial class SidebarTest : IClassFixture<SidebarTest.StartedAddIn>
     {
         private readonly Probe _sidebar;
 
@@ -91,7 +91,7 @@ namespace Priberex.Tests.Sidebar
         /// Plays Outlook with a fresh profile (so a fresh index) and the first launch done; every
         /// look at the sidebar runs on its UI thread.
         /// </summary>
-        public class Probe : StandInProbe, IStartable
+        public partial class Probe : StandInProbe, IStartable
         {
             protected static OutlookSideBarController Controller
             {
@@ -100,7 +100,7 @@ namespace Priberex.Tests.Sidebar
 
             public void Start(string mailboxPath)
             {
-                StartOutlook(Mailbox.Load(mailboxPath), "sidebar", new Dictionary<string, object> { { "Startup.IsFirstLaunch", "False" } });
+                StartOutlook(Mailbox.Load(mailboxPath), "sidebar", new Dictionary<string, object> { { "Startup.IsFirstLaunch", "False" }, { "Inspector.EnableSidebar", 1 } }, ShowItemWindows);
                 Assert.True(WaitFor(() => MercedAddIn.Context.InitializationManager.InitializationComplete && !MercedAddIn.Context.OutlookCrawler.IsCrawling
                     && MercedAddIn.Context.UiManager.ExplorerWrappers.Any(wrapper => wrapper.SideBarController != null)));
             }

@@ -141,7 +141,8 @@ namespace Priberex.Merced.Outlook.Utilities
 
         /// <summary>
         /// Matches a top-level window by the inspector's class and exact caption. Two inspectors
-        /// with the same caption resolve to the first one found. A null inspector returns zero.
+        /// with the same caption resolve to the first one found. A null inspector, or one that is no
+        /// Win32 window (no IOleWindow, as in the stand-in host), returns zero.
         /// </summary>
         public static IntPtr FindOutlookInspectorWindow(Microsoft.Office.Interop.Outlook.Inspector inspector)
         {
@@ -149,7 +150,7 @@ namespace Priberex.Merced.Outlook.Utilities
             {
                 IntPtr inspectorParentWindow = IntPtr.Zero;
 
-                if (inspector != null)
+                if (inspector is IOleWindow)
                 {
                     inspectorParentWindow = SafeNativeMethods.FindWindowEx(
                         IntPtr.Zero,

@@ -85,10 +85,15 @@ namespace Priberex.Merced.Outlook.Ui.Core
             }
         }
 
+        /// <summary>
+        /// Empties the box; only a box that held text searches (for the empty text), so a reset
+        /// of the empty box, as at the start before the views exist, searches for nothing.
+        /// </summary>
         public void ResetSearchQuery()
         {
             _searchedItem = null;
-            SearchText = string.Empty;
+            if (SearchText.Length > 0)
+                SearchText = string.Empty;
         }
 
         public void ClearSearchedItem()
