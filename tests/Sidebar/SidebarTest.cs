@@ -100,8 +100,8 @@ namespace Priberex.Tests.Sidebar
 
             public void Start(string mailboxPath)
             {
-                StartOutlook(Mailbox.Load(mailboxPath), "sidebar", new Dictionary<string, object> { { "Startup.IsFirstLaunch", "False" }, { "_Debug.EnableDebugUi", 1 }, { "Updates.Enabled", 0 } },
-                    () => _window.ShowRibbon(new RibbonBar(_host, _host.GetCustomUI("Microsoft.Outlook.Explorer"))));
+                StartOutlook(Mailbox.Load(mailboxPath), "sidebar", new Dictionary<string, object> { { "Startup.IsFirstLaunch", "False" }, { "_Debug.EnableDebugUi", 1 }, { "Updates.Enabled", 0 }, { "Inspector.EnableSidebar", 1 } },
+                    () => { _window.ShowRibbon(new RibbonBar(_host, _host.GetCustomUI("Microsoft.Outlook.Explorer"))); ShowItemWindows(); });
                 Assert.True(WaitFor(() => MercedAddIn.Context.InitializationManager.InitializationComplete && !MercedAddIn.Context.OutlookCrawler.IsCrawling
                     && MercedAddIn.Context.UiManager.ExplorerWrappers.Any(wrapper => wrapper.SideBarController != null)));
             }
