@@ -98,9 +98,17 @@ namespace Priberex.Tests.Sidebar
                 get { return MercedAddIn.Context.UiManager.ExplorerWrappers.First().SideBarController; }
             }
 
+            /// <summary>
+            /// The debug UI (the Debug menu) is on for the sidebar's own tests; it changes the views.
+            /// </summary>
+            protected virtual int DebugUi
+            {
+                get { return 1; }
+            }
+
             public void Start(string mailboxPath)
             {
-                StartOutlook(Mailbox.Load(mailboxPath), "sidebar", new Dictionary<string, object> { { "Startup.IsFirstLaunch", "False" }, { "_Debug.EnableDebugUi", 1 }, { "Updates.Enabled", 0 }, { "Inspector.EnableSidebar", 1 } },
+                StartOutlook(Mailbox.Load(mailboxPath), "sidebar", new Dictionary<string, object> { { "Startup.IsFirstLaunch", "False" }, { "_Debug.EnableDebugUi", DebugUi }, { "Updates.Enabled", 0 }, { "Inspector.EnableSidebar", 1 } },
                     () => { _window.ShowRibbon(new RibbonBar(_host, _host.GetCustomUI("Microsoft.Outlook.Explorer"))); ShowItemWindows(); });
                 Assert.True(WaitFor(() => MercedAddIn.Context.InitializationManager.InitializationComplete && !MercedAddIn.Context.OutlookCrawler.IsCrawling
                     && MercedAddIn.Context.UiManager.ExplorerWrappers.Any(wrapper => wrapper.SideBarController != null)));

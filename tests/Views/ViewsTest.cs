@@ -112,6 +112,11 @@ namespace Priberex.Tests.Views
         /// </summary>
         public class ViewsProbe : SidebarTest.Probe
         {
+            protected override int DebugUi
+            {
+                get { return 0; }
+            }
+
             private static ViewActivatedEventArgs Click
             {
                 get { return new ViewActivatedEventArgs { Source = Controller, SourceType = EventSourceType.ItemClick, ActivatedManually = true }; }
