@@ -16,6 +16,7 @@ namespace OutlookStandIn
     {
         private readonly AddInHost _host;
         private readonly Dictionary<string, KeyValuePair<XElement, ToolStripItem>> _controls = new Dictionary<string, KeyValuePair<XElement, ToolStripItem>>();
+        private bool _loaded;
 
         public RibbonBar(AddInHost host, string customUi)
         {
@@ -41,6 +42,8 @@ namespace OutlookStandIn
             string onLoad = (string)root.Attribute("onLoad");
             if (onLoad != null)
                 Callback(onLoad, (IRibbonUI)this);
+            // As in Office, controls invalidated during onLoad are asked once the ribbon shows.
+            _loaded = true;
             foreach (var control in _controls.Values)
                 Refresh(control.Key, control.Value);
         }
@@ -50,7 +53,7 @@ namespace OutlookStandIn
         public void InvalidateControl(string ControlID)
         {
             KeyValuePair<XElement, ToolStripItem> control;
-            if (_controls.TryGetValue(ControlID, out control))
+            if (_loaded && _controls.TryGetValue(ControlID, out control))
                 Refresh(control.Key, control.Value);
         }
 
