@@ -172,4 +172,19 @@ namespace Priberex.Tests
     {
         void Start(string mailboxPath);
     }
+
+    /// <summary>
+    /// A loopback port free at the moment of asking, for a stand-in server a test starts.
+    /// </summary>
+    public static class LoopbackPort
+    {
+        public static int Free()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
 }

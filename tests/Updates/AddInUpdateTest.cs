@@ -3,8 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -29,10 +27,7 @@ namespace Priberex.Tests.Updates
         [Fact]
         public void TheAddInShowsTheUpdateOfAnOlderVersionInTheSidebarAndOkInstallsIt()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            string serviceUrl = "http://localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
-            listener.Stop();
+            string serviceUrl = "http://localhost:" + LoopbackPort.Free() + "/";
             string packages = Path.Combine(Path.GetTempPath(), "updates-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(packages);
             using (var zip = new ZipArchive(File.Create(Path.Combine(packages, "Prilator-1.2.0.0.zip")), ZipArchiveMode.Create))

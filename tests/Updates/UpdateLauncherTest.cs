@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
-using System.Net;
-using System.Net.Sockets;
 using Xunit;
 
 namespace Priberex.Tests.Updates
@@ -22,10 +20,7 @@ namespace Priberex.Tests.Updates
 
         public UpdateLauncherTest()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            string serviceUrl = "http://localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
-            listener.Stop();
+            string serviceUrl = "http://localhost:" + LoopbackPort.Free() + "/";
 
             Directory.CreateDirectory(Path.Combine(_root, "packages"));
             using (var zip = new ZipArchive(File.Create(Path.Combine(_root, "packages", "Prilator-1.2.0.0.zip")), ZipArchiveMode.Create))

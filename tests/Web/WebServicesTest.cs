@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Priberex.Merced.Outlook.Ui.Panels;
 using Priberex.Tests.Views;
 using Xunit;
@@ -23,10 +21,7 @@ namespace Priberex.Tests.Web
         [Fact]
         public void TheViewsShowTheFeedArticlesNamingTheirEntityAndTheOrganizationsExtendedInformation()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            int port = LoopbackPort.Free();
             var server = Process.Start(new ProcessStartInfo("mono", Path.Combine(BinPath, "WebServices.exe") + " " + port + " " + Path.Combine(BinPath, "WebServicesData"))
                 { UseShellExecute = false, RedirectStandardOutput = true });
             var domain = AppDomain.CreateDomain("web", null, new AppDomainSetup { ApplicationBase = BinPath });
