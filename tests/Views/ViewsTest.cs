@@ -99,6 +99,16 @@ namespace Priberex.Tests.Views
             Assert.True(_sidebar.MoveAboveList());
         }
 
+        /// <summary>
+        /// A panel disposed while its header buttons show (its view gone under the pointer): no
+        /// error is reported.
+        /// </summary>
+        [Fact]
+        public void APanelDisposedWhileItsHeaderIsHoveredReportsNoError()
+        {
+            Assert.True(_sidebar.DisposeHoveredPanel());
+        }
+
         public sealed class StartedAddIn : StandInFixture<ViewsProbe>
         {
             public StartedAddIn()
@@ -205,6 +215,31 @@ namespace Priberex.Tests.Views
                         .Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 0, 10, -20, 0) });
                 });
                 // The alert comes through the UI thread's queue, after the move.
+                return OnUi(() => !Controller.SideBar.ErrorAlertPanel.Visible);
+            }
+
+            /// <summary>
+            /// Shows a people panel in the sidebar with the pointer on its header until its header
+            /// buttons show, disposes it and waits; true when no error alert came.
+            /// </summary>
+            public bool DisposeHoveredPanel()
+            {
+                var panel = OnUi(() =>
+                {
+                    SideBarPanel.DismissErrorAlerts(false);
+                    var people = new PeoplePanel { Size = new System.Drawing.Size(250, 100) };
+                    Controller.SideBar.Controls.Add(people);
+                    people.BringToFront();
+                    Cursor.Position = people.PointToScreen(new System.Drawing.Point(20, 10));
+                    typeof(Control).GetMethod("OnMouseEnter", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(people.Controls["panelHeader"], new object[] { EventArgs.Empty });
+                    return people;
+                });
+                var headerHovered = typeof(ItemsPanel).GetProperty("HeaderHovered", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (!WaitFor(() => OnUi(() => (bool)headerHovered.GetValue(panel)), 5000))
+                    return false;
+                OnUi(() => panel.Dispose());
+                System.Threading.Thread.Sleep(1000);
                 return OnUi(() => !Controller.SideBar.ErrorAlertPanel.Visible);
             }
 

@@ -105,6 +105,9 @@ namespace Priberex.Merced.Outlook.Ui.Panels
 		private void DisposeImpl()
 		{
 			UnsubscribeFromEvents();
+			// A hide timer left running would lay out the disposed panel's header buttons.
+			_hideButtonsTimer.Dispose();
+			_showButtonsTimer.Dispose();
 		}
 		#endregion
 
