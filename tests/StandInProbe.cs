@@ -74,24 +74,39 @@ namespace Priberex.Tests
             _mailbox = mailbox;
             _mailbox.ProfileName = freshProfile ? profile + "-" + Guid.NewGuid().ToString("N") : profile;
             var started = new ManualResetEvent(false);
+            Exception startError = null;
             _uiThread = new Thread(() =>
             {
-                _application = new ApplicationClass(_mailbox);
-                _explorer = _application.Explorers.Add(_application.Session.GetFolderFromID(Folder("Inbox").EntryID));
-                _host = new AddInHost(_application, Program.AddInProgId);
-                _taskPanes = new TaskPaneFactory(_application);
-                _window = new ExplorerForm(_application, _explorer, _host);
-                _taskPanes.Windows[_explorer] = _window;
-                _host.Connect(_taskPanes);
-                if (connected != null)
-                    connected();
-                _host.StartupComplete();
-                started.Set();
+                try
+                {
+                    _application = new ApplicationClass(_mailbox);
+                    _explorer = _application.Explorers.Add(_application.Session.GetFolderFromID(Folder("Inbox").EntryID));
+                    _host = new AddInHost(_application, Program.AddInProgId);
+                    _taskPanes = new TaskPaneFactory(_application);
+                    _window = new ExplorerForm(_application, _explorer, _host);
+                    _taskPanes.Windows[_explorer] = _window;
+                    _host.Connect(_taskPanes);
+                    if (connected != null)
+                        connected();
+                    _host.StartupComplete();
+                }
+                catch (Exception exception)
+                {
+                    startError = exception;
+                    return;
+                }
+                finally
+                {
+                    started.Set();
+                }
                 System.Windows.Forms.Application.Run(_window);
             });
             _uiThread.SetApartmentState(ApartmentState.STA);
             _uiThread.Start();
-            started.WaitOne();
+            if (!started.WaitOne(Timeout))
+                throw new TimeoutException("Outlook's start did not end");
+            if (startError != null)
+                throw new InvalidOperationException("Outlook's start failed", startError);
         }
 
         /// <summary>
