@@ -63,8 +63,22 @@ namespace Priberex.Tests.Store
                 using (var scope = store.BeginScope(true, null, null, null))
                 {
                     store.SetKeyValue(Person, key, KeyPolicy.Default, "Ally");
-                    var elsewhere = System.Threading.Tasks.Task.Run(() => store.GetValues<string>(key, KeyPolicy.Default).Count());
-                    Assert.Equal(0, elsewhere.Result);
+                    // A thread of its own: a task not yet started when waited for runs inline, in this scope.
+                    object elsewhere = null;
+                    var reader = new System.Threading.Thread(() =>
+                    {
+                        try
+                        {
+                            elsewhere = store.GetValues<string>(key, KeyPolicy.Default).Count();
+                        }
+                        catch (Exception exception)
+                        {
+                            elsewhere = exception;
+                        }
+                    });
+                    reader.Start();
+                    reader.Join();
+                    Assert.Equal((object)0, elsewhere);
                     scope.SetComplete();
                 }
                 Assert.Equal("Ally", store.GetValues<string>(key, KeyPolicy.Default).Single().Value);
