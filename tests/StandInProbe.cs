@@ -106,7 +106,10 @@ namespace Priberex.Tests
             if (!started.WaitOne(Timeout))
                 throw new TimeoutException("Outlook's start did not end");
             if (startError != null)
+            {
+                _uiThread.Join();
                 throw new InvalidOperationException("Outlook's start failed", startError);
+            }
         }
 
         /// <summary>
@@ -114,7 +117,9 @@ namespace Priberex.Tests
         /// </summary>
         public void Stop()
         {
-            _window.BeginInvoke((Action)_window.Close);
+            // After a failed start there is no window loop to close.
+            if (_uiThread.IsAlive)
+                _window.BeginInvoke((Action)_window.Close);
             _uiThread.Join(Timeout);
             RestoreSettings();
         }
