@@ -11,7 +11,7 @@ namespace Priberex.Tests.Web
     /// <summary>
     /// The add-in in the Outlook stand-in on the sample mailbox, with `http_proxy` pointing at the
     /// web-services stand-in (WebServices.exe on its sample data): an organisation's and a person's
-    /// views show the feed articles naming them ("On the Web") and the organisation's extended
+    /// views show the feed articles naming them ("On the Web"), organisations' and a topic's extended
     /// information, and a name no article holds gets no results.
     /// </summary>
     public class WebServicesTest
@@ -37,6 +37,13 @@ namespace Priberex.Tests.Web
                     "Microsoft is a software company that makes operating systems, office programs and cloud services.", "http://www.microsoft.example/"));
                 Assert.Equal(new[] { "City bridge data now open", "Microsoft opens a cloud region for city services", "Microsoft reports a strong quarter",
                     "Notes from a developer conference", "The quiet rise of bridge monitoring" }, probe.WebResults());
+                // Each look-up closes its response: the third one is answered as the first two were.
+                Assert.True(probe.Search("IBM", "IBM"));
+                Assert.True(probe.Open("IBM", "OrganizationViewPanel", new string[0], "IBM",
+                    "IBM is a computer and services company, maker of mainframes and of sensors for buildings and bridges."));
+                Assert.True(probe.Dashboard("climate change"));
+                Assert.True(probe.Open("climate change", "TopicViewPanel", new string[0], "climate change",
+                    "Climate change is the long-term shift of the Earth's temperatures and weather patterns."));
 
                 // The favicons of those results and the feeds asked for the people leave no request waiting.
                 Assert.True(probe.Search("Carla", "Carla Diaz"));

@@ -83,7 +83,8 @@ namespace Priberex.Merced.Core.Query.Rdf
                         request.Accept = "application/rdf+xml";
                         try
                         {
-                            using (var reader = XmlReader.Create(request.GetResponse().GetResponseStream()))
+                            using (var response = request.GetResponse())
+                            using (var reader = XmlReader.Create(response.GetResponseStream()))
                             {
                                 var root = XElement.Load(reader);
                                 // Only elements in the RDF, FOAF and DBpedia property namespaces
