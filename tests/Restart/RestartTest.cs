@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using OutlookMailbox;
 using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Ui.Controls;
 using Priberex.Merced.Outlook.Utilities;
 using Xunit;
 
@@ -52,6 +53,7 @@ namespace Priberex.Tests.Restart
                 {
                     Assert.True(second.IndexHoldsJustInboxAndProjects());
                     Assert.Equal(0, second.IndexStartedCount);
+                    Assert.True(second.ActionStripShowsItsButtons());
                 }
                 finally
                 {
@@ -106,6 +108,19 @@ namespace Priberex.Tests.Restart
             public bool IndexHoldsJustInboxAndProjects()
             {
                 return WaitFor(() => IndexHolds("Inbox", "Projects"), 15000);
+            }
+
+            /// <summary>
+            /// The sidebar's action strip shows its bottom buttons (tell a friend, settings, about,
+            /// feedback) within it.
+            /// </summary>
+            public bool ActionStripShowsItsButtons()
+            {
+                return WaitFor(() => OnUi(() =>
+                {
+                    var strip = Context.UiManager.ExplorerWrappers.First().SideBarController.SideBar.Spine;
+                    return strip.Controls.OfType<ButtonEx>().Count(button => button.Visible && button.Top >= 0 && button.Bottom <= strip.Height) >= 4;
+                }), 15000);
             }
 
             public void ForgetFolderChoices()

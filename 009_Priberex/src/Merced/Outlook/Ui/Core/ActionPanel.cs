@@ -371,10 +371,11 @@ namespace Priberex.Merced.Outlook.Ui.Core
 			PreviewDelayTimer.Tick += GenericUtilities.EventHandler<object, EventArgs>(OnPreviewDelayTimerTick).Invoke;
 
 			// Set before the visibility update, because the navigation and bottom buttons stay
-			// hidden while this is false.
+			// hidden while this is false. The layout follows it: Mono does not move a hidden
+			// control with its anchors, so the buttons shown now would keep a stale place.
 			_initializationComplete = true;
 
-			UpdateControlsVisibility();
+			UpdateControls();
 		}
 
         /// <summary>
