@@ -70,6 +70,19 @@ namespace Priberex.Tests.Sidebar
             Assert.True(_sidebar.WaitForView("EmptyViewPanel"));
         }
 
+        /// <summary>
+        /// With the debug UI on, the search pad's entities carry their kind and weight in their
+        /// tool tips.
+        /// </summary>
+        [Fact]
+        public void AMailDroppedOnTheSearchBarShowsItsEntitiesUnderTheDebugUi()
+        {
+            _sidebar.Select("Projects", "Budget review 2024");
+            Assert.True(_sidebar.Shows("Budget review 2024"));
+
+            Assert.True(_sidebar.DropShowsEntities("IBM", "climate change"));
+        }
+
         [Fact]
         public void HoveringAPersonShowsThePersonPreview()
         {
@@ -195,6 +208,27 @@ namespace Priberex.Tests.Sidebar
                     ReceivedTime = DateTime.Now
                 });
                 return subject;
+            }
+
+            /// <summary>
+            /// Drops the shown mail on the search bar; true once the search pad shows the entities,
+            /// with no error alert.
+            /// </summary>
+            public bool DropShowsEntities(params string[] entities)
+            {
+                OnUi(() =>
+                {
+                    SideBarPanel.DismissErrorAlerts(false);
+                    Controller.SideBar.SearchBar.SearchItem(new DataObject(typeof(Item).ToString(), Controller.ActiveView.CurrentItem));
+                });
+                return WaitFor(() => OnUi(() => entities.All(Texts(Controller.SideBar.SearchPad).Contains)))
+                    && OnUi(() => !Controller.SideBar.ErrorAlertPanel.Visible);
+            }
+
+            protected static string[] Texts(Control control)
+            {
+                return control.Controls.Cast<Control>().Where(child => child.Visible)
+                    .SelectMany(child => Texts(child).Concat(new[] { child.Text })).ToArray();
             }
 
             protected static IEnumerable<Item> ListItems(Control control)

@@ -77,7 +77,8 @@ namespace Priberex.Tests.Views
 
         /// <summary>
         /// A mail dropped on the search bar: the search pad shows the mail and its entities, the
-        /// view the messages sharing them.
+        /// view the messages sharing them, the box the mail's name until another view comes. A
+        /// search result dropped does the same.
         /// </summary>
         [Fact]
         public void AMailDroppedOnTheSearchBarFillsTheSearchPadAndItsRelatedMessages()
@@ -85,6 +86,11 @@ namespace Priberex.Tests.Views
             Assert.True(_sidebar.ShowMail("Projects", "Budget review 2024"));
 
             Assert.True(_sidebar.Drop("Budget review 2024", "IBM", "climate change"));
+            Assert.True(_sidebar.ShowMail("Inbox", "Bridge survey schedule"));
+            Assert.Equal("", _sidebar.SearchBoxText());
+
+            Assert.True(_sidebar.Search("Microsoft", "Budget review 2024"));
+            Assert.True(_sidebar.DropResult("Budget review 2024", "IBM", "climate change"));
         }
 
         /// <summary>
@@ -187,13 +193,33 @@ namespace Priberex.Tests.Views
             }
 
             /// <summary>
-            /// Drops the shown mail on the search bar; waits for its related messages loaded and
-            /// the mail and its entities in the search pad.
+            /// Drops the shown mail on the search bar; waits for its related messages loaded, the
+            /// mail's name in the box and the mail and its entities in the search pad.
             /// </summary>
             public bool Drop(string subject, params string[] entities)
             {
-                OnUi(() => Controller.SideBar.SearchBar.SearchItem(new DataObject(typeof(Item).ToString(), Controller.ActiveView.CurrentItem)));
+                return Drop(OnUi(() => Controller.ActiveView.CurrentItem), subject, entities);
+            }
+
+            /// <summary>
+            /// Drops the active view's list item of that subject (a search result) on the search
+            /// bar, as Drop does.
+            /// </summary>
+            public bool DropResult(string subject, params string[] entities)
+            {
+                return Drop(OnUi(() => ListItems(Controller.ActiveView).First(item => item.ToString() == subject)), subject, entities);
+            }
+
+            public string SearchBoxText()
+            {
+                return OnUi(() => Controller.SideBar.SearchBar.SearchText);
+            }
+
+            private bool Drop(Item dropped, string subject, string[] entities)
+            {
+                OnUi(() => Controller.SideBar.SearchBar.SearchItem(new DataObject(typeof(Item).ToString(), dropped)));
                 return WaitFor(() => OnUi(() => ActiveView() == "RelatedMessagesViewPanel" && ShownItems().Contains(subject)
+                    && Controller.SideBar.SearchBar.SearchText == subject
                     && Controller.ActiveView.Panels.All(panel => panel.LoadingState == DataPanel.PanelLoadingState.Loaded)
                     && ListItems(Controller.SideBar.SearchPad).Any(item => item.ToString() == subject)
                     && entities.All(Texts(Controller.SideBar.SearchPad).Contains)));
@@ -246,12 +272,6 @@ namespace Priberex.Tests.Views
             private static IEnumerable<ListViewEx> Lists(Control control)
             {
                 return control.Controls.OfType<ListViewEx>().Concat(control.Controls.Cast<Control>().SelectMany(Lists));
-            }
-
-            private static string[] Texts(Control control)
-            {
-                return control.Controls.Cast<Control>().Where(child => child.Visible)
-                    .SelectMany(child => Texts(child).Concat(new[] { child.Text })).ToArray();
             }
         }
     }

@@ -86,13 +86,14 @@ namespace Priberex.Merced.Outlook.Ui.Core
         }
 
         /// <summary>
-        /// Empties the box; only a box that held text searches (for the empty text), so a reset
-        /// of the empty box, as at the start before the views exist, searches for nothing.
+        /// Empties the box of a typed query; only a box that held text searches (for the empty
+        /// text), so a reset of the empty box, as at the start before the views exist, searches for
+        /// nothing. A searched (dropped) item's name stays: ClearSearchedItem removes it when a view
+        /// other than the search pad's comes.
         /// </summary>
         public void ResetSearchQuery()
         {
-            _searchedItem = null;
-            if (SearchText.Length > 0)
+            if (_searchedItem == null && SearchText.Length > 0)
                 SearchText = string.Empty;
         }
 

@@ -302,10 +302,11 @@ namespace Priberex.Merced.Outlook.Ui.Controls.Cloud {
         }
 
         /// <summary>
-        /// Assumes every item is a CloudItem; any other type makes the cast null and throws.
+        /// The item is a CloudItem around a model item or, as the search pad gives them, the model
+        /// item itself.
         /// </summary>
         private object GetItemType(ICloudItem item) {
-            Model.Item modelItem = (item as CloudItem).Item;
+            Model.Item modelItem = item is CloudItem ? ((CloudItem)item).Item : item as Model.Item;
 
             if (modelItem == null) {
                 return ItemType.Unknown;
@@ -318,7 +319,7 @@ namespace Priberex.Merced.Outlook.Ui.Controls.Cloud {
         /// </summary>
         private object GetWeight(ICloudItem item) {
             double weight = -1;
-            Model.Item modelItem = (item as CloudItem).Item;
+            Model.Item modelItem = item is CloudItem ? ((CloudItem)item).Item : item as Model.Item;
             if (modelItem != null && modelItem.Node.Has<IEntityWeightProperty>()) {
                 var entityWeighProp = modelItem.Node.Get<IEntityWeightProperty>();
                 weight = entityWeighProp.EmailMessageEntityWeight;
