@@ -124,7 +124,7 @@ namespace OutlookStandIn
             switch (MailboxItem.DefaultFolderKind(item.MessageClass))
             {
                 case MailFolderKind.Contacts:
-                    yield return new ItemFields("Full name", i => i.FullName, (i, v) => i.FullName = i.Subject = v);
+                    yield return new ItemFields("Full name", i => i.FullName, (i, v) => i.FullName = i.Subject = i.Email1DisplayName = v);
                     yield return new ItemFields("Company", i => i.CompanyName, (i, v) => i.CompanyName = v);
                     yield return new ItemFields("E-mail", i => i.Email1Address, (i, v) => i.Email1Address = v);
                     yield return new ItemFields("Business phone", i => i.BusinessTelephoneNumber, (i, v) => i.BusinessTelephoneNumber = v);

@@ -10,17 +10,19 @@
 //       <folder …/>                                                 (subfolders)
 //     </folder>
 //     <folder name="Contacts" kind="Contacts">
-//       <contact name="…" company="…" email="…" phone="…"/>
+//       <contact name="…" company="…" email="…" phone="…" created="…"/>
 //     </folder>
 //     <folder name="Calendar" kind="Calendar">
-//       <appointment subject="…" start="…" end="…" location="…">
+//       <appointment subject="…" start="…" end="…" location="…" created="…">
 //         <organizer name="…" address="…"/> <attendee …/> <body>…</body>
 //       </appointment>
 //     </folder>
 //   </store>
 // </mailbox>
 //
-// Messages with the same subject (less RE:/FW:) form a conversation, in order of sending.
+// Messages with the same subject (less RE:/FW:) form a conversation, in order of sending. A time
+// the entry does not name (a mail's sending, a contact's or an appointment's creation) is the file's
+// own time, so every load of the same file gives the same times, as Outlook keeps them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -36,6 +38,7 @@ namespace OutlookMailbox
         {
             var root = XDocument.Load(path).Root;
             string directory = Path.GetDirectoryName(Path.GetFullPath(path));
+            DateTime fileTime = File.GetLastWriteTime(path);
             var mailbox = new Mailbox
             {
                 ProfileName = (string)root.Attribute("profile") ?? "Outlook",
@@ -46,7 +49,7 @@ namespace OutlookMailbox
             foreach (var storeElement in root.Elements("store"))
             {
                 var store = mailbox.AddStore((string)storeElement.Attribute("name"));
-                ReadFolders(storeElement, store.RootFolder, directory);
+                ReadFolders(storeElement, store.RootFolder, directory, fileTime);
             }
 
             // Conversations: the first message of a topic starts an index, each later one
@@ -66,7 +69,7 @@ namespace OutlookMailbox
             return mailbox;
         }
 
-        private static void ReadFolders(XElement parentElement, MailFolder parent, string directory)
+        private static void ReadFolders(XElement parentElement, MailFolder parent, string directory, DateTime fileTime)
         {
             foreach (var element in parentElement.Elements("folder"))
             {
@@ -75,31 +78,31 @@ namespace OutlookMailbox
                 var folder = parent.AddFolder((string)element.Attribute("name"), kind);
                 foreach (var itemElement in element.Elements().Where(e => e.Name != "folder"))
                 {
-                    folder.Add(ReadItem(itemElement, parent.Store.Mailbox, directory), folder.FolderPath + "\n" + itemElement.ToString(SaveOptions.DisableFormatting));
+                    folder.Add(ReadItem(itemElement, parent.Store.Mailbox, directory, fileTime), folder.FolderPath + "\n" + itemElement.ToString(SaveOptions.DisableFormatting));
                 }
-                ReadFolders(element, folder, directory);
+                ReadFolders(element, folder, directory, fileTime);
             }
         }
 
-        private static MailboxItem ReadItem(XElement element, Mailbox mailbox, string directory)
+        private static MailboxItem ReadItem(XElement element, Mailbox mailbox, string directory, DateTime fileTime)
         {
             switch (element.Name.LocalName)
             {
-                case "mail": return ReadMessage(element, mailbox, directory);
-                case "contact": return ReadContact(element, mailbox);
-                case "appointment": return ReadAppointment(element, mailbox, directory);
+                case "mail": return ReadMessage(element, mailbox, directory, fileTime);
+                case "contact": return ReadContact(element, mailbox, fileTime);
+                case "appointment": return ReadAppointment(element, mailbox, directory, fileTime);
                 default: throw new InvalidDataException("Unknown mailbox element <" + element.Name + ">");
             }
         }
 
-        private static MailboxItem ReadMessage(XElement element, Mailbox mailbox, string directory)
+        private static MailboxItem ReadMessage(XElement element, Mailbox mailbox, string directory, DateTime fileTime)
         {
             var item = new MailboxItem(mailbox, (string)element.Attribute("class") ?? "IPM.Note");
             ReadCommon(element, item, directory);
             var from = element.Element("from");
             item.SenderName = (string)from?.Attribute("name") ?? mailbox.UserName;
             item.SenderEmailAddress = (string)from?.Attribute("address") ?? mailbox.UserAddress;
-            item.SentOn = ReadTime(element, "sent", DateTime.Now);
+            item.SentOn = ReadTime(element, "sent", fileTime);
             item.ReceivedTime = ReadTime(element, "received", item.SentOn);
             item.CreationTime = item.LastModificationTime = item.ReceivedTime;
             item.Sent = true;
@@ -110,7 +113,7 @@ namespace OutlookMailbox
             return item;
         }
 
-        private static MailboxItem ReadContact(XElement element, Mailbox mailbox)
+        private static MailboxItem ReadContact(XElement element, Mailbox mailbox, DateTime fileTime)
         {
             var item = new MailboxItem(mailbox, "IPM.Contact")
             {
@@ -120,11 +123,12 @@ namespace OutlookMailbox
                 BusinessTelephoneNumber = (string)element.Attribute("phone") ?? string.Empty
             };
             item.Subject = item.Email1DisplayName = item.FullName;
+            item.CreationTime = item.LastModificationTime = ReadTime(element, "created", fileTime);
             item.Body = (string)element.Element("body") ?? string.Empty;
             return item;
         }
 
-        private static MailboxItem ReadAppointment(XElement element, Mailbox mailbox, string directory)
+        private static MailboxItem ReadAppointment(XElement element, Mailbox mailbox, string directory, DateTime fileTime)
         {
             var item = new MailboxItem(mailbox, "IPM.Appointment");
             ReadCommon(element, item, directory);
@@ -136,6 +140,7 @@ namespace OutlookMailbox
             item.SenderEmailAddress = (string)organizer?.Attribute("address") ?? mailbox.UserAddress;
             ReadRecipients(element, "attendee", 1, item);
             item.MeetingStatus = item.Recipients.Count > 0 ? 1 : 0;
+            item.CreationTime = item.LastModificationTime = ReadTime(element, "created", fileTime);
             return item;
         }
 
