@@ -5,8 +5,10 @@ using System.Linq;
 using System.Threading;
 using OutlookMailbox;
 using Priberex.Merced.Outlook.Core;
+using Priberex.Merced.Outlook.Model;
 using Priberex.Merced.Outlook.Ui.Controls;
 using Priberex.Merced.Outlook.Utilities;
+using Redemption;
 using Xunit;
 
 namespace Priberex.Tests.Restart
@@ -35,9 +37,11 @@ namespace Priberex.Tests.Restart
             {
                 var first = newProbe();
                 first.Start(mailboxPath, profile, null);
+                string[] contactStableIds;
                 try
                 {
                     Assert.True(first.UnselectSentItemsOnceAllIsIndexed());
+                    contactStableIds = first.ContactStableIds();
                 }
                 finally
                 {
@@ -53,6 +57,8 @@ namespace Priberex.Tests.Restart
                 {
                     Assert.True(second.IndexHoldsJustInboxAndProjects());
                     Assert.Equal(0, second.IndexStartedCount);
+                    // Outlook keeps a contact's creation time, so the add-in knows the contact again.
+                    Assert.Equal(contactStableIds, second.ContactStableIds());
                     Assert.True(second.ActionStripShowsItsButtons());
                 }
                 finally
@@ -121,6 +127,15 @@ namespace Priberex.Tests.Restart
                     var strip = Context.UiManager.ExplorerWrappers.First().SideBarController.SideBar.Spine;
                     return strip.Controls.OfType<ButtonEx>().Count(button => button.Visible && button.Top >= 0 && button.Bottom <= strip.Height) >= 4;
                 }), 15000);
+            }
+
+            /// <summary>
+            /// The stable ids the add-in makes for the Contacts folder's contacts, in order.
+            /// </summary>
+            public string[] ContactStableIds()
+            {
+                var contacts = OutlookUtilities.RedemptionSession.GetDefaultFolder(rdoDefaultFolders.olFolderContacts).Items;
+                return contacts.OfType<RDOContactItem>().Select(ContactItemHelper.CreateStableId).OrderBy(id => id).ToArray();
             }
 
             public void ForgetFolderChoices()
