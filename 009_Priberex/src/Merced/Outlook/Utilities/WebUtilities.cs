@@ -527,6 +527,7 @@ namespace Priberex.Merced.Outlook.Utilities
                     // file writing 
                      StreamWriter sw = new StreamWriter(filepath, false );
                      string strBuffer = srStream.ReadToEnd();
+                     hwr.Close();
                      sw.Write(strBuffer);
                      sw.Close();
 
