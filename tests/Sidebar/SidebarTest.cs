@@ -216,13 +216,15 @@ namespace Priberex.Tests.Sidebar
             /// </summary>
             public bool DropShowsEntities(params string[] entities)
             {
-                OnUi(() =>
-                {
-                    SideBarPanel.DismissErrorAlerts(false);
-                    Controller.SideBar.SearchBar.SearchItem(new DataObject(typeof(Item).ToString(), Controller.ActiveView.CurrentItem));
-                });
+                OnUi(() => SideBarPanel.DismissErrorAlerts(false));
+                DropOnSearchBar(OnUi(() => Controller.ActiveView.CurrentItem));
                 return WaitFor(() => OnUi(() => entities.All(Texts(Controller.SideBar.SearchPad).Contains)))
                     && OnUi(() => !Controller.SideBar.ErrorAlertPanel.Visible);
+            }
+
+            protected void DropOnSearchBar(Item item)
+            {
+                OnUi(() => Controller.SideBar.SearchBar.SearchItem(new DataObject(typeof(Item).ToString(), item)));
             }
 
             protected static string[] Texts(Control control)

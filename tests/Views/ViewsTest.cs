@@ -217,7 +217,7 @@ namespace Priberex.Tests.Views
 
             private bool Drop(Item dropped, string subject, string[] entities)
             {
-                OnUi(() => Controller.SideBar.SearchBar.SearchItem(new DataObject(typeof(Item).ToString(), dropped)));
+                DropOnSearchBar(dropped);
                 return WaitFor(() => OnUi(() => ActiveView() == "RelatedMessagesViewPanel" && ShownItems().Contains(subject)
                     && Controller.SideBar.SearchBar.SearchText == subject
                     && Controller.ActiveView.Panels.All(panel => panel.LoadingState == DataPanel.PanelLoadingState.Loaded)

@@ -305,8 +305,12 @@ namespace Priberex.Merced.Outlook.Ui.Controls.Cloud {
         /// The item is a CloudItem around a model item or, as the search pad gives them, the model
         /// item itself.
         /// </summary>
+        private static Model.Item GetModelItem(ICloudItem item) {
+            return item is CloudItem ? ((CloudItem)item).Item : item as Model.Item;
+        }
+
         private object GetItemType(ICloudItem item) {
-            Model.Item modelItem = item is CloudItem ? ((CloudItem)item).Item : item as Model.Item;
+            Model.Item modelItem = GetModelItem(item);
 
             if (modelItem == null) {
                 return ItemType.Unknown;
@@ -319,7 +323,7 @@ namespace Priberex.Merced.Outlook.Ui.Controls.Cloud {
         /// </summary>
         private object GetWeight(ICloudItem item) {
             double weight = -1;
-            Model.Item modelItem = item is CloudItem ? ((CloudItem)item).Item : item as Model.Item;
+            Model.Item modelItem = GetModelItem(item);
             if (modelItem != null && modelItem.Node.Has<IEntityWeightProperty>()) {
                 var entityWeighProp = modelItem.Node.Get<IEntityWeightProperty>();
                 weight = entityWeighProp.EmailMessageEntityWeight;
