@@ -101,7 +101,7 @@ namespace Priberex.Tests.Indexing
 
         /// <summary>
         /// The Contacts folder's contacts reach the index with their phone numbers, and so does a
-        /// contact saved later.
+        /// contact saved later, and again once its number is changed.
         /// </summary>
         [Fact]
         public void ContactsReachTheIndexWithTheirPhoneNumbers()
@@ -110,6 +110,9 @@ namespace Priberex.Tests.Indexing
 
             _addIn.AddContact("Dev Patel", "dev.patel@example.com", "+46 8 555 0163");
             Assert.True(_addIn.WaitForPhone("Dev Patel", "+46 8 555 0163"));
+
+            _addIn.ChangeContactPhone("Dev Patel", "+46 8 555 0199");
+            Assert.True(_addIn.WaitForPhone("Dev Patel", "+46 8 555 0199"));
         }
 
         public sealed class StartedAddIn : StandInFixture<Probe>
@@ -250,6 +253,16 @@ namespace Priberex.Tests.Indexing
             {
                 var contact = new MailboxItem(_mailbox, "IPM.Contact") { FullName = name, Subject = name, Email1DisplayName = name, Email1Address = address, BusinessTelephoneNumber = phoneNumber };
                 OnUi(() => Folder("Contacts").Add(contact));
+            }
+
+            public void ChangeContactPhone(string name, string phoneNumber)
+            {
+                var contact = Folder("Contacts").Items.First(item => item.FullName == name);
+                OnUi(() =>
+                {
+                    contact.BusinessTelephoneNumber = phoneNumber;
+                    contact.Save();
+                });
             }
 
             public void Pause(bool pause)

@@ -5,10 +5,8 @@ using System.Linq;
 using System.Threading;
 using OutlookMailbox;
 using Priberex.Merced.Outlook.Core;
-using Priberex.Merced.Outlook.Model;
 using Priberex.Merced.Outlook.Ui.Controls;
 using Priberex.Merced.Outlook.Utilities;
-using Redemption;
 using Xunit;
 
 namespace Priberex.Tests.Restart
@@ -37,11 +35,10 @@ namespace Priberex.Tests.Restart
             {
                 var first = newProbe();
                 first.Start(mailboxPath, profile, null);
-                string[] contactStableIds;
                 try
                 {
                     Assert.True(first.UnselectSentItemsOnceAllIsIndexed());
-                    contactStableIds = first.ContactStableIds();
+                    Assert.NotEqual(0, first.ContactIndexedCount);
                 }
                 finally
                 {
@@ -58,7 +55,7 @@ namespace Priberex.Tests.Restart
                     Assert.True(second.IndexHoldsJustInboxAndProjects());
                     Assert.Equal(0, second.IndexStartedCount);
                     // Outlook keeps a contact's creation time, so the add-in knows the contact again.
-                    Assert.Equal(contactStableIds, second.ContactStableIds());
+                    Assert.Equal(0, second.ContactIndexedCount);
                     Assert.True(second.ActionStripShowsItsButtons());
                 }
                 finally
@@ -76,6 +73,7 @@ namespace Priberex.Tests.Restart
         public class Probe : StandInProbe
         {
             private int _indexStartedCount;
+            private int _contactIndexedCount;
 
             private static ApplicationContext Context
             {
@@ -85,6 +83,11 @@ namespace Priberex.Tests.Restart
             public int IndexStartedCount
             {
                 get { return _indexStartedCount; }
+            }
+
+            public int ContactIndexedCount
+            {
+                get { return _contactIndexedCount; }
             }
 
             /// <summary>
@@ -97,7 +100,11 @@ namespace Priberex.Tests.Restart
                 if (movedSubject != null)
                     mailbox.AllFolders.First(f => f.Name == "Projects").Add(mailbox.AllFolders.First(f => f.Name == "Inbox").Items.First(i => i.Subject == movedSubject));
                 StartOutlook(mailbox, profile, new Dictionary<string, object> { { "Startup.IsFirstLaunch", "False" } },
-                    () => Context.EventDispatcher.MailItemIndexStarted += itemState => Interlocked.Increment(ref _indexStartedCount), false);
+                    () =>
+                    {
+                        Context.EventDispatcher.MailItemIndexStarted += itemState => Interlocked.Increment(ref _indexStartedCount);
+                        Context.EventDispatcher.ContactItemIndexFinished += entryId => Interlocked.Increment(ref _contactIndexedCount);
+                    }, false);
                 Assert.True(WaitFor(() => Context.InitializationManager.InitializationComplete && Context.OutlookItemSynchronizer.TotalFolderCount > 0 && !Context.OutlookCrawler.IsCrawling));
             }
 
@@ -127,15 +134,6 @@ namespace Priberex.Tests.Restart
                     var strip = Context.UiManager.ExplorerWrappers.First().SideBarController.SideBar.Spine;
                     return strip.Controls.OfType<ButtonEx>().Count(button => button.Visible && button.Top >= 0 && button.Bottom <= strip.Height) >= 4;
                 }), 15000);
-            }
-
-            /// <summary>
-            /// The stable ids the add-in makes for the Contacts folder's contacts, in order.
-            /// </summary>
-            public string[] ContactStableIds()
-            {
-                var contacts = OutlookUtilities.RedemptionSession.GetDefaultFolder(rdoDefaultFolders.olFolderContacts).Items;
-                return contacts.OfType<RDOContactItem>().Select(ContactItemHelper.CreateStableId).OrderBy(id => id).ToArray();
             }
 
             public void ForgetFolderChoices()

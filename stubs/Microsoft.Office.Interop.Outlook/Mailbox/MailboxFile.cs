@@ -22,7 +22,8 @@
 //
 // Messages with the same subject (less RE:/FW:) form a conversation, in order of sending. A time
 // the entry does not name (a mail's sending, a contact's or an appointment's creation) is the file's
-// own time, so every load of the same file gives the same times, as Outlook keeps them.
+// own time plus the entry's place in its folder in seconds, so every load of the same file gives the
+// same times, as Outlook keeps them, and no two entries of a folder share one.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -78,7 +79,8 @@ namespace OutlookMailbox
                 var folder = parent.AddFolder((string)element.Attribute("name"), kind);
                 foreach (var itemElement in element.Elements().Where(e => e.Name != "folder"))
                 {
-                    folder.Add(ReadItem(itemElement, parent.Store.Mailbox, directory, fileTime), folder.FolderPath + "\n" + itemElement.ToString(SaveOptions.DisableFormatting));
+                    var itemTime = fileTime.AddSeconds(itemElement.ElementsBeforeSelf().Count());
+                    folder.Add(ReadItem(itemElement, parent.Store.Mailbox, directory, itemTime), folder.FolderPath + "\n" + itemElement.ToString(SaveOptions.DisableFormatting));
                 }
                 ReadFolders(element, folder, directory, fileTime);
             }

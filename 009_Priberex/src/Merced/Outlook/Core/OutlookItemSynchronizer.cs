@@ -260,14 +260,8 @@ namespace Priberex.Merced.Outlook.Core
             var scheduler = _scheduler;
             if (!string.IsNullOrEmpty(entryId) && scheduler != null)
             {
-                scheduler.Enqueue(() =>
-                {
-                    RDOContactItem contactItem = OutlookUtilities.GetContactItemFromEntryId(entryId);
-                    if (contactItem != null)
-                    {
-                        IndexerUtilities.SyncContactItem(contactItem);
-                    }
-                });
+                // A saved contact is indexed anew: its stable id stays when it is edited.
+                scheduler.Enqueue(() => IndexerUtilities.IndexContactItem(entryId));
             }
         }
 

@@ -769,9 +769,7 @@ LogUtilities.LogMethodInfo(string.Format("Updating failure count in index: stabl
 
 						if (contactItem != null) {
 							using (ContactItemHelper outlookItem = new ContactItemHelper(contactItem, Context)) {
-								// The index node id is stored on the contact before it is marked
-								// indexed.
-								outlookItem.IndexNodeId = identity.ToString();
+								// Marked under the contact's stable id, where IsIndexed looks for it.
 								outlookItem.MarkAsIndexed();
 								Context.EventDispatcher.NotifyContactItemIndexed(contactItem);
                                 
