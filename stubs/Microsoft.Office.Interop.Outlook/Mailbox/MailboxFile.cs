@@ -77,34 +77,34 @@ namespace OutlookMailbox
                 var kindText = (string)element.Attribute("kind");
                 var kind = kindText == null ? MailFolderKind.Generic : (MailFolderKind)Enum.Parse(typeof(MailFolderKind), kindText, true);
                 var folder = parent.AddFolder((string)element.Attribute("name"), kind);
+                int place = 0;
                 foreach (var itemElement in element.Elements().Where(e => e.Name != "folder"))
                 {
-                    var itemTime = fileTime.AddSeconds(itemElement.ElementsBeforeSelf().Count());
-                    folder.Add(ReadItem(itemElement, parent.Store.Mailbox, directory, itemTime), folder.FolderPath + "\n" + itemElement.ToString(SaveOptions.DisableFormatting));
+                    folder.Add(ReadItem(itemElement, parent.Store.Mailbox, directory, fileTime.AddSeconds(place++)), folder.FolderPath + "\n" + itemElement.ToString(SaveOptions.DisableFormatting));
                 }
                 ReadFolders(element, folder, directory, fileTime);
             }
         }
 
-        private static MailboxItem ReadItem(XElement element, Mailbox mailbox, string directory, DateTime fileTime)
+        private static MailboxItem ReadItem(XElement element, Mailbox mailbox, string directory, DateTime itemTime)
         {
             switch (element.Name.LocalName)
             {
-                case "mail": return ReadMessage(element, mailbox, directory, fileTime);
-                case "contact": return ReadContact(element, mailbox, fileTime);
-                case "appointment": return ReadAppointment(element, mailbox, directory, fileTime);
+                case "mail": return ReadMessage(element, mailbox, directory, itemTime);
+                case "contact": return ReadContact(element, mailbox, itemTime);
+                case "appointment": return ReadAppointment(element, mailbox, directory, itemTime);
                 default: throw new InvalidDataException("Unknown mailbox element <" + element.Name + ">");
             }
         }
 
-        private static MailboxItem ReadMessage(XElement element, Mailbox mailbox, string directory, DateTime fileTime)
+        private static MailboxItem ReadMessage(XElement element, Mailbox mailbox, string directory, DateTime itemTime)
         {
             var item = new MailboxItem(mailbox, (string)element.Attribute("class") ?? "IPM.Note");
             ReadCommon(element, item, directory);
             var from = element.Element("from");
             item.SenderName = (string)from?.Attribute("name") ?? mailbox.UserName;
             item.SenderEmailAddress = (string)from?.Attribute("address") ?? mailbox.UserAddress;
-            item.SentOn = ReadTime(element, "sent", fileTime);
+            item.SentOn = ReadTime(element, "sent", itemTime);
             item.ReceivedTime = ReadTime(element, "received", item.SentOn);
             item.CreationTime = item.LastModificationTime = item.ReceivedTime;
             item.Sent = true;
@@ -115,7 +115,7 @@ namespace OutlookMailbox
             return item;
         }
 
-        private static MailboxItem ReadContact(XElement element, Mailbox mailbox, DateTime fileTime)
+        private static MailboxItem ReadContact(XElement element, Mailbox mailbox, DateTime itemTime)
         {
             var item = new MailboxItem(mailbox, "IPM.Contact")
             {
@@ -125,12 +125,12 @@ namespace OutlookMailbox
                 BusinessTelephoneNumber = (string)element.Attribute("phone") ?? string.Empty
             };
             item.Subject = item.Email1DisplayName = item.FullName;
-            item.CreationTime = item.LastModificationTime = ReadTime(element, "created", fileTime);
+            item.CreationTime = item.LastModificationTime = ReadTime(element, "created", itemTime);
             item.Body = (string)element.Element("body") ?? string.Empty;
             return item;
         }
 
-        private static MailboxItem ReadAppointment(XElement element, Mailbox mailbox, string directory, DateTime fileTime)
+        private static MailboxItem ReadAppointment(XElement element, Mailbox mailbox, string directory, DateTime itemTime)
         {
             var item = new MailboxItem(mailbox, "IPM.Appointment");
             ReadCommon(element, item, directory);
@@ -142,7 +142,7 @@ namespace OutlookMailbox
             item.SenderEmailAddress = (string)organizer?.Attribute("address") ?? mailbox.UserAddress;
             ReadRecipients(element, "attendee", 1, item);
             item.MeetingStatus = item.Recipients.Count > 0 ? 1 : 0;
-            item.CreationTime = item.LastModificationTime = ReadTime(element, "created", fileTime);
+            item.CreationTime = item.LastModificationTime = ReadTime(element, "created", itemTime);
             return item;
         }
 
