@@ -78,7 +78,8 @@ namespace Priberex.Tests.Views
         /// <summary>
         /// A mail dropped on the search bar: the search pad shows the mail and its entities, the
         /// view the messages sharing them, the box the mail's name until another view comes. A
-        /// search result dropped does the same.
+        /// search result dropped after that does the same, and Back shows the results with their
+        /// query in the box.
         /// </summary>
         [Fact]
         public void AMailDroppedOnTheSearchBarFillsTheSearchPadAndItsRelatedMessages()
@@ -91,6 +92,10 @@ namespace Priberex.Tests.Views
 
             Assert.True(_sidebar.Search("Microsoft", "Budget review 2024"));
             Assert.True(_sidebar.DropResult("Budget review 2024", "IBM", "climate change"));
+
+            _sidebar.Back();
+            Assert.True(_sidebar.WaitForView("SearchViewPanel", "Budget review 2024"));
+            Assert.Equal("Microsoft", _sidebar.SearchBoxText());
         }
 
         /// <summary>
@@ -222,7 +227,18 @@ namespace Priberex.Tests.Views
                     && Controller.SideBar.SearchBar.SearchText == subject
                     && Controller.ActiveView.Panels.All(panel => panel.LoadingState == DataPanel.PanelLoadingState.Loaded)
                     && ListItems(Controller.SideBar.SearchPad).Any(item => item.ToString() == subject)
-                    && entities.All(Texts(Controller.SideBar.SearchPad).Contains)));
+                    && entities.All(Texts(Controller.SideBar.SearchPad).Contains)
+                    && OnScreen(Controller.SideBar.SearchPad.Controls.Find("entityCloud", true).Single())));
+            }
+
+            /// <summary>
+            /// Mono's window of the control is mapped (a Visible control can be left unmapped).
+            /// </summary>
+            private static bool OnScreen(Control control)
+            {
+                Type window = typeof(Control).Assembly.GetType("System.Windows.Forms.Hwnd");
+                object hwnd = window.GetMethod("ObjectFromHandle").Invoke(null, new object[] { control.Handle });
+                return (bool)window.GetField("mapped", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(hwnd);
             }
 
             /// <summary>

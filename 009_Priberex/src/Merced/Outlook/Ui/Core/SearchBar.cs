@@ -73,13 +73,15 @@ namespace Priberex.Merced.Outlook.Ui.Core
         }
 
         /// <summary>
-        /// Setting the text searches for it at once, even when the box already holds it.
+        /// Setting the text searches for it at once, even when the box already holds it; the query
+        /// replaces a searched item, so ClearSearchedItem leaves it.
         /// </summary>
         public string SearchText
         {
             get { return searchTextBox.Text; }
             set
             {
+                _searchedItem = null;
                 SetTextWithoutSearch(value);
                 SearchNow();
             }

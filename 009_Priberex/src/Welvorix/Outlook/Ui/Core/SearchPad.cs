@@ -665,6 +665,11 @@ namespace Priberex.Merced.Outlook.Ui.Core
             }
 
             CloudController.Display(GetCloudItems(nodes));
+            // Mono unmaps a control sized to nothing and maps it again only at a new size. The pad
+            // opened with the emptied cloud, sized to nothing; a late report of the size the cloud
+            // had while the pad was closed can make its size now no change, and the strip stays
+            // blank. A height set here has the layout size it anew.
+            entityCloud.Height = 0;
             AdjustHeight();
         }
 
