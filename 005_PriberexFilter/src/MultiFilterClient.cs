@@ -363,6 +363,10 @@ namespace Priberex.Filter
 						lock ( workGuard )
 						{
 							numWorkers--;
+							if ( hasIFilter && workResultMode == HandlingMode.None )
+							{
+								workResultMode = HandlingMode.Unknown;
+							}
 							// The first worker to return non-empty text with a filter wins; later
 							// results are dropped and workResultMode keeps the winner.
 							if ( hasIFilter && string.IsNullOrEmpty( intermediateText ) && !string.IsNullOrEmpty( text ) )
@@ -427,9 +431,12 @@ namespace Priberex.Filter
 				delta = Timeout - ( DateTime.Now - start );
 			} while ( delta > TimeSpan.Zero );
 
-			// If no worker won, including on timeout, the mode stays None and is cached, so the
-			// extension is not filtered again.
-			mode = workResultMode;
+			// If no worker has a filter, the mode is None and is cached, so the extension is not
+			// filtered again; on timeout or empty text it stays Unknown and is tried again later.
+			lock ( workGuard )
+			{
+				mode = ( filteredText == null && numWorkers > 0 ) ? HandlingMode.Unknown : workResultMode;
+			}
 
 			return filteredText;
 
