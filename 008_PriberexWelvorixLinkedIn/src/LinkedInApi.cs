@@ -331,7 +331,7 @@ namespace Priberex.Welvorix.LinkedIn
                         {
                             // Closed by hand, so an exception in ReadSessionInfo leaves the stream
                             // open until finalization; the outer catch still returns false.
-                            FileStream fs = new FileStream(sessionFilePath, FileMode.Open);
+                            FileStream fs = new FileStream(sessionFilePath, FileMode.Open, FileAccess.Read, FileShare.Read);
                             // process the session file
                             IDictionary<string, System.Object> sessionInfo = ReadSessionInfo(fs);
                             fs.Close();

@@ -57,7 +57,7 @@ namespace Priberex.Merced.Core.Block
 		{
 			if (File.Exists(fileName))
 			{
-				using (var stream = new FileStream(fileName, FileMode.Open))
+				using (var stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
 				{
 					SetBlock(id, metadata, stream);
 				}

@@ -481,7 +481,7 @@ namespace Priberex.Merced.Outlook.Core
                 string fileName = string.Format(SESSION_FILE_NAME_TEMPLATE, directory, API_VERSION);
                 if (System.IO.File.Exists(fileName))
                 {
-                    FileStream savedSessionFile = new FileStream(fileName, FileMode.Open);
+                    FileStream savedSessionFile = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read);
                     return TryLoadSavedAuthToken(out authToken, savedSessionFile);
                 }
             }
