@@ -170,7 +170,7 @@ namespace Priberex.Merced.Core.Block {
 							stream.Seek(0, SeekOrigin.Begin);
 
 							try {
-								image = Image.FromStream(stream);
+								image = Image.FromStream(new MemoryStream(stream.ToArray()));
 
 								__imageCache.Set(value.PoolTag, value.Id, new KeyValuePair<BlockMetadata, Image>(metadata, image));
 

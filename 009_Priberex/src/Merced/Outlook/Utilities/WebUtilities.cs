@@ -359,8 +359,9 @@ namespace Priberex.Merced.Outlook.Utilities
                     WebClient webClient = new WebClient();
                     byte[] data = webClient.DownloadData(url);
                     using (MemoryStream mem = new MemoryStream(data))
+                    using (Image img = Image.FromStream(mem))
                     {
-                        image = Image.FromStream(mem);
+                        image = new Bitmap(img);
                     }
                 }
                 catch (Exception e)
@@ -614,8 +615,9 @@ namespace Priberex.Merced.Outlook.Utilities
                 {
                     WebRequest request = WebRequest.Create(url);
                     using (WebResponse wresponse = request.GetResponse())
+                    using (Image img = Image.FromStream(wresponse.GetResponseStream()))
                     {
-                        image = Image.FromStream(wresponse.GetResponseStream());
+                        image = new Bitmap(img);
                     }
                     if (image != null)
                     {
@@ -657,8 +659,9 @@ namespace Priberex.Merced.Outlook.Utilities
                     {
                         WebRequest request = WebRequest.Create(url);
                         using (WebResponse wresponse = request.GetResponse())
+                        using (Image img = Image.FromStream(wresponse.GetResponseStream()))
                         {
-                            image = Image.FromStream(wresponse.GetResponseStream());
+                            image = new Bitmap(img);
                         }
                         // Empty-size images are returned as null and never cached, so they are
                         // fetched again next time.
