@@ -655,7 +655,7 @@ namespace Priberex.Merced.Core
 							//       into a segment hashable, as is, rather than hashing it,
 							//       and decreasing the byte content for hashing.
 							//
-							allSegments.Add(new ArraySegment<byte>(buffer, 0, leftBytesCount));
+							allSegments.Add(new ArraySegment<byte>(buffer.Take(leftBytesCount).ToArray()));
 						}
 						break;
 					}
