@@ -217,14 +217,14 @@ namespace Priberex.Merced.Core.Indexer.Rdf
             // non-empty set limits which extensions qualify.
             return this._enabledPageVariantsExtensions == null
                 || this._enabledPageVariantsExtensions.Count == 0
-                || this._enabledPageVariantsExtensions.Contains(extension);
+                || this._enabledPageVariantsExtensions.Contains(FileUtilities.NormalizeExtension(extension));
         }
 
         private bool IsExtensionTextVariantsEnabled(string extension)
         {
             return this._enabledTextVariantsExtensions == null
                 || this._enabledTextVariantsExtensions.Count == 0
-                || this._enabledTextVariantsExtensions.Contains(extension);
+                || this._enabledTextVariantsExtensions.Contains(FileUtilities.NormalizeExtension(extension));
         }
 
         private static RdfTripleList EnrichNode(NodeKind kind, Identity id, Identity fileId)
