@@ -237,7 +237,7 @@ namespace Priberex.Merced.Core.Query.Rdf
 
 		IEnumerable<IStatement> GetPhoneNumberDecoratorStatements()
 		{
-			return GetAtomicEntityDecoratorStatements(NodeKind.EmailAddress);
+			return GetAtomicEntityDecoratorStatements(NodeKind.PhoneNumber);
 		}
 
 		IEnumerable<IStatement> GetOrganizationDecoratorStatements()
