@@ -43,7 +43,7 @@ namespace Priberex.Merced.Core.Query
             /// </summary>
             public static string[] GenerateKeys(string searchString, bool isExactMatch)
             {
-                string[] keys = null;
+                string[] keys = new string[0];
                 // Splits only on spaces; words with tabs or newlines stay joined.
                 string[] words = searchString.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 int lenght = words.Length;
@@ -145,7 +145,7 @@ namespace Priberex.Merced.Core.Query
                             }
                         } while (ind > prevInd);
                     }
-                    // Keys can repeat, and with no words the result is null.
+                    // Keys can repeat, and with no words the result is empty.
                     keys = theKeys.ToArray();
                 }
 
@@ -166,6 +166,7 @@ namespace Priberex.Merced.Core.Query
                 lenght = -1;
                 while (!find && ind >= 0 && value.Length > ind)
                 {
+                    int prevInBefore = prevIn;
                     for (int k = 0; k < searchKeys.Length; k++)
                     {
                         string key = searchKeys[k];
@@ -218,6 +219,13 @@ namespace Priberex.Merced.Core.Query
                             lenght = -1;
                             break;
                         }
+                    }
+                    // A pass that found nothing and did not move the scan would repeat forever.
+                    if (!find && prevIn == prevInBefore)
+                    {
+                        match = -1;
+                        lenght = -1;
+                        break;
                     }
                 }
                 return find;
