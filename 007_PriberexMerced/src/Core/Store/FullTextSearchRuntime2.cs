@@ -83,6 +83,8 @@ namespace Priberex.Merced.Core.Store
 			// The table name is given to the store scope, which is expected to release it when the
 			// scope is disposed.
 			var scope = _store.BeginScope( false, new[] { tableName }, AttachedDatabase.EmptyList, null );
+			try
+			{
 
 			// The table is dropped first in case one of the same name already exists, then created
 			// again with docid and rank columns.
@@ -96,6 +98,12 @@ namespace Priberex.Merced.Core.Store
 			// The table is filled only after it has been created; the search writes matching
 			// docids into it.
 			_store.ExecuteFullTextSearch2( segmentName, tableName, matchExpression );
+			}
+			catch
+			{
+				scope.Dispose();
+				throw;
+			}
 
 			// return scope
 			return scope;
