@@ -105,11 +105,8 @@ namespace Priberex.Merced.Core.Store.Rdf {
                         // Wakes every ten seconds or on a pulse, so a batch is committed no sooner
                         // than one period after enqueueing unless a flush is requested.
                         Monitor.Wait(this._stateSignal, CommitPeriodMilliseconds);
-                        if ((this._state & State.Disposing) != 0) {
-                            break;
-                        }
-
-                        bool isFlushing = (this._state & State.Flushing) != 0;
+                        bool isDisposing = (this._state & State.Disposing) != 0;
+                        bool isFlushing = isDisposing || (this._state & State.Flushing) != 0;
 
                         IEnumerable<XElement>[] xml = null;
                         lock (this._queue) {
@@ -133,45 +130,54 @@ namespace Priberex.Merced.Core.Store.Rdf {
                         }
 
                         if (xml != null) {
-                            XElement description = new XElement(Rdf + "RDF", xml.SelectMany(ds => ds));
-                            // Collects the distinct about or resource identities of every node in
-                            // the batch for the commit events; empty identities are dropped.
-                            HashSet<Identity> set = new HashSet<Identity>(from e in description.Descendants() select FromAboutOrResource(e) into id where !id.IsEmpty select id);
-                            RdfStoreQueueEventArgs eventArguments = new RdfStoreQueueEventArgs(this._store, set);
-                            using (IScope scope = this._store.BeginReadWriteScope()) {
-                                Stopwatch sw = Stopwatch.StartNew();
-                                this._store.SetXml(description);
-                                sw.Stop();
+                            try {
+                                XElement description = new XElement(Rdf + "RDF", xml.SelectMany(ds => ds));
+                                // Collects the distinct about or resource identities of every node in
+                                // the batch for the commit events; empty identities are dropped.
+                                HashSet<Identity> set = new HashSet<Identity>(from e in description.Descendants() select FromAboutOrResource(e) into id where !id.IsEmpty select id);
+                                RdfStoreQueueEventArgs eventArguments = new RdfStoreQueueEventArgs(this._store, set);
+                                using (IScope scope = this._store.BeginReadWriteScope()) {
+                                    Stopwatch sw = Stopwatch.StartNew();
+                                    this._store.SetXml(description);
+                                    sw.Stop();
 
-                                // A zero elapsed time divides to infinity and casts to an
-                                // unspecified int, which only changes the trace text.
-                                Trace.WriteLine(String.Format("Set {0} RDF nodes in {1} ms, {2} NPS", set.Count, sw.ElapsedMilliseconds, (int)(set.Count / sw.Elapsed.TotalSeconds)));
+                                    // A zero elapsed time divides to infinity and casts to an
+                                    // unspecified int, which only changes the trace text.
+                                    Trace.WriteLine(String.Format("Set {0} RDF nodes in {1} ms, {2} NPS", set.Count, sw.ElapsedMilliseconds, (int)(set.Count / sw.Elapsed.TotalSeconds)));
 
-                                // Runs inside the scope before SetComplete, while OnAfterCommit
-                                // runs only after the scope has ended.
-                                this.NotifyBeforeCommit(eventArguments);
+                                    // Runs inside the scope before SetComplete, while OnAfterCommit
+                                    // runs only after the scope has ended.
+                                    this.NotifyBeforeCommit(eventArguments);
 
-                                scope.SetComplete();
+                                    scope.SetComplete();
+                                }
+
+                                description = null;
+                                xml = null;
+                                // The references are cleared first so the forced collection can
+                                // reclaim the batch before the after-commit handlers run.
+                                GC.Collect(GC.MaxGeneration, GCCollectionMode.Forced);
+
+                                this.NotifyAfterCommit(eventArguments);
                             }
-
-                            description = null;
-                            xml = null;
-                            // The references are cleared first so the forced collection can
-                            // reclaim the batch before the after-commit handlers run.
-                            GC.Collect(GC.MaxGeneration, GCCollectionMode.Forced);
-
-                            this.NotifyAfterCommit(eventArguments);
+                            catch (Exception e) {
+                                ThreadingComponent.HandleException(e);
+                            }
                         }
 
                         if (isFlushing) {
                             Monitor.PulseAll(this._stateSignal);
                         }
+
+                        if (isDisposing) {
+                            break;
+                        }
                     }
                 }
             }
             catch (Exception e) {
-                // Any exception stops the worker, and after that queued data is no longer
-                // committed.
+                // An exception outside a batch commit stops the worker, and after that queued
+                // data is no longer committed.
                 ThreadingComponent.HandleException(e);
             }
         }
