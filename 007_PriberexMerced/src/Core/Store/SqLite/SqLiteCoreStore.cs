@@ -121,6 +121,10 @@ namespace Priberex.Merced.Core.Store.SqLite
             string databaseAuxileryFilePattern = string.Format("fts.*{0}{1}*", SqLiteCoreStoreSettings.DatabaseVersion, databaseFileInfo.Extension);
 
             DirectoryInfo databaseDirectoryInfo = new DirectoryInfo(databaseFileInfo.DirectoryName);
+            if (!databaseDirectoryInfo.Exists)
+            {
+                return;
+            }
             foreach (FileInfo fileInfo in databaseDirectoryInfo.GetFiles(databaseMainFilePattern))
             {
                 if (fileInfo.Name.IndexOf(SQLiteErrorLogExtension, StringComparison.OrdinalIgnoreCase) < 0)

@@ -72,8 +72,6 @@ namespace Priberex.Merced.Core.Store.SqLite
                 sb.Append(DatabaseVersion);
                 sb.Append(".db3");
 
-                // Directory.GetDirectories in FindDatabaseSuffixes throws if DatabaseLocation does
-                // not exist.
                 return Path.Combine(DatabaseLocation, sb.ToString());
             }
         }
@@ -125,6 +123,10 @@ namespace Priberex.Merced.Core.Store.SqLite
         //
         private IEnumerable<string> FindDatabaseSuffixes()
         {
+            if (!Directory.Exists(DatabaseLocation))
+            {
+                yield break;
+            }
             foreach (string directory in Directory.GetDirectories(DatabaseLocation))
             {
                 string databaseDirectoryName = Path.GetFileName(directory);
