@@ -10,7 +10,9 @@ namespace Priberex.Fsm {
 
 		private readonly FsmContext _context;
 
-		private readonly IntPtr _networkPtr;
+		private IntPtr _networkPtr;
+
+		private bool _disposed;
 
 		private readonly FsmNetworkSettings _settings;
 
@@ -50,15 +52,16 @@ namespace Priberex.Fsm {
 		public void Dispose() {
 			// Once the context is reclaimed the network's memory is treated as already released
 			// and is not freed again.
-			if (!_context.IsDisposed) {
+			if (!_disposed && !_context.IsDisposed) {
 				FsmLibraryThreadSafe.FreeNetwork(_networkPtr);
 			}
+			_disposed = true;
 		}
 
 		public void Union(FsmNetwork network) {
 			// Merges the other network into this one; its pointer is kept, this one's is handed
-			// over.
-			FsmLibraryThreadSafe.UnionNetworks(_networkPtr, network.NetworkPtr, FsmKeep.DontKeep, FsmKeep.Keep);
+			// over and replaced by the merged result.
+			_networkPtr = FsmLibraryThreadSafe.UnionNetworks(_networkPtr, network.NetworkPtr, FsmKeep.DontKeep, FsmKeep.Keep);
 		}
 
 		public void Save(string fileName) {
