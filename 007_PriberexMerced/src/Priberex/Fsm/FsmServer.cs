@@ -219,7 +219,19 @@ namespace Priberex.Fsm
                 }
 
                 var bytes = new byte[textUtf8SizeBytes];
-                readStream.Read(bytes, 0, textUtf8SizeBytes);
+                var bytesRead = 0;
+
+                while (bytesRead < textUtf8SizeBytes)
+                {
+                    var count = readStream.Read(bytes, bytesRead, textUtf8SizeBytes - bytesRead);
+
+                    if (count <= 0)
+                    {
+                        throw new EndOfStreamException();
+                    }
+
+                    bytesRead += count;
+                }
                 FsmNetwork network;
 
                 if (_networks.TryGetValue(name, out network))
