@@ -51,6 +51,10 @@ namespace Priberex.Fsm
             {
                 match = match.Substring(0, openingDelimiter);
             }
+            else
+            {
+                match = match.Substring(0, end + 1);
+            }
             // Everything before pathIndex counts as the host part and is kept as is.
             string m, hostname = match.Substring(0, pathIndex);
             if (!hostname.StartsWith("http"))
