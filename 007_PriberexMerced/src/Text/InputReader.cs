@@ -56,10 +56,19 @@ namespace Priberex.Merced.Text
                 throw new ArgumentException("Reading bytes length are larger than input");
             }
 
-            // The count returned is the requested length, not what the stream actually delivered,
-            // so a short read leaves stale bytes in the window.
-            stream.Read(_bytes, _input.Offset, length);
-            return length;
+            // Reads until length bytes arrived or the stream ends; a pipe may deliver fewer bytes
+            // per call, and bytes left unread would corrupt the next request.
+            int total = 0;
+            while (total < length)
+            {
+                int read = stream.Read(_bytes, _input.Offset + total, length - total);
+                if (read <= 0)
+                {
+                    break;
+                }
+                total += read;
+            }
+            return total;
         }
 
         public int Read(string input)
