@@ -46,6 +46,11 @@ namespace Priberex.Tests.Fsm
 
                 client.UnionWithPairs("Entities", new[] { new KeyValuePair<string, string>("Mine", "Smith") });
                 Assert.Equal(new[] { "127|5|Smith|Smith|Mine" }, Locate(client.ApplyAndLocatePatterns("Entities", bytes), bytes));
+                // A shorter text after a longer one: the bytes left over from the longer one are not matched.
+                var longer = Encoding.UTF8.GetBytes("met Smith");
+                var shorter = Encoding.UTF8.GetBytes("met Smit");
+                Assert.Equal(new[] { "4|5|Smith|Smith|Mine" }, Locate(client.ApplyAndLocatePatterns("Entities", longer), longer));
+                Assert.Empty(client.ApplyAndLocatePatterns("Entities", shorter));
                 Assert.Empty(client.ApplyAndLocatePatterns("NotLoaded", bytes));
             }
         }

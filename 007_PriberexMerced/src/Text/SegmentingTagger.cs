@@ -381,6 +381,11 @@ namespace Priberex.Merced.Text
             int[] o = new int[_stackDepth];
             int[] l = new int[_stackDepth];
 
+            for (int s = 0; s < _stackDepth; ++s)
+            {
+                o[s] = -1;
+            }
+
             o[_stackDepth - 1] = inputOffset;
             l[_stackDepth - 1] = 0;
 
@@ -431,9 +436,8 @@ namespace Priberex.Merced.Text
                         int segmentStackStart = 0;
                         while (segmentStackStart < _stackDepth)
                         {
-                            // Slots still holding 0 are taken as unfilled and skipped; a real
-                            // boundary at buffer offset 0 is treated the same way.
-                            if (o[segmentStackStart] != 0)
+                            // Slots still holding -1 are taken as unfilled and skipped.
+                            if (o[segmentStackStart] != -1)
                             {
                                 break;
                             }
@@ -450,7 +454,7 @@ namespace Priberex.Merced.Text
                             TagLocation location;
                             // Empty spans and spans over 255 bytes, which a Segment cannot hold,
                             // are skipped before tagging.
-                            if (segmentLength != 0 && segmentLength <= Segment.MaximumLength && TryTagSegment(_bytes, inputOffset, segmentOffset, segmentLength, out location))
+                            if (segmentLength != 0 && segmentLength <= Segment.MaximumLength && o[segmentStackEnd] <= inputLimitOffset && TryTagSegment(_bytes, inputOffset, segmentOffset, segmentLength, out location))
                             {
                                 yield return location;
                             }
