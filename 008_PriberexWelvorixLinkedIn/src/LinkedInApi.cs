@@ -496,6 +496,7 @@ namespace Priberex.Welvorix.LinkedIn
                 // Clearing the id makes IsUserLoggedIn false even though the token manager still
                 // holds the old secret.
                 this.LoggedInUserId      = string.Empty;
+                this.LoggedInUserProfileUrl = string.Empty;
                 this.LinkedInAccessToken = string.Empty;
 
                 return true;
