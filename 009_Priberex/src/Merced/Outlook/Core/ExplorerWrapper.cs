@@ -1071,9 +1071,12 @@ namespace Priberex.Merced.Outlook.Core
                     var command = new ShowHideSidebarCommand(this.Context);
                     _showHideSidebarButton.State = command.ButtonState;
                 }
-                // Assumes the custom UI was shown. If TryShowCustomUi never succeeded,
-                // _outlookUiExpander is null here.
-                _outlookUiExpander.ShowSidebar(enable);
+                // The expander exists only once the custom UI was shown. If TryShowCustomUi never
+                // succeeded, _outlookUiExpander is null here.
+                if (_outlookUiExpander != null)
+                {
+                    _outlookUiExpander.ShowSidebar(enable);
+                }
             }
         }
 
@@ -1099,7 +1102,8 @@ namespace Priberex.Merced.Outlook.Core
                 }
 
                 // Trigger explorer selectionchange to get UI to update with context information
-                if (sideBar == this.OutlookUiExpander.ExpanderPanel &&
+                if (this.OutlookUiExpander != null &&
+                    sideBar == this.OutlookUiExpander.ExpanderPanel &&
                     this.Context.InitializationManager.InitializationComplete)
                 {
                     ViewActivatedEventArgs explorerActivatedArgs = new ViewActivatedEventArgs()

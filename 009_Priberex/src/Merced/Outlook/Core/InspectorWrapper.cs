@@ -214,14 +214,16 @@ namespace Priberex.Merced.Outlook.Core
         }
 
         /// <summary>
-        /// Assumes the first activation has already built the expander; before that
-        /// OutlookUiExpander is null.
+        /// The first activation builds the expander; before that OutlookUiExpander is null.
         /// </summary>
         private void OnSidebarEnabling( bool enable )
         {
             using( LogMethodInfoScope.Create( InspectorIdLogString ) )
             {
-                this.OutlookUiExpander.ShowSidebar( enable );
+                if( this.OutlookUiExpander != null )
+                {
+                    this.OutlookUiExpander.ShowSidebar( enable );
+                }
             }
         }
 
