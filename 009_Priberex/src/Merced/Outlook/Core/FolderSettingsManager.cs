@@ -190,7 +190,7 @@ namespace Priberex.Merced.Outlook.Core
         {
             using (ComObjectScope<RDOFolder> folder = new ComObjectScope<RDOFolder>(OutlookUtilities.GetFolderFromEntryId(folderEntryId)))
             {
-                return SuperFolderCanBeIndexed(folder.Object); 
+                return folder.Object != null && SuperFolderCanBeIndexed(folder.Object); 
             }
         }
 
