@@ -65,15 +65,18 @@ namespace Priberex.Merced.Outlook.Core
         public ItemIndexedState CurrentItem
         {
             // Returns the first entry in Dictionary order, which is arbitrary, or null when empty.
-            // It enumerates without the lock, so a concurrent add or remove can throw.
+            // It enumerates under the lock so that concurrent start or finish events cannot interfere.
             get
             {
                 ItemIndexedState item = null;
 
-                foreach (ItemIndexedState i in _indexingEntryIds.Values)
+                lock (_indexingEntryIds)
                 {
-                    item = i;
-                    break;
+                    foreach (ItemIndexedState i in _indexingEntryIds.Values)
+                    {
+                        item = i;
+                        break;
+                    }
                 }
 
                 return item;
@@ -82,7 +85,10 @@ namespace Priberex.Merced.Outlook.Core
 
         public bool IsIndexingEntryId(string entryId)
         {
-            return _indexingEntryIds.ContainsKey(entryId);
+            lock (_indexingEntryIds)
+            {
+                return _indexingEntryIds.ContainsKey(entryId);
+            }
         }
 
         #endregion
