@@ -27,6 +27,7 @@ namespace Priberex.Merced.Outlook.Core
             using (LogMethodCheckPointScope.Create())
             {
                 Context = context;
+                ApplicationContext = context;
                 // Created paused so steps added before startup completes are held rather than run
                 // early.
                 InitializationScheduler = new SerialScheduler(ThreadPriority.Normal, 0, ApartmentState.Unknown, "Initialization");
