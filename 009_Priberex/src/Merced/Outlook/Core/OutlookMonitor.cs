@@ -39,11 +39,14 @@ namespace Priberex.Merced.Outlook.Core
 
                 // Each monitor drops its item and folder event handlers and releases its COM
                 // wrappers before the list is cleared.
-                foreach (var fm in _folderMonitors)
+                lock (_folderMonitors)
                 {
-                    fm.Dispose();
+                    foreach (var fm in _folderMonitors)
+                    {
+                        fm.Dispose();
+                    }
+                    _folderMonitors.Clear();
                 }
-                _folderMonitors.Clear();
             }
         }
         #endregion
@@ -193,11 +196,14 @@ namespace Priberex.Merced.Outlook.Core
         {
             // The indexable check runs again here because OnFolderAdded can also be reached with a
             // single folder, not only from the prepared list.
-            if (!_isDisposed && folder != null && folder.IsValid() && Context.FolderSettingsManager.IsFolderIndexable(folder))
+            lock (_folderMonitors)
             {
-                // The monitor takes ownership of the folder and releases it in its own Dispose.
-                FolderMonitor fm = new FolderMonitor(folder, this);
-                _folderMonitors.Add(fm);
+                if (!_isDisposed && folder != null && folder.IsValid() && Context.FolderSettingsManager.IsFolderIndexable(folder))
+                {
+                    // The monitor takes ownership of the folder and releases it in its own Dispose.
+                    FolderMonitor fm = new FolderMonitor(folder, this);
+                    _folderMonitors.Add(fm);
+                }
             }
         }
 
@@ -304,14 +310,17 @@ namespace Priberex.Merced.Outlook.Core
                 Merced.Utilities.LogUtilities.LogMethodInfo(string.Format("\"{0}\"", folder.Name));
                 // A monitor is matched by the entry id stored when it was created; a folder that
                 // was never monitored leaves the list unchanged.
-                var fm = _folderMonitors.Find((fmMotitor) => folder.EntryID == fmMotitor.EntryId);
-                if (fm != null)
+                lock (_folderMonitors)
                 {
-                    // The monitor is taken out of the list before it is disposed, so Dispose of
-                    // the host cannot dispose it a second time.
-                    _folderMonitors.Remove(fm);
-                    fm.Dispose();
-                    fm = null;
+                    var fm = _folderMonitors.Find((fmMotitor) => folder.EntryID == fmMotitor.EntryId);
+                    if (fm != null)
+                    {
+                        // The monitor is taken out of the list before it is disposed, so Dispose of
+                        // the host cannot dispose it a second time.
+                        _folderMonitors.Remove(fm);
+                        fm.Dispose();
+                        fm = null;
+                    }
                 }
             }
         }
