@@ -333,7 +333,8 @@ namespace Priberex.Merced.Outlook.Core
 
         private void OnWindowsPosChanging(object sender, EventArgs e)
         {
-            ForceResizePanels();
+            if (!_changingSize)
+                ForceResizePanels();
         }
 
         private int _nonMercedPluginWindowsWidth;
