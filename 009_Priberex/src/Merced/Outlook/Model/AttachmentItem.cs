@@ -414,12 +414,9 @@ namespace Priberex.Merced.Outlook.Model
                     {
                         string filePath = saveFileDialog.FileName;
 
-                        // Nothing is written when the chosen file already exists, and no message
-                        // is shown, even if the user confirmed overwrite in the dialog.
-                        if (!System.IO.File.Exists(filePath))
-                        {
-                            a.SaveAsFile(filePath);
-                        }
+                        // The dialog has already asked the user to confirm overwrite, and
+                        // SaveAsFile replaces an existing file.
+                        a.SaveAsFile(filePath);
                     }
                 });
             }
