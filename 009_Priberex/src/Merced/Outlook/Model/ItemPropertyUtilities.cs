@@ -233,7 +233,7 @@ namespace Priberex.Merced.Outlook.Model {
 
                 Int32 result = 0;
                 if (this != val && val != null) {
-                    if (ConversationId == BaseConversationId && val.ConversationId == BaseConversationId) {
+                    if ((ConversationId == BaseConversationId) == (val.ConversationId == val.BaseConversationId)) {
                         result = 0;
                     }
                     else {
