@@ -78,6 +78,8 @@ namespace Priberex.Merced.Outlook.Model
                 if (_messageBoxUp)
                     return;
                 url = url.Remove(0, 7);
+                if (url.Length > 2 && url[0] == '/' && url[2] == ':')
+                    url = url.Substring(1);
                 if (File.Exists(url) || Directory.Exists(url))
                 {
                     // Forward slashes are turned into backslashes and the path is quoted, so

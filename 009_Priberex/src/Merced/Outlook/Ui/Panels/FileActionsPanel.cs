@@ -159,6 +159,8 @@ namespace Priberex.Merced.Outlook.Ui.Panels
                 //make sure the link is a clean file link first
                 if (link.StartsWith("file://"))
                     link = link.Remove(0, 7);
+                if (link.Length > 2 && link[0] == '/' && link[2] == ':')
+                    link = link.Substring(1);
 
                 return link;
             }
