@@ -606,7 +606,7 @@ namespace Priberex.Merced.Outlook.Model
 							}
 						}
 							// Fetch the node by email address
-						else if (!string.IsNullOrEmpty(emailAddress))
+						if (base.Node == null && !string.IsNullOrEmpty(emailAddress))
 						{
 							INode node = null;
 
