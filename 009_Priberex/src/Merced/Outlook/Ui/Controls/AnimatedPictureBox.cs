@@ -97,10 +97,15 @@ namespace Priberex.Merced.Outlook.Ui.Controls
         #endregion
         #region Finalizers
         /// <summary>
-        /// The animation timer is not released here.
+        /// The animation timer is released here.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                DisposeTimer();
+            }
+
             if (disposing && components != null)
             {
                 components.Dispose();
