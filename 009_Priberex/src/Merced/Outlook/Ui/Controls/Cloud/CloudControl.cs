@@ -56,6 +56,9 @@ namespace Priberex.Merced.Outlook.Ui.Controls.Cloud {
         public override void ClearControl() {
             base.ClearControl();
 
+            foreach (CloudItemControl control in _controls.Values) {
+                control.Dispose();
+            }
             _controls.Clear();
             flowLayoutPanel.Controls.Clear();
         }
@@ -223,6 +226,9 @@ namespace Priberex.Merced.Outlook.Ui.Controls.Cloud {
         /// Clears both the id map and the panel so that the two stay in step.
         /// </summary>
         private void Display(IEnumerable<ICloudItem> items) {
+            foreach (CloudItemControl control in _controls.Values) {
+                control.Dispose();
+            }
             _controls.Clear();
             flowLayoutPanel.Controls.Clear();
 
