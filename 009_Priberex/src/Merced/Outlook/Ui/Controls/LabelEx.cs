@@ -159,9 +159,10 @@ namespace Priberex.Merced.Outlook.Ui.Controls
             Graphics theGraphics = Graphics.FromImage(theImage);
             SizeF size = theGraphics.MeasureString(this.Text, this.Font);
             // The measured width is scaled by n/(n-1) for n characters. For example, 100 px over 5
-            // characters gives 125. One-character text divides by zero, and empty text gives -1 in
-            // the divisor.
-            this.Width = (int)((size.Width * this.Text.Length) / (this.Text.Length - 1));
+            // characters gives 125. Text of one character or none uses the measured width unscaled.
+            this.Width = this.Text.Length > 1
+                ? (int)((size.Width * this.Text.Length) / (this.Text.Length - 1))
+                : (int)size.Width;
             theGraphics.Dispose();
 
             theImage.Dispose();
