@@ -474,22 +474,30 @@ namespace Priberex.Merced.Outlook.Ui.Core
 		/// </summary>
 		private void OnPreviewDelayTimerTick(object sender, EventArgs e)
 		{
+			var messageItem = _selectedMessageItem;
+			if (messageItem == null)
+			{
+				return;
+			}
+
+			var senderItem = messageItem.Sender;
+
 			switch (Preview)
 			{
 				case PreviewType.Message:
-					ShowMessagePreview(_selectedMessageItem);
+					ShowMessagePreview(messageItem);
 					break;
 
 				case PreviewType.Conversation:
-					ShowConversationPreview(_selectedMessageItem.Conversation);
+					ShowConversationPreview(messageItem.Conversation);
 					break;
 
 				case PreviewType.Person:
-					ShowPersonPreview(_selectedMessageItem.Sender);
+					ShowPersonPreview(senderItem);
 					break;
 
 				case PreviewType.Organization:
-					ShowOrganizationPreview(_selectedMessageItem.Sender.Organization);
+					ShowOrganizationPreview(senderItem == null ? null : senderItem.Organization);
 					break;
 			}
 		}
@@ -660,7 +668,8 @@ namespace Priberex.Merced.Outlook.Ui.Core
 		{
 			get
 			{
-				return SelectedMessageItem == null ? null : SelectedMessageItem.Sender;
+				var messageItem = SelectedMessageItem;
+				return messageItem == null ? null : messageItem.Sender;
 			}
 		}
 
@@ -950,7 +959,8 @@ namespace Priberex.Merced.Outlook.Ui.Core
 	    {
 			var controllerCurrentEntryId = Controller.CurrentEntryId;
 			var newBaseEntryId = lightMailItem == null ? String.Empty : lightMailItem.EntryId;
-			var mailItemEntryId = (SelectedMessageItem == null) ? String.Empty : SelectedMessageItem.EntryId;
+			var selectedMessageItem = SelectedMessageItem;
+			var mailItemEntryId = (selectedMessageItem == null) ? String.Empty : selectedMessageItem.EntryId;
 
 			if (controllerCurrentEntryId == newBaseEntryId && mailItemEntryId == newBaseEntryId)
 			{
@@ -1047,7 +1057,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
 			var messageItem = SelectedMessageItem;
 
 			var messageItemAvailable = messageItem != null;
-			var isDebugUiEnabled = Context != null && Context.OptionsManager.EnableDebugUi;
+			var isDebugUiEnabled = Context != null && Context.OptionsManager != null && Context.OptionsManager.EnableDebugUi;
 
 			var boolRightPanelMode = (Context != null && Context.OptionsManager != null);
 
