@@ -146,7 +146,7 @@ namespace Priberex.Merced.Outlook.Ui.Core
         {
             // The label can be disposed while a posted update is still queued, so the check runs
             // at execution time rather than when the update was requested.
-            if (Context.IndexerMonitor != null && _label != null && !_label.IsDisposed && !_label.Disposing)
+            if (Context != null && Context.IndexerMonitor != null && _label != null && !_label.IsDisposed && !_label.Disposing)
             {
                 var currentItem = Context.IndexerMonitor.CurrentItem;
 
