@@ -84,13 +84,15 @@ namespace Priberex.Merced.Outlook.Ui.Dialogs
         /// </summary>
         private void InitializeTreeView()
         {
-            FolderTree.CheckBoxes = true;
-            FolderTree.ShowLines = true;
-            FolderTree.DrawMode = TreeViewDrawMode.OwnerDrawAll;
-            FolderTree.DrawNode += new DrawTreeNodeEventHandler(
-                GenericUtilities.EventHandler<object, DrawTreeNodeEventArgs>(DrawNodeHandler).Invoke);
-            FolderTree.AfterCheck += new TreeViewEventHandler(
-                GenericUtilities.EventHandler<object, TreeViewEventArgs>(AfterCheckHandler).Invoke);
+            UiUtilities.Invoke(delegate {
+                FolderTree.CheckBoxes = true;
+                FolderTree.ShowLines = true;
+                FolderTree.DrawMode = TreeViewDrawMode.OwnerDrawAll;
+                FolderTree.DrawNode += new DrawTreeNodeEventHandler(
+                    GenericUtilities.EventHandler<object, DrawTreeNodeEventArgs>(DrawNodeHandler).Invoke);
+                FolderTree.AfterCheck += new TreeViewEventHandler(
+                    GenericUtilities.EventHandler<object, TreeViewEventArgs>(AfterCheckHandler).Invoke);
+            });
             // Stores whose cache could not be built, a null result, are left out of the tree.
             // Stores that were built but are inaccessible are kept and shown as unavailable.
             List<FolderCache> storeCaches = new List<FolderCache>();
