@@ -6,6 +6,7 @@ using Priberex.Merced.Outlook.Ui.Assets;
 using Priberex.Merced.Outlook.Ui.Controls;
 using Priberex.Merced.Outlook.Utilities;
 using System;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace Priberex.Merced.Outlook.Ui.Panels
@@ -18,6 +19,9 @@ namespace Priberex.Merced.Outlook.Ui.Panels
 		private ItemPropertyDisplay _dateProperty;
 		private ItemPropertyDisplay _roleProperty;
         private ItemPropertyDisplay _documentTypeProperty;
+
+        // Rank each item held after its name weighting was applied.
+        private readonly ConditionalWeakTable<Item, object> _weightedRanks = new ConditionalWeakTable<Item, object>();
 
 		public AttachmentsPanel()
 		{
@@ -98,10 +102,17 @@ namespace Priberex.Merced.Outlook.Ui.Panels
                 // Assign a higher weight to passages with names
                 foreach (Item item in itemsToSort)
                 {
-                    // Doubling RankValue here changes the stored item, so sorting the same items
-                    // again doubles it again, e.g. 3 becomes 6 then 12.
+                    // Doubling RankValue here changes the stored item, so items already weighted
+                    // at their current rank are skipped when the same items are sorted again.
                     if (item.SearchSnippet.NameSnippet != null)
+                    {
+                        object weightedRank;
+                        if (_weightedRanks.TryGetValue(item, out weightedRank) && weightedRank.Equals(item.RankValue))
+                            continue;
                         item.RankValue *= 2;
+                        _weightedRanks.Remove(item);
+                        _weightedRanks.Add(item, item.RankValue);
+                    }
                 }
 
                 {
