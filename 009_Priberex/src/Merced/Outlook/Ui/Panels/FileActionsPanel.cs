@@ -136,7 +136,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
                 string displayName = FileLink.Substring(separator, FileLink.Length - separator);
 
                 // Position 1 places the attachment at the start of the message body.
-                mailItem.Attachments.Add(FileLink, OlAttachmentType.olByReference, 1, displayName);
+                mailItem.Attachments.Add(FileLink, OlAttachmentType.olByValue, 1, displayName);
                 mailItem.Subject = string.Format("File sent from {0}: {1}", Resources.ApplicationName, displayName);
                 mailItem.Display(false);
             }
