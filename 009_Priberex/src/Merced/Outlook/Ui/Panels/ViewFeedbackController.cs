@@ -76,7 +76,8 @@ namespace Priberex.Merced.Outlook.Ui.Panels
             {
                 // The view may have moved to other nodes while the request was pending; a result
                 // for old ids is dropped.
-                if (_view.InitiatingNode.Id == initiatingNodeId &&
+                if (_view.InitiatingNode != null && _view.CurrentNode != null &&
+                    _view.InitiatingNode.Id == initiatingNodeId &&
                     _view.CurrentNode.Id == relatedNodeId)
                 {
                     switch (feedback)
