@@ -62,7 +62,8 @@ namespace Priberex.Merced.Outlook.Ui.Panels
             {
                 // The view may have moved on before the answer came back; a result for another
                 // pair of nodes is dropped.
-                if (View.InitiatingNode.Id == initiatingNodeId && View.CurrentNode.Id == relatedNodeId)
+                if (View.InitiatingNode != null && View.CurrentNode != null
+                    && View.InitiatingNode.Id == initiatingNodeId && View.CurrentNode.Id == relatedNodeId)
                 {
                     switch (feedback)
                     {
