@@ -98,7 +98,7 @@ namespace Priberex.Merced.Outlook.Ui.Views {
     }
 
     public override ViewHistoryItem CreateHistoryItem() {
-      return new DashboardViewHistoryItem(this);
+      return new DebugViewHistoryItem(this);
     }
 
     /// <summary>
