@@ -151,12 +151,13 @@ namespace Priberex.Merced.Outlook.Ui.Views
         {
             // The explanation and Analyze Now button show only when the folder is not yet
             // indexable but could be; in every other case the analysing notice is shown.
-            nonIndexablePanel.Visible = !IsIndexable && CouldBeIndexable;
-            indexablePanel.Visible = !nonIndexablePanel.Visible;
+            bool showNonIndexable = !IsIndexable && CouldBeIndexable;
+            nonIndexablePanel.Visible = showNonIndexable;
+            indexablePanel.Visible = !showNonIndexable;
 
             // The animation runs only while its panel is visible, so the timer does not swap
             // images nobody sees.
-            if (indexablePanel.Visible)
+            if (!showNonIndexable)
                 IndexingAnimationTimer.Resume();
             else
                 IndexingAnimationTimer.Pause();
