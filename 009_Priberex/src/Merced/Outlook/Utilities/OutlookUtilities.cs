@@ -55,10 +55,10 @@ namespace Priberex.Merced.Outlook.Utilities
         public const string ReplyActionFormat = "Replied on {0}";
         public const string ForwardActionFormat = "Forwarded on {0}";
 
-        public static string PR_LONGTERM_ENTRYID_SCHEMA_URL = string.Format(PROP_TAG_SCHEMA_URL_TEMPLATE, PR_LONGTERM_ENTRYID_PROP_TAG);
-        public static string PR_INTERNET_MESSAGE_ID_SCHEMA_URL = string.Format(PROP_TAG_SCHEMA_URL_TEMPLATE, PR_INTERNET_MESSAGE_ID_PROP_TAG);
-        public static string PR_CLIENT_SUBMIT_TIME_SCHEMA_URL = string.Format(PROP_TAG_SCHEMA_URL_TEMPLATE, PR_CLIENT_SUBMIT_TIME_PROP_TAG);
-        public static string PR_LAST_VERB_EXECUTED_SCHEMA_URL = string.Format(PROP_TAG_SCHEMA_URL_TEMPLATE, PR_LAST_VERB_EXECUTED_PROP_TAG);
+        public static string PR_LONGTERM_ENTRYID_SCHEMA_URL = string.Format(PROP_TAG_SCHEMA_URL_TEMPLATE, "0x" + PR_LONGTERM_ENTRYID_PROP_TAG.ToString("X8"));
+        public static string PR_INTERNET_MESSAGE_ID_SCHEMA_URL = string.Format(PROP_TAG_SCHEMA_URL_TEMPLATE, "0x" + PR_INTERNET_MESSAGE_ID_PROP_TAG.ToString("X8"));
+        public static string PR_CLIENT_SUBMIT_TIME_SCHEMA_URL = string.Format(PROP_TAG_SCHEMA_URL_TEMPLATE, "0x" + PR_CLIENT_SUBMIT_TIME_PROP_TAG.ToString("X8"));
+        public static string PR_LAST_VERB_EXECUTED_SCHEMA_URL = string.Format(PROP_TAG_SCHEMA_URL_TEMPLATE, "0x" + PR_LAST_VERB_EXECUTED_PROP_TAG.ToString("X8"));
         public static string PR_RSS_ITEM_GUID_PROP_SCHEMA_URL = "http://schemas.microsoft.com/mapi/id/{00062041-0000-0000-C000-000000000046}/8903001F";
         public const string PROP_TAG_SCHEMA_URL_TEMPLATE = "http://schemas.microsoft.com/mapi/proptag/{0}";
 
