@@ -167,6 +167,7 @@ namespace Priberex.Merced.Outlook.Utilities
                                 // four-part form, so CreateDerivedRecord can read parts[2] and
                                 // parts[3] in both cases.
                                 tempList.Insert(0, BaseStyleName);
+                                AddStyleSafe(BaseStyleName);
                                 DerivedRecords.Add(CreateDerivedRecord(tempList.ToArray(), tempArray));
                                 break;
                             case 4:
@@ -202,8 +203,7 @@ namespace Priberex.Merced.Outlook.Utilities
 
         /// <summary>
         /// Copies only the properties the container lacks, so a container's own values override
-        /// included ones. An unknown container or included name throws KeyNotFoundException here,
-        /// outside the line parser's catch.
+        /// included ones. An included name that is not a known style is logged and skipped.
         /// </summary>
         private static void SetIncludedStyles
             (
@@ -215,7 +215,12 @@ namespace Priberex.Merced.Outlook.Utilities
                 Style containerStyle = Styles[container];
                 foreach (string subordinate in includedStyles[container])
                 {
-                    Style subordinateStyle = Styles[subordinate];
+                    Style subordinateStyle;
+                    if (!Styles.TryGetValue(subordinate, out subordinateStyle))
+                    {
+                        LogUtilities.LogError(String.Format("Included style not found: {0}", subordinate));
+                        continue;
+                    }
                     foreach (string property in subordinateStyle.Properties.Keys)
                     {
                         if (!containerStyle.Properties.ContainsKey(property))
@@ -375,9 +380,15 @@ namespace Priberex.Merced.Outlook.Utilities
             {
                 if (record.Modifier == string.Empty)
                 {
-                    // Throws if the source style or key is missing; nothing catches this.
+                    // A missing source style or key is logged and skipped.
+                    Style sourceStyle;
+                    if (!Styles.TryGetValue(record.Source.Key, out sourceStyle) || !sourceStyle.ContainsKey(record.Source.Value))
+                    {
+                        LogUtilities.LogError(String.Format("Derived style source not found: {0}.{1}", record.Source.Key, record.Source.Value));
+                        continue;
+                    }
                     Styles[record.Property.Key].Add(record.Property.Value,
-                                                    Styles[record.Source.Key][record.Source.Value]);
+                                                    sourceStyle[record.Source.Value]);
                 }
                 else
                 {
