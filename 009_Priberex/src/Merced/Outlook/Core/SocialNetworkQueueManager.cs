@@ -267,7 +267,6 @@ namespace Priberex.Merced.Outlook.Core
             bool retVal = false;
             profilePicture = null;
             string imageUrl = String.Empty;
-            string personItemId = state.PersonItem.Node.Id.ToString();
 
             // An excluded source returns false without looking at any cache.
             if(!state.PersonItem.IsProfileSourceExcluded(source))

@@ -229,14 +229,14 @@ namespace Priberex.Merced.Outlook.Core
             profile_url = string.Empty;
             bool retVal = false;
 
-            // Reads Node without a null check, unlike TryGetCachedImageUrl.
-            string key = personItem.Node.Id.ToString();
+            // A null Node or Name gives no key, and that lookup is skipped.
+            string key = personItem.Node != null ? personItem.Node.Id.ToString() : null;
             string name = personItem.Name;
             if (TryGetProfileUrlFromKey(key, out profile_url))
             {
                 retVal = true;
             }
-            else if (TryGetProfileUrlFromKey(name.ToLower(), out profile_url))
+            else if (name != null && TryGetProfileUrlFromKey(name.ToLower(), out profile_url))
             {
                 retVal = true;
             }
