@@ -195,7 +195,7 @@ namespace Priberex.Merced.Outlook.Ui.Controls.Cloud
             }
 
             // Else, scale it proportionally on the side where the image is furthest away from the ideal size
-            return CalculateScalingFactor2(ideal, image, (widthDiffAbsolute > heightDiffAbsolute));
+            return CalculateScalingFactor2(ideal, image, ((double)image.Width / ideal.Width > (double)image.Height / ideal.Height));
         }
 
         private static double CalculateScalingFactor2(Size ideal, Size image, bool condition)
