@@ -628,7 +628,7 @@ namespace Priberex.Merced.Outlook.Ui.Controls
 
 			// The hover border settings are read after the base style. A missing key leaves the
 			// current value, which may be -1 or Color.Empty meaning "use the normal border".
-			if (Button != null && Style != null && StyleManager.HasStyle(Style.StyleName))
+			if (Control != null && Style != null && StyleManager.HasStyle(Style.StyleName))
 			{
 				HoveredBorderWidth = StyleManager.GetInt(Style.StyleName, "HoveredBorderWidth", HoveredBorderWidth);
 				HoveredBorderColor = StyleManager.GetColor(Style.StyleName, "HoveredBorderColor", HoveredBorderColor);
