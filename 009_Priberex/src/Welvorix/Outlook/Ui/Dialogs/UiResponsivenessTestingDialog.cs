@@ -212,8 +212,8 @@ namespace Priberex.Merced.Outlook.Ui.Dialogs {
                         // It holds the sender name, the sender address, a blank line, the subject,
                         // a blank line, then the body.
                         using (StreamWriter w = File.CreateText(tempFileNamePrefix + ".txt")) {
-                            w.WriteLine(sender.Name);
-                            w.WriteLine(sender.Address);
+                            w.WriteLine(sender != null ? sender.Name : String.Empty);
+                            w.WriteLine(sender != null ? sender.Address : String.Empty);
                             w.WriteLine();
                             w.WriteLine(subject);
                             w.WriteLine();
