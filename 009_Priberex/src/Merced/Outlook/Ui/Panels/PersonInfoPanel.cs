@@ -896,7 +896,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
             SocialNetworkLogin dialog = new SocialNetworkLogin(Context);
             dialog.ShowDialog(this);
 
-            if (Context.FacebookManager.IsUserLoggedIn || Context.LinkedInManager.IsUserLoggedIn)
+            if ((Context.FacebookManager != null && Context.FacebookManager.IsUserLoggedIn) || (Context.LinkedInManager != null && Context.LinkedInManager.IsUserLoggedIn))
             {
                 personPicture.Image = Assets.PicturePlaceholder;
             }

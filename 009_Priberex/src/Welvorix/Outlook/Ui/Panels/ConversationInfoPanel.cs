@@ -221,7 +221,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
 
             // The dialog may close without a login, so the not-connected picture is replaced only
             // if one of the networks is now logged in.
-            if (Context.FacebookManager.IsUserLoggedIn || Context.LinkedInManager.IsUserLoggedIn)
+            if ((Context.FacebookManager != null && Context.FacebookManager.IsUserLoggedIn) || (Context.LinkedInManager != null && Context.LinkedInManager.IsUserLoggedIn))
             {
                 SetPersonPicture(Assets.Assets.PicturePlaceholderSmall);
             }

@@ -407,7 +407,7 @@ namespace Priberex.Merced.Outlook.Ui.Panels
         private void OnGetPhotos(object sender, EventArgs e)
         {
             new SocialNetworkLogin(Context).ShowDialog(this);
-            if (Context.FacebookManager.IsUserLoggedIn || Context.LinkedInManager.IsUserLoggedIn)
+            if ((Context.FacebookManager != null && Context.FacebookManager.IsUserLoggedIn) || (Context.LinkedInManager != null && Context.LinkedInManager.IsUserLoggedIn))
                 SetPersonPicture(Assets.Assets.PicturePlaceholderSmall);
         }
     }
