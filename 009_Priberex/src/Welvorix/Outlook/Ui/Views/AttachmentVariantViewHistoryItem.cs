@@ -40,7 +40,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
 
         public override bool Compare(ViewHistoryItem viewToCompare)
         {
-            AttachmentViewHistoryItem viewHistoryItem = viewToCompare as AttachmentViewHistoryItem;
+            AttachmentVariantViewHistoryItem viewHistoryItem = viewToCompare as AttachmentVariantViewHistoryItem;
 
             bool equal = viewHistoryItem != null && AttachmentItem.Node != null && viewHistoryItem.AttachmentItem.Node != null 
                 && viewHistoryItem.AttachmentItem.Node.Id == AttachmentItem.Node.Id;
