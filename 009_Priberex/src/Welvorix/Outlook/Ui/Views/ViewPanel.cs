@@ -466,6 +466,7 @@ namespace Priberex.Merced.Outlook.Ui.Views
           {
             // This is the first postponed request. It starts measuring and arms the timer fresh,
             // stopping it first so the full 300 ms interval begins now.
+            _layoutStopwatch.Reset();
             _layoutStopwatch.Start();
             _layoutDelayTimer.Stop();
             _layoutDelayTimer.Start();
