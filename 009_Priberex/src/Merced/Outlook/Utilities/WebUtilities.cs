@@ -120,9 +120,9 @@ namespace Priberex.Merced.Outlook.Utilities
             }
             else
             {
-                // Spaces become '+' before escaping, so "Jane Doe" is sent as "Jane+Doe" rather
-                // than "Jane%20Doe".
-                searchTerm = searchTerm.Replace(' ', '+');
+                // The term is escaped and its spaces become '+', so "Jane Doe" is sent as "Jane+Doe"
+                // rather than "Jane%20Doe".
+                searchTerm = Uri.EscapeDataString(searchTerm).Replace("%20", "+");
 
                 string template = string.Empty;
                 switch (searchType)
@@ -143,7 +143,7 @@ namespace Priberex.Merced.Outlook.Utilities
 
                 if (!string.IsNullOrEmpty(template))
                 {
-                    string url = Uri.EscapeUriString(string.Format(CultureInfo.InvariantCulture, template, searchTerm));
+                    string url = string.Format(CultureInfo.InvariantCulture, template, searchTerm);
                     LaunchUrl(url);
                 }
             }
@@ -197,8 +197,8 @@ namespace Priberex.Merced.Outlook.Utilities
         {
             if (IsPersonSearchableInLinkedIn(displayName))
             {
-                // Unlike LaunchSearch, spaces are left for EscapeUriString to turn into %20.
-                string url = Uri.EscapeUriString(string.Format(CultureInfo.InvariantCulture,LINKEDIN_PERSON_SEARCH_TEMPLATE, displayName));
+                // Unlike LaunchSearch, spaces are left for EscapeDataString to turn into %20.
+                string url = string.Format(CultureInfo.InvariantCulture,LINKEDIN_PERSON_SEARCH_TEMPLATE, Uri.EscapeDataString(displayName));
                 LaunchUrl(url);
             }
         }

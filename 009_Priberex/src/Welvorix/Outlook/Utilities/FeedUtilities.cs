@@ -227,9 +227,9 @@ namespace Priberex.Merced.Outlook.Utilities
 
 				var feedSetting = GetFeedSettings(feedTitle);
 
-				// The term is placed into the feed's URL template and the whole URL escaped; an
+				// The term is escaped and placed into the feed's URL template; an
 				// unknown feed title would leave the settings null here.
-				var searchUrl = Uri.EscapeUriString(string.Format(CultureInfo.InvariantCulture, feedSetting["search_url"] as string, searchTerm));
+				var searchUrl = string.Format(CultureInfo.InvariantCulture, feedSetting["search_url"] as string, Uri.EscapeDataString(searchTerm));
 				var itemElement = feedSetting["item_element"] as string;
 				var titleElement = feedSetting["title_element"] as string;
 				var descriptionElement = feedSetting["description_element"] as string;
