@@ -438,29 +438,37 @@ LogUtilities.LogMethodInfo(string.Format("Updating failure count in index: stabl
 			
 			// helper variable to help identify the item in case of exception
 			ItemState itemState = null;
+			bool slotTaken = false;
 
 			try {
 				var mailItemHelper = new MailItemHelper(mailItem, Context);
 				mailItemHelper.EnableTrottling = true;
 				// itemState is built before the slot is taken so the catch can identify the item.
 				// It travels as the async state so ItemIndexedCallback gets it back. The slot
-				// taken by BeforeSubmitMessage is released only by that callback.
+				// taken by BeforeSubmitMessage is released by that callback once submitted, else below.
 				itemState = CreateItemStateFromMailItemImpl(mailItemHelper);
 				TraceEx.WriteLine("Indexing item: EntryId = {0}, StableId = {1}, Sender = {2}", itemState.EntryId, itemState.StableId, itemState.Subject);
 
 				// Begin indexing process
 				BeforeSubmitMessage();
+				slotTaken = true;
 
 				// Notify the start of indexing operation
 				Context.EventDispatcher.NotifyMailItemIndexStarted(itemState);
 				
 				// Call indexer API
 				Context.IndexerService.BeginSubmitMessage(IndexingPriority.Normal, mailItemHelper, ItemIndexedCallback, itemState);				
+				slotTaken = false;
 			}
 			catch (ObjectDisposedException) {
 			}
 			catch (Exception ex) {
 				HandleIndexingException(ex, itemState);
+			}
+			finally {
+				if (slotTaken) {
+					AfterSubmitMessage();
+				}
 			}
 		}
 
