@@ -382,9 +382,8 @@ namespace Priberex.Merced.Outlook.Utilities
         }
 
         /// <summary>
-        /// Takes 10 back-to-back samples and averages only the positive ones. For example, samples
-        /// 0, 12 and 18 give (12 + 18) / 2 = 15. If the counter is missing or every sample is 0,
-        /// the result is 0.
+        /// Reads the kept counter once, giving the average load since the previous read. If the
+        /// counter is missing or the read is 0, the result is 0.
         /// </summary>
         private static float CpuPercent {
             get {
@@ -393,15 +392,13 @@ namespace Priberex.Merced.Outlook.Utilities
                 int num = 0;
                 if (CpuCounter != null)
                 {
-                    for (int index = 0; index < 10; index++)
+                    // The counter is kept between calls, so one read gives the average load since
+                    // the previous read without blocking the caller; the very first read is 0.
+                    float nextValue = CpuCounter.NextValue();
+                    if (nextValue > 0)
                     {
-                        //The first sample on counter is always 0 and has to be disregarded
-                        float nextValue = CpuCounter.NextValue();
-                        if (nextValue > 0)
-                        {
-                            sum += nextValue;
-                            num++;
-                        }
+                        sum += nextValue;
+                        num++;
                     }
 
                 }
