@@ -60,7 +60,7 @@ namespace Priberex.Merced.Outlook.Utilities {
 			public int cbSize;
 			public RECT rcItem;
 			public RECT rcButton;
-			public IntPtr stateButton;
+			public int stateButton;
 			public IntPtr hwndCombo;
 			public IntPtr hwndItem;
 			public IntPtr hwndList;
