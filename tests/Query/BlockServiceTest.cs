@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using Priberex.Cache;
 using Priberex.Merced.Core;
 using Priberex.Merced.Core.Block;
 using Xunit;
@@ -31,6 +32,21 @@ namespace Priberex.Tests.Query
                 blocks.Delete(kept);
                 Assert.False(blocks.HasBlock(kept));
             }
+        }
+
+        [Fact]
+        public void TheBlockCacheKeepsATagInOneSlotSoItsLastValueIsReadAndReset()
+        {
+            var cache = new LruCache<int>(2);
+            cache.Set("a", 1);
+            cache.Set("b", 2);
+            cache.Reset("a");
+            cache.Set("b", 3);
+            int value;
+            Assert.True(cache.TryGet("b", out value));
+            Assert.Equal(3, value);
+            cache.Reset("b");
+            Assert.False(cache.TryGet("b", out value));
         }
     }
 }

@@ -62,18 +62,23 @@ namespace Priberex.Cache
                 //find the oldest slot for possible replacement
                 var oldestAge = 0;
                 var oldestSlot = 0;
+                var emptySlot = -1;
 
                 for (var i = 0; i < _slots.Length; i++)
                 {
-                    // An empty slot can appear before a slot that already holds this tag, leaving
-                    // two slots with the same tag.
-                    if (String.IsNullOrEmpty(_slots[i].Tag) || _slots[i].Tag == tag)
+                    // A slot that already holds this tag is preferred over any empty slot, so a
+                    // tag never occupies two slots.
+                    if (_slots[i].Tag == tag)
                     {
-                        _slots[i].Tag = tag;
                         // Age is not reset on this path, so writing to an existing tag keeps its
                         // age.
                         _slots[i].Value = value;
                         return;
+                    }
+                    else if (String.IsNullOrEmpty(_slots[i].Tag))
+                    {
+                        if (emptySlot < 0)
+                            emptySlot = i;
                     }
                     else if (_slots[i].Age > oldestAge)
                     {
@@ -82,6 +87,14 @@ namespace Priberex.Cache
                         oldestAge = _slots[i].Age;
                         oldestSlot = i;
                     }
+                }
+
+                if (emptySlot >= 0)
+                {
+                    _slots[emptySlot].Tag = tag;
+                    _slots[emptySlot].Value = value;
+                    _slots[emptySlot].Age = 0;
+                    return;
                 }
 
                 //no room (or bad tag), take over the oldest slot
