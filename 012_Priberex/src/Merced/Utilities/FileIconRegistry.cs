@@ -177,8 +177,8 @@ namespace Priberex.Merced.Utilities
 		}
 
 		/// <summary>
-		/// Hashtable.Add throws on a duplicate key, so two threads that both miss the cache for the
-		/// same extension can collide here; nothing locks this path.
+		/// Writes lock their table and use the indexer, so two threads that both miss the cache for
+		/// the same extension do not collide here.
 		/// </summary>
 		private static void CacheIconForFileType(Image image, string fileType, bool large)
 		{
@@ -186,9 +186,9 @@ namespace Priberex.Merced.Utilities
 			{
 				fileType = NormalizeFileType(fileType);
 				if (large)
-					__iconLargeImages.Add (fileType, image);
+					lock (__iconLargeImages) __iconLargeImages[fileType] = image;
 				else
-					__iconImages.Add (fileType, image);
+					lock (__iconImages) __iconImages[fileType] = image;
 			}
 
 		}

@@ -669,9 +669,9 @@ namespace Priberex.Merced.Outlook.Utilities
                         {
                             image = null;
                         }
-                        else if(!__urlImages.ContainsKey(url))
+                        else
                         {
-                            __urlImages.Add(url, image);
+                            lock (__urlImages) __urlImages[url] = image;
                         }
                     }
                     catch (WebException) { }
