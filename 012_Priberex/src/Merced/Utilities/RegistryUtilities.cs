@@ -76,7 +76,10 @@ namespace Priberex.Merced.Utilities
         {
             // Uses the generic helper with the machine key; the "User" in its name does not limit
             // it to HKCU.
-            return GetUserSettingsValue(LocalMachineSettingsKey, keyName, defaultValue);
+            using (RegistryKey machineKey = Registry.LocalMachine.OpenSubKey(SettingsKey, RegistryKeyPermissionCheck.ReadSubTree))
+            {
+                return machineKey == null ? defaultValue : GetUserSettingsValue(machineKey, keyName, defaultValue);
+            }
         }
 
         public static void SetMachineSettingsValue<T>(string keyName, T value)
