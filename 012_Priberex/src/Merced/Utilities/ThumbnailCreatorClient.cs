@@ -50,8 +50,9 @@ namespace Priberex.Merced.Utilities
                     if (result.IsEmpty || String.IsNullOrEmpty(result.Value))
                     {
                         using (FileStream fs = File.OpenRead(randomPath))
+                        using (Image img = Image.FromStream(fs))
                         {
-                            retVal = Image.FromStream(fs) as Bitmap;
+                            retVal = new Bitmap(img);
                         }
                     }
                 }
@@ -166,6 +167,7 @@ namespace Priberex.Merced.Utilities
             var success = false;
             thumbnailBitmap = null;
             Bitmap resultBitmap = null;
+            ThumbnailCreatorClientImpl resultClient = null;
 
             // Counts hosts still pending. The callbacks decrement it under _theLock.
             int numProcesses = _x86Client != null ? 2 : 1;
@@ -182,16 +184,19 @@ namespace Priberex.Merced.Utilities
                     var bm = pc.GetThumbnail(documentPath);
                     lock (_theLock)
                     {
-                        numProcesses--;
                         if (resultBitmap == null && bm != null)
                         {
                             resultBitmap = bm;
-                            _preferredServerMap[extension] = pc;
+                            resultClient = pc;
                         }
                     }
                 }
                 finally
                 {
+                    lock (_theLock)
+                    {
+                        numProcesses--;
+                    }
                     // Signal even when the host throws, so the wait loop does not sit out the
                     // whole timeout.
                     e.Set();
@@ -227,6 +232,7 @@ namespace Priberex.Merced.Utilities
                     if (resultBitmap != null)
                     {
                         thumbnailBitmap = resultBitmap;
+                        _preferredServerMap[extension] = resultClient;
                         success = true;
                         break;
                     }
