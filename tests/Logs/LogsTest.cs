@@ -93,6 +93,15 @@ namespace Priberex.Tests.Logs
             Directory.Delete(storage, true);
         }
 
+        [Fact]
+        public void AnExceptionThatWasNeverThrownIsReportedToo()
+        {
+            // As the add-in reports a failed session: an exception made, not thrown, has no stack trace.
+            string title = "Report " + Guid.NewGuid().ToString("N");
+            ExceptionHandler.HandleAndReport(new InvalidOperationException("The session failed."), title, ReportingMode.GlobalLog);
+            Assert.True(WaitFor(() => Reports(FileUtilities.GetTemporaryDirectoryName("XMLErrorLog"), title).Any()));
+        }
+
         private static string NewStorageFolder()
         {
             string storage = Path.Combine(Path.GetTempPath(), "threesharp-" + Guid.NewGuid().ToString("N"));

@@ -76,7 +76,7 @@ namespace Priberex.Reporting
                 xmlExceptionInfo.AppendChild(type);
 
                 XmlElement callstack = doc.CreateElement("StackTrace");
-                callstack.InnerText = currExc.StackTrace.ToString();
+                callstack.InnerText = currExc.StackTrace ?? string.Empty;
                 xmlExceptionInfo.AppendChild(callstack);
 
                 // Reportable exceptions add their key/value details to the report as Detail
