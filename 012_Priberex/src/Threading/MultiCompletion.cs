@@ -50,11 +50,11 @@ namespace Priberex.Threading
 
         internal void Complete(int index, T value)
         {
-            // The decrement is atomic, but the count is read again on the next line, so two
-            // callers finishing together can both see zero.
-            Interlocked.Decrement(ref _incompleteCount);
+            // The decrement is atomic, and its returned value is used, so only one caller
+            // can see zero.
+            var remaining = Interlocked.Decrement(ref _incompleteCount);
             
-            var allComplete = _incompleteCount == 0;
+            var allComplete = remaining == 0;
             if (allComplete)
             {
                 _sw.Stop();
