@@ -174,13 +174,16 @@ namespace Priberex.Threading
         public void Issue(IEnumerable<T> items)
         {
             double lag;
-            // An empty sequence makes Length zero, and the division below then throws
-            // DivideByZeroException after enqueuing nothing.
+            // An empty sequence makes Length zero; such a call only checks for disposal and
+            // returns without enqueuing anything.
             T[] itemsArray = items.ToArray();
 
             lock (_guard)
             {
                 CheckDisposed();
+
+                if (itemsArray.Length == 0)
+                    return;
 
                 for (int i = 0; i < itemsArray.Length; i++)
                 {
@@ -270,7 +273,10 @@ namespace Priberex.Threading
                 lock (_guard)
                 {
                     if ((_state & State.Disposed) != 0)
+                    {
+                        Monitor.PulseAll(_guard);
                         break;
+                    }
 
                     if ((_state & State.Running) != 0)
                         _state &= ~State.Running;
@@ -279,7 +285,7 @@ namespace Priberex.Threading
                     // caller is released only after that final batch has been handled.
                     if ((_state & State.Flushing) != 0)
                     {
-                        _state &= ~State.Flushing;
+                        _state &= ~(State.Flushing | State.FlushRequested);
                         Monitor.Pulse(_guard);
                     }
 
@@ -290,10 +296,10 @@ namespace Priberex.Threading
                         for (; _waiting.Count != 0 && actualItemsCount < _handleThresholdCount; actualItemsCount++)
                             actualItems[actualItemsCount] = _waiting.Dequeue();
 
-                        if (_waiting.Count == 0)
+                        if (_waiting.Count == 0 || _handleThresholdCount == 0)
                             _state |= State.Flushing;
                     }
-                    else if (_waiting.Count >= _handleThresholdCount)
+                    else if (_handleThresholdCount != 0 && _waiting.Count >= _handleThresholdCount)
                     {
                         for (; actualItemsCount < _handleThresholdCount; actualItemsCount++)
                             actualItems[actualItemsCount] = _waiting.Dequeue();
@@ -311,7 +317,7 @@ namespace Priberex.Threading
                     
                     // This is integer division, so the cost is 0 until the backlog reaches a full
                     // threshold. For example, 25 waiting with a threshold of 10 gives 2.
-                    nextHandleCost = _waiting.Count/_handleThresholdCount;
+                    nextHandleCost = _handleThresholdCount == 0 ? 0 : _waiting.Count/_handleThresholdCount;
 
                     if (actualItemsCount != 0)
                     {
