@@ -41,6 +41,17 @@ namespace Priberex.Tests.Foundation
         }
 
         [Fact]
+        public void ASchedulerDisposedFromItsOwnWorkEnds()
+        {
+            var scheduler = new Scheduler(1);
+            using (var done = new ManualResetEvent(false))
+            {
+                scheduler.Enqueue(() => { scheduler.Dispose(); done.Set(); });
+                Assert.True(done.WaitOne(5000));
+            }
+        }
+
+        [Fact]
         public void SchedulerWorkRunsInsideItsActivityAndReportsItsExceptions()
         {
             var handled = new ManualResetEvent(false);

@@ -178,9 +178,10 @@ namespace Priberex.Threading
             if (wait)
             {
                 Unregister(this);
-                // Join blocks until the current handler returns; disposing from inside the handler
-                // would deadlock.
-                _thread.Join();
+                // Join blocks until the current handler returns; from inside the handler there is
+                // nothing to wait for.
+                if (_thread != Thread.CurrentThread)
+                    _thread.Join();
             }
         }
 

@@ -133,7 +133,8 @@ namespace Priberex.Threading
                 Unregister(this);
                 // The join happens outside the lock, because the worker must take _guard to see
                 // the Disposed flag and exit.
-                _thread.Join();
+                if (_thread != Thread.CurrentThread)
+                    _thread.Join();
                 // Wakes any issuer still sleeping on its lag delay so it does not outlive the
                 // pipeline.
                 ForceIssue();

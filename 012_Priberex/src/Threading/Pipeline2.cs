@@ -123,10 +123,13 @@ namespace Priberex.Threading
                 NotifyAboutToDispose();
                 // The events are closed only after the worker has exited, because it still waits
                 // on them.
-                _thread.Join();
+                if (_thread != Thread.CurrentThread)
+                {
+                    _thread.Join();
 
-                _disposedEvent.Close();
-                _issuedEvent.Close();
+                    _disposedEvent.Close();
+                    _issuedEvent.Close();
+                }
             }
         }
 

@@ -110,7 +110,10 @@ namespace Priberex.Threading
 
                 for (int i = 0; i < _threads.Length; i++)
                 {
-                    _threads[i].Join();
+                    if (_threads[i] != Thread.CurrentThread)
+                    {
+                        _threads[i].Join();
+                    }
                 }
             }
         }
