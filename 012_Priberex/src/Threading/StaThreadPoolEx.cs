@@ -38,16 +38,15 @@ namespace Priberex.Threading
 		#region Private static methods
 
 		/// <summary>
-		/// Two threads may both see null and both create a scheduler; the one swapped out is
-		/// disposed, so the slot ends up holding a single scheduler.
+		/// Two threads may both see null and both create a scheduler; only the first is stored,
+		/// the other is disposed unused, so the slot ends up holding a single scheduler.
 		/// </summary>
 		private static Scheduler EnsureScheduler(Priority priority)
 		{
 			if (__schedulers[(int)priority] == null)
 			{
-				Scheduler scheduler = Interlocked.Exchange(ref __schedulers[(int)priority],
-					new Scheduler(ThreadCount[(int)priority], ThreadPriority.Normal, 0, ApartmentState.STA, String.Format("StaThreadPoolEx#{0}", priority)));
-				if (scheduler != null)
+				Scheduler scheduler = new Scheduler(ThreadCount[(int)priority], ThreadPriority.Normal, 0, ApartmentState.STA, String.Format("StaThreadPoolEx#{0}", priority));
+				if (Interlocked.CompareExchange(ref __schedulers[(int)priority], scheduler, null) != null)
 				{
 					scheduler.Dispose();
 				}
