@@ -50,18 +50,18 @@ namespace Priberex.Threading
         private static Scheduler EnsureScheduler(Priority priority)
         {
             // This check is not locked. Two racing callers can each build a scheduler, and the
-            // loser of the exchange disposes the one it replaced.
+            // loser of the exchange disposes the one it built.
             if (__schedulers[(int)priority] == null)
             {
                 Scheduler newScheduler = new Scheduler(ThreadCount[(int)priority], ThreadPriority.Normal, 0, ApartmentState.MTA,
                     string.Format("ThreadPoolEx#{0}", priority));
 
-                Scheduler currentScheduler = Interlocked.Exchange(
+                Scheduler currentScheduler = Interlocked.CompareExchange(
                     ref __schedulers[(int)priority],
-                    newScheduler);
+                    newScheduler, null);
 
                 if (currentScheduler != null)
-                    currentScheduler.Dispose();
+                    newScheduler.Dispose();
             }
 
             return __schedulers[(int)priority];
