@@ -90,7 +90,9 @@ namespace Priberex.Merced.Utilities {
             if (IsRunning) {
                 IsRunning = false;
                 foreach (var thread in _threads) {
-                    thread.Join();
+                    if (thread != null) {
+                        thread.Join();
+                    }
                 }
             }
         }
