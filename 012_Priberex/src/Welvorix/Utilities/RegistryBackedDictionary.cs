@@ -101,9 +101,10 @@ namespace Priberex.Merced.Utilities
         public bool Remove(string key)
         {
             ValidateKey(key);
-            // DeleteValue throws when the name is missing, so this never returns false; it either
-            // returns true or throws.
-            _baseRegistryKey.DeleteValue(key);
+            // A missing name returns false instead of throwing.
+            if (object.ReferenceEquals(DefaultObject, _baseRegistryKey.GetValue(key, DefaultObject)))
+                return false;
+            _baseRegistryKey.DeleteValue(key, false);
             return true;
         }
 
