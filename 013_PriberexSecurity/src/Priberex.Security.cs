@@ -10,7 +10,10 @@ namespace Priberex.Security {
 		/// </summary>
 		protected virtual unsafe void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool t) {
 			if (t) {
-				Module1.delete(_md5_ctx);
+				if (_md5_ctx != null) {
+					Module1.delete(_md5_ctx);
+					_md5_ctx = null;
+				}
 			}
 		}
 
