@@ -397,17 +397,13 @@ namespace Priberex.Filter
 
 			DateTime start = DateTime.Now;
 			TimeSpan delta = Timeout;
-			// 0x102 is WAIT_TIMEOUT, which equals WaitHandle.WaitTimeout, returned by WaitAny when
-			// nothing signals in time.
-			const int timeOutSystemError = unchecked((int)0x00000102u);
-
 			int waitResult = 0;
 			do
 			{
 				// Because events are auto reset, a worker already seen is not reported again; each
 				// pass waits for a new completion.
 				waitResult = WaitHandle.WaitAny( workCompletionEvents, delta );
-				if ( timeOutSystemError == waitResult ) //timed out overall
+				if ( WaitHandle.WaitTimeout == waitResult ) //timed out overall
 				{
 					break;
 				}
