@@ -14,7 +14,7 @@ namespace Priberex.Security {
 	/// <summary>
 	/// The native allocation of the context: new and delete.
 	/// </summary>
-	internal static unsafe class Module1 {
+	internal static unsafe class MD5ContextMemory {
 		public static MD5_CTX* @new() {
 			return (MD5_CTX*)Marshal.AllocHGlobal(sizeof(MD5_CTX));
 		}
@@ -47,7 +47,7 @@ namespace Priberex.Security {
 				throw new ArgumentOutOfRangeException("count");
 			}
 			if (_md5_ctx == null) {
-				_md5_ctx = Module1.@new();
+				_md5_ctx = MD5ContextMemory.@new();
 			}
 			MD5_CTX* ctx = _md5_ctx;
 			ctx->state[0] = 0x67452301; ctx->state[1] = 0xefcdab89; ctx->state[2] = 0x98badcfe; ctx->state[3] = 0x10325476;
