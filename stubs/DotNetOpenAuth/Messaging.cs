@@ -1,5 +1,5 @@
 // Stand-in for DotNetOpenAuth.Messaging (not served): the endpoint, delivery-method and response
-// types that the LinkedIn client (008) uses.
+// types that the LinkedIn client (Priberex.Welvorix.LinkedIn) uses.
 using System;
 using System.IO;
 using System.Net;

@@ -1,5 +1,5 @@
 /*
- * Stand-in for fsmlib.dll, the native pattern-network library that 007's Priberex/Fsm/Fsm.cs
+ * Stand-in for fsmlib.dll, the native pattern-network library that Priberex.Merced's Priberex/Fsm/Fsm.cs
  * imports. Only the entry points Fsm.cs declares are here.
  *
  * A network is a list of tagged patterns. Its file holds one pattern a line:

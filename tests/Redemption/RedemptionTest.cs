@@ -20,7 +20,7 @@ namespace Priberex.Tests.Redemption
 {
     /// <summary>
     /// Starts the add-in once in the Outlook stand-in on the sample mailbox (its own AppDomain) and
-    /// reads and writes the mailbox through 009's Redemption helpers, then draws the Telerik-based
+    /// reads and writes the mailbox through the add-in's Redemption helpers, then draws the Telerik-based
     /// panels.
     /// </summary>
     public class RedemptionTest : IClassFixture<RedemptionTest.StartedAddIn>

@@ -7,7 +7,7 @@ using Xunit;
 namespace Priberex.Tests.Updates
 {
     /// <summary>
-    /// Runs the 011 launcher against the update-service stand-in, each run with its own home folder
+    /// Runs the update launcher against the update-service stand-in, each run with its own home folder
     /// (Mono's registry and the Updates folder live there).
     /// </summary>
     public class UpdateLauncherTest : IDisposable
