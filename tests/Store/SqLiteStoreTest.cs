@@ -128,10 +128,14 @@ namespace Priberex.Tests.Store
         {
             using (var store = Open())
             {
-                using (var reader = new StringReader("<urn:a> <urn:knows> <urn:b>.\n<urn:a> <urn:label> \"Line\\none\".\n"))
+                using (var reader = new StringReader("<urn:a> <urn:knows> <urn:b>.\n<urn:a> <urn:label> \"Line\\none\".\n"
+                    + "<urn:a> <urn:mail> \"ann@example.org\"@en .\n<urn:a> <urn:path> \"C:\\\\new\\\\u0041 \\u0042\".\n"))
                     store.SetNTriples(reader);
                 Assert.Equal(new[] { Identity.FromString("urn:b") }, store.GetValues<Identity>(Identity.FromString("urn:a"), Identity.FromString("urn:knows"), KeyPolicy.Default).ToArray());
                 Assert.Equal(new[] { "Line\none" }, store.GetValues<string>(Identity.FromString("urn:a"), Identity.FromString("urn:label"), KeyPolicy.Default).ToArray());
+                // An '@' in the literal stays, and an escaped backslash starts no other escape.
+                Assert.Equal(new[] { "ann@example.org" }, store.GetValues<string>(Identity.FromString("urn:a"), Identity.FromString("urn:mail"), KeyPolicy.Default).ToArray());
+                Assert.Equal(new[] { @"C:\new\u0041 B" }, store.GetValues<string>(Identity.FromString("urn:a"), Identity.FromString("urn:path"), KeyPolicy.Default).ToArray());
             }
         }
 

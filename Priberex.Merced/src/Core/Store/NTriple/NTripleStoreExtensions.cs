@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Globalization;
+using System.Text.RegularExpressions;
 
 using Priberex.Merced.Core.Store.NTriple;
 
@@ -18,8 +19,8 @@ namespace Priberex.Merced.Core.Store.NTriple
 
         /// <summary>
         /// Remembers whether each predicate carries links or literal values; the first kind seen
-        /// wins and later triples of the other kind are skipped. The dictionary is static and
-        /// unsynchronized, so loads share it.
+        /// wins and later triples of the other kind are skipped. The dictionary is static, so loads
+        /// share it, and it is locked, so loads may run at once.
         /// </summary>
         private static readonly Dictionary<Identity, NTriplePredicateKnownAs> __knownPredicates =
             new Dictionary<Identity, NTriplePredicateKnownAs>();
@@ -28,6 +29,12 @@ namespace Priberex.Merced.Core.Store.NTriple
         /// Literal values use this policy: a single value per key, and the first value kept.
         /// </summary>
         private static readonly KeyPolicy __keyPolicy = new KeyPolicy();
+
+        /// <summary>
+        /// One escape of a literal: \u with four hex digits, \U with eight, or a backslash and any
+        /// other character.
+        /// </summary>
+        private static readonly Regex __escape = new Regex(@"\\(u[0-9A-Fa-f]{4}|U[0-9A-Fa-f]{8}|.)");
         
         static NTripleStoreExtensions()
         {
@@ -37,22 +44,25 @@ namespace Priberex.Merced.Core.Store.NTriple
 
         private static bool IsKnownPredicate(NTriplePredicateKnownAs knownAs, Identity id)
         {
-            NTriplePredicateKnownAs currentKnownAs;
-            if (__knownPredicates.TryGetValue(id, out currentKnownAs))
+            lock (__knownPredicates)
             {
-                return knownAs == currentKnownAs;
-            }
+                NTriplePredicateKnownAs currentKnownAs;
+                if (__knownPredicates.TryGetValue(id, out currentKnownAs))
+                {
+                    return knownAs == currentKnownAs;
+                }
 
-            // An unseen predicate is registered with the kind of the triple being read, so the
-            // first line decides its kind.
-            __knownPredicates.Add(id, knownAs); return true;
+                // An unseen predicate is registered with the kind of the triple being read, so the
+                // first line decides its kind.
+                __knownPredicates.Add(id, knownAs); return true;
+            }
         }
 
         public static void SetKnownPredicate(NTriplePredicateKnownAs knownAs, Identity id)
         {
             // Overwrites any kind learned while loading, so call this before loading to fix how a
             // predicate is read.
-            __knownPredicates[id] = knownAs;
+            lock (__knownPredicates) __knownPredicates[id] = knownAs;
         }
         public static void SetNTriples(this IStore store, TextReader reader)
         {
@@ -146,76 +156,38 @@ namespace Priberex.Merced.Core.Store.NTriple
                                                 int eolIndex = line.LastIndexOf('.');
                                                 string value = line.Substring(afterObjectIndex + 1, eolIndex - afterObjectIndex - 1);
 
-                                                // Anything after an '@' is dropped, and the closing
-                                                // quote is found in the first part; an '@' inside
-                                                // the literal itself also cuts the value short.
-                                                string[] props = value.Split('@');
-
-                                                int stringEnd = props[0].LastIndexOf('"');
+                                                // The closing quote is the last one, so a language
+                                                // tag or datatype after it is dropped and an '@'
+                                                // inside the literal stays.
+                                                int stringEnd = value.LastIndexOf('"');
                                                 if (-1 != stringEnd)
                                                 {
-                                                    string str = props[0].Substring(0, stringEnd);
+                                                    string str = value.Substring(0, stringEnd);
 
-                                                    // for unicode values, we replace with the action that should be performed on those
-                                                    // values.
+                                                    // Escapes are decoded in one pass from the left,
+                                                    // so the backslash of an escaped backslash never
+                                                    // starts another escape. The eight hex digits of
+                                                    // \U are cast straight to one char, so code
+                                                    // points above 0xFFFF are truncated rather than
+                                                    // made into a surrogate pair; an escape that is
+                                                    // not known stays as it is.
+                                                    str = __escape.Replace(str, m =>
                                                     {
-                                                        int index = 0;
-                                                        while ((index = str.IndexOf("\\u", index)) != -1)
+                                                        string escape = m.Groups[1].Value;
+                                                        switch (escape[0])
                                                         {
-                                                            string newValue = str.Substring(index + 2, 4);
-
-                                                            int newHexValue;
-                                                            if (int.TryParse(newValue, NumberStyles.HexNumber, 
-                                                                CultureInfo.InvariantCulture.NumberFormat, 
-                                                                out newHexValue))
-                                                            {
-                                                                str = str.Replace("\\u" + newValue,
-                                                                    new String((char)newHexValue, 1));
-                                                                // Restarting is needed because Replace can shift
-                                                                // positions before the current index.
-                                                                index = 0;
-                                                            }
-                                                            else
-                                                            {
-                                                                // avoid processing potentially complicated values
-                                                                index++;
-                                                            }
+                                                            case 'u':
+                                                            case 'U':
+                                                                return escape.Length == 1 ? m.Value : new String((char)int.Parse(escape.Substring(1),
+                                                                    NumberStyles.HexNumber, CultureInfo.InvariantCulture.NumberFormat), 1);
+                                                            case 'n': return "\n";
+                                                            case 'r': return "\r";
+                                                            case 't': return "\t";
+                                                            case '\\': return "\\";
+                                                            case '"': return "\"";
+                                                            default: return m.Value;
                                                         }
-                                                    }
-
-                                                    {
-                                                        int index = 0;
-                                                        while ((index = str.IndexOf("\\U", index)) != -1)
-                                                        {
-                                                            // The eight hex digits are cast straight to one
-                                                            // char, so code points above 0xFFFF are truncated
-                                                            // rather than made into a surrogate pair.
-                                                            string newValue = str.Substring(index + 2, 8);
-
-                                                            int newHexValue;
-                                                            if (int.TryParse(newValue, NumberStyles.HexNumber, 
-                                                                CultureInfo.InvariantCulture.NumberFormat, 
-                                                                out newHexValue))
-                                                            {
-                                                                str = str.Replace("\\U" + newValue,
-                                                                    new String((char)newHexValue, 1));
-                                                                index = 0;
-                                                            }
-                                                            else
-                                                            {
-                                                                // avoid processing potentially complicated values
-                                                                index++;
-                                                            }
-                                                        }
-                                                    }
-
-                                                    {
-                                                        str = str.Replace("\\n", "\n");
-                                                        str = str.Replace("\\r", "\r");
-                                                        str = str.Replace("\\t", "\t");
-                                                        str = str.Replace("\\\\", "\\");
-                                                        str = str.Replace("\\\"", "\"");
-                                                    }
+                                                    });
 
                                                     // set the key value pair
                                                     store.SetKeyValue(subject, predicateId, __keyPolicy, str);
