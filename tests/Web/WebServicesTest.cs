@@ -1,8 +1,10 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using Priberex.Merced.Outlook.Ui.Panels;
+using Priberex.Merced.Outlook.Utilities;
 using Priberex.Tests.Views;
 using Xunit;
 
@@ -30,6 +32,12 @@ namespace Priberex.Tests.Web
             {
                 Assert.StartsWith("Listening", server.StandardOutput.ReadLine());
                 probe.Start(Path.Combine(BinPath, "SampleMailbox", "mailbox.xml"), "http://localhost:" + port + "/");
+                // A page that is no picture gives none, a secure link's favicon is on its host, and a
+                // feed link's first parameter can be the article's url.
+                Image picture;
+                Assert.False(WebUtilities.TryGetImageFromUrl("http://localhost:" + port + "/?id=http://dbpedia.org/resource/IBM", out picture));
+                Assert.Equal("https://news.example/favicon.ico", WebUtilities.GetFaviconUrl("https://news.example/2026/11/cloud-region"));
+                Assert.Equal("http://news.example/a", WebUtilities.GetUrlFromUrlParam("http://news.google.example/news/url?url=http%3A%2F%2Fnews.example%2Fa&sa=t"));
                 Assert.True(probe.ShowMail("Projects", "Budget review 2024"));
 
                 Assert.True(probe.Search("Microsoft", "Microsoft"));

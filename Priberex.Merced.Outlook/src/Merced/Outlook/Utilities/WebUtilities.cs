@@ -26,7 +26,7 @@ namespace Priberex.Merced.Outlook.Utilities
 {
     /// <summary>
     /// Static helpers for launching searches, fetching web content and caching images; the caches
-    /// are process-wide Hashtables and nothing here locks them.
+    /// are process-wide Hashtables, and writes to the image caches are made under their lock.
     /// </summary>
     public static class WebUtilities 
     {
@@ -47,10 +47,6 @@ namespace Priberex.Merced.Outlook.Utilities
         const string FACEBOOK_SEARCH_TEMPLATE = "http://www.facebook.com/srch.php?nm={0}";
         const string TWITTER_NAME_SEARCH_TEMPLATE = "http://twitter.com/search/users?q={0}&category=people&source=users";
         const string TWITTER_PROFILE_TEMPLATE = "http://twitter.com/{0}";
-        /// <summary>
-        /// Also serves as the scheme length (7) used when scanning for the host's end in
-        /// GetFaviconUrl.
-        /// </summary>
         const string IGNORABLE_LINK_PREFIX = "http://";
         const string IGNORABLE_LINK_SUFFIX0 = "/>";
         const string IGNORABLE_LINK_SUFFIX1 = "/";
@@ -296,10 +292,15 @@ namespace Priberex.Merced.Outlook.Utilities
                 string url = string.Format("http://commons.wikimedia.org/wiki/File:{0}", _tempUrl);
                 string _htmlStr = WebUtilities.GetWebPageAsString(url);
                 string _searchString = "<div class=\"fullImageLink\" id=\"file\"><a href=\"";
-                // If the marker is absent IndexOf returns -1, so this keeps the page from offset
-                // marker length - 1 onward rather than failing.
-                _htmlStr = _htmlStr.Substring(_htmlStr.IndexOf(_searchString) + _searchString.Length);
-                svgUrl =  _htmlStr.Substring(0, _htmlStr.IndexOf(_tempUrl) + _tempUrl.Length);
+                // A page that did not load, or holds no marker or file name after it, leaves the url
+                // as it was.
+                int markerIndex = _htmlStr.IndexOf(_searchString);
+                if (markerIndex >= 0)
+                {
+                    _htmlStr = _htmlStr.Substring(markerIndex + _searchString.Length);
+                    if (_htmlStr.IndexOf(_tempUrl) >= 0)
+                        svgUrl =  _htmlStr.Substring(0, _htmlStr.IndexOf(_tempUrl) + _tempUrl.Length);
+                }
             }
             return svgUrl;
         }
@@ -519,18 +520,22 @@ namespace Priberex.Merced.Outlook.Utilities
                 {
                     // http data get
                      HttpWebRequest hwrqGetHTML = (HttpWebRequest)WebRequest.Create(url);
-                     HttpWebResponse hwr= (HttpWebResponse)hwrqGetHTML.GetResponse();
-                     Stream strReceive = hwr.GetResponseStream(); 
-                     // Content is read as ASCII and re-written as text, so bytes above 127 are not
-                     // preserved; suitable only for text formats such as SVG.
-                     StreamReader srStream = new StreamReader(strReceive, Encoding.ASCII);
-                        
-                    // file writing 
-                     StreamWriter sw = new StreamWriter(filepath, false );
-                     string strBuffer = srStream.ReadToEnd();
-                     hwr.Close();
-                     sw.Write(strBuffer);
-                     sw.Close();
+                     // The response and the file are closed on every path, also when a read or
+                     // write fails.
+                     using (HttpWebResponse hwr= (HttpWebResponse)hwrqGetHTML.GetResponse())
+                     {
+                         Stream strReceive = hwr.GetResponseStream(); 
+                         // Content is read as ASCII and re-written as text, so bytes above 127 are
+                         // not preserved; suitable only for text formats such as SVG.
+                         StreamReader srStream = new StreamReader(strReceive, Encoding.ASCII);
+
+                         // file writing 
+                         using (StreamWriter sw = new StreamWriter(filepath, false ))
+                         {
+                             string strBuffer = srStream.ReadToEnd();
+                             sw.Write(strBuffer);
+                         }
+                     }
 
                      success = true;
                 }
@@ -633,6 +638,10 @@ namespace Priberex.Merced.Outlook.Utilities
                 catch(UriFormatException)
                 {                        
                 }                
+                catch (ArgumentException)
+                {
+                    // The data is not an image, such as an HTML error page.
+                }
             }
 
             return success;
@@ -678,6 +687,7 @@ namespace Priberex.Merced.Outlook.Utilities
                     catch(UriFormatException) 
                     { 
                     }
+                    catch (ArgumentException) { }
                 }
             }
             return image;
@@ -712,9 +722,11 @@ namespace Priberex.Merced.Outlook.Utilities
         {
             url = CleanUrl(url);
             int endIndex = url.Length;
-            if (url.IndexOf("/", IGNORABLE_LINK_PREFIX.Length) > 0 && url.LastIndexOf("/", IGNORABLE_LINK_PREFIX.Length) > 0)
+            // The host starts after the scheme's "://", whether it is http or https.
+            int hostIndex = url.IndexOf("://") + 3;
+            if (url.IndexOf("/", hostIndex) > 0 && url.LastIndexOf("/", hostIndex) > 0)
             {
-                endIndex = url.IndexOf("/", IGNORABLE_LINK_PREFIX.Length);
+                endIndex = url.IndexOf("/", hostIndex);
             }
 
             return url.Substring(0, endIndex) + "/favicon.ico";
@@ -731,7 +743,8 @@ namespace Priberex.Merced.Outlook.Utilities
             Uri uri = new Uri(url);
             if (uri.Query.Contains("url="))
             {
-                string qs = uri.Query;
+                // The query's leading '?' is dropped, so a first parameter matches as the others do.
+                string qs = uri.Query.TrimStart('?');
                 string[] items = qs.Split('&');
                 for (int i = 0; i < items.Length; i++)
                 {
@@ -896,7 +909,7 @@ namespace Priberex.Merced.Outlook.Utilities
 
             IconState iconState = ar.AsyncState as IconState;
             string url = iconState.Url;
-            __faviconImages[url] = icon;
+            lock (__faviconImages) __faviconImages[url] = icon;
             // The caller receives the same IAsyncResult and reads url, item and state through the
             // Get...FromAsyncResult helpers.
             iconState.Callback.Invoke(ar);
