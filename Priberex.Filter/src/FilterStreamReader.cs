@@ -44,7 +44,8 @@ namespace Priberex.Filter
 		public static bool TryCreate( Stream fileStream, string fileExtension, out FilterStreamReader reader )
 		{
 			// The stream is tried first so no temp file is written when the filter can load from
-			// an IStream.
+			// an IStream. Its position is kept, so the fallback copies the stream from there.
+			long startPosition = fileStream.CanSeek ? fileStream.Position : 0;
 			IFilter iFilter = LoadAndInitializeIFilter( fileStream, fileExtension );
 			if ( iFilter != null )
 			{
@@ -56,26 +57,30 @@ namespace Priberex.Filter
 			//
 			string oldTempfile = System.IO.Path.GetTempFileName();
 			// The extension is appended because the filter is chosen by file extension, and
-			// GetTempFileName always ends in ".tmp"; with "pdf" and no dot the name would end in
-			// "tmppdf".
-			string tempfileWithExtension = oldTempfile + fileExtension;
+			// GetTempFileName always ends in ".tmp"; "pdf" and ".pdf" both give ".tmp.pdf".
+			string tempfileWithExtension = oldTempfile + ( fileExtension.StartsWith( "." ) ? "" : "." ) + fileExtension;
 			// The move keeps the file that GetTempFileName reserved, so no other caller can get
 			// the same base name.
 			System.IO.File.Move( oldTempfile, tempfileWithExtension );
 			using ( FileStream tempFile = System.IO.File.OpenWrite( tempfileWithExtension ) )
 			{
-				// Copies from the stream's current position, so if the first attempt moved it,
-				// only the remaining bytes reach the file.
+				// Copies from where the stream stood before the first attempt, which may have moved
+				// it.
+				if ( fileStream.CanSeek )
+				{
+					fileStream.Position = startPosition;
+				}
 				StreamExtensions.CopyTo( fileStream, tempFile, 100 * 1024 );
 			}
 			iFilter = FilterLoader.LoadAndInitializeIFilter( tempfileWithExtension );
 			if ( iFilter != null )
 			{
 				// The reader takes the temp path so Dispose deletes the file; on the false path
-				// below the file is left on disk.
+				// below it is deleted here.
 				reader = new FilterStreamReader( iFilter, tempfileWithExtension );
 				return true;
 			}
+			System.IO.File.Delete( tempfileWithExtension );
 			reader = null;
 			return false;
 		}

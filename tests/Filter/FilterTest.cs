@@ -36,8 +36,11 @@ namespace Priberex.Tests.Filter
             using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(Text)))
             {
                 bool hasIFilter;
+                int tempFiles = Directory.GetFiles(Path.GetTempPath(), "*.doc").Length;
                 Assert.Null(client.Filter(stream, ".doc", out hasIFilter, error => Assert.Fail(error), forceInProcess));
                 Assert.False(hasIFilter);
+                // The temp file written for the file filters' try is gone.
+                Assert.Equal(tempFiles, Directory.GetFiles(Path.GetTempPath(), "*.doc").Length);
             }
         }
 
