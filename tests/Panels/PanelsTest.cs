@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
+using Priberex.Merced.Outlook.Ui.Controls;
 using Priberex.Merced.Outlook.Ui.Controls.Cloud;
 using Priberex.Merced.Outlook.Utilities;
 using Xunit;
@@ -38,6 +40,21 @@ namespace Priberex.Tests.Panels
 
             Assert.Equal(new[] { "a", "b", "c" }, cloud.ActivatedItems.Select(i => i.Text));
             Assert.Equal(new[] { "off a", "on a", "add c" }, events);
+        }
+
+        /// <summary>
+        /// A list's group header ("In this conversation") draws, above its bottom line, the style's
+        /// gradient line, starting in LineColorBegin.
+        /// </summary>
+        [Fact]
+        public void AGroupHeaderDrawsItsGradientLine()
+        {
+            using (var header = new GroupHeader(new GroupDrawParams { Name = "In this conversation", Bounds = new Rectangle(0, 0, 200, 25) }))
+            using (var bitmap = new Bitmap(200, 25))
+            {
+                header.DrawToBitmap(bitmap, new Rectangle(0, 0, 200, 25));
+                Assert.Equal(Color.FromArgb(141, 178, 227).ToArgb(), bitmap.GetPixel(0, 22).ToArgb());
+            }
         }
 
         /// <summary>

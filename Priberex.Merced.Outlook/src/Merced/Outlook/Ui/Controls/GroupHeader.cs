@@ -115,6 +115,7 @@ namespace Priberex.Merced.Outlook.Ui.Controls
 			var gradientBrush = new System.Drawing.Drawing2D.LinearGradientBrush(
 				pointLeft, pointRight, HeaderLineColorBegin, HeaderLineColorEnd);
 			var pen = new Pen(gradientBrush);
+			graphics.DrawLine(pen, pointLeft, pointRight);
 
 			gradientBrush.Dispose();
 			pen.Dispose();
