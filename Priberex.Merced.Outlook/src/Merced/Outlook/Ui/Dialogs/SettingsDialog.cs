@@ -254,15 +254,15 @@ namespace Priberex.Merced.Outlook.Ui.Dialogs
         private void SaveIndexingSettings()
         {
             // ReSyncIndex is read before the controller saves its settings, and any
-            // synchronization is started before that save. When no synchronizer exists, the save
-            // still happens and the resync is dropped.
+            // synchronization is started after that save, so it crawls the folders now chosen.
+            // When no synchronizer exists, the save still happens and the resync is dropped.
             var reSyncIndex = this._folderSettingsController.ReSyncIndex;
+            this._folderSettingsController.SaveSettings();
+
             if (reSyncIndex && (Context.OutlookItemSynchronizer != null))
             {
                 Context.OutlookItemSynchronizer.Synchronize();
             }
-
-            this._folderSettingsController.SaveSettings();
         }
 
         private void SaveMoreOptionsSettings()
