@@ -454,19 +454,21 @@ namespace Priberex.Merced.Outlook.Ui.Views
 
         public override void InitializeData(NodeEnumerator nodeEnumerator)
         {
+            // Data callbacks may arrive on a worker thread. Cloud data re-enters the call on the UI
+            // thread before the base class or any control or cloud state sees it, so it is handled
+            // once.
+            if (nodeEnumerator.NodeKind != NodeKind.EmailAttachment && InvokeRequired)
+            {
+                UiUtilities.Invoke(() => this.InitializeData(nodeEnumerator));
+                return;
+            }
+
             base.InitializeData(nodeEnumerator);
 
             // Attachment data is left to the base class and the attachments panel, and never fills
             // the cloud.
             if (nodeEnumerator.NodeKind != NodeKind.EmailAttachment)
             {
-                // Data callbacks may arrive on a worker thread. The call is re-entered on the UI
-                // thread before any control or cloud state is touched.
-                if (InvokeRequired)
-                {
-                    UiUtilities.Invoke(() => this.InitializeData(nodeEnumerator));
-                    return;
-                }
                 // Display and highlight data can arrive in either order. Whichever of this method
                 // and UseData finishes second triggers the combined display, because each one
                 // checks for the other's result.
