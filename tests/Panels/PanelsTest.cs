@@ -49,6 +49,9 @@ namespace Priberex.Tests.Panels
         [Fact]
         public void AGroupHeaderDrawsItsGradientLine()
         {
+            // The add-in's styles, which StyleManagerTests replace with its own.
+            StyleManager.Initialize();
+            StyleManager.LoadStyles();
             using (var header = new GroupHeader(new GroupDrawParams { Name = "In this conversation", Bounds = new Rectangle(0, 0, 200, 25) }))
             using (var bitmap = new Bitmap(200, 25))
             {
