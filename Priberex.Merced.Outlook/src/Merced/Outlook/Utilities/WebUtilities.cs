@@ -298,8 +298,9 @@ namespace Priberex.Merced.Outlook.Utilities
                 if (markerIndex >= 0)
                 {
                     _htmlStr = _htmlStr.Substring(markerIndex + _searchString.Length);
-                    if (_htmlStr.IndexOf(_tempUrl) >= 0)
-                        svgUrl =  _htmlStr.Substring(0, _htmlStr.IndexOf(_tempUrl) + _tempUrl.Length);
+                    int nameIndex = _htmlStr.IndexOf(_tempUrl);
+                    if (nameIndex >= 0)
+                        svgUrl =  _htmlStr.Substring(0, nameIndex + _tempUrl.Length);
                 }
             }
             return svgUrl;
